@@ -1,0 +1,19 @@
+using Welnevan.Controller.Services.Game.Model;
+using Welnevan.Controller.Utils.Direction;
+using Welnevan.Controller.Utils;
+
+namespace Welnevan.Controller.Services.Game.View.Move
+{
+    public class AmbulanceMove : AutoMove, IMove
+    {
+        public AmbulanceMove(IBoardView view, IFieldModel model): base(view, model)
+        {
+        }
+
+        protected override void Complete()
+        {
+            TurnIfCan();
+            base.Complete();
+        }
+    }
+}

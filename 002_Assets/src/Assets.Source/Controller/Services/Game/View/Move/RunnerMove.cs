@@ -1,0 +1,20 @@
+using UnityEngine;
+using Welnevan.Controller.Services.Game.Model;
+using Welnevan.Controller.Utils.Direction;
+using Welnevan.Controller.Utils;
+
+namespace Welnevan.Controller.Services.Game.View.Move
+{
+    public class RunnerMove : AutoMove, IMove
+    {
+        public RunnerMove(IBoardView view, IFieldModel model): base(view, model)
+        {
+        }
+
+        protected override void Complete()
+        {
+            TurnIfCan();
+            base.Complete();
+        }
+    }
+}

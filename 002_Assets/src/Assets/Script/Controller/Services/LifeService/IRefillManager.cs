@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+using Welnevan.Controller.Services.Game.Controller;
+
+namespace Welnevan.Controller.Services.LifeService {
+    public interface IRefillManager : Updatable {
+        event Action<long> OnRefillTimeChanged;
+
+        void OnSettingsSet();
+
+        void OnGameStateSet();
+    }
+}

@@ -1,0 +1,16 @@
+using Welnevan.Controller.Services.Game.Controller;
+using Welnevan.Controller.Services.Game.Stages;
+using Welnevan.Model.Game.Board;
+using Welnevan.Model.Game.Objects;
+
+namespace Welnevan.Model.Game.Rewind {
+    public interface IRewindModel {
+        int Score { get; set; }
+        ProgressModel Progress { get; set; }
+        Car LastCar { get; set; }
+        IColorController ColorController { get; set; }
+        IGameHistoryModel HistoryModel { get; set; }
+        BoardData Board { get; set; }
+        int ContinuesIndex { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using Welnevan.Model;
+
+namespace Welnevan.View.Game.BoostPanel {
+    public interface IBoostUsePanelTip {
+        void Clicked();
+        void SetBoostType(BoostType type);
+        void Destroy();
+        void Hide();
+    }
+}

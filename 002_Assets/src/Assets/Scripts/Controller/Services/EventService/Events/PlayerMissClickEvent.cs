@@ -1,0 +1,6 @@
+namespace Welnevan.Controller.Services.EventService
+{
+    public class PlayerMissclickEvent : CarEvent
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.EventService
+{
+    public class RankRefreshedEvent : CarEvent
+    {
+        public int level;
+    }
+}

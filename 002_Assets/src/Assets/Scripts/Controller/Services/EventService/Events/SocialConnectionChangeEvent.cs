@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.EventService
+{
+    public class SocialConnectionChangeEvent : CarEvent
+    {
+        public bool connected;
+    }
+}

@@ -1,0 +1,9 @@
+using Welnevan.Model;
+
+namespace Welnevan.Controller.Services.EventService
+{
+    public class BoostChoiceEvent : CarEvent
+    {
+        public BoostType type;
+    }
+}

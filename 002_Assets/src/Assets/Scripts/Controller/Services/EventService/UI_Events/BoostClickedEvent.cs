@@ -1,0 +1,8 @@
+using Welnevan.Model;
+namespace Welnevan.Controller.Services.EventService
+{
+    public class BoostClickedEvent : CarEvent
+    {
+        public BoostType type;
+    }
+}

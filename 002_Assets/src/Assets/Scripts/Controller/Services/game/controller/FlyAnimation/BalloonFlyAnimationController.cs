@@ -1,0 +1,28 @@
+using Welnevan.Controller.Services.Game.Model;
+using Welnevan.Controller.Services.Game.View;
+using Welnevan.Controller.Utils;
+using UnityEngine;
+
+namespace Welnevan.Controller.Services.Game.Controller.FlyAnimation
+{
+    public class BalloonFlyAnimationController : AbstractFlyAnimationController
+    {
+        private readonly Vector3 targetPositionModifier;
+
+        public BalloonFlyAnimationController(IBoardView view, IBoardModel model) : base(view, model)
+        {
+        }
+
+        protected override Vector3 TargetPositionOffset()
+        {
+            return targetPositionModifier;
+        }
+
+        public override void Animate(Point position)
+        {
+            Vector2 pos = View.PositionProvider.GetPosition(position);
+            pos += new Vector2(View.PositionProvider.GetFieldSize()/3, View.PositionProvider.GetFieldSize());
+            Animate(pos);
+        }
+    }
+}

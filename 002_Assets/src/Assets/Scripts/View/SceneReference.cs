@@ -1,0 +1,11 @@
+using Welnevan.Model.Static;
+using UnityEngine;
+
+namespace Welnevan.View
+{
+    public class SceneReference : MonoBehaviour
+    {
+        public ResourceReference ResourceReference;
+        public LocalData LocalData;
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace Welnevan.View
+{
+	[Serializable]
+	public class StringToGameObjectDictionary : SerializableDictionary<string, GameObject>
+	{
+
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.FreeBoostService
+{
+    public interface IFreeBoostProlongPresenter
+    {
+        bool ShowProlongIfPossible();
+    }
+}

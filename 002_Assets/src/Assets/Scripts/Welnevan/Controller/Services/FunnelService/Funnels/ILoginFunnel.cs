@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.FunnelService.Funnels
+{
+    public interface ILoginFunnel
+    {
+        bool IsFirstLogin();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.FunnelService.Funnels
+{
+    public interface IOneTimeFunnel
+    {
+        void SendEventToLevel(OneTimeFunnel.OneTimeEvents oneTimeEvent);
+    }
+}

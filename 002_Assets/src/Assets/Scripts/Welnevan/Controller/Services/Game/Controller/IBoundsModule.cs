@@ -1,0 +1,9 @@
+using Welnevan.Controller.Utils;
+
+namespace Welnevan.Controller.Services.Game.Controller
+{
+    public interface IBoundsModule
+    {
+        bool IsOutOfBounds(Point position);
+    }
+}

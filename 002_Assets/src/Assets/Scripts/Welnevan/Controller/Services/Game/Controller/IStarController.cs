@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.Game.Controller
+{
+    public interface IStarController
+    {
+        int StarCount { get; }
+    }
+}

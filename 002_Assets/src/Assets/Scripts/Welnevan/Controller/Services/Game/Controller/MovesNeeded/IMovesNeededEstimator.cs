@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.Game.Controller.MovesNeeded
+{
+    public interface IMovesNeededEstimator
+    {
+        int Estimate();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.Game.Controller.Sound
+{
+    public interface IBounceSoundQueuePlayer: ISoundPlayer
+    {
+         void Bounce();
+    }
+}

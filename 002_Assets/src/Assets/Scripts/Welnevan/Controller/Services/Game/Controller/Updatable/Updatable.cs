@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.Game.Controller
+{
+    public interface Updatable
+    {
+        void Update(float deltaTime);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Model.Game.Objects
+{
+	public class StarRace : TimedContestEvent
+	{
+		public int starsToQualify;
+	}
+}

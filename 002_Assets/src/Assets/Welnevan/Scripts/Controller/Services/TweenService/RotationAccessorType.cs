@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.TweenService
+{
+    public static class RotationAccessorType
+    {
+        public const int Z = 1;
+    }
+}

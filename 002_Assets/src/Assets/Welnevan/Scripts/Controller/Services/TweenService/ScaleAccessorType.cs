@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.TweenService
+{
+    public static class ScaleAccessorType
+    {
+        public const int XY = 1;
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Welnevan.Controller.Utils.Executor
+{
+    public interface IPromise
+    {
+        event Action OnDone;
+
+        event Action OnBroke;
+
+        void Execute();
+    }
+}

@@ -1,0 +1,20 @@
+namespace Welnevan.Model.Tutorial
+{
+	public enum TutorialType
+	{
+		NONE,
+		DEFAULT,
+        POLICE_BOOST,
+		JOKER_BOOST,
+		CLOWN_BOOST,
+		NEXT_CAR,
+		EMPTY_TARGET,
+        AMBULANCE,
+        GARAGE,
+        FTUE_FIRST,
+        FTUE_SECOND,
+        FTUE_THIRD,
+        FTUE_FOURTH,
+        FTUE_FIFTH,
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.View
+{
+	public interface Destroyable
+	{
+		void Destroy();
+	}
+}

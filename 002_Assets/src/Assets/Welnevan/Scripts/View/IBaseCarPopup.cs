@@ -1,0 +1,8 @@
+namespace Welnevan.View
+{
+	public interface IBaseCarPopup : IView, Destroyable
+	{
+		void Back();
+		void UpdateAnimator();
+	}
+}

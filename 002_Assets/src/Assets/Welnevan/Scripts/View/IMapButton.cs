@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Welnevan.View
+{
+	public interface IMapButton : Destroyable
+	{
+		int Index { get; }
+
+		GameObject GO { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.AbTestService
+{
+	public interface IAbTestAssigner
+	{
+		void Assign();
+	}
+}

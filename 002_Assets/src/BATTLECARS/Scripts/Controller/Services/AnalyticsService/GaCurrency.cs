@@ -1,0 +1,9 @@
+namespace Welnevan.Controller.Services.AnalyticsService
+{
+	public enum GaCurrency
+	{
+		Life,
+		Coins,
+		Fuel
+	}
+}

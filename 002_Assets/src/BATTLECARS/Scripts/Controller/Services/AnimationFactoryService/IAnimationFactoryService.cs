@@ -1,0 +1,16 @@
+using Welnevan.View;
+using Welnevan.View.Bubble;
+
+using UnityEngine;
+
+namespace Welnevan.Controller.Services.AnimationFactoryService
+{
+	public interface IAnimationFactoryService
+	{
+		AnimationCurve GetCurve (AnimationReference.AnimationType type);
+
+		float GetTime (AnimationReference.AnimationType type);
+
+        void Load();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.Controller.Services.AudioService
+{
+	public enum CarAudioType
+	{
+		Music,
+		Sfx
+	}
+}

@@ -1,0 +1,9 @@
+namespace Welnevan.Controller.Services.AudioService
+{
+	public enum MusicType
+	{
+		Menu,
+		Game,
+		Happy
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.AwsService.Firehose.Policy
+{
+	public interface IDeliveryPolicy
+	{
+		bool IsAllowed ();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.Controller.Services.DevService
+{
+	public interface IDevButton
+	{
+		void Action();
+		string Title();
+	}
+}

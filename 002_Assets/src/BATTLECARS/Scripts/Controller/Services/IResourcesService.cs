@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services
+{
+	public interface IResourcesService
+	{
+		T LoadFromJson<T> (string path);
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using Welnevan.Controller.Services.EventService;
+using Welnevan.Controller.Services.Game.Controller.Behaviours;
+using Welnevan.Controller.Services.Game.Model;
+using Welnevan.Controller.Services.Updater;
+using Welnevan.Model;
+using Welnevan.Model.Diagnostic;
+using Welnevan.View;
+using Welnevan.View.Game.Prefab;
+using UnityEngine;
+
+namespace Welnevan.Controller.Services.Game.Controller.IdleTarget
+{
+    public class AmbulanceIdleAnimationController : AbstractIdleAnimationController
+    {
+        public AmbulanceIdleAnimationController(IBoardModel model) : base(model)
+        {
+        }
+
+        public override Predicate<IFieldModel> Predicate()
+        {
+            return (field => field.IsTypeOf(FIELDS.Target));
+        }
+
+        public override float GetAnimationDuration()
+        {
+            return 1.7f;
+        }
+        
+        public override float GetAnimationOffset()
+        {
+            return 4;
+        }
+
+        public override int GetAnimation(IFieldModel field)
+        {
+            return GetAnimationByDirection(field.Direction);
+        }
+
+        public void Destroy()
+        {}
+    }
+}

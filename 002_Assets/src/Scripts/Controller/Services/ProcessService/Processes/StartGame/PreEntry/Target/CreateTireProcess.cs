@@ -1,0 +1,17 @@
+using Welnevan.Controller.Services.Game.Model;
+using Welnevan.Controller.Services.Game.View;
+
+namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.PreEntry.Target
+{
+  public class CreateTireProcess : CreateBollardProcess
+  {
+    public CreateTireProcess(IBoardModel model, IBoardView view) : base(model, view)
+    {
+    }
+
+    protected override int MaxStage
+    {
+      get { return 2; }
+    }
+  }
+}

@@ -1,0 +1,9 @@
+using Welnevan.View;
+
+namespace Welnevan.Controller.Utils.BackExtorter
+{
+    public interface IBackExtorter : Destroyable
+    {
+        void Extort();
+    }
+}

@@ -1,0 +1,70 @@
+namespace Welnevan.Model
+{
+    public static class AudioList
+    {
+        public const string banner_next_level = "banner_next_level";
+        public const string banner_boost = "banner_boost";
+        public const string car_click =     "car_click";
+        public const string banner_boost_buy = "banner_boost_buy";
+        public const string add_moves =     "add_moves";
+        public const string banner_cel =    "banner_cel";
+        public const string banner_game_lost =  "banner_game_lost";
+        public const string banner_game_won =   "banner_game_won";
+        public const string banner_next_time =  "banner_next_time";
+        public const string barrier_up =    "barrier_up";
+        public const string beep =          "beep";
+        public const string blockade =      "blockade";
+        public const string box_aim =       "box_aim";
+        public const string bus_colour =    "bus_colour";
+        public const string button_red =    "button_red";
+        public const string car_in =        "car_in";
+        public const string car_out =       "car_out";
+        public const string cars_fall_loop =    "cars_fall_loop";
+        public const string click =             "click";
+        public const string click2 =            "click2";
+        public const string grass_in =          "grass_in";
+        public const string heli =              "heli";
+        public const string honk =              "honk";
+        public const string karet = "karet_";
+        public const string line_clear =        "line_clear";
+        public const string match3 = "match3_";
+        public const string match4 =            "match4";
+        public const string match5 =            "match5";
+        public const string moves_banner =      "moves_banner";
+        public const string moves_yes =         "moves_yes";
+        public const string nab = "nab_";
+        public const string nab_background =         "nab_background";
+        public const string points =            "points";
+        public const string points_special =    "points_special";
+        public const string pole_pop =          "pole_pop";
+        public const string repair =            "repair";
+        public const string sign_turn =         "sign_turn";
+        public const string smog_off =          "smog_off";
+        public const string smog_on =           "smog_on";
+        public const string snow_in =           "snow_in";
+        public const string star_1 =            "star_1";
+        public const string star_2 =            "star_2";
+        public const string star_3 =            "star_3";
+        public const string train_movement =    "train_movement";
+        public const string train_movement2 =    "train_movement2";
+        public const string train_on =          "train_on";
+        public const string train_out =         "train_out";
+        public const string vroom =             "vroom";
+        public const string whoosh =            "whoosh";
+        public const string zing =              "zing";
+        public const string daily_spin_spin =   "daily_spin_spin";
+        public const string daily_spin_win =    "daily_spin_win";
+        public const string daily_spin_open =    "daily_spin_open";
+        public const string banner_stars2 =     "banner_stars2";
+        public const string police_choose =     "police_choose";
+        public const string chest_open =        "chest_open";
+        public const string clown_choose =      "clown_choose";
+        public const string clown_use =         "clown_use";
+        public const string episode_unlock =        "episode_unlock";
+        public const string garage_open =       "garage_open";
+        public const string joker_choose =      "joker_choose";
+        public const string clown_cancel =      "clown_cancel";
+        public const string joker_cancel =      "joker_cancel";
+        public const string police_cancel =     "police_cancel";
+    }
+}

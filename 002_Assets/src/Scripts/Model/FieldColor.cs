@@ -1,0 +1,13 @@
+namespace Welnevan.Model
+{
+    public enum FieldColor
+    {
+        None,
+        Blue,
+        Orange, 
+        Green, 
+        Violet, 
+        Red,
+        Yellow
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.Model.Game.Objects
+{
+    public enum PricelistType
+    {
+        Normal,
+        Boxes
+    }
+}

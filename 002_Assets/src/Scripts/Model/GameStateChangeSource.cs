@@ -1,0 +1,8 @@
+namespace Welnevan.Model
+{
+	public enum GameStateChangeSource
+	{
+		Default,
+		Synchronization
+	}
+}

@@ -1,0 +1,10 @@
+namespace Welnevan.Model
+{
+    public enum HappeningState
+    {
+        Default,
+        Won,
+        Lost,
+        Completed
+    }
+}

@@ -1,0 +1,10 @@
+namespace Welnevan.Model
+{
+	public enum MapState
+	{
+		UNLOADED,
+		LOADING,
+		INTERUPTED,
+		LOADED
+	}
+}

@@ -1,0 +1,9 @@
+namespace Welnevan.Model
+{
+    public enum MiniEpisodeState
+    {
+        Default,
+        Won,
+        Completed
+    }
+}

@@ -1,0 +1,10 @@
+namespace Welnevan.Model.Player
+{
+	public enum FreeBoostState
+	{
+		Intro = 0,
+		Prolong = 1,
+		ProlongShown = 2,
+		Ended = 3
+	}
+}

@@ -1,0 +1,10 @@
+namespace Welnevan.Model.Player
+{
+	public enum MegaboostState
+	{
+		Intro,
+		Teaser,
+		Prolong,
+		Ended
+	}
+}

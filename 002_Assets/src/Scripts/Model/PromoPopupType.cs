@@ -1,0 +1,11 @@
+namespace Welnevan.Model
+{
+    public enum PromoPopupType
+    {
+        None,
+        Horizontal,
+        Vertical,
+        Coin,
+        Rainbow
+    }
+}

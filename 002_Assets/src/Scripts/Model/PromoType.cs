@@ -1,0 +1,8 @@
+namespace Welnevan.Model
+{
+    public enum PromoType
+    {
+        Global,
+        LevelLost
+    }
+}

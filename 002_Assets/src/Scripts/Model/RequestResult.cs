@@ -1,0 +1,11 @@
+namespace Welnevan.Model
+{
+    public enum RequestResult
+    {
+        None,
+        Error,
+        Cancel,
+        Empty,
+        Success
+    }
+}

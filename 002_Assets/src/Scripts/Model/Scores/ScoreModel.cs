@@ -1,0 +1,10 @@
+using System;
+
+namespace Welnevan.Model.Scores
+{
+    public struct ScoreModel
+    {
+        public string Id;
+	    public Int32 Score;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.Model
+{
+    public enum SpinResult
+    {
+        Default,
+        Bonus
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welnevan.Model
+{
+	public enum StopState
+	{
+		None,
+		SleepAttacher,
+		BlockadeAttacher
+	}
+}

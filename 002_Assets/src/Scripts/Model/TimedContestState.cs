@@ -1,0 +1,10 @@
+namespace Welnevan.Model
+{
+	public enum TimedContestState
+	{
+		Qualification,
+		Qualified,
+		Compete,
+		Completed
+	}
+}

@@ -1,0 +1,9 @@
+namespace Welnevan.Model
+{
+    public enum UnlockState
+    {
+        None,
+        View,
+        Full
+    }
+}

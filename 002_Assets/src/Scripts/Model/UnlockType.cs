@@ -1,0 +1,10 @@
+namespace Welnevan.Model
+{
+    public enum UnlockType
+    {
+        None,
+        Spin,
+        Garage,
+        Happening
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welnevan.View
+{
+    public enum CarViewType
+    {
+        None,
+        QuitGamePopup,
+        QuitAppPopup,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.View
+{
+    public enum ConnectPopupState
+    {
+        DEFAULT,
+        SERVER_MAINTENANCE
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welnevan.View
+{
+    public enum GameViewElement
+    {
+        RibbonPanel,
+        ScorePanel,
+        ObjectivesPanel
+    }
+}

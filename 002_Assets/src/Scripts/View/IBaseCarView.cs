@@ -1,0 +1,8 @@
+namespace Welnevan.View
+{
+	public interface IBaseCarView : IView, Destroyable
+	{
+		CarViewType Back();
+		void Show();
+	}
+}

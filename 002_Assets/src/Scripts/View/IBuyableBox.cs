@@ -1,0 +1,9 @@
+namespace Welnevan.View
+{
+    public interface IBuyableBox
+    {
+        bool CanBuy();
+
+        void Buy();
+    }
+}

@@ -1,0 +1,12 @@
+using Welnevan.Model.Game.Objects;
+using UnityEngine;
+
+namespace Welnevan.View
+{
+    public interface IFirstTestBuyContinuesSlot : Destroyable
+    {
+        GameObject Go { get; }
+
+        void Build(Reward reward);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.View
+{
+    public interface ILoaderPopup : IBaseCarPopup
+    {
+        void Show();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welnevan.View
+{
+    public interface IMessageCenterSlot : Destroyable
+    {
+        void DisableButtons();
+
+        void EnableButtons();
+    }
+}

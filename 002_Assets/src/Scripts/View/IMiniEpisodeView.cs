@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Welnevan.View
+{
+	public interface IMiniEpisodeView : IBaseCarView
+	{
+		void Show(bool next);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Model.Static
+{
+	public class PositionedCarStaticData : CarStaticData
+	{
+		public int position;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Welnevan.Model {
+    public class StaticData {
+        public int id;
+        public bool hidden;
+    }
+}

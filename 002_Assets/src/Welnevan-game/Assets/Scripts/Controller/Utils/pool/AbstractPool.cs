@@ -1,0 +1,5 @@
+namespace Welnevan.Controller.Utils.Pool {
+    public abstract class AbstractPool {
+        protected AbstractPool () {}
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.Game.Model
+{
+    public class BoardHelper
+    {
+        public bool Roller;
+    }
+}

@@ -1,0 +1,72 @@
+using Welnevan.Controller.Services.Game.Controller.MovesNeeded;
+using Welnevan.Controller.Services.TweenService;
+using Welnevan.Controller.Utils;
+using Welnevan.Controller.Utils.Pool;
+using Welnevan.Model;
+using Welnevan.View;
+
+namespace Welnevan.Controller.Services.Game.View.Hit
+{
+    public class WreckHit : BollardHit
+    {
+        public const int SparkleCount = 3;
+
+        private SparkleAnimator sparkleAnimator;
+
+        public WreckHit(IBoardView view) : base(view)
+        {
+        }
+
+        protected override void OnNext(int value)
+        {
+            onDoneCount += 1;
+            Tweens.Add(View.TweenService.Delay(1f, OnChangeAnimationCompleted));
+            FieldView.Model.ReplaceAnimation(AnimationHashes.CHANGE);
+            View.Model.SoundController.WreckPlayer.Play();
+        }
+
+        protected override void OnComplete()
+        {
+            Tweens.Add(View.TweenService.Delay(0.55f, OnFinishAnimationCompleted));
+			FieldView.Model.ReplaceAnimation(AnimationHashes.FIELD_FINISH);
+        }
+
+	    protected override void OnDestroy()
+	    {
+			if (sparkleAnimator != null)
+			{
+				sparkleAnimator.Dispose();
+			}
+	    }
+
+		private void OnChangeAnimationCompleted(ITween obj)
+        {
+            Tweens.Remove(obj);
+            FieldView.Model.ReplaceSprite(GetAssetByTargetValue(View.Model.GetTileValue(FieldView.Model.Position.x, FieldView.Model.Position.y)));
+            OnDone();
+            onDoneCount -= 1;
+        }
+
+		private void OnFinishAnimationCompleted(ITween obj)
+		{
+			Tweens.Remove(obj);
+			View.Model.FlyAnimationController.AnimateTarget(FieldView.Model.Position);
+
+			sparkleAnimator = Pool<SparkleAnimator>.Create().SpawnDefault(View, FieldView.GO.transform.position, OnSparkleDone);
+        }
+
+		private void OnSparkleDone()
+		{
+			View.Model.DestroyField(FieldView.Model);
+		    while (onDoneCount-- >= 0)
+		    {
+			    OnDone();
+		    }
+		}
+
+		private string GetAssetByTargetValue(int target)
+        {
+            return Path + (4 - target);
+        }
+    }
+}

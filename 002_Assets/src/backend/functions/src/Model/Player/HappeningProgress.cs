@@ -1,0 +1,9 @@
+namespace Welnevan.Model.Player
+{
+    public class HappeningProgress
+    {
+        public int current;
+        public int id;
+        public HappeningState state;
+    }
+}

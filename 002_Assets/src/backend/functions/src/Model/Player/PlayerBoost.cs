@@ -1,0 +1,8 @@
+namespace Welnevan.Model.Player
+{
+    public class PlayerBoost
+    {
+        public bool Unlocked;
+        public int Quantity;
+    }
+}

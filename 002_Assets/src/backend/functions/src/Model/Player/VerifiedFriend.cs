@@ -1,0 +1,8 @@
+namespace Welnevan.Model.Player
+{    
+    public class VerifiedFriend
+    {
+        public string Id;
+        public string Level;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.NativePopup
+{
+	public interface INativePopupService
+	{
+		void ShowUpdatePopup();
+	}
+}

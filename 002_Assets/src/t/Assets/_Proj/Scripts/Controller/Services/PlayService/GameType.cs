@@ -1,0 +1,9 @@
+namespace Welnevan.Controller.Services.PlayService
+{
+	public enum GameType
+	{
+		Default,
+		Happening,
+		MiniEpisode
+	}
+}

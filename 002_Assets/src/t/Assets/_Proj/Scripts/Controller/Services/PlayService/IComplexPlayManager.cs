@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.PlayService
+{
+	public interface IComplexPlayManager : IPlayManager
+	{
+		void OnSectionFinished();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.Controller.Services.PlayService
+{
+	public enum Resource
+	{
+		Life,
+		Fuel,
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.ProcessService.Processes
+{
+	public interface IAbstractProcess : IProcess
+	{
+		IProcess ActiveProcess();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.Controller.Services.ProcessService.Processes
+{
+	public interface IProcess
+	{
+		bool IsComplete();
+		void Process();
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.PostEntry
+{
+	public interface ITutorialBehaviourAttacher
+	{
+		void AttachIfShould();
+	}
+}

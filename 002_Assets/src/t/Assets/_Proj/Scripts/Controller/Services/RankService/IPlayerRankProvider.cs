@@ -1,0 +1,9 @@
+using Welnevan.Model.Scores;
+
+namespace Welnevan.Controller.Services.RankService
+{
+	public interface IPlayerRankProvider
+	{
+		GamerRank GetRank(int level);
+	}
+}

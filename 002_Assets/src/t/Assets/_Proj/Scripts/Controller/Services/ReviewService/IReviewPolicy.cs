@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.ReviewService
+{
+	public interface IReviewPolicy
+	{
+		bool IsAllowed();
+	}
+}

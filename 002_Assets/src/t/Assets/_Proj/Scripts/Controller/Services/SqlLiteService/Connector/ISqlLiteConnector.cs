@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.SqlLiteService.Connector
+{
+	public interface ISqlLiteConnector
+	{
+		void Execute(ISqlCommand sqlCommand);
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.Controller.Services.StarRaceService
+{
+	public interface IStarRacePlayer
+	{
+		void PlayNext();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.Controller.Services.StarRaceService
+{
+	public interface IStarRaceRankSender
+	{
+		void Stop();
+		void SendIfCan();
+	}
+}

@@ -1,0 +1,11 @@
+namespace Welnevan.Controller.Services.SupportService
+{
+	public interface ISupportService
+	{
+		void SendMail();
+		void OpenPrivacy();
+		void OpenTermsOfService();
+		void OpenSupport();
+		void OpenFAQ();
+	}
+}

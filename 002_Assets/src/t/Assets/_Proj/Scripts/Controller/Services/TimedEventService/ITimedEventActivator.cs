@@ -1,0 +1,9 @@
+using Welnevan.Model.Game.Objects;
+
+namespace Welnevan.Controller.Services.TimedEventService
+{
+	public interface ITimedEventActivator
+	{
+		void Refresh();
+	}
+}

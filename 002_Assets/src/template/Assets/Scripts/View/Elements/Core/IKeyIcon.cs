@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+namespace Welnevan.View.Elements
+{
+    public interface IKeyIcon : ICarViewElement
+    {
+        Vector2 Position { get; }
+        void ForceShow();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Welnevan.View.Elements
+{
+    public interface ISpinIcon : ICarViewElement
+    {
+        void SetGameObject(GameObject gameObject);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.View.Elements
+{
+    public interface IStarRaceIconFlow
+    {
+        void Clicked();
+    }
+}

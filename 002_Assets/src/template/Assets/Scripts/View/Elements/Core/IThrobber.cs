@@ -1,0 +1,7 @@
+namespace Welnevan.View.Elements
+{
+    public interface IThrobber : ICarViewElement
+    {
+        bool IsActive { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.View.Elements
+{
+    public interface ITopFuel
+    {
+        void Show();
+        void Hide();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welnevan.View.Game.PointsBar
+{
+    public interface IGarageTipPanel
+    {
+        void Clicked();
+        void Destroy();
+    }
+}

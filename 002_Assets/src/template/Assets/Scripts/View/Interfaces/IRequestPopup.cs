@@ -1,0 +1,7 @@
+namespace Welnevan.View
+{
+    public interface IRequestPopup
+    {
+        void Clicked(string id);
+    }
+}

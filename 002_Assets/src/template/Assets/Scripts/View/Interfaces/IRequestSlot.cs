@@ -1,0 +1,8 @@
+namespace Welnevan.View
+{
+    public interface IRequestSlot : Destroyable
+    {
+        void Select();
+        void Unselect();
+    }
+}

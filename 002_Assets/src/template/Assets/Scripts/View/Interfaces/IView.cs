@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Welnevan.View
+{
+    public interface IView : Destroyable
+    {
+        GameObject GO { get; }
+    }
+}

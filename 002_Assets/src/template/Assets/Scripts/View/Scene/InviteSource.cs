@@ -1,0 +1,12 @@
+namespace Welnevan.View
+{
+    public enum InviteSource
+    {
+        FreeGift,
+        Settings,
+        StartLevel,
+        MessageCenter,
+        WinLevel,
+        LoseLevel
+    }
+}

@@ -1,0 +1,11 @@
+namespace Welnevan.View
+{
+    public enum LevelStartSource
+    {
+        Default,
+        Next,
+        StarRaceEvent,
+        FreeBoostEvent,
+        MegaboostEvent
+    }
+}

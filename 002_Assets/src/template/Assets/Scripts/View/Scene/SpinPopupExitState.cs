@@ -1,0 +1,10 @@
+namespace Welnevan.View
+{
+    public enum SpinPopupExitState
+    {
+        Default,
+        Free,
+        Pay,
+        NoCoins
+    }
+}

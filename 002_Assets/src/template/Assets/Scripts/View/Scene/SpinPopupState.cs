@@ -1,0 +1,10 @@
+namespace Welnevan.View
+{
+    public enum SpinPopupState
+    {
+        None,
+        Free,
+        Pay,
+        Unavailable
+    }
+}

@@ -1,0 +1,31 @@
+namespace Welnevan.View
+{
+    public enum TutorialSounds
+    {
+        car_in,
+        car_out1,
+        car_out2,
+        car_out3,
+        car_out4,
+        car_out5,
+        match3_1,
+        match3_2,
+        match3_3,
+        points,
+        points_special,
+        smog_off,
+        blockade,
+        barrier_up,
+        box_aim,
+        grass_in,
+        heli,
+        pole_pop,
+        sign_turn,
+        repair,
+        train_movement,
+        train_movement2,
+        train_out,
+        smog_on,
+        car_click
+    }
+}

@@ -1,0 +1,9 @@
+using Welnevan.Model.Player;
+
+namespace Welnevan.Controller.Services.GameStateService
+{
+    public interface IGameStateFix
+    {
+        void Fix(ICarServices services, GameState gameState);
+    }
+}

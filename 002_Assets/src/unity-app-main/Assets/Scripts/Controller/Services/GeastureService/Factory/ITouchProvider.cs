@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Welnevan.Controller.Services.GeastureService.Factory
+{
+    public interface ITouchProvider
+    {
+        bool IsAnyTouch { get; }
+
+        Touch[] Touches { get; }
+    }
+}

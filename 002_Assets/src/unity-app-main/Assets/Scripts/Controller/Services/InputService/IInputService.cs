@@ -1,0 +1,23 @@
+using Welnevan.Controller.Services.InputService.Factory;
+
+namespace Welnevan.Controller.Services.InputService
+{
+    public interface IInputService
+    {
+        IInputController InputController { get; set; }
+
+        bool IsActive { get; }
+
+        #region Life cycle
+
+        void Init();
+
+        void Update();
+
+        void Activate();
+
+        void Deactivate();
+
+        #endregion
+    }
+}

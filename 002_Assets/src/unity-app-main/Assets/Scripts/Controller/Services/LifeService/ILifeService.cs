@@ -1,0 +1,34 @@
+using Welnevan.Controller.Services.Game.Controller;
+
+namespace Welnevan.Controller.Services.LifeService
+{
+    public interface ILifeService : Updatable
+    {
+        #region PROPS
+
+        IRefiller RefillManager { get; }
+
+        #endregion
+        
+        #region Life cycle
+
+        void RefillLifes();
+        
+        bool CanRefill();
+        
+        void ShowLifes();
+
+        bool HasLife();
+
+        void UseLife();
+
+        void GainLife();
+
+        void AddLifesWithoutLimit(int count);
+
+        void RefreshRefill();
+
+        bool IsFull();
+        #endregion
+    }
+}
