@@ -1,0 +1,127 @@
+// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoIdentity): an identity kept in a local file, one per identity pool.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Amazon.CognitoIdentity
+{
+    public class CognitoAWSCredentials
+    {
+        private readonly object @lock = new object();
+        private readonly Dictionary<string, string> logins = new Dictionary<string, string>();
+        private string identityId;
+
+        public CognitoAWSCredentials(string identityPoolId, RegionEndpoint region)
+        {
+            IdentityPoolId = identityPoolId;
+            Region = region;
+            identityId = ReadIdentityFile();
+        }
+
+        public event EventHandler<IdentityChangedArgs> IdentityChangedEvent;
+
+        public string IdentityPoolId { get; private set; }
+
+        public RegionEndpoint Region { get; private set; }
+
+        internal string Folder
+        {
+            get { return AwsStandIn.Folder("cognito", IdentityPoolId); }
+        }
+
+        public void AddLogin(string providerName, string token)
+        {
+            lock (@lock)
+            {
+                logins[providerName] = token;
+            }
+            AwsStandIn.Log("login added: " + providerName);
+            GetIdentityId();
+        }
+
+        public bool ContainsProvider(string providerName)
+        {
+            lock (@lock)
+            {
+                return logins.ContainsKey(providerName);
+            }
+        }
+
+        // The identity already had, or null before the first GetIdentityId/AddLogin.
+        public string GetCachedIdentityId()
+        {
+            lock (@lock)
+            {
+                return identityId;
+            }
+        }
+
+        // The pool's identity: the one in the local file, or a new one (then IdentityChangedEvent is raised).
+        public string GetIdentityId()
+        {
+            string oldId;
+            string newId;
+            lock (@lock)
+            {
+                if (identityId != null)
+                {
+                    return identityId;
+                }
+                oldId = identityId;
+                newId = ReadIdentityFile();
+                if (newId == null)
+                {
+                    newId = (Region != null ? Region.SystemName : "local") + ":" + Guid.NewGuid().ToString();
+                    File.WriteAllText(IdentityFile, newId);
+                }
+                identityId = newId;
+            }
+            AwsStandIn.Log("identity " + newId);
+            var handler = IdentityChangedEvent;
+            if (handler != null)
+            {
+                handler(this, new IdentityChangedArgs(oldId, newId));
+            }
+            return newId;
+        }
+
+        // Forgets the cached identity and the logins; the identity file stays, so the same identity comes back.
+        public void Clear()
+        {
+            lock (@lock)
+            {
+                identityId = null;
+                logins.Clear();
+            }
+        }
+
+        private string IdentityFile
+        {
+            get { return Path.Combine(Folder, "identity.txt"); }
+        }
+
+        private string ReadIdentityFile()
+        {
+            var file = IdentityFile;
+            if (!File.Exists(file))
+            {
+                return null;
+            }
+            var id = File.ReadAllText(file).Trim();
+            return id.Length == 0 ? null : id;
+        }
+
+        public class IdentityChangedArgs : EventArgs
+        {
+            public IdentityChangedArgs(string oldIdentityId, string newIdentityId)
+            {
+                OldIdentityId = oldIdentityId;
+                NewIdentityId = newIdentityId;
+            }
+
+            public string OldIdentityId { get; private set; }
+
+            public string NewIdentityId { get; private set; }
+        }
+    }
+}

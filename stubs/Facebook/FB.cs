@@ -1,0 +1,186 @@
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): sign-in gives one local test user; every call answers at once.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public sealed class FB
+    {
+        private static int requestCounter;
+
+        private FB()
+        {
+        }
+
+        public static bool IsInitialized { get; private set; }
+
+        public static bool IsLoggedIn
+        {
+            get { return AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
+        }
+
+        public static void Init(
+            string appId,
+            string clientToken = null,
+            bool cookie = true,
+            bool logging = true,
+            bool status = true,
+            bool xfbml = false,
+            bool frictionlessRequests = true,
+            string authResponse = null,
+            string javascriptSDKLocale = "en_US",
+            HideUnityDelegate onHideUnity = null,
+            InitDelegate onInitComplete = null)
+        {
+            IsInitialized = true;
+            Log("Init " + appId);
+            if (onInitComplete != null)
+            {
+                onInitComplete();
+            }
+        }
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            LogIn(permissions, callback);
+        }
+
+        public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            LogIn(permissions, callback);
+        }
+
+        public static void LogOut()
+        {
+            Log("LogOut");
+            AccessToken.CurrentAccessToken = null;
+        }
+
+        public static void ActivateApp()
+        {
+            Log("ActivateApp");
+        }
+
+        public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
+        {
+            Log("API " + method + " " + query);
+            var result = GraphStandIn.Answer(query, method);
+            if (callback != null)
+            {
+                callback(result);
+            }
+        }
+
+        public static void AppRequest(
+            string message,
+            IEnumerable<string> to = null,
+            IEnumerable<object> filters = null,
+            IEnumerable<string> excludeIds = null,
+            int? maxRecipients = null,
+            string data = "",
+            string title = "",
+            FacebookDelegate<IAppRequestResult> callback = null)
+        {
+            var requestId = NextId();
+            var recipients = to != null ? new List<string>(to) : new List<string>();
+            var answer = new Dictionary<string, object> { { "request", requestId } };
+            if (recipients.Count > 0)
+            {
+                answer.Add("to", string.Join(",", recipients));
+            }
+            Log("AppRequest " + requestId + " to [" + string.Join(",", recipients) + "] data " + data);
+            if (callback != null)
+            {
+                callback(new AppRequestResult(answer, requestId, recipients));
+            }
+        }
+
+        public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
+        {
+            Log("LogAppEvent " + logEvent + (valueToSum.HasValue ? " " + valueToSum.Value : ""));
+        }
+
+        public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
+        {
+            Log("LogPurchase " + logPurchase + " " + currency);
+        }
+
+        internal static string NextId()
+        {
+            return (1000000000L + System.Threading.Interlocked.Increment(ref requestCounter)).ToString();
+        }
+
+        internal static void Log(string message)
+        {
+            Debug.Log("[Facebook stand-in] " + message);
+        }
+
+        private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
+        {
+            var granted = new List<string> { "public_profile" };
+            if (AccessToken.CurrentAccessToken != null)
+            {
+                AddAll(granted, AccessToken.CurrentAccessToken.Permissions);
+            }
+            if (permissions != null)
+            {
+                AddAll(granted, permissions);
+            }
+            var userId = FacebookStandIn.UserId;
+            AccessToken.CurrentAccessToken = new AccessToken("standin-token-" + userId, userId, DateTime.UtcNow.AddDays(60), granted);
+            Log("LogIn " + userId + " (" + string.Join(",", granted) + ")");
+            if (callback != null)
+            {
+                callback(new LoginResult(AccessToken.CurrentAccessToken));
+            }
+        }
+
+        private static void AddAll(List<string> into, IEnumerable<string> items)
+        {
+            foreach (var item in items)
+            {
+                if (!into.Contains(item))
+                {
+                    into.Add(item);
+                }
+            }
+        }
+
+        public sealed class Mobile
+        {
+            private Mobile()
+            {
+            }
+
+            public static void RefreshCurrentAccessToken(FacebookDelegate<IAccessTokenRefreshResult> callback = null)
+            {
+                var current = AccessToken.CurrentAccessToken;
+                LoginResult result;
+                if (current == null)
+                {
+                    result = new LoginResult("No access token to refresh: nobody is logged in.");
+                }
+                else
+                {
+                    AccessToken.CurrentAccessToken = new AccessToken(current.TokenString, current.UserId, DateTime.UtcNow.AddDays(60), current.Permissions);
+                    result = new LoginResult(AccessToken.CurrentAccessToken);
+                }
+                Log("RefreshCurrentAccessToken");
+                if (callback != null)
+                {
+                    callback(result);
+                }
+            }
+
+            public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
+            {
+                Log("AppInvite " + appLinkUrl);
+                if (callback != null)
+                {
+                    callback(new AppInviteResult(new Dictionary<string, object> { { "didComplete", true } }));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,149 @@
+// Stand-in for Unity's engine itself (the engine is not here): the control surface that the player program and the tests use to run frames and give input.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        private static readonly List<GameObject> roots = new List<GameObject>();
+        private static string resourcesPath;
+        private static string persistentDataPath;
+
+        // The number of frames run since the start (or the last Reset).
+        public static int FrameCount
+        {
+            get { return Time.frameCount; }
+        }
+
+        // Where Resources.Load finds text assets (<path>.json, .txt or .bytes).
+        public static string ResourcesPath
+        {
+            get { return resourcesPath ?? (resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources")); }
+            set { resourcesPath = value; }
+        }
+
+        // What Application.persistentDataPath returns; PlayerPrefs are kept there.
+        public static string PersistentDataPath
+        {
+            get
+            {
+                if (persistentDataPath == null)
+                {
+                    persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N"));
+                }
+                Directory.CreateDirectory(persistentDataPath);
+                return persistentDataPath;
+            }
+            set
+            {
+                persistentDataPath = value;
+                PlayerPrefs.Unload();
+            }
+        }
+
+        // The live root objects of the scene, in the order they were made.
+        public static IEnumerable<GameObject> Roots
+        {
+            get
+            {
+                List<GameObject> result = new List<GameObject>();
+                foreach (GameObject go in roots)
+                {
+                    if (!go.destroyed)
+                    {
+                        result.Add(go);
+                    }
+                }
+                return result;
+            }
+        }
+
+        // Forgets every object, behaviour, coroutine and request; time back to 0, input cleared, PlayerPrefs reloaded from the file.
+        public static void Reset()
+        {
+            foreach (GameObject go in roots.ToArray())
+            {
+                MarkDestroyed(go);
+            }
+            roots.Clear();
+            Lifecycle.Reset();
+            Time.Reset();
+            Input.Reset();
+            Screen.Reset();
+            Application.Reset();
+            Resources.Reset();
+            Camera.Reset();
+            Collider2D.Reset();
+            PlayerPrefs.Unload();
+        }
+
+        // Runs one frame of 1/30 s game time: input, Start, Update, Invoke, coroutines, animations, LateUpdate, Destroy.
+        public static void Frame()
+        {
+            Time.BeginFrame();
+            Input.BeginFrame();
+            Lifecycle.RunFrame();
+        }
+
+        // Presses (or holds) the screen at this position during the next frame; released on the frame after, unless called again.
+        public static void Touch(Vector3 screenPosition)
+        {
+            Input.PressNext(screenPosition);
+        }
+
+        // Holds this key down during the next frame.
+        public static void Key(KeyCode key)
+        {
+            Input.KeyNext(key);
+        }
+
+        // Sends OnApplicationPause(paused) to every live MonoBehaviour, as Unity does when the app goes to the background and back.
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (GameObject go in Lifecycle.AllActive())
+            {
+                foreach (Component c in go.components.ToArray())
+                {
+                    MonoBehaviour b = c as MonoBehaviour;
+                    if (b != null && !b.destroyed && b.awoken)
+                    {
+                        Lifecycle.CallByName(b, "OnApplicationPause", paused);
+                    }
+                }
+            }
+        }
+
+        internal static void AddRoot(GameObject go)
+        {
+            if (!roots.Contains(go))
+            {
+                roots.Add(go);
+            }
+        }
+
+        internal static void RemoveRoot(GameObject go)
+        {
+            roots.Remove(go);
+        }
+
+        internal static void ScheduleDestroy(Object target, float delay)
+        {
+            Lifecycle.ScheduleDestroy(target, delay);
+        }
+
+        private static void MarkDestroyed(GameObject go)
+        {
+            go.destroyed = true;
+            foreach (Component c in go.components)
+            {
+                c.destroyed = true;
+            }
+            foreach (Transform child in go.transformComponent.children)
+            {
+                MarkDestroyed(child.gameObject);
+            }
+        }
+    }
+}
