@@ -42,7 +42,7 @@ namespace Welnevan.Controller.Services.Game
             GameId = Guid.NewGuid().ToString();
             Model = new BoardModel(board.BoardData,
                                    CalculateDimension(board.BoardData),
-                                   ApplicationServices);
+                                   ApplicationServices, true);
             View = new BoardView(gameView,
                                  CalculateGameRect(gameView.GetGameRectAnchors(),
                                                    new Vector2()),

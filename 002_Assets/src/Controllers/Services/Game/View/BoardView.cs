@@ -17,7 +17,6 @@ using Welnevan.Controller.Utils;
 using Welnevan.Controller.Utils.Locker;
 using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
-using Welnevan.Model.Identification;
 using Welnevan.View;
 using UnityEngine;
 
@@ -190,7 +189,7 @@ namespace Welnevan.Controller.Services.Game.View
 
         private void OnPopupChanged(PopupChangeEvent e)
         {
-            isPopupActive = e.type != PopupChangeEvent.Type.OPEN;
+            isPopupActive = e.type != PopupType.NONE;
         }
 
         private void PlayScoreSound(string color, float delay)

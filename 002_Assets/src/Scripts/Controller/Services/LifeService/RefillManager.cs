@@ -25,7 +25,7 @@ namespace Welnevan.Controller.Services.LifeService
             Services = services;
         }
 
-        public event Action<long> OnRefillTimeChanged;
+        public event Action<long> OnTimeChanged;
 
         public void OnGameStateSet()
         {
@@ -65,7 +65,7 @@ namespace Welnevan.Controller.Services.LifeService
         private void CheckRefill()
         {
             CalculateRefillIfLoaded();
-            if (OnRefillTimeChanged != null) OnRefillTimeChanged(parameters.refillDuration - (TimeService.Time - stats.lastRefillTime));
+            if (OnTimeChanged != null) OnTimeChanged(parameters.refillDuration - (TimeService.Time - stats.lastRefillTime));
             time = 1f;
         }
 

@@ -10,6 +10,7 @@ using Welnevan.Controller.Services.Game.Controller.MovesNeeded;
 using Welnevan.Controller.Services.Game.Controller.Sound;
 using Welnevan.Controller.Services.Game.Controller.Target;
 using Welnevan.Controller.Services.Game.Controller.Finish;
+using Welnevan.Controller.Services.Game.View.Hit;
 using Welnevan.Controller.Services.GameStateService;
 using Welnevan.Controller.Services.SettingsService;
 using Welnevan.Controller.Utils;

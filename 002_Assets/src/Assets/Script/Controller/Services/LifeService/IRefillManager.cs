@@ -4,7 +4,7 @@ using Welnevan.Controller.Services.Game.Controller;
 
 namespace Welnevan.Controller.Services.LifeService {
     public interface IRefillManager : Updatable {
-        event Action<long> OnRefillTimeChanged;
+        event Action<long> OnTimeChanged;
 
         void OnSettingsSet();
 

@@ -1,4 +1,3 @@
-using Welnevan.Controller.Config;
 
 namespace Welnevan.Controller.Services.AudioService
 {

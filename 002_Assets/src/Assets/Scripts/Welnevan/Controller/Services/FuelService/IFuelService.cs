@@ -4,7 +4,7 @@ namespace Welnevan.Controller.Services.FuelService
 {
     public interface IFuelService : Updatable
     {
-        IRefiller Refiller { get; }
+        LifeService.IRefillManager Refiller { get; }
         bool HasFuel();
         bool IsFull();
         void UseFuel();

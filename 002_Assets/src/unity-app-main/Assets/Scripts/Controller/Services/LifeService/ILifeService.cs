@@ -6,7 +6,7 @@ namespace Welnevan.Controller.Services.LifeService
     {
         #region PROPS
 
-        IRefiller RefillManager { get; }
+        IRefillManager RefillManager { get; }
 
         #endregion
         

@@ -109,9 +109,9 @@ namespace Welnevan.Controller.Services.GameStateService
         {
         }
 
-        public Services.PayerType GetPayerType()
+        public PayerType GetPayerType()
         {
-            return Services.PayerType.NonPayer;
+            return PayerType.NonPayer;
         }
 
         public void SetHappeningScore(int score, int position)

@@ -81,7 +81,7 @@ namespace Welnevan.Controller.Services.SettingsService
             var products = new List<PricelistProduct>(Content.PricelistPack);
             products.RemoveAll((PricelistProduct product) =>
             {
-                if((product.target == PayerType.NONE || product.target == type) && (level <= product.maxLevel && level >= product.minLevel))
+                if((product.target == PayerType.All || product.target == type) && (level <= product.maxLevel && level >= product.minLevel))
                     return false;
 
                 return true;

@@ -5,7 +5,12 @@ namespace Welnevan.Controller.Services.Game.View.Hit
     public enum HitType
     {
         Common,
-        Boost
+        Boost,
+        Source,
+        Cleared,
+        Destroyed,
+        SCORE,
+        NOSCORE
     }
     
     public interface IHit {

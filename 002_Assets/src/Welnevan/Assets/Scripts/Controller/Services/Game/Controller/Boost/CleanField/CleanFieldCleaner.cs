@@ -25,9 +25,9 @@ namespace Welnevan.Controller.Services.Game.Controller.Boost.CleanField
 		
 		public void Init()
 		{
-			SmogBehaviour = Model.SpecialController.GetBehaviour<ISmogBehaviour>();
-			StakeBehaviour = Model.SpecialController.GetBehaviour<IStakeBehaviour>();
-			SleepBehaviour = Model.SpecialController.GetBehaviour<ISleepBehaviour>();
+			SmogBehaviour = Model.BehaviourController.GetBehaviour<ISmogBehaviour>();
+			StakeBehaviour = Model.BehaviourController.GetBehaviour<IStakeBehaviour>();
+			SleepBehaviour = Model.BehaviourController.GetBehaviour<ISleepBehaviour>();
 			
 			if (Model.Data.Target.isSnow())
 			{

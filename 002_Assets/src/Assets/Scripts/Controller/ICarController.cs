@@ -1,0 +1,15 @@
+using System;
+using UnityEngine.Networking;
+using Welnevan.Controller.Services;
+
+namespace Welnevan.Controller
+{
+    public interface ICarController
+    {
+        ICarServices Services { get; }
+        Parameters Parameters { get; }
+        Config Config { get; }
+        string GetSource();
+        void Send(UnityWebRequest request, Action<string> onSuccess, Action<string> onError);
+    }
+}

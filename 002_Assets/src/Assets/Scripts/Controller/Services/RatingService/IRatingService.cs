@@ -1,0 +1,9 @@
+using Welnevan.Model.Game.Objects;
+
+namespace Welnevan.Controller.Services.RatingService
+{
+    public interface IRatingService
+    {
+        RatingLevel GetRatingLevel(Board board);
+    }
+}

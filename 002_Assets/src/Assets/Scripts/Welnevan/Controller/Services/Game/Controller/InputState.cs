@@ -1,0 +1,9 @@
+namespace Welnevan.Controller.Services.Game.Controller
+{
+    public enum InputState
+    {
+        Hit,
+        Move,
+        Release
+    }
+}
