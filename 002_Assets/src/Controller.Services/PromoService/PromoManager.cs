@@ -1,5 +1,4 @@
 using System;
-using Welnevan.Controller.Services.Game.ConfigPartProvider;
 using Welnevan.Controller.Services.Game.Controller;
 using Welnevan.Controller.Services.HttpService.Requests;
 using Welnevan.Model.Game.Objects;

@@ -22,6 +22,8 @@ namespace Welnevan.View
 
         void UpdateProgress(int value);
 
+        void SetMovesLeft(int value);
+
         void SetTotalProgress(int value);
 
         void IncreasePermanentProgress(int value);

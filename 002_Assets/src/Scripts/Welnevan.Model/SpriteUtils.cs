@@ -18,7 +18,7 @@ namespace Welnevan.Model
 
 		public static string GetTarpulinSprite(FieldColor tarpaulin)
 		{
-			if (tarpaulin == FieldColor.Black)
+			if (tarpaulin == FieldColor.None)
 			{
 				return "Tarpaulin/Tarpaulin";
 			}

@@ -2,9 +2,7 @@ using GameAnalyticsSDK;
 using Welnevan.Model;
 using System;
 using System.Linq;
-using Welnevan.Controller.Services.BoardService;
 using Welnevan.Controller.Services.PlayService;
-using Welnevan.Controller.Services.ProgressService;
 using Welnevan.Model.Game.Objects;
 using Welnevan.Model.Player;
 using Welnevan.View;
@@ -20,11 +18,11 @@ namespace Welnevan.Controller.Services.AnalyticsService
 
         public IAnalyticsHelper Helper { get; private set; }
 
-        readonly Controller.Parameters Parameters;
+        readonly HttpService.Parameters Parameters;
         private readonly bool Active;
         readonly IGameAnalyticsWrapper Wrapper;
 
-        public AnalyticsService(ICarServices services, Controller.Parameters parameters, IGameAnalyticsWrapper wrapper)
+        public AnalyticsService(ICarServices services, HttpService.Parameters parameters, IGameAnalyticsWrapper wrapper)
         {
             Parameters = parameters;
             Wrapper = wrapper;

@@ -7,6 +7,10 @@ namespace Welnevan.Controller.Services.HttpService.Requests
 		public const string Name = "discounts";
 
 		public string Discounts { get; set; }
+
+		public GetDiscountsRequest() : base(null, Name)
+		{
+		}
 		
 		public override void OnSuccess(string result)
 		{

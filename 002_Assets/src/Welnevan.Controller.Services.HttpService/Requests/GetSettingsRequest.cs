@@ -11,6 +11,13 @@ namespace Welnevan.Controller.Services.HttpService.Requests
 		public readonly int TestId;
 
 		public string Settings { get; set; }
+
+		public GetSettingsRequest(int testId, string locale, int version) : base(null, Name)
+		{
+			TestId = testId;
+			Locale = locale;
+			Version = version;
+		}
 		
 		public override void OnSuccess(string result)
 		{

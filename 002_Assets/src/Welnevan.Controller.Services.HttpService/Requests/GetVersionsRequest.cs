@@ -8,6 +8,10 @@ namespace Welnevan.Controller.Services.HttpService.Requests
 		public const string Name = "versions";
 
 		public Versions Versions { get; set; }
+
+		public GetVersionsRequest() : base(null, Name)
+		{
+		}
 		
 		public override void OnSuccess(string result)
 		{

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine.Networking;
 using Welnevan.Controller.Services;
+using Welnevan.Controller.Services.HttpService;
 
 namespace Welnevan.Controller
 {

@@ -5,6 +5,7 @@ using Welnevan.Model.Game.Objects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using AudioService = Welnevan.Controller.Services.AudioService;
 
 namespace Welnevan.View
 {

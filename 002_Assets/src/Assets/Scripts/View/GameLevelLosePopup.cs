@@ -1,6 +1,8 @@
 using Welnevan.Controller.Services;
 using Welnevan.Model;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
+using DataStoreService = Welnevan.Controller.Services.DataStoreService;
 
 namespace Welnevan.View
 {

@@ -5,6 +5,7 @@ using Welnevan.Model.Game.Objects;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View
 {

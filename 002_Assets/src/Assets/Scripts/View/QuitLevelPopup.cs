@@ -3,6 +3,7 @@ using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Model;
 using TMPro;
 using UnityEngine;
+using PlayService = Welnevan.Controller.Services.PlayService;
 
 namespace Welnevan.View
 {

@@ -5,6 +5,8 @@ using Welnevan.Model.Game.Objects;
 using UnityEngine;
 using UnityEngine.UI;
 using Welnevan.Controller.Services.EventService;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
+using DataStoreService = Welnevan.Controller.Services.DataStoreService;
 
 namespace Welnevan.View
 {

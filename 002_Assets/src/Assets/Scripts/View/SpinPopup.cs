@@ -10,6 +10,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
+using AudioService = Welnevan.Controller.Services.AudioService;
 
 namespace Welnevan.View
 {

@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using LayerService = Welnevan.Controller.Services.LayerService;
 
 namespace Welnevan.View
 {

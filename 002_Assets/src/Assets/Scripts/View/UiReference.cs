@@ -77,7 +77,15 @@ namespace Welnevan.View
 			Clown_Ribbon,
 			Joker_Ribbon,
 			IconMegaPolice,
-			IconFuel
+			IconFuel,
+			SOUND_ON,
+			SOUND_OFF,
+			MUSIC_ON,
+			MUSIC_OFF,
+			ButtonSound,
+			ButtonSoundOff,
+			ButtonMusic,
+			ButtonMusicOff
 		}
 
 		public UiTypeToSpriteDictionary UiTypeToSprite = new UiTypeToSpriteDictionary();

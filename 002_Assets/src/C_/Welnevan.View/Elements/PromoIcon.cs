@@ -2,6 +2,7 @@ using Welnevan.Controller.Services;
 using Welnevan.Controller.Utils;
 using Welnevan.Model.Game.Objects;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View.Elements
 {

@@ -4,6 +4,8 @@ using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Model;
 using UnityEngine;
 using UnityEngine.Events;
+using AudioService = Welnevan.Controller.Services.AudioService;
+using PlayService = Welnevan.Controller.Services.PlayService;
 
 namespace Welnevan.View.Elements
 {

@@ -5,6 +5,7 @@ using Amazon.CognitoSync.SyncManager;
 using Amazon.Runtime;
 using Amazon.Util;
 using UnityEngine;
+using Welnevan.Controller.Services.AwsService.Cognito;
 
 namespace Welnevan.Controller.Services.AwsService.Wrapper {
   public class AwsWrapper : MonoBehaviour, IAwsWrapper {

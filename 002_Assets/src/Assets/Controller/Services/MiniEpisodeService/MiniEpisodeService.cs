@@ -5,7 +5,6 @@ using Welnevan.Controller.Services.TimedEventService;
 using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using Welnevan.Model.Player;
-using Welnevan.View.UI.Layout;
 
 namespace Welnevan.Controller.Services.MiniEpisodeService
 {

@@ -54,7 +54,7 @@ namespace Welnevan.Controller.Services
     public interface ICarServices : IApplicationServices
     {
         ICarController Controller { get; }
-        Welnevan.Controller.Parameters Parameters { get; }
+        HttpService.Parameters Parameters { get; }
         ICarPopupService PopupService { get; }
         ICarViewService ViewService { get; }
         IInputService InputService { get; }

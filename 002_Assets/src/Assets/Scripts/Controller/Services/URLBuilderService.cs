@@ -51,9 +51,9 @@ namespace Welnevan.Controller.Services.URLBuilderService
 			return "player";
 		}
 
-		public bool IsCompressed()
+		public bool IsCompressed(IHttpRequest request)
 		{
-			return parameters.compression;
+			return parameters.compression && request is HttpService.Requests.GetSettingsRequest;
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using Welnevan.Controller.Enums;
 using Welnevan.Controller.Services;
 using Welnevan.View.Game.Background;
 using UnityEngine;

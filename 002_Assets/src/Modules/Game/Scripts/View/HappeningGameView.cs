@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Welnevan.Controller.Enums;
 using Welnevan.Controller.Services;
 using Welnevan.View.Game.Background;
 

@@ -1,5 +1,4 @@
 using Welnevan.Controller.Services.AnalyticsService;
-using Welnevan.Controller.Services.AnalyticsService.Helper;
 using Welnevan.Controller.Services.FacebookService;
 using Welnevan.Controller.Services.IapService.Factory;
 using Welnevan.Controller.Services.IapService.Factory.Wrapper;

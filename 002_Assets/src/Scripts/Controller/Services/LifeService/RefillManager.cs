@@ -1,5 +1,4 @@
 using System;
-using Welnevan.Controller.Managers;
 using Welnevan.Controller.Services.GameStateService;
 using Welnevan.Controller.Services.SettingsService;
 using Welnevan.Controller.Services.TimeService;

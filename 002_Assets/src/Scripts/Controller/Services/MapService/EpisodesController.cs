@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Welnevan.Controller.Services.TweenService;
+using Welnevan.Model;
 using Welnevan.Model.Game;
 using Welnevan.View;
 using Welnevan.View.Destructor;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Welnevan.Model.Player;
 using Welnevan.Model.Game;
 using Welnevan.Model;
-using ABTest;
 using Welnevan.Controller.Utils.Executor;
 using Welnevan.Controller.Utils;
 using Welnevan.View;
@@ -175,7 +174,7 @@ namespace Welnevan.Controller.Services.UpdateService
 
         void ShowConnect()
         {
-            Services.PopupService.ShowConnect(Services.UpdateService.DownloadVersionErrorCode == 500 ? ConnectPopupState.ShitHappens : ConnectPopupState.CouldNotConnect, Load);
+            Services.PopupService.ShowConnect(Services.UpdateService.DownloadVersionErrorCode == 500 ? ConnectPopupState.SERVER_MAINTENANCE : ConnectPopupState.DEFAULT, Load);
         }
     }
 }

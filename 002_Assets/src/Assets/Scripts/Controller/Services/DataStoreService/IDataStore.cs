@@ -1,6 +1,5 @@
 using Welnevan.Controller.Utils.Json;
 using Welnevan.Model;
-using Welnevan.Model.Web;
 using System.IO;
 
 namespace Welnevan.Controller.Services.DataStoreService {

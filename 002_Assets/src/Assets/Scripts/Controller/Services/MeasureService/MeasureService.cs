@@ -38,7 +38,7 @@ namespace Welnevan.Controller.Services.MeasureService
 
 		public void Start(MeasureType measureType)
 		{
-			if (source == MeasureSource.NONE)
+			if (source == MeasureSource.None)
 				return;
 			
 			if (!MeasureTypeToMiliseconds.ContainsKey(measureType))
@@ -47,7 +47,7 @@ namespace Welnevan.Controller.Services.MeasureService
 
 		public void Finish(MeasureType measureType, bool result = true)
 		{
-			if (source == MeasureSource.NONE)
+			if (source == MeasureSource.None)
 				return;
 			
 			if (MeasureTypeToMiliseconds.ContainsKey(measureType))

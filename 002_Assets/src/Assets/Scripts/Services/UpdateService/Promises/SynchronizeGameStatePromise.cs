@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Welnevan.Controller.Services.AwsService.Handlers;
 using Welnevan.Controller.Utils;
 using Welnevan.Controller.Utils.Executor;
 using Welnevan.Model;

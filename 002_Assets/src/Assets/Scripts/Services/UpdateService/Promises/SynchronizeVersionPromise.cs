@@ -1,5 +1,4 @@
 using System;
-using Welnevan.Controller.Services.AwsService.Handlers;
 using Welnevan.Controller.Utils.Executor;
 
 namespace Welnevan.Controller.Services.UpdateService.Promises {

@@ -6,6 +6,7 @@ using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using UnityEngine;
 using UnityEngine.Events;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View
 {

@@ -1,6 +1,5 @@
 using GameAnalyticsSDK;
 using HUF.Analytics.API;
-using Welnevan.Utils.Classes;
 
 namespace Welnevan.Controller.Services.AnalyticsService
 {

@@ -18,11 +18,11 @@ namespace Welnevan.Controller.Services.URLBuilderService
         {
             if (request is IDevRequest && Services.Parameters.release)
             {
-                return ((IDevRequest) request).CreatePath(Services);
+                return ((IDevRequest) request).CreatePath(Services.Parameters);
             }
             if (request is IExtendedRequest)
             {
-                return ((IExtendedRequest)request).CreatePath(Services);
+                return ((IExtendedRequest)request).CreatePath(Services.Parameters);
             }
             return UrlBuilderUtils.ToDevString(request, Services.Parameters.cluster);
         }

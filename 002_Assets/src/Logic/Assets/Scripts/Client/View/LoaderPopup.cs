@@ -7,6 +7,7 @@ using Welnevan.Controller.Services.TweenService;
 using Welnevan.Controller.Services.FacebookService;
 using Welnevan.Controller.Services.MeasureService;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View
 {

@@ -6,6 +6,7 @@ using Welnevan.Model.Contest;
 using Welnevan.Controller.Services;
 using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Controller.Utils;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View
 {

@@ -8,6 +8,7 @@ using Welnevan.Model.Game.Objects;
 using Welnevan.Controller.Services;
 using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Controller.Utils;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View
 {

@@ -1,6 +1,5 @@
 using Welnevan.Controller.Services.Game.Controller.MovesNeeded;
 using Welnevan.Controller.Services.Game.Model;
-using Welnevan.Controller.Services.LocalizationService;
 using Welnevan.Controller.Services.TweenService;
 using Welnevan.Controller.Utils;
 using Welnevan.Controller.Utils.Pool;

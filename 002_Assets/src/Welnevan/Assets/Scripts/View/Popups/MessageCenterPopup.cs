@@ -6,6 +6,8 @@ using Welnevan.Model.Social;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
+using DataStoreService = Welnevan.Controller.Services.DataStoreService;
 
 namespace Welnevan.View
 {

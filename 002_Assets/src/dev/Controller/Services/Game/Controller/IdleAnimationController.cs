@@ -5,6 +5,7 @@ using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Model;
 using Welnevan.View;
 using UnityEngine;
+using Welnevan.Utils;
 
 namespace Welnevan.Controller.Services.Game.Controller
 {

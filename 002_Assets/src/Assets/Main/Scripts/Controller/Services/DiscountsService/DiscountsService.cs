@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using HintOS;
 using Welnevan.Model.Game;
 using Welnevan.Model.Game.Objects;
 

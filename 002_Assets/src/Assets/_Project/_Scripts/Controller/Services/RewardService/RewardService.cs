@@ -24,7 +24,7 @@ namespace Welnevan.Controller.Services.RewardService
 
         public void AddSpinReward(SpinReward reward, SpinResult result)
         {
-            int count = (result == SpinResult.NORMAL) ? reward.quantity : reward.quantity * 2;
+            int count = (result == SpinResult.Default) ? reward.quantity : reward.quantity * 2;
             AddItem(reward.Type, count, GaItemType.Spin, "Spin");
         }
 

@@ -86,7 +86,7 @@ namespace Welnevan.Controller.Services.Game.Controller {
             
             View.SpawnCar();
 
-            Model.EventService.PlayerInput(Model.BoostController.IsActive ? PlayerInputType.AUTO_SPAWN : PlayerInputType.SPAWN, point);
+            Model.EventService.PlayerInput(Model.BoostController.IsActive ? PlayerInputType.BOOST : PlayerInputType.DEFAULT, point);
 
             carToSpawn = Model.ColorController.Get();
             Model.FlyAnimationController.AnimateCar(View.PositionProvider.GetPosition(point), carToSpawn.Asset, OnAnimationFinished);
@@ -123,7 +123,7 @@ namespace Welnevan.Controller.Services.Game.Controller {
                 ObjectId = car.Id,
                 Direction = Model.ArrowModule.GetDirection(position)
             };
-            data.setType(car.type == BoostType.POLICE || car.type == BoostType.MEGAPOLICE ? FIELDS.POLICE : FIELDS.DYNAMIC);
+            data.setType(car.type == BoostType.POLICE || car.type == BoostType.MEGAPOLICE ? FIELDS.Police : FIELDS.Car);
             return data;
         }
 

@@ -30,19 +30,19 @@ namespace Welnevan.Controller.Services.ProcessService.Processes.Rewind
 
 		private void SetProcess(IBoardModel model, IBoardView view)
 		{
-			if (model.Data.Target.isSnow())
+			if (model.Target.isSnow())
 			{
 				SubProcess = new CreateSnowProcess(model, view);
 			}
-			else if (model.Data.Target.isGrass())
+			else if (model.Target.isGrass())
 			{
 				SubProcess = new RemoveGrassProcess(model, view);
 			}
-            else if (model.Data.Target.isWreck())
+            else if (model.Target.isWreck())
             {
                 SubProcess = new CreateWreckProcess(model, view);
             }
-			else if (model.Data.Target.isChopper())
+			else if (model.Target.isChopper())
 			{
 				SubProcess = new RewindChoppersProcess(model, view);
 			}

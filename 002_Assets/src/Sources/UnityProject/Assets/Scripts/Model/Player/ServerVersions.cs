@@ -1,10 +1,3 @@
-using WelnevanCommon.Model;
-using WelnevanCommon.Model.ClickerConfig;
-using WelnevanCommon.Model.Updateable;
-using Welnevan.Controller.Services.ClickerConfigService;
-using Welnevan.Model.ClickerConfig;
-using Welnevan.Model.Materials;
-using Facebook.MiniJSON;
 using Welnevan.Model.Game;
 using Welnevan.Controller.Services;
 

@@ -1,4 +1,3 @@
-using Welnevan.Controller.Services.AnalyticsService.Helper;
 using Welnevan.Controller.Services.IapService.Factory.Wrapper;
 using Welnevan.Model.Game.Objects;
 using System;

@@ -6,6 +6,7 @@ using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using TMPro;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View
 {

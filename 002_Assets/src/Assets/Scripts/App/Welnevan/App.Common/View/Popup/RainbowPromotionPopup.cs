@@ -4,6 +4,7 @@ using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View
 {

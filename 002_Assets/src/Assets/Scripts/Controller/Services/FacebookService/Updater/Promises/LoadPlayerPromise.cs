@@ -1,7 +1,6 @@
 using Welnevan.Controller.Utils.Executor;
 using System;
 using Facebook.Unity;
-using Welnevan.Model.Ranking;
 namespace Welnevan.Controller.Services.FacebookService.Updater.Promises
 {
     public class LoadPlayerPromise : Promise

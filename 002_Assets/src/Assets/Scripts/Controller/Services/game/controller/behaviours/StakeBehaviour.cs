@@ -77,7 +77,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Behaviours {
             for(int i = 0; i < e.list.Count; i++) {
                 List<IFieldModel> list = this.model.FinderModule.FindNeighbours(e.list[i].Position, this.IsStake);
                 for(int j = 0; j < list.Count; j++) {
-                    if(CarColorTypes.NONE == list[j].Color || list[j].Color == e.list[i].Color) {
+                    if(FieldColor.None == list[j].Color || list[j].Color == e.list[i].Color) {
                         this.HelperSet.Add(list[j]);
                     }
                 }

@@ -14,7 +14,7 @@ using Welnevan.Controller.Utils;
 using Welnevan.Model;
 using Welnevan.Model.Tutorial;
 using Welnevan.View;
-using Welnevan.View.CarView;
+using static Welnevan.View.CarView;
 
 
 namespace Welnevan.Controller.Services.Game.Controller.Behaviours {

@@ -4,6 +4,8 @@ using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Model;
 using TMPro;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
+using DataStoreService = Welnevan.Controller.Services.DataStoreService;
 
 namespace Welnevan.View
 {

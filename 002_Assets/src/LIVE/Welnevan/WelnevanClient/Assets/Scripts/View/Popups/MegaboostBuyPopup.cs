@@ -8,6 +8,7 @@ using Welnevan.Controller.Services.FunnelService.Funnels;
 using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
 
 namespace Welnevan.View
 {

@@ -8,6 +8,8 @@ using Welnevan.Controller.Utils;
 using Welnevan.Model;
 using TMPro;
 using UnityEngine;
+using AnalyticsService = Welnevan.Controller.Services.AnalyticsService;
+using DataStoreService = Welnevan.Controller.Services.DataStoreService;
 
 namespace Welnevan.View
 {

@@ -2,6 +2,7 @@ using Welnevan.Controller.Services;
 using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using System;
+using GameStateService = Welnevan.Controller.Services.GameStateService;
 
 namespace Welnevan.View
 {

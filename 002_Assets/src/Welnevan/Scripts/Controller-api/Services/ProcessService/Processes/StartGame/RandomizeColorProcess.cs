@@ -6,6 +6,7 @@ using Welnevan.Controller.Utils;
 using Welnevan.Model;
 using Welnevan.Model.Game.Board;
 using Welnevan.Model.Game.Objects;
+using Welnevan.Utils;
 
 namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.PreEntry
 {

@@ -12,7 +12,8 @@ using Welnevan.Controller.Utils;
 using Welnevan.Model;
 using Welnevan.Model.Tutorial;
 using Welnevan.View;
-using Welnevan.View.CarView;
+using static Welnevan.View.CarView;
+using Welnevan.Utils;
 
 
 namespace Welnevan.Controller.Services.Game.Controller.Behaviours {

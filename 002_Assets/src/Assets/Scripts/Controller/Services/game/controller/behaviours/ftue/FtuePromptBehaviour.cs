@@ -10,12 +10,13 @@ using Welnevan.Controller.Utils;
 using Welnevan.Model;
 using Welnevan.Model.Tutorial;
 using Welnevan.View;
-using Welnevan.View.CarView;
+using static Welnevan.View.CarView;
 
 
 using Welnevan.Controller.Services.EventService;
 using Welnevan.Controller.Services.LayerService;
 using Welnevan.Controller.Services.TutorialService;
+using Welnevan.Utils;
 namespace Welnevan.Controller.Services.Game.Controller.Behaviours {
     public class FtuePromptBehaviour : IBehaviour {
         public const float handDelay = 3f;

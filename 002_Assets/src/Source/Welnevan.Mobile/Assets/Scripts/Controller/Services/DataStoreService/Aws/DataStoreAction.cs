@@ -1,4 +1,3 @@
-using Welnevan.Controller.Services.AwsFirehoseService;
 using Welnevan.Model;
 
 namespace Welnevan.Controller.Services.DataStoreService

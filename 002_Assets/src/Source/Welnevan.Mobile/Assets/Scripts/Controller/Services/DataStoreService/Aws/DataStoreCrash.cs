@@ -1,4 +1,3 @@
-using Welnevan.Controller.Services.AwsFirehoseService;
 
 namespace Welnevan.Controller.Services.DataStoreService
 {

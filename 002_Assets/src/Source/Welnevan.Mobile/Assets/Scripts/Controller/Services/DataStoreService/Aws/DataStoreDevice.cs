@@ -1,4 +1,3 @@
-using Welnevan.Controller.Services.AwsFirehoseService;
 using UnityEngine;
 
 namespace Welnevan.Controller.Services.DataStoreService

@@ -8,7 +8,7 @@ using Welnevan.Controller.Services.TutorialService;
 using Welnevan.Controller.Utils;
 using Welnevan.Model.Tutorial;
 using Welnevan.View;
-using Welnevan.View.CarView;
+using static Welnevan.View.CarView;
 using UnityEngine;
 
 namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.PostEntry.Tutorial

@@ -29,7 +29,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Boost.CleanField
 			StakeBehaviour = Model.BehaviourController.GetBehaviour<IStakeBehaviour>();
 			SleepBehaviour = Model.BehaviourController.GetBehaviour<ISleepBehaviour>();
 			
-			if (Model.Data.Target.isSnow())
+			if (Model.Target.isSnow())
 			{
 				SnowStrategy = Model.TargetController.Strategy as ISnowTargetStrategy;
 			}

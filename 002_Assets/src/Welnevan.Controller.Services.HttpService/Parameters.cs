@@ -1,4 +1,4 @@
-namespace Welnevan.Controller
+namespace Welnevan.Controller.Services.HttpService
 {
     /// <summary>
     /// The launch configuration of the game: where its servers are and which keys it uses.

@@ -1,4 +1,4 @@
-namespace Welnevan.Controller
+namespace Welnevan.Controller.Services.HttpService
 {
     /// <summary>The part of the launch configuration that the game and the level editor share: the REST API.</summary>
     public class ParametersBase

@@ -1,0 +1,192 @@
+using System.Collections.Generic;
+using Welnevan.Controller.Services;
+using Welnevan.Model;
+using Welnevan.View.Elements;
+using UnityEngine;
+
+namespace Welnevan.View
+{
+	/// <summary>
+	/// The HUD that stays over the map and the game: the top bar (coins, hearts, fuel), the settings
+	/// button and ring, the icons in the left and right containers, the throbber, and the blend that
+	/// darkens what lies behind a popup. The view service shows the elements a view names in its
+	/// ViewVisibleElements attribute and hides the others.
+	/// </summary>
+	public class CarView : BaseGui, ICarView
+	{
+		public enum SettingsMode
+		{
+			DEFAULT,
+			TUTORIAL
+		}
+
+		public const string GUI = "CarView";
+
+		private const float IconSpacing = 110f;
+
+		private readonly ICarServices Services;
+		private readonly GameObject Blend;
+		private readonly List<ICarViewElement> elements = new List<ICarViewElement>();
+
+		private HeartComponent heart;
+
+		public SettingsMode Mode { get; private set; }
+		public IThrobber Throbber { get; private set; }
+		public ICarViewElement TopCoin { get; private set; }
+		public ISettingsRingButton SettingsRingButton { get; private set; }
+		public ISpinIcon SpinIcon { get; private set; }
+		public IKeyIcon KeyIcon { get; private set; }
+		public IStarRaceIcon StarRaceIcon { get; private set; }
+		public ITopFuel TopFuel { get; private set; }
+		public Transform LeftIconContainer { get; private set; }
+		public Transform RightIconContainer { get; private set; }
+
+		/// <summary>The colour of the blend as last shown (alpha first in ShowBlend's order).</summary>
+		public Color BlendColor { get; private set; }
+
+		public bool IsBlendShown
+		{
+			get { return Blend.activeSelf; }
+		}
+
+		public IList<ICarViewElement> Elements
+		{
+			get { return elements; }
+		}
+
+		public CarView(ICarServices services) : base(services.AudioService)
+		{
+			Services = services;
+			Mode = SettingsMode.DEFAULT;
+
+			go = Services.PrefabFactoryService.Create(GUI);
+			go.transform.SetParent(Services.LayerService.GetCanvas(), false);
+
+			Blend = getChild("Blend").gameObject;
+			Blend.SetActive(false);
+			LeftIconContainer = getChild("LeftIconContainer");
+			RightIconContainer = getChild("RightIconContainer");
+
+			CreateElements();
+		}
+
+		public void SetSettingsMode(SettingsMode mode)
+		{
+			Mode = mode;
+			if (mode == SettingsMode.TUTORIAL)
+			{
+				SettingsRingButton.Disable();
+				heart.DisableButtons();
+			}
+			else
+			{
+				SettingsRingButton.Enable();
+				heart.EnableButtons();
+			}
+		}
+
+		public void ShowBlend(float a = 0.4f, float r = 0.0f, float g = 0.0f, float b = 0.0f)
+		{
+			BlendColor = new Color(r, g, b, a);
+			Blend.SetActive(true);
+			Blend.transform.SetAsLastSibling();
+		}
+
+		public void HideBlend()
+		{
+			Blend.SetActive(false);
+			Blend.transform.SetAsFirstSibling();
+		}
+
+		public void RebuildLeftContainerLayout()
+		{
+			RebuildLayout(LeftIconContainer);
+		}
+
+		public void RebuildRightContainerLayout()
+		{
+			RebuildLayout(RightIconContainer);
+		}
+
+		public override void Destroy()
+		{
+			heart.Destroy();
+			base.Destroy();
+		}
+
+		private void CreateElements()
+		{
+			var topBar = new PrefabElement(Services, ElementNames.TopBar, PrefabUtils.TOP_BAR, go.transform);
+			heart = new HeartComponent(Services, topBar.GO.transform.Find("Heart").gameObject);
+			heart.Init();
+
+			TopCoin = new PrefabElement(Services, ElementNames.TopCoin, PrefabUtils.COIN_TOP, go.transform);
+			var topFuel = new PrefabElement(Services, "TopFuel", "FuelTop", go.transform);
+			TopFuel = topFuel;
+			Throbber = new Throbber(Services, Blend);
+			SettingsRingButton = new SettingsRingButton(Services);
+			SpinIcon = new SpinIcon(Services);
+			KeyIcon = new KeyIcon(Services);
+			StarRaceIcon = new StarRaceIcon(Services);
+
+			elements.Add(topBar);
+			elements.Add(TopCoin);
+			elements.Add(topFuel);
+			elements.Add(Throbber);
+			elements.Add(SettingsRingButton);
+			elements.Add(new SettingsButton(Services));
+			elements.Add(new PrefabElement(Services, ElementNames.MiniEpisodeTopBar, PrefabUtils.TOP_BAR_MINIEPISODE, go.transform));
+			elements.Add(SpinIcon);
+			elements.Add(KeyIcon);
+			elements.Add(StarRaceIcon);
+			elements.Add(new PromoIcon(Services));
+			elements.Add(new HappeningIcon(Services));
+			elements.Add(new MiniEpisodeIcon(Services));
+			elements.Add(new FreeBoostIcon(Services));
+			elements.Add(new MegaboostIcon(Services));
+			elements.Add(new InviteIcon(Services));
+			elements.Add(new FacebookInviteIcon(Services));
+		}
+
+		// Stacks the active icons of a container from its top down, as its vertical layout group did.
+		private static void RebuildLayout(Transform container)
+		{
+			int index = 0;
+			foreach (Transform child in container)
+			{
+				if (!child.gameObject.activeSelf)
+				{
+					continue;
+				}
+
+				child.localPosition = new Vector3(0f, -IconSpacing * index, 0f);
+				++index;
+			}
+		}
+
+		/// <summary>An element that is a prefab alone: made under the HUD at first and shown or hidden.</summary>
+		private class PrefabElement : ICarViewElement, ITopFuel
+		{
+			public string Name { get; private set; }
+			public GameObject GO { get; private set; }
+
+			public PrefabElement(ICarServices services, string name, string prefab, Transform parent)
+			{
+				Name = name;
+				GO = services.PrefabFactoryService.Create(prefab);
+				GO.transform.SetParent(parent, false);
+				GO.SetActive(false);
+			}
+
+			public void Show()
+			{
+				GO.SetActive(true);
+			}
+
+			public void Hide()
+			{
+				GO.SetActive(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Welnevan.Model
+{
+	public enum BoostEventType
+	{
+		Choose,
+		ChooseEmpty,
+		Cancel
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevan.View
+{
+	/// <summary>The game view of a mini episode level.</summary>
+	public interface IMiniEpisodeGameView : IGameView
+	{
+	}
+}
