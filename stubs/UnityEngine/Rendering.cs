@@ -64,6 +64,8 @@ namespace UnityEngine
         public bool flipX { get; set; }
 
         public bool flipY { get; set; }
+
+        public Color color { get; set; } = Color.white;
     }
 
     public sealed class Shader : Object

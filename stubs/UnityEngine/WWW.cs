@@ -145,6 +145,16 @@ namespace UnityEngine
             }
         }
 
+        // A placeholder clip named after the file asked for; null until the download is done well.
+        public AudioClip GetAudioClip()
+        {
+            if (!job.done || job.Error != null)
+            {
+                return null;
+            }
+            return new AudioClip(Assets.LastSegment(url ?? ""));
+        }
+
         public void Dispose()
         {
         }

@@ -44,6 +44,15 @@ namespace Welnevan.Controller
         private void Update()
         {
             carServices.Update(Time.deltaTime);
+            if (Input.GetKeyDown(KeyCode.Escape))
+            {
+                carServices.BackPressed();
+            }
+        }
+
+        private void OnApplicationPause(bool paused)
+        {
+            carServices.ApplicationPause(paused);
         }
 
         public string GetSource()

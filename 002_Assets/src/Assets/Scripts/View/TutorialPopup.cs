@@ -1,4 +1,3 @@
-using Assets.Scripts.View;
 using Welnevan.Controller.Services;
 using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Controller.Services.FacebookService;

@@ -85,7 +85,11 @@ namespace Welnevan.View
 			ButtonSound,
 			ButtonSoundOff,
 			ButtonMusic,
-			ButtonMusicOff
+			ButtonMusicOff,
+			STAR_SPRITE_GOLD_ON,
+			STAR_SPRITE_GOLD_OFF,
+			STAR_SPRITE_SILVER_ON,
+			STAR_SPRITE_SILVER_OFF
 		}
 
 		public UiTypeToSpriteDictionary UiTypeToSprite = new UiTypeToSpriteDictionary();

@@ -37,7 +37,7 @@ namespace Welnevan.Controller.Services.AnimationService
         /// <param name="clipName">Clip name.</param>
         /// <param name="onComplete">On complete.</param>
         /// <param name="percent">1 is last frame. </param>
-        public void SetCallback(string clipName, Action<GameObject> onComplete, float percent)
+        public void SetCallback(string clipName, Action<GameObject> onComplete, float percent = LastFrame)
         {
             this.onComplete = onComplete;
             clip = FindAnimationClip(clipName, GetAnimator().runtimeAnimatorController.animationClips);

@@ -87,6 +87,7 @@ namespace Welnevan.Controller.Services
     public class CarServices : ICarServices
     {
         private readonly List<Updatable> updatables = new List<Updatable>();
+        private readonly AppStateService.AppStateService appStateService;
 
         public ICarController Controller { get; private set; }
         public HttpService.Parameters Parameters { get; private set; }
@@ -185,12 +186,12 @@ namespace Welnevan.Controller.Services
             TimeService = new TimeService.TimeService(this);
             PlayerPrefsService = new PlayerPrefsService();
             Currency = new CurrencyService(PlayerPrefsService);
-            AppStateService = new AppStateService.AppStateService(this);
+            AppStateService = appStateService = new AppStateService.AppStateService(this);
             BackService = new BackService.BackService(this);
             TickerService = new TickerService(TimeService);
 
             PrefabFactoryService = new PrefabFactoryService.PrefabFactoryService(this);
-            LayerService = new LayerService.LayerService(this);
+            LayerService = new LayerService.LayerService();
             AnimationFactoryService = new AnimationFactoryService.AnimationFactoryService();
             TweenService = Add(new CarTweenService(AnimationFactoryService));
             PoolService = new PoolService.PoolService(PrefabFactoryService);
@@ -209,6 +210,7 @@ namespace Welnevan.Controller.Services
             AnalyticsService = new AnalyticsService.AnalyticsService(this, Parameters, new GameAnalyticsWrapper(Application.version));
             AbTestService = new AbTestService.AbTestService(this);
             FlyerService = new FlyerService.FlyerService(this);
+            FlyerService.Init();
             DataStoreService = new DataStoreService.DataStoreService(this);
             AwsService = new AwsService.AwsService(this);
             AwsFirehoseService = new AwsFirehoseService(this, new AwsFirehoseWrapper());
@@ -251,7 +253,7 @@ namespace Welnevan.Controller.Services
             TutorialService = new TutorialService.TutorialService(this);
 
             GeastureService = new GeastureService.GeastureService(GeastureDetectorFactory.CreateGeastureDetector());
-            InputService = new InputService.InputService(this);
+            InputService = new InputService.InputService();
             ProcessService = new ProcessService.ProcessService(this, new CarProcessProvider(this));
             GameService = Add(new GameService(this, CameraUtils.main, OnGameQuit));
             SlotFactory = new SlotFactory.SlotFactory(this);
@@ -271,6 +273,16 @@ namespace Welnevan.Controller.Services
             InputService.Update();
             GeastureService.Update();
             TickerService.Tick();
+        }
+
+        public void ApplicationPause(bool paused)
+        {
+            appStateService.ApplicationPause(paused);
+        }
+
+        public void BackPressed()
+        {
+            appStateService.BackPressed();
         }
 
         private T Add<T>(T service) where T : Updatable

@@ -1,7 +1,7 @@
 using System;
 using Welnevan.Controller.Services.AnimationFactoryService;
 using Welnevan.Controller.Utils.Pool;
-using Welnevan.View.AnimationReference;
+using static Welnevan.View.AnimationReference;
 using UnityEngine;
 
 namespace Welnevan.Controller.Services.TweenService

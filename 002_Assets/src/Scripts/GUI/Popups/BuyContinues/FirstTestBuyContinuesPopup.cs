@@ -41,6 +41,23 @@ namespace Welnevan.View
 
         public GameObject GO { get { return go; } }
 
+        public FirstTestBuyContinuesPopup(ICarServices services) : base(services.AudioService)
+        {
+            Services = services;
+            go = Services.PrefabFactoryService.Create(GUI);
+
+            Slots = new List<IFirstTestBuyContinuesSlot>();
+            RewardCountToParent = new Dictionary<int, string[]>
+            {
+                { 1, new[] { "MainWindow/Container/OneReward/Slot1" } },
+                { 2, new[] { "MainWindow/Container/TwoRewards/Slot1", "MainWindow/Container/TwoRewards/Slot2" } },
+                { 3, new[] { "MainWindow/Container/ThreeRewards/Slot1", "MainWindow/Container/ThreeRewards/Slot2", "MainWindow/Container/ThreeRewards/Slot3" } }
+            };
+
+            CreateSlots();
+            AddListeners();
+        }
+
         public FirstTestBuyContinuesPopup Build()
         {
             Services.EventService.PopupChanged(PopupType.CONTINUES);

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.LocalStorage;
+using Welnevan.Controller.Services.RatingService;
 using Welnevan.Model.Game.Objects;
 using Welnevan.Model.Player;
+using Welnevan.Utils;
 
 namespace Welnevan.Controller.Services.PlayService.Provider
 {

@@ -10,6 +10,7 @@ namespace Welnevan.Controller.Services.MegaBoostService
         ITimedEventManager<Megaboost> Manager { get; }
         IFreeBoostPlayer Player { get; }
         IFreeBoostActiveManager ActiveManager { get; }
+        void Refresh();
         Megaboost GetMegaboost();
         void Buy(Megaboost megaboost);
         void OnProposeShowed();

@@ -5,5 +5,6 @@ namespace Welnevan.Controller.Services.RatingService
     public interface IRatingService
     {
         RatingLevel GetRatingLevel(Board board);
+        float GetSeedRating(int board, string seed);
     }
 }

@@ -1,6 +1,5 @@
 using Welnevan.Controller.Services;
 using Welnevan.View.Game.RibbonAnimator;
-using Welnevan.Model.Settings;
 using Welnevan.Model.Game.Objects;
 using Welnevan.View.Game.MovesLeftAnimator;
 using UnityEngine;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace Welnevan.View
 {
-	public abstract class OldPromotionSlot : BaseGui
+	public abstract class OldPromotionSlot : BaseGui, Destroyable
 	{
 		private readonly ICarServices Services;
 		private readonly Reward Reward;

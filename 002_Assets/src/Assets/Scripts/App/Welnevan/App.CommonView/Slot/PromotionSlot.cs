@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Welnevan.View
 {
-	public abstract class PromotionSlot : BaseGui
+	public abstract class PromotionSlot : BaseGui, Destroyable
 	{
 		private readonly ICarServices Services;
 		private readonly Reward Reward;

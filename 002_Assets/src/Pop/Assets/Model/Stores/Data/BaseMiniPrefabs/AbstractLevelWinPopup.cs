@@ -4,11 +4,9 @@ using Welnevan.Controller.Services;
 using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Controller.Services.AudioService;
 using Welnevan.Controller.Services.DataStoreService;
-using Welnevan.Controller.Services.TranslationService;
 using Welnevan.Controller.Services.TweenService;
 using Welnevan.Controller.Utils;
 using Welnevan.Model;
-using Welnevan.Model.Game.Data;
 using Welnevan.Model.Game.Objects;
 using TMPro;
 using UnityEngine;
@@ -40,6 +38,15 @@ namespace Welnevan.View
         private int score;
         private ITween starTween;
 
+        protected AbstractLevelWinPopup(ICarServices services, string gui) : base(services.AudioService)
+        {
+            Services = services;
+            Tweens = new List<ITween>();
+            StarClips = new List<string> { AudioList.star_1, AudioList.star_2, AudioList.star_3 };
+
+            go = Services.PrefabFactoryService.Create(gui);
+        }
+
         public GameObject GO
         {
             get { return go;}
@@ -61,7 +68,7 @@ namespace Welnevan.View
             action = ClickAction.Default;
 
             SetTexts();
-            starTween = Services.TweenService.CallOnFrame(frames:5, action:SetStarTriggers);
+            starTween = Services.TweenService.CallOnFrame(5, SetStarTriggers);
             enableButtons();
 
             Services.GameService.DestroyActiveGame();
@@ -71,7 +78,7 @@ namespace Welnevan.View
         private void AddListeners()
         {
             FxComponent fxComponent = go.GetComponent<FxComponent>() ?? go.AddComponent<FxComponent>();
-            fxComponent.SetCallback("FinishLevelComplitedScreenShowOut", OnShowOut,alignment:0.95f);
+            fxComponent.SetCallback("FinishLevelComplitedScreenShowOut", OnShowOut,0.95f);
 
             addOnClickEvent("MainWindow/ButtonRetryAnim/ButtonRetry", OnNextClicked);
             addOnClickEvent("MainWindow/ButtonCloseAnim/ButtonClose", OnCloseClicked);

@@ -3,7 +3,6 @@ using Welnevan.Controller.Services;
 using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Controller.Services.AnalyticsService;
 using Welnevan.Controller.Services.DataStoreService;
-using Welnevan.Controller.Services.TranslationService;
 using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using TMPro;
@@ -117,7 +116,7 @@ namespace Welnevan.View
                 fxComponent = go.AddComponent<FxComponent>();
             }
 
-            fxComponent.SetCallback("LevelStartShowOut", OnShowOut, alignment: 0.95f);
+            fxComponent.SetCallback("LevelStartShowOut", OnShowOut, 0.95f);
         }
 
         private void OnConnect()

@@ -70,7 +70,7 @@ namespace Welnevan.View
             addOnClickEvent("MainWindow/ButtonPlayAnim/ButtonPlay", OnPlayClicked);
             addOnClickEvent("MainWindow/ButtonCloseAnim/ButtonClose", Close);
         
-            go.GetComponent<FxComponent>().SetCallback("LevelStartShowOut",OnShowOut,alignment:0.95f);
+            go.GetComponent<FxComponent>().SetCallback("LevelStartShowOut",OnShowOut,0.95f);
         }
 
         private void OnPlayClicked()

@@ -1,4 +1,4 @@
-using Welnevan.Controller.Services.InputService.Factory;
+using Welnevan.Controller.Services.Game.Controller;
 
 namespace Welnevan.Controller.Services.InputService
 {

@@ -10,7 +10,7 @@ namespace Welnevan.Controller.Services.Game.Controller
         int Score { get; }
         int RealScore { get; }
         Dictionary<ScoreType, int> TypesToScore { get; }
-        int GetPointsByType(ScoreType type, int count);
+        int GetPointsByType(ScoreType type, int count = 1);
         void Refresh();
         void Add( ScoreType type );
         void AddCarMatch(int matchCount);

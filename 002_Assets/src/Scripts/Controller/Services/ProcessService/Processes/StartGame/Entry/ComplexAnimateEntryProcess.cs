@@ -1,6 +1,6 @@
 using Welnevan.Controller.Services.TweenService;
 using Welnevan.Model;
-using Welnevan.View.AnimationReference;
+using static Welnevan.View.AnimationReference;
 using UnityEngine;
 
 namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.Entry

@@ -1,6 +1,6 @@
 using Welnevan.Controller.Services.Game.View;
 using UnityEngine;
-using Welnevan.View.UiReference;
+using static Welnevan.View.UiReference;
 
 namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.PreEntry
 {

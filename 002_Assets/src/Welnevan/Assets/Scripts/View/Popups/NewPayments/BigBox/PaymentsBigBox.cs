@@ -22,6 +22,23 @@ namespace Welnevan.View
 
         public GameObject Go { get { return go; } }
 
+        protected PaymentsBigBox(ICarServices services, Action<DiscountPack> onBuyClick, string gui) : base(services.AudioService)
+        {
+            Services = services;
+            OnBuyClick = onBuyClick;
+            Slots = new List<Destroyable>();
+            RewardCountToParent = new Dictionary<int, string[]>
+            {
+                { 1, new[] { "Rewards/OneReward/Slot1" } },
+                { 2, new[] { "Rewards/TwoRewards/Slot1", "Rewards/TwoRewards/Slot2" } },
+                { 3, new[] { "Rewards/ThreeRewards/Slot1", "Rewards/ThreeRewards/Slot2", "Rewards/ThreeRewards/Slot3" } }
+            };
+
+            go = Services.PrefabFactoryService.Create(gui);
+            go.SetActive(false);
+            addOnClickEvent("ButtonBuy", OnClick);
+        }
+
         public virtual BaseGui Build(PricelistProduct product)
         {
             Product = product;

@@ -1,4 +1,3 @@
-using Welnevan.Controller.Services.Animation.Params;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
 using Welnevan.Model;

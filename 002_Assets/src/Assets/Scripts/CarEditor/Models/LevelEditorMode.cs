@@ -1,0 +1,8 @@
+namespace Welnevan.CarEditor.Models
+{
+    public enum LevelEditorMode
+    {
+        Default,
+        SeedFinder
+    }
+}

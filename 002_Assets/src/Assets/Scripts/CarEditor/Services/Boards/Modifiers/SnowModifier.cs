@@ -1,0 +1,20 @@
+using Welnevan.CarEditor.View.Hud.Board;
+using Welnevan.Model;
+using Welnevan.Model.Game.Board;
+
+namespace Welnevan.CarEditor.Services.Boards.Modifiers
+{
+    /// <summary>Marks the field with snow (the target clears it from the fields): the field's target value 1; a second click takes it away.</summary>
+    public class SnowModifier : FieldModifier
+    {
+        public SnowModifier(IBoardPanel boardPanel) : base(boardPanel)
+        {
+        }
+
+        public override void Modify(FieldData field)
+        {
+            field.Target = field.Target == 1 ? 0 : 1;
+            AddToBoard(field);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Welnevan.CarEditor.Models;
+using Welnevan.CarEditor.View;
+using Welnevan.Controller.Services.ViewService;
+
+namespace Welnevan.CarEditor.Services.ViewService
+{
+    /// <summary>The level editor's screens: the board chooser, the board editor and the test game (IViewService).</summary>
+    public interface IEditorViewService : IViewService
+    {
+        LevelChooserView ShowLevelChooser();
+        LevelEditorView ShowLevelEditor(int boardId, LevelEditorMode mode);
+    }
+}

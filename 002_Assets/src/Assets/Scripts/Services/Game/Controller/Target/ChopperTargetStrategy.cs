@@ -1,0 +1,67 @@
+using Welnevan.Controller.Services.Game.Model;
+using Welnevan.Controller.Services.Game.View;
+using Welnevan.Controller.Utils;
+using Welnevan.Model;
+using UnityEngine;
+
+// ReSharper disable once CheckNamespace
+namespace Welnevan.Controller.Services.Game.Controller.Target
+{
+    /// <summary>
+    /// Landing pads of 2x2 tiles (the tile of target value <see cref="TargetLayers.Chopper"/> is their top left
+    /// corner, CreateChopperLandingProcess). After a move, each pad whose four tiles are empty gets a chopper:
+    /// it lands (HelicopterAnimation), the pad is used up and counts.
+    /// </summary>
+    public class ChopperTargetStrategy : AbstractTargetStrategy
+    {
+
+        public ChopperTargetStrategy(IBoardModel model, IBoardView view) : base(model, view)
+        {
+        }
+
+        public override bool Check()
+        {
+            bool landed = false;
+            for (int x = 0; x < Model.Dimension.x; x++)
+            {
+                for (int y = 0; y < Model.Dimension.y; y++)
+                {
+                    if (Model.GetTileValue(x, y) == TargetLayers.Chopper && CanLand(x, y))
+                    {
+                        Land(new Point(x, y));
+                        landed = true;
+                    }
+                }
+            }
+            return landed;
+        }
+
+        private bool CanLand(int x, int y)
+        {
+            return Model.IsTileEmpty(x, y) && Model.IsTileEmpty(x + 1, y)
+                   && Model.IsTileEmpty(x, y + 1) && Model.IsTileEmpty(x + 1, y + 1);
+        }
+
+        private void Land(Point position)
+        {
+            Model.GetTile(position.x, position.y).Target = TargetLayers.None;
+            Model.ScoreController.Add(ScoreType.CHOPPER);
+            View.Locker.Increase("ChopperTargetStrategy:Land");
+
+            Vector2 tilePosition = View.PositionProvider.GetPosition(position);
+            float halfField = View.PositionProvider.GetFieldSize() / 2;
+            View.AnimationService.GetHelicopterAnimation()
+                .SetPosition(new Vector2(tilePosition.x + halfField, tilePosition.y - halfField))
+                .SetScale(View.PositionProvider.TileScale)
+                .Done((Vector2 landing) => OnLanded())
+                .Build();
+        }
+
+        private void OnLanded()
+        {
+            Progress.Current = Mathf.Min(Progress.Current + 1, Progress.Total);
+            View.GuiView.UpdateProgress(Progress.Current);
+            View.Locker.Decrease("ChopperTargetStrategy:OnLanded");
+        }
+    }
+}
