@@ -65,7 +65,7 @@ namespace UnityEngine
 
         public bool flipY { get; set; }
 
-        public Color color { get; set; } = Color.white;
+        public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
     }
 
     public sealed class Shader : Object

@@ -1,11 +1,9 @@
 using Welnevan.CarEditor.Services.Boards.Modifiers;
 using Welnevan.CarEditor.View.Hud.Board;
-using Welnevan.Controller.Example;
 using Welnevan.Controller.Utils;
 using Welnevan.Controller.Utils.Json;
 using Welnevan.Model.Game.Board;
 using Welnevan.Model.Game.Objects;
-using Welnevan.Model.Web;
 using System;
 using UnityEngine;
 

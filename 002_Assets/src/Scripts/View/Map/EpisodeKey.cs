@@ -55,7 +55,7 @@ namespace Welnevan.View
                 return;
             }
 
-            var visible = EpisodeClouds.IsSeen(y);
+            var visible = EpisodeClouds.IsSeen(Go.transform.position.y);
             if (Go.activeSelf != visible)
             {
                 Go.SetActive(visible);

@@ -53,7 +53,7 @@ namespace Welnevan.View
         /// <summary>The index of the map shown at this world y.</summary>
         public static int MapIndexAt(float worldY)
         {
-            return Mathf.FloorToInt((worldY + CameraUtils.main.orthographicSize) / ScaledHeight());
+            return (int)System.Math.Floor((worldY + CameraUtils.main.orthographicSize) / ScaledHeight());
         }
     }
 }

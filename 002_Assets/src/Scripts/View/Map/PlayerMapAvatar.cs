@@ -1,5 +1,4 @@
 using Welnevan.Controller.Services;
-using Welnevan.Model.Player;
 using UnityEngine;
 
 namespace Welnevan.View
@@ -9,7 +8,7 @@ namespace Welnevan.View
     {
         public const string Prefab = "PlayerMapAvatar";
 
-        public PlayerMapAvatar(ICarServices services, Player player, GameObject parent, int slot)
+        public PlayerMapAvatar(ICarServices services, Welnevan.Model.Player.Player player, GameObject parent, int slot)
             : base(services, Prefab, player == null ? null : player.url, parent, slot)
         {
             Go.name = Prefab;

@@ -3,8 +3,6 @@ using Welnevan.Controller.Services.TweenService;
 using Welnevan.Model;
 using Welnevan.Model.Game;
 using Welnevan.View;
-using Welnevan.View.Destructor;
-using Welnevan.View.Localization;
 using UnityEngine;
 using static System.String;
 

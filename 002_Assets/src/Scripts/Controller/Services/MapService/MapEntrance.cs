@@ -3,7 +3,6 @@ using Welnevan.Model.Game;
 using Welnevan.View;
 using UnityEngine;
 using System.Collections.Generic;
-using Welnevan.Controller.Services.Tutorial;
 
 namespace Welnevan.Controller.Services.MapService
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Welnevan.CarEditor.Services.Converter;
-using Welnevan.Controller.Services.Settings;
 using Welnevan.Controller.Services.TweenService;
+using Welnevan.Model;
 using Welnevan.Model.Game;
 using Welnevan.Model.Game.Objects;
 using Welnevan.View;
@@ -70,6 +70,14 @@ namespace Welnevan.Controller.Services.MapService
         {
             ScrollPosition = GetNextBoardPosition();
             MapEntrance.AddState(MapEntranceState.Won);
+        }
+
+        public void NextClicked()
+        {
+            var target = Services.EpisodeService.NextEpisodeAvailable()
+                ? MapPositionProvider.ToMapY(Services.EpisodeService.GetEpisode(Services.EpisodeService.NextEpisode).yPos)
+                : float.MaxValue;
+            Services.TweenService.ScrollCamera(Camera.gameObject, MinMaxPosition(target), 0.5f);
         }
 
         public void PlayNext()

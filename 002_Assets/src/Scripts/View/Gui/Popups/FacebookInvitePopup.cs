@@ -4,7 +4,7 @@ using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Controller.Services.EventService;
 using Welnevan.Model;
 using UnityEngine;
-using static Welnevan.Controller.Services.DataStoreService;
+using Welnevan.Controller.Services.DataStoreService;
 
 namespace Welnevan.View
 {

@@ -1,4 +1,3 @@
-using Welnevan.Controller.Animation;
 using Welnevan.Controller.Services.Game;
 
 namespace Welnevan.Controller.Services.DevService

@@ -11,5 +11,7 @@ namespace Welnevan.Model.Game.Objects
 		public int cost;
 
 		public int quantity;
+
+		public string asset;
 	}
 }

@@ -52,6 +52,8 @@ namespace Welnevan.Controller.Services.GameStateService
         void SetFuelsAndDispatch(int value);
 
         void SetBoost(BoostType type, int value);
+
+        int GetBoostCount(BoostType type);
         
         void BoostUsed(BoostType type, bool shouldSendEvents);
 

@@ -37,6 +37,8 @@ namespace Welnevan.Controller.Services.MapService
         void OnWonClose();
 
         void PlayNext();
+
+        void NextClicked();
         
         float MinMaxPosition(float value);
 

@@ -26,7 +26,7 @@ namespace Welnevan.Controller.Services.MapService
 			OnComplete = onComplete;
 			BoostType = Services.UnlockService.GetBoostToUnlock(Services.MapService.LastIndex);
 
-			if (state.HasFlag(MapEntranceState.Conquer) && BoostType != BoostType.None)
+			if (state.HasFlag(MapEntranceState.Conquer) && BoostType != BoostType.NONE)
 			{
 				state &= ~MapEntranceState.Conquer;
 

@@ -97,6 +97,11 @@ namespace Welnevan.Controller.Services.GameStateService
             SetBoostAndDispatch(type, value);
         }
 
+        public int GetBoostCount(BoostType type)
+        {
+            return GameState.boosts.GetBoostCount(type);
+        }
+
         public void BoostUsed(BoostType type, bool shouldSendEvents)
         {
             SetBoostAndDispatch(type, GameState.boosts.GetBoostCount(type) - 1);
