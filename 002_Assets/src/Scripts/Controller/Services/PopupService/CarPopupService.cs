@@ -699,7 +699,7 @@ namespace Welnevan.Controller.Services.PopupService
             return popup;
         }
             
-        public IBaseCarPopup ShowStarRaceRanking(Action onClose)
+        public IBaseCarPopup ShowStarRaceRanking(Action onClose = null)
         {
             var popup = CreatePopup<StarRaceRankingPopup>().Build(onClose);
             ShowPopupNextFrame(popup);

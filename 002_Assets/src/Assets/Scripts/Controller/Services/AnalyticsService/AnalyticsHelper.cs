@@ -421,7 +421,7 @@ namespace Welnevan.Controller.Services.AnalyticsService
 
         public void PurchaseSource(GaPaymentSource source, int level, PlayService.GameType gameType, int happeningLevel, Happening happening)
         {
-            if (gameType == PlayService.GameType.SINGLE)
+            if (gameType == PlayService.GameType.Default)
             {
                 this.AnalyticsService.DesignEvent(GaEvent.PurchaseSource, source, level.ToD4String(), 0);
             }
@@ -664,7 +664,7 @@ namespace Welnevan.Controller.Services.AnalyticsService
 
         public void LevelNWindowEvent(string name, LevelStartSource source, int rating)
         {
-            if (source == LevelStartSource.fromButtonClick)
+            if (source == LevelStartSource.Default)
             {
                 this.HBI.Send(AnalyticsEvent.Create(name)
                               .ST1("map")

@@ -48,7 +48,7 @@ namespace Welnevan.View
       Services.ViewService.CarView.ShowBlend();
       Services.AnalyticsService.DesignEvent("Cennik", "Show");
       OnShow();
-      if (source != AnalyticsService.GaPaymentSource.Coins)
+      if (source != AnalyticsService.GaPaymentSource.AddCoinButton)
         Services.FunnelService.OneTimeFunnel.SendEventToLevel(OneTimeFunnel.OneTimeEvents.FirstNoCoinWindow);
       return this;
     }

@@ -83,7 +83,7 @@ namespace Welnevan.View.Game.BoostPanel
         {
             if (Services.MegaBoostService.ActiveManager.IsActive(type))
             {
-                type = type.Mega();
+                type = BoostUtils.Mega(type);
             }
 
             return type;

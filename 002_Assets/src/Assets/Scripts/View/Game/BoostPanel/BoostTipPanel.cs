@@ -3,6 +3,7 @@ using Welnevan.Controller.Services.AnimationService;
 using Welnevan.Controller.Services.EventService;
 using Welnevan.Controller.Services.TranslationServices;
 using Welnevan.Model;
+using Welnevan.Model.Game.Objects;
 using UnityEngine;
 using TMPro;
 using System.Collections.Generic;
@@ -92,7 +93,7 @@ namespace Welnevan.View.Game.BoostPanel
 
         private void SetDataByType(BoostType type, int place)
         {
-            boostType = type.AbsoluteBoost();
+            boostType = BoostUtils.AbsoluteBoost(type);
             Boost boostLevel = Services.SettingsService.GetBoosts().Find(b => b.Type == type);
 
             TextMeshProUGUI tipDescription = getTextField("Tip/Description");
@@ -147,12 +148,12 @@ namespace Welnevan.View.Game.BoostPanel
 
         private void OnPlayerInput(PlayerInputEvent e)
         {
-            if (e.type == PlayerInputEvent.Type.SWAP) Hide();
+            if (e.type == PlayerInputType.DEFAULT) Hide();
         }
 
         private void OnPopupChange(PopupChangeEvent e)
         {
-            if (e.type != PopupChangeEvent.ShowType.SHOW) Hide();
+            if (e.type == PopupType.NONE) Hide();
         }
     }
 }

@@ -6,7 +6,6 @@ using Welnevan.Model.Player;
 
 using Welnevan.View;
 
-using GameObject = Welnevan.Model.Game.Objects.GameObject;
 using Happening = Welnevan.Model.Game.Objects.Happening;
 using Target = Welnevan.Model.Game.Objects.Target;
 

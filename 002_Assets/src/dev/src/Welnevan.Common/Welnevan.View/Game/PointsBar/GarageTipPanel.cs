@@ -83,7 +83,7 @@ namespace Welnevan.View.Game.PointsBar
 
         void OnPopupChange(PopupChangeEvent e)
         {
-            if (e.type != PopupEvenType.OPENED)
+            if (e.type == PopupType.NONE)
             {
                 Hide();
             }

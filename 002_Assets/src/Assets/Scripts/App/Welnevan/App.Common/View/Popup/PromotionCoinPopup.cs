@@ -155,7 +155,7 @@ namespace Welnevan.View
 
 			if (state == PromotionPopupState.Buy)
 			{
-				Services.PopupService.ShowPaymentsConfirm();
+				Services.PopupService.ShowPaymentsConfirm(null);
 			}
 			else if (state == PromotionPopupState.SynchroFail)
 			{

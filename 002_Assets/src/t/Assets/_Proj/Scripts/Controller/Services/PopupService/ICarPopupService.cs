@@ -66,7 +66,7 @@ namespace Welnevan.Controller.Services.PopupService
 		IBaseCarPopup ShowFtueBottomUmodalSmall(string description, Action onClose);
 		IBaseCarPopup ShowStarRaceIntro();
 		IBaseCarPopup ShowSetName(Action onClose);
-		IBaseCarPopup ShowStarRaceRanking(Action onClose);
+		IBaseCarPopup ShowStarRaceRanking(Action onClose = null);
 		IBaseCarPopup ShowStarRaceResults(Action onClose);
 		IBaseCarPopup ShowStarRaceUnlockPopup(Action onClose);
 		IBaseCarPopup ShowFreeBoostIntro(BoostType boostType);
