@@ -28,5 +28,8 @@ namespace Welnevan.Model
 
 		public const string COIN_ICON = "icons/icon_Coin_2x";
 		public const string LIFE_ICON = "icons/icon_Heart10_2x";
+		public const string CLEAN_ICON = "icons/icon_BoosterFieldDestroy00_2x";
+		public const string POLICE_ICON = "icons/icon_BoosterLineDestroy00_2x";
+		public const string REWIND_ICON = "icons/icon_BoosterRewind00_2x";
 	}
 }

@@ -8,7 +8,6 @@ using Welnevan.Controller.Services.Game.View.Move;
 using Welnevan.Controller.Services.Game.View.Hit;
 using Welnevan.Controller.Services.Game.View.Clip;
 using Welnevan.View;
-using Welnevan.Controller.Services.Game.View.Animation;
 using Welnevan.Controller.Services.AnimationService;
 
 namespace Welnevan.Controller.Services.Game.View

@@ -2,6 +2,7 @@ namespace Welnevan.Model.Player
 {
 	public enum FreeBoostState
 	{
+		NONE = -1,
 		Intro = 0,
 		Prolong = 1,
 		ProlongShown = 2,

@@ -226,7 +226,7 @@ namespace Welnevan.Controller.Services.PopupService
             var pricelist = Controller.Services.SettingsService.GetGatekeeper().pricelistType;
             switch (pricelist)
             {
-                case PricelistType.Default:
+                case PricelistType.Normal:
                     popup = CreatePopup<FirstPaymentsPopup>().Build(source, onSuccess, onFail);
                     break;
                 case PricelistType.Boxes:

@@ -1,4 +1,5 @@
 using Welnevan.Controller.Services;
+using Welnevan.Controller.Services.PlayService;
 using Welnevan.Model;
 using UnityEngine;
 
@@ -13,7 +14,7 @@ namespace Welnevan.View
 
         public override BuyContinuesPopup Build()
         {
-            IsFreeMoves = Services.PlayService.GameType == GameType.LEVEL && Services.PlayService.Position < Services.SettingsService.GetGatekeeper().maxFreeMovesLevel;
+            IsFreeMoves = Services.PlayService.GameType == GameType.Default && Services.PlayService.Position < Services.SettingsService.GetGatekeeper().maxFreeMovesLevel;
 
             getChild("MainWindow/ButtonBuyAnim/GratisContainer").gameObject.SetActive(IsFreeMoves);
             getTextField("MainWindow/ButtonBuyAnim/GratisContainer/Gratis").text = Services.TranslationService.Translate("BuyContinuesPopup_Gratis");

@@ -3,7 +3,6 @@ using Welnevan.Controller.Services;
 using Welnevan.Model;
 using Welnevan.Controller.Services.AnimationService;
 using System;
-using Welnevan.Controller.Services.CarAnimationService;
 using UnityEngine.Events;
 using Welnevan.Controller.Utils;
 using TMPro;

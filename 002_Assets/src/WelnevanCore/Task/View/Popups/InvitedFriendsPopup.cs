@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Welnevan.Controller.Services;
 using Welnevan.Controller.Services.AnalyticsService;
 using Welnevan.Controller.Services.AnimationService;
-using Welnevan.Controller.Services.InomService;
 using Welnevan.Controller.Services.TranslationServices;
 using Welnevan.Controller.Utils;
 using Welnevan.Model;

@@ -1,5 +1,4 @@
 using Welnevan.View;
-using Welnevan.View.Bubble;
 
 using UnityEngine;
 

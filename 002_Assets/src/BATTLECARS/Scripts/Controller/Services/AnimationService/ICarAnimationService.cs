@@ -4,7 +4,6 @@ using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Model.Game.Objects;
 
 using UnityEngine;
-using Welnevan.Utils.Classes;
 
 namespace Welnevan.Controller.Services.AnimationService
 {

@@ -2,11 +2,8 @@ using System;
 using Welnevan.Controller.Services.EventService;
 using Welnevan.Controller.Services.Game.Controller.Behaviours;
 using Welnevan.Controller.Services.Game.Model;
-using Welnevan.Controller.Services.Updater;
 using Welnevan.Model;
-using Welnevan.Model.Diagnostic;
 using Welnevan.View;
-using Welnevan.View.Game.Prefab;
 using UnityEngine;
 
 namespace Welnevan.Controller.Services.Game.Controller.IdleTarget

@@ -1,17 +1,13 @@
 using System.Collections.Generic;
 using Welnevan.Controller.Services.AudioService;
-using Welnevan.Controller.Services.Data;
 using Welnevan.Controller.Services.EventService;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
 using Welnevan.Controller.Services.Game.View.Hit;
-using Welnevan.Controller.Services.Localization;
 using Welnevan.Controller.Utils;
 using Welnevan.Model;
-using Welnevan.Model.Diagnostic;
 using Welnevan.View;
 using Welnevan.View.Game;
-using Welnevan.View.Game.Prefab;
 using UnityEngine;
 
 namespace Welnevan.Controller.Services.Game.Controller.Move

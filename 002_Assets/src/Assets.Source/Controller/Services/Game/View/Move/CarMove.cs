@@ -1,5 +1,4 @@
 using Welnevan.Controller.Services.Game.Model;
-using Welnevan.Controller.Utils.Direction;
 using Welnevan.Controller.Utils;
 
 namespace Welnevan.Controller.Services.Game.View.Move

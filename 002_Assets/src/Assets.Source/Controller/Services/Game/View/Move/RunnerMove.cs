@@ -1,6 +1,5 @@
 using UnityEngine;
 using Welnevan.Controller.Services.Game.Model;
-using Welnevan.Controller.Utils.Direction;
 using Welnevan.Controller.Utils;
 
 namespace Welnevan.Controller.Services.Game.View.Move

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Welnevan.Components;
 using Welnevan.Controller.Services.Game.Controller.RushHours;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;

@@ -1,10 +1,8 @@
-using Welnevan.Components;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
 using Welnevan.Controller.Utils;
 using Welnevan.Model;
 using Welnevan.Model.Game.Board;
-using Welnevan.Model.Game.Logic;
 using Welnevan.Model.Game.Objects;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Welnevan.Controller.Services.Game.Controller.Move;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
-using Welnevan.Model.Game.Helpers;
 using Welnevan.View;
 
 namespace Welnevan.Controller.Services.Game.Controller {

@@ -1,6 +1,5 @@
 using Welnevan.Controller.Services.Game.View;
 using Welnevan.Controller.Utils.Pool;
-using Welnevan.View.Fx;
 namespace Welnevan.Controller.Services.Game.Controller.Sound
 {
     public abstract class AbstractSingleSoundPlayer<T> : Pool<T> where T : AbstractSingleSoundPlayer<T>, new()

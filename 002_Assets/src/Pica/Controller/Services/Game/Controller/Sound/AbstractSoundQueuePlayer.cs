@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Welnevan.Controller.Services.Game.View;
 using Welnevan.Controller.Utils.Pool;
-using Welnevan.View.Fx;
 
 namespace Welnevan.Controller.Services.Game.Controller.Sound
 {

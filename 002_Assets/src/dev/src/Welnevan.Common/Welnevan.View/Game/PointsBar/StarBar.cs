@@ -2,6 +2,7 @@ using Welnevan.Controller.Services.Game.Controller;
 using Welnevan.Model;
 using UnityEngine;
 using UnityEngine.UI;
+using StarType = Welnevan.Controller.Services.Game.Controller.StarType;
 
 
 namespace Welnevan.View.Game.PointsBar

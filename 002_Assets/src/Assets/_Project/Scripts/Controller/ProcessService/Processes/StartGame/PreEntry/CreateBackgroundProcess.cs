@@ -5,7 +5,6 @@ using Welnevan.Controller.Services.ProcessService.Processes.StartGame.PreEntry.B
 using Welnevan.Controller.Utils;
 using Welnevan.Model;
 using Welnevan.Model.Game.Board;
-using Welnevan.View.Infrastrucutre.PoolService;
 using UnityEngine;
 
 namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.PreEntry

@@ -1,7 +1,6 @@
 using Welnevan.Controller.Services.EventService;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
-using Welnevan.Controller.Services.Input;
 using Welnevan.Model;
 using Welnevan.View;
 
