@@ -69,6 +69,7 @@ namespace UnityEngine
             }
             roots.Clear();
             Lifecycle.Reset();
+            HttpJob.Reset();
             Time.Reset();
             Input.Reset();
             Screen.Reset();
@@ -79,9 +80,11 @@ namespace UnityEngine
             PlayerPrefs.Unload();
         }
 
-        // Runs one frame of 1/30 s game time: input, Start, Update, Invoke, coroutines, animations, LateUpdate, Destroy.
+        // Runs one frame of 1/30 s game time: the answers to the web requests made before it (waited for, up to 10 s of real
+        // time), input, Start, Update, Invoke, coroutines, animations, LateUpdate, Destroy.
         public static void Frame()
         {
+            HttpJob.AwaitPending();
             Time.BeginFrame();
             Input.BeginFrame();
             Lifecycle.RunFrame();

@@ -1,4 +1,7 @@
-// Stand-in for the HTTP under Unity's WWW and UnityWebRequest (the engine is not here): real requests with .NET's HttpClient; the result shows on the first frame after the answer came.
+// Stand-in for the HTTP under Unity's WWW and UnityWebRequest (the engine is not here): real requests with .NET's HttpClient.
+// So that runs repeat exactly, each frame first waits (up to WaitLimit of real time in all) for the requests started
+// before it, and their results show on that frame: a request made on frame N is done on frame N+1, however long the
+// answer took. A request still unanswered after such a wait is left to land on whichever later frame it comes.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -11,11 +14,18 @@ namespace UnityEngine
 {
     internal sealed class HttpJob : IFrameTicker
     {
+        // The most real time one frame waits for the answers before it goes on.
+        private static readonly TimeSpan WaitLimit = TimeSpan.FromSeconds(10);
+
+        // Started and not yet waited for in full.
+        private static readonly List<HttpJob> pending = new List<HttpJob>();
+
         private static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false, AllowAutoRedirect = true })
         {
             Timeout = Timeout.InfiniteTimeSpan
         };
 
+        private readonly string description;
         private readonly Task task;
         private readonly Action onDone;
         private int status;
@@ -30,9 +40,42 @@ namespace UnityEngine
         internal HttpJob(string method, string url, byte[] content, IDictionary<string, string> requestHeaders, int timeoutSeconds, Action onDone)
         {
             this.onDone = onDone;
+            description = method + " " + url;
             Dictionary<string, string> headersCopy = requestHeaders == null ? new Dictionary<string, string>() : new Dictionary<string, string>(requestHeaders);
             task = Run(method, url, content, headersCopy, timeoutSeconds <= 0 ? 100 : timeoutSeconds);
             Lifecycle.AddPoller(this);
+            pending.Add(this);
+        }
+
+        // Called by Engine.Frame before anything else: waits for the requests started so far, at most WaitLimit in all.
+        internal static void AwaitPending()
+        {
+            if (pending.Count == 0)
+            {
+                return;
+            }
+            Task[] tasks = new Task[pending.Count];
+            for (int i = 0; i < tasks.Length; i++)
+            {
+                tasks[i] = pending[i].task;
+            }
+            // Run catches its exceptions, so the tasks never fault; WhenAll/Wait only bounds the time.
+            Task.WhenAll(tasks).Wait(WaitLimit);
+            foreach (HttpJob job in pending)
+            {
+                if (!job.task.IsCompleted)
+                {
+                    Console.Out.WriteLine("[HTTP] " + job.description + ": no answer after " + WaitLimit.TotalSeconds +
+                        " s of real time; frames go on without waiting for it");
+                }
+            }
+            pending.Clear();
+        }
+
+        // Engine.Reset: the requests in flight are forgotten (their pollers too).
+        internal static void Reset()
+        {
+            pending.Clear();
         }
 
         internal int ResponseCode

@@ -18,8 +18,8 @@ namespace Welnevan.Model
 		};
 		
 		public static TARGETS GetByContent(Target target) {
-			if (targetsMap.ContainsKey(target.Type.ToUpper())) {
-				return targetsMap[target.Type.ToUpper()];
+			if (targetsMap.ContainsKey(target.type.ToUpper())) {
+				return targetsMap[target.type.ToUpper()];
 			}
 			return TARGETS.Unssuported;
 		}

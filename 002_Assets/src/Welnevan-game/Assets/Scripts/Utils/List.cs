@@ -22,5 +22,44 @@ namespace Welnevan.Utils {
         public static bool NotContains<T>(this List<T> list, T item) {
             return !list.Contains(item);
         }
+
+        /// <summary>The index of the element nearest to value (the first of equals); -1 for an empty list.</summary>
+        public static int ClosestIndex(List<double> list, double value) {
+            int index = -1;
+            double best = double.MaxValue;
+            for (int i = 0; i < list.Count; i++) {
+                double distance = System.Math.Abs(list[i] - value);
+                if (distance < best) {
+                    best = distance;
+                    index = i;
+                }
+            }
+            return index;
+        }
+
+        /// <summary>The index of the element nearest to value (the first of equals); -1 for an empty list.</summary>
+        public static int ClosestIndex(List<int> list, int value) {
+            int index = -1;
+            int best = int.MaxValue;
+            for (int i = 0; i < list.Count; i++) {
+                int distance = System.Math.Abs(list[i] - value);
+                if (distance < best) {
+                    best = distance;
+                    index = i;
+                }
+            }
+            return index;
+        }
+
+        /// <summary>The index of an element greater than value, drawn at random among all such; -1 when none is greater.</summary>
+        public static int NextGreaterRandomIndex(List<int> list, int value) {
+            List<int> greater = new List<int>();
+            for (int i = 0; i < list.Count; i++) {
+                if (list[i] > value) {
+                    greater.Add(i);
+                }
+            }
+            return greater.Count == 0 ? -1 : greater.RandomElement();
+        }
     }
 }

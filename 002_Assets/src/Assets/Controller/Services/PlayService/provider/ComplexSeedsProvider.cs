@@ -1,5 +1,6 @@
 using Welnevan.Model.Game.Objects;
 using Welnevan.Model.Player;
+using Welnevan.Utils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -29,7 +29,7 @@ namespace Welnevan.Controller.Services.AudioService
 		{
 			this.InProgress = true;
 			this.GetOrCreateAudioSource().PlayOneShot(this.AudioClip);
-			this.Services.TweenService.Delay(this.AudioClip.length, OnAudioFinished);
+			this.Services.TweenService.Delay(this.AudioClip.length, tween => OnAudioFinished());
 		}
 
 		private void OnAudioFinished()

@@ -16,5 +16,7 @@ namespace Welnevan.Model.Tutorial
         FTUE_THIRD,
         FTUE_FOURTH,
         FTUE_FIFTH,
+        CLEAN_BOOST,
+        REWIND_BOOST,
 	}
 }

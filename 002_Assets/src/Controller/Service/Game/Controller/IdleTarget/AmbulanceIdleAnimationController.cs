@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Welnevan.Controller.Services.Game.Controller.IdleTarget
 {
-    public class AmbulanceIdleAnimationController : AbstractIdleAnimationController
+    public class AmbulanceIdleAnimationController : AbstractIdleAnimationController, IIdleAnimationController
     {
         public AmbulanceIdleAnimationController(IBoardModel model) : base(model)
         {

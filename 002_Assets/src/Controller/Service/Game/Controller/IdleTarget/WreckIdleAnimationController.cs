@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace Welnevan.Controller.Services.Game.Controller.IdleTarget
 {
-    public class WreckIdleAnimationController : AbstractIdleAnimationController
+    public class WreckIdleAnimationController : AbstractIdleAnimationController, IIdleAnimationController
     {
         public WreckIdleAnimationController(IBoardModel model) : base(model)
         {

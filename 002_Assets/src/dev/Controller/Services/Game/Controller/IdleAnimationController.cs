@@ -214,7 +214,7 @@ namespace Welnevan.Controller.Services.Game.Controller
             }
             else if (model.Target.isTrain() || model.Target.isTram())
             {
-                TargetAnimator = new RailVehicledleAnimationController(model);
+                TargetAnimator = new TrainIdleAnimationController(model);
             }
             else if (model.Target.isWreck())
             {

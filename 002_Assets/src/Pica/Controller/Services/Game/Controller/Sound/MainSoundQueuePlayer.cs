@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Welnevan.View.Fx;
 
 namespace Welnevan.Controller.Services.Game.Controller.Sound
 {

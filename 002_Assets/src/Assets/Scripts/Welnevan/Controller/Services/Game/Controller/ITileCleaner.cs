@@ -5,6 +5,6 @@ namespace Welnevan.Controller.Services.Game.Controller
     public interface ITileCleaner
     {
         void Init();
-        void Clean(Point position, bool addPoint = true);
+        void Clean(Point position, bool addScore = true);
     }
 }

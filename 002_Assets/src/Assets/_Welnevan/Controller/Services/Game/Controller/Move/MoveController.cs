@@ -133,7 +133,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Move
             {
                 Car car = Model.ColorController.Get();
                 View.ShowCar(car);
-                if (car.type != CarTypes.NORMAL)
+                if (car.type != BoostType.NONE)
                 {
                     View.AudioService.Play(Model.BoostService.GetBoostSound(car.type, false), 0.25f);
                 }

@@ -1,6 +1,5 @@
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
-using Welnevan.Controller.Services.ProcessService.Api;
 
 namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.Entry
 {

@@ -1,5 +1,6 @@
 using System;
 using Welnevan.Controller.Services.Game.Controller;
+using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using Welnevan.Model.Player;
 

@@ -1,4 +1,3 @@
-using Controller.Services.TutorialService;
 using Welnevan.Controller.Services;
 using Welnevan.Controller.Services.AnalyticsService;
 using Welnevan.Controller.Services.EventService;
@@ -10,7 +9,6 @@ using Welnevan.Controller.Services.PopupService;
 using Welnevan.Controller.Services.TutorialService;
 using Welnevan.Controller.Services.TweenService;
 using Welnevan.Controller.Utils;
-using Welnevan.Controller.Utils.MVC;
 using Welnevan.Model;
 using Welnevan.View;
 using System.Collections.Generic;
@@ -138,7 +136,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Behaviours
             Model.EventService.RemoveListener<PlayerMissclickEvent>(OnPlayerMissclick);
             Services.ViewService.CarView.SetSettingsMode(CarView.SettingsMode.DEFAULT);
             Services.FacebookService.LogAppEvent("fb_mobile_tutorial_completion", (float)Services.PlayService.Position, new Dictionary<string, object>() {
-                { "tutorial_behaviour", Tutorial.TutorialType.AMBULANCE.ToString() }
+                { "tutorial_behaviour", Welnevan.Model.Tutorial.TutorialType.AMBULANCE.ToString() }
             });
             targetList.Clear();
         }

@@ -9,7 +9,6 @@ using Welnevan.Controller.Services.LayerService;
 using Welnevan.Controller.Services.TutorialService;
 using Welnevan.Controller.Services.TweenService;
 using Welnevan.Controller.Utils;
-using Welnevan.Controller.Utils.MVC;
 using Welnevan.Model;
 using Welnevan.View;
 using System;
@@ -138,7 +137,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Behaviours
         {
             SendNextTutorialEvent(Model.TargetController.IsComplete() ? "a" : "b");
             Services.FacebookService.LogAppEvent("fb_mobile_tutorial_completion", (float)Services.PlayService.Position, new Dictionary<string, object>() {
-                { "tutorial_behaviour", Tutorial.TutorialType.EMPTY_TARGET.ToString() }
+                { "tutorial_behaviour", Welnevan.Model.Tutorial.TutorialType.EMPTY_TARGET.ToString() }
             });
 
             Model.BehaviourController.DetachBehaviour(this);

@@ -1,15 +1,12 @@
-using Controller.Services.TutorialService;
+using Welnevan.Controller.Services.TutorialService;
 using Welnevan.Controller.Services;
-using Welnevan.Controller.Services.ColorService;
 using Welnevan.Controller.Services.EventService;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
 using Welnevan.Controller.Services.LayerService;
 using Welnevan.Controller.Services.PopupService;
 using Welnevan.Controller.Utils;
-using Welnevan.Controller.Utils.MVC;
 using Welnevan.Model;
-using Welnevan.Model.BoostSystem;
 using Welnevan.View;
 
 namespace Welnevan.Controller.Services.Game.Controller.Behaviours

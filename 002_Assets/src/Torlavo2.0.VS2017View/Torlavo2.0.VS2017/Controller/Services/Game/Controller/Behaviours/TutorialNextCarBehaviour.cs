@@ -9,7 +9,6 @@ using Welnevan.Controller.Services.PopupService;
 using Welnevan.Controller.Services.TutorialService;
 using Welnevan.Controller.Services.TweenService;
 using Welnevan.Controller.Utils;
-using Welnevan.Controller.Utils.MVC;
 using Welnevan.Model;
 using Welnevan.View;
 using System;
@@ -65,7 +64,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Behaviours
             View.GuiView.BoostPanel.Enable();
             Services.ViewService.CarView.SetSettingsMode(CarView.SettingsMode.DEFAULT);
             Services.FacebookService.LogAppEvent("fb_mobile_tutorial_completion", (float)Services.PlayService.Position, new Dictionary<string, object>() {
-                { "tutorial_behaviour", Tutorial.TutorialType.NEXT_CAR.ToString() }
+                { "tutorial_behaviour", Welnevan.Model.Tutorial.TutorialType.NEXT_CAR.ToString() }
             });
         }
 

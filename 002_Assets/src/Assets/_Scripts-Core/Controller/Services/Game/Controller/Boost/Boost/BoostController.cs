@@ -72,7 +72,7 @@ namespace Welnevan.Controller.Services.Game.Controller
             if (e.type == PlayerInputType.BOOST)
             {
                 Model.HistoryModel.BoostUsed = true;
-                Model.GameStateService.BoostUsed(ActiveBoost);
+                Model.GameStateService.BoostUsed(ActiveBoost, true);
                 View.AnalyticsService.Helper.BoostUsedEvent("use", ActiveBoost);
                 View.FlyerService.Helper.BoostUse(ActiveBoost);
             }

@@ -47,17 +47,17 @@ namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.PreEnt
             TutorialType tutorialType = Model.Data.Tutorial != null ?
                 Model.Data.Tutorial.Type : TutorialType.NONE;
 
-            if (tutorialType != TutorialType.BOOST_CLEAN &&
+            if (tutorialType != TutorialType.CLEAN_BOOST &&
                 Services.FreeBoostService.ActiveManager.IsActive(BoostType.CLEAN))
             {
                 Model.BehaviourController.AttachBehaviour(new FreeBoostBehaviour(Services, BoostType.CLEAN));
             }
-            if (tutorialType != TutorialType.BOOST_POLICE &&
+            if (tutorialType != TutorialType.POLICE_BOOST &&
                 Services.FreeBoostService.ActiveManager.IsActive(BoostType.POLICE))
             {
                 Model.BehaviourController.AttachBehaviour(new FreeBoostBehaviour(Services, BoostType.POLICE));
             }
-            if (tutorialType != TutorialType.BOOST_REWIND &&
+            if (tutorialType != TutorialType.REWIND_BOOST &&
                 Services.FreeBoostService.ActiveManager.IsActive(BoostType.REWIND))
             {
                 Model.BehaviourController.AttachBehaviour(new FreeBoostBehaviour(Services, BoostType.REWIND));

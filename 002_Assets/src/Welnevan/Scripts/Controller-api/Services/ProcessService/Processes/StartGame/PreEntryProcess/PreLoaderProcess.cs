@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Welnevan.Controller.Services.Pool;
 using Welnevan.Model;
 using Welnevan.Model.Game.Objects;
 using UnityEngine;
