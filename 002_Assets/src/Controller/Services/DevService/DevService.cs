@@ -1,5 +1,3 @@
-using Welnevan.Controller.Services.DevService.Button;
-using Welnevan.Controller.Services.DevService.Button.ContentScroll;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -28,7 +28,6 @@ namespace Welnevan.View
 
     private readonly ICarServices Services;
 
-    private IMiniEpisodeViewAnimation animation;
     private List<NamedReward> rewards;
     private bool playNext;
     private bool shown;
@@ -65,7 +64,7 @@ namespace Welnevan.View
 
       disableButtons();
       rewards = progress.state == MiniEpisodeState.Won ? Services.MiniEpisode.Reward.Get(progress.id, progress.current) : null;
-      animation = new DefaultMiniEpisodeViewAnimation(OnAnimated, go, Services, progress.current);
+      IMiniEpisodeViewAnimation animation = new DefaultMiniEpisodeViewAnimation(OnAnimated, go, Services, progress.current);
 
       Services.MiniEpisode.Shown();
       go.SetActive(true);

@@ -29,7 +29,7 @@ namespace Welnevan.CarEditor.View.Popup {
             Dictionary<ScoreType, int> gainedScore = model.ScoreController.TypesToScore;
             getChild("Panel/ResultText").GetComponent<Text>().text = model.TargetController.IsComplete() ? "WYGRANA" : "PRZEGRANA";
             getChild("Panel/TotalPoints/Text").GetComponent<Text>().text = model.ScoreController.Score.ToString();
-            getChild("Panel/MatchPoints/Text").GetComponent<Text>().text = GetScoreByTypes(gainedScore, new[] { ScoreType.MATCH });
+            getChild("Panel/MatchPoints/Text").GetComponent<Text>().text = GetScoreByTypes(gainedScore, new[] { ScoreType.CAR });
             getChild("Panel/RulesPoints/Text").GetComponent<Text>().text = GetScoreByTypes(gainedScore, new[] { ScoreType.WAKES, ScoreType.BLOCKER });
             getChild("Panel/TargetPoints/Text").GetComponent<Text>().text = GetScoreByTypes(gainedScore, new[] { ScoreType.AMBULANCE, ScoreType.TRAIN, ScoreType.SNOW, ScoreType.SMOG, ScoreType.GRASS, ScoreType.BIN, ScoreType.TIRE, ScoreType.BALLOON, ScoreType.WRECK });
             getChild("Panel/EmptyFieldsPoints/Text").GetComponent<Text>().text = GetScoreByTypes(gainedScore, new[] { ScoreType.RUN_CAR });

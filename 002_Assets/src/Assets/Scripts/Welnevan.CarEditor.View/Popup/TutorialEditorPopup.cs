@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using BoardTutorial = Welnevan.Model.Game.Board.BoardTutorial;
 
 namespace Welnevan.CarEditor.View.Popup {
 
@@ -111,7 +112,7 @@ namespace Welnevan.CarEditor.View.Popup {
 
         private BoardTutorial CloneTutorial(BoardTutorial tutorial) {
             return new BoardTutorial {
-                Type = tutorial != null ? tutorial.Type : TutorialType.Objective,
+                Type = tutorial != null ? tutorial.Type : TutorialType.DEFAULT,
                 HelperSteps = tutorial != null && tutorial.HelperSteps != null ? new List<Point>(tutorial.HelperSteps) : new List<Point>(),
                 PredefinedColors = tutorial != null && tutorial.PredefinedColors != null ? new Collection<int>(tutorial.PredefinedColors) : new Collection<int>()
             };

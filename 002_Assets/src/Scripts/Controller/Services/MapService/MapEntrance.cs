@@ -87,6 +87,7 @@ namespace Welnevan.Controller.Services.MapService
             {
                 AddState(MapEntranceState.Synchro);
             }
+            else AddState(MapEntranceState.Conquer);
             UnlockGarageIfShould(level);
             UnlockSpinIfShould(level);
         }

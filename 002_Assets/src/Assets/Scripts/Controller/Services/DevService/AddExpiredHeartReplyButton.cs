@@ -1,7 +1,6 @@
 using System;
 using Welnevan.Model;
 using Welnevan.Model.Facebook;
-using Welnevan.Model.Setting;
 using Welnevan.Model.Social;
 
 namespace Welnevan.Controller.Services.DevService

@@ -1,4 +1,3 @@
-using Welnevan.Model.Game.Equipment;
 using Welnevan.Controller.Utils;
 using System;
 using Welnevan.Model.Game.Objects;

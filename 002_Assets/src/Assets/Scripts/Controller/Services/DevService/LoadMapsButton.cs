@@ -26,7 +26,7 @@ namespace Welnevan.Controller.Services.DevService
 				Services.AssetBundleService.InitMap(bundle);
 			};
 			loader.Load(Services.Parameters.staticUrl + Services.AssetBundleService.GetPlatformName() + "maps",
-	                     Services.UpdateService.ServerVersions.synchronized ? Services.UpdateService.ServerVersions.assetsVersion : Services.UpdateService.ClientVersions.assetsVersion);
+	                     Services.UpdateService.VersionSynchronized ? Services.UpdateService.ServerVersions.assetsVersion : Services.UpdateService.ClientVersions.assetsVersion);
         }
 
         public string Title()

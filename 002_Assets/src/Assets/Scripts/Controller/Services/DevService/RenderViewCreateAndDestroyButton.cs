@@ -14,7 +14,7 @@ namespace Welnevan.Controller.Services.DevService
         public void Action()
         {
 			GameObject gameObject = new GameObject("dupa");
-			GameObject renderedGo = Services.RendererBackground.RenderToTexture(gameObject);
+			GameObject renderedGo = Services.RendererBackground.RenderToTexture(gameObject, Vector3.zero);
 			GameObject.Destroy(gameObject);		
 			Object.Destroy(renderedGo.GetComponent<SpriteRenderer>().sprite.texture);
 			Object.Destroy(renderedGo.GetComponent<SpriteRenderer>().sprite);

@@ -1,9 +1,6 @@
 using System;
-using Welnevan.Control.Friends;
 using Welnevan.Controller;
-using Welnevan.Controller.Services.Friends;
 using Welnevan.Model.Player;
-using Welnevan.Model.Requests;
 using UnityEngine;
 
 namespace Welnevan.Controller.Services.DevService

@@ -219,6 +219,12 @@ namespace Welnevan.Controller.Services.FacebookService
 			Wrapper.AppRequest(message, to, filters, excluded, maxRecipients, data, title, callback);
 		}
 
+		/// <summary>Opens the SDK's mobile app invite dialog for the app link, with the preview image.</summary>
+		public void MobileAppInvites(Uri appLinkUrl, Uri previewImageUrl, FacebookDelegate<IAppInviteResult> callback)
+		{
+			FB.Mobile.AppInvite(appLinkUrl, previewImageUrl, callback);
+		}
+
 		public void LogPurchase(float amount, string currency, Dictionary<string, object> parameters = null)
 		{
 			if (Wrapper.IsInitialized)

@@ -6,6 +6,7 @@ using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
 using Welnevan.Controller.Services.Game.View.Hit;
 using Welnevan.Controller.Services.TweenService;
+using Welnevan.Controller.Utils;
 using Welnevan.Model;
 using Welnevan.View;
 using Welnevan.View.Game;

@@ -26,7 +26,6 @@ namespace Welnevan.View {
 
         private readonly ICarServices Services;
 
-        private HappeningViewAnimaton animation;
         private List<NamedReward> rewards;
         private bool shown;
 
@@ -60,7 +59,7 @@ namespace Welnevan.View {
             rewards = progress.state == HappeningState.Won && progress.current == Stages && manager.Contest != null
                 ? Services.SettingsService.GetHappeningRewards(manager.Contest)
                 : null;
-            animation = progress.state == HappeningState.Lost
+            HappeningViewAnimaton animation = progress.state == HappeningState.Lost
                 ? (HappeningViewAnimaton)new FirstLostHappeningViewAnimation(OnAnimated, go, Services)
                 : new DefaultHappeningViewAnimation(OnAnimated, go, Services, progress.current);
 

@@ -37,6 +37,7 @@ namespace Welnevan.Controller.Services.FacebookService
             string data,
             string title,
             FacebookDelegate<IAppRequestResult> callback);
+        void MobileAppInvites(Uri appLinkUrl, Uri previewImageUrl, FacebookDelegate<IAppInviteResult> callback);
         void LogPurchase(float amount, string currency, Dictionary<string, object> parameters = null);
         void LogAppEvent(
             string logEvent,
