@@ -24,7 +24,6 @@ namespace Welnevan.Controller.Services.TaskService
 		{
 			Services.FunnelService.LevelFunnel.Failed(position);
 			Services.AnalyticsService.Helper.GameLost(true);
-			Services.AnalyticsService.Helper.LifeLost();
 			Services.GameStateService.Save();
 			Services.SynchronizeService.SynchronizeIfConnected();
 			completed = true;
