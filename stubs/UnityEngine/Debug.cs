@@ -77,6 +77,10 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+            if (exception.InnerException != null)
+            {
+                LogException(exception.InnerException);
+            }
         }
 
         public static void LogException(Exception exception, Object context)

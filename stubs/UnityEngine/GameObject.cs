@@ -155,7 +155,7 @@ namespace UnityEngine
             Component found = GetComponentNoCreate(type);
             if (found == null && fromPrefab && !destroyed && CanCreate(type))
             {
-                found = AddComponent(type);
+                found = AddPrefabComponent(type);
             }
             return found;
         }
@@ -198,7 +198,7 @@ namespace UnityEngine
             }
             if (fromPrefab && CanCreate(type))
             {
-                return AddComponent(type);
+                return AddPrefabComponent(type);
             }
             return null;
         }
@@ -375,6 +375,25 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        // A component the prefab would have held: its asset fields (mixers, clips, sprites...) that the prefab would
+        // have filled get blank placeholders named after the field.
+        private Component AddPrefabComponent(Type type)
+        {
+            Component component = AddComponent(type);
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(component) == null && typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)
+                    && t != typeof(GameObject) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    Object asset = (Object)Activator.CreateInstance(t);
+                    asset.name = f.Name;
+                    f.SetValue(component, asset);
+                }
+            }
+            return component;
         }
 
         internal static bool CanCreate(Type type)

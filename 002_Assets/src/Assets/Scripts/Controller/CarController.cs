@@ -38,7 +38,7 @@ namespace Welnevan.Controller
         private void Start()
         {
             Services.PopupService.PreInit();
-            Services.PopupService.ShowSplash();
+            Services.PopupService.ShowSplash().Show();
         }
 
         private void Update()

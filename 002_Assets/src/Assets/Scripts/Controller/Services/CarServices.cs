@@ -183,6 +183,7 @@ namespace Welnevan.Controller.Services
             EventService = new EventService.EventService();
             MainThreadService = Add(new MainThreadService());
             LocalStorageService = new CarLocalStorageService();
+            UpdateService = new UpdateService.UpdateService(this);
             TimeService = new TimeService.TimeService(this);
             PlayerPrefsService = new PlayerPrefsService();
             Currency = new CurrencyService(PlayerPrefsService);
@@ -201,7 +202,7 @@ namespace Welnevan.Controller.Services
             RendererBackground = new BackgroundRenderer(this);
 
             WwwService = new WwwService(this);
-            HttpService = new HttpService.HttpService(new URLBuilderService.URLBuilderService(Parameters, TimeService), WwwService);
+            HttpService = new HttpService.HttpService(new CarUrlBuilderService(this), WwwService);
             AssetBundleService = new AssetBundleService.AssetBundleService(this);
             MeasureService = new MeasureService.MeasureService(this);
             SettingsService = new SettingsService.SettingsService(this);
@@ -261,7 +262,6 @@ namespace Welnevan.Controller.Services
             PopupService = new CarPopupService(controller);
             PlayService = new PlayService.PlayService(this);
             MapService = new MapService.MapService(this);
-            UpdateService = new UpdateService.UpdateService(this);
         }
 
         public void Update(float deltaTime)
