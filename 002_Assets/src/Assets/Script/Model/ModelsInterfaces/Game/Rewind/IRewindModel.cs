@@ -1,5 +1,4 @@
 using Welnevan.Controller.Services.Game.Controller;
-using Welnevan.Controller.Services.Game.Stages;
 using Welnevan.Model.Game.Board;
 using Welnevan.Model.Game.Objects;
 
