@@ -20,6 +20,13 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
         }
 
+        // A new run of the app (the engine's Reset): nothing initialized, nobody logged in.
+        internal static void Reset()
+        {
+            IsInitialized = false;
+            AccessToken.CurrentAccessToken = null;
+        }
+
         public static void Init(
             string appId,
             string clientToken = null,

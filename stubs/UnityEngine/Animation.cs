@@ -71,31 +71,50 @@ namespace UnityEngine
         }
     }
 
-    // One clip playing on a GameObject: fires the clip's events as game time passes it.
+    // Clips playing on a GameObject: fires their events as game time passes them. When several play at once (the stand-in's
+    // controller lists every clip, so a trigger may name several), an event name fires once; heldOnly plays only the clips a
+    // behaviour of the object holds in a field (its own clips, as its prefab's controller would list only them).
     internal sealed class ClipPlayer
     {
         internal AnimationClip clip;
         internal float time;
+        private readonly AnimationClip[] clips;
+        private readonly bool heldOnly;
+        private readonly HashSet<string> fired = new HashSet<string>();
         private float firedUpTo = -1f;
 
-        internal ClipPlayer(AnimationClip clip)
+        internal ClipPlayer(AnimationClip clip) : this(new[] { clip }, false)
         {
-            this.clip = clip;
         }
 
-        // Advances; returns false when the clip has ended.
+        internal ClipPlayer(AnimationClip[] clips, bool heldOnly)
+        {
+            this.clips = clips;
+            this.heldOnly = heldOnly;
+            clip = clips[0];
+        }
+
+        // Advances; returns false when the clips have ended.
         internal bool Advance(float deltaTime, GameObject target)
         {
             time += deltaTime;
-            float length = clip.length;
+            float length = 0f;
+            foreach (AnimationClip c in clips)
+            {
+                length = Math.Max(length, c.length);
+            }
             bool ended = time >= length;
             float upTo = ended ? Math.Max(time, length) : time;
             List<AnimationEvent> due = new List<AnimationEvent>();
-            foreach (AnimationEvent e in clip.events)
+            foreach (AnimationClip c in clips)
             {
-                if (e.time > firedUpTo && e.time <= upTo + 1e-5f)
+                foreach (AnimationEvent e in c.events)
                 {
-                    due.Add(e);
+                    if (e.time > firedUpTo && e.time <= upTo + 1e-5f && (!heldOnly || Held(target, c))
+                        && (clips.Length == 1 || fired.Add(e.functionName)))
+                    {
+                        due.Add(e);
+                    }
                 }
             }
             firedUpTo = upTo + 1e-5f;
@@ -104,6 +123,24 @@ namespace UnityEngine
                 Fire(target, e);
             }
             return !ended;
+        }
+
+        private static bool Held(GameObject target, AnimationClip clip)
+        {
+            foreach (Component c in target.components)
+            {
+                for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (f.FieldType == typeof(AnimationClip) && f.GetValue(c) == clip)
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+            return false;
         }
 
         internal static void Fire(GameObject target, AnimationEvent e)

@@ -1,5 +1,9 @@
-// Stand-in for Unity's UnityEngine.Animator and RuntimeAnimatorController (the engine is not here): keeps triggers and parameters; Play(state) plays the clip of that name and fires its events; there is no state machine.
+// Stand-in for Unity's UnityEngine.Animator and RuntimeAnimatorController (the engine is not here): keeps triggers and parameters;
+// a trigger, a bool set true or Play(state) plays the clips that Welnevan/Resources/Animations.json gives that trigger or state,
+// and the clips given "" play when the object becomes active; then the clips' events fire. There is no state machine.
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -30,13 +34,65 @@ namespace UnityEngine
         }
     }
 
+    // The clips of the game's animator controllers, one shared clip per name for the run, each with the trigger or state
+    // that plays it ("": played when its object becomes active), from Animations.json in Engine.ResourcesPath.
+    internal static class AnimatorClips
+    {
+        private static Dictionary<string, string> playedBy;
+        private static List<AnimationClip> clips;
+
+        internal static List<AnimationClip> All
+        {
+            get
+            {
+                Load();
+                return clips;
+            }
+        }
+
+        internal static bool IsPlayedBy(AnimationClip clip, string trigger)
+        {
+            Load();
+            string by;
+            return playedBy.TryGetValue(clip.name, out by) && by == trigger;
+        }
+
+        private static void Load()
+        {
+            if (clips != null)
+            {
+                return;
+            }
+            string file = Path.Combine(Engine.ResourcesPath, "Animations.json");
+            playedBy = File.Exists(file)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file))
+                : new Dictionary<string, string>();
+            clips = new List<AnimationClip>();
+            foreach (string name in playedBy.Keys)
+            {
+                AnimationClip clip = new AnimationClip();
+                clip.name = name;
+                clips.Add(clip);
+            }
+        }
+
+        internal static void Reset()
+        {
+            playedBy = null;
+            clips = null;
+        }
+    }
+
     public class Animator : Behaviour, IFrameTicker
     {
+        private static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+
         private HashSet<int> triggers = new HashSet<int>();
         private Dictionary<int, bool> bools = new Dictionary<int, bool>();
         private Dictionary<int, float> floats = new Dictionary<int, float>();
         private Dictionary<int, int> ints = new Dictionary<int, int>();
         private ClipPlayer playing;
+        private bool wasActive;
 
         public Animator()
         {
@@ -49,7 +105,7 @@ namespace UnityEngine
 
         public bool applyRootMotion { get; set; }
 
-        // A stable hash (FNV-1a over the characters), the same in every run.
+        // A stable hash (FNV-1a over the characters), the same in every run; the name is remembered for SetTrigger(int).
         public static int StringToHash(string name)
         {
             unchecked
@@ -62,13 +118,27 @@ namespace UnityEngine
                         hash = (hash ^ c) * 16777619;
                     }
                 }
+                names[(int)hash] = name ?? "";
                 return (int)hash;
             }
         }
 
+        // Plays the trigger's clips; set while the object is inactive, it is kept until the object becomes active.
         public void SetTrigger(int id)
         {
-            triggers.Add(id);
+            Refresh();
+            if (wasActive)
+            {
+                string name;
+                if (names.TryGetValue(id, out name))
+                {
+                    PlayClips(name, null, false, 0f);
+                }
+            }
+            else
+            {
+                triggers.Add(id);
+            }
         }
 
         public void SetTrigger(string name)
@@ -89,6 +159,10 @@ namespace UnityEngine
         public void SetBool(int id, bool value)
         {
             bools[id] = value;
+            if (value)
+            {
+                SetTrigger(id);
+            }
         }
 
         public void SetBool(string name, bool value)
@@ -149,7 +223,7 @@ namespace UnityEngine
             return GetInteger(StringToHash(name));
         }
 
-        // Plays the controller's clip of that name; on an object made from a prefab a missing clip is made.
+        // Plays the clips of that state and the controller's clip of that name; on an object made from a prefab a missing clip is made.
         public void Play(string stateName)
         {
             Play(stateName, -1, 0f);
@@ -183,11 +257,46 @@ namespace UnityEngine
                 clip.name = clipName;
                 runtimeAnimatorController.clips.Add(clip);
             }
-            if (clip != null)
+            PlayClips(clipName, clip, false, normalizedTime);
+        }
+
+        // Plays the controller's clips that Animations.json gives this trigger or state (and the named clip); nothing if none.
+        private void PlayClips(string trigger, AnimationClip named, bool heldOnly, float normalizedTime)
+        {
+            if (runtimeAnimatorController == null)
             {
-                playing = new ClipPlayer(clip);
-                playing.time = normalizedTime > 0f ? normalizedTime * clip.length : 0f;
+                return;
             }
+            List<AnimationClip> found = new List<AnimationClip>();
+            foreach (AnimationClip c in runtimeAnimatorController.clips)
+            {
+                if (c == named || AnimatorClips.IsPlayedBy(c, trigger))
+                {
+                    found.Add(c);
+                }
+            }
+            if (found.Count > 0)
+            {
+                playing = new ClipPlayer(found.ToArray(), heldOnly);
+                playing.time = normalizedTime > 0f ? normalizedTime * playing.clip.length : 0f;
+            }
+        }
+
+        // When its object becomes active, Unity starts the animator at its entry state, then takes the triggers kept meanwhile.
+        internal void Refresh()
+        {
+            bool active = !destroyed && owner != null && owner.activeInHierarchy;
+            if (active && !wasActive)
+            {
+                wasActive = true;
+                PlayClips("", null, true, 0f);
+                foreach (int id in new List<int>(triggers))
+                {
+                    SetTrigger(id);
+                }
+                triggers.Clear();
+            }
+            wasActive = active;
         }
 
         public void Rebind()
@@ -236,8 +345,10 @@ namespace UnityEngine
             {
                 runtimeAnimatorController = new RuntimeAnimatorController();
                 runtimeAnimatorController.name = owner.name;
+                runtimeAnimatorController.clips.AddRange(AnimatorClips.All);
             }
             Lifecycle.AddTicker(this);
+            Refresh();
         }
 
         internal override void OnCloned()
@@ -247,6 +358,7 @@ namespace UnityEngine
             floats = new Dictionary<int, float>(floats);
             ints = new Dictionary<int, int>(ints);
             playing = null;
+            wasActive = false;
         }
     }
 }

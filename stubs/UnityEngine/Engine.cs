@@ -75,9 +75,11 @@ namespace UnityEngine
             Screen.Reset();
             Application.Reset();
             Resources.Reset();
+            AnimatorClips.Reset();
             Camera.Reset();
             Collider2D.Reset();
             PlayerPrefs.Unload();
+            Facebook.Unity.FB.Reset();
         }
 
         // Runs one frame of 1/30 s game time: the answers to the web requests made before it (waited for, up to 10 s of real

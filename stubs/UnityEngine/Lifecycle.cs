@@ -122,6 +122,10 @@ namespace UnityEngine
                 {
                     Refresh(b);
                 }
+                else if (c is Animator)
+                {
+                    ((Animator)c).Refresh();
+                }
             }
             foreach (Transform child in go.transformComponent.children.ToArray())
             {

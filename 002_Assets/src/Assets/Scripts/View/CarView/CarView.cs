@@ -67,6 +67,19 @@ namespace Welnevan.View
 			LeftIconContainer = getChild("LeftIconContainer");
 			RightIconContainer = getChild("RightIconContainer");
 
+			if (Services.GameStateService.GameState != null)
+			{
+				CreateElements();
+			}
+			else
+			{
+				Services.GameStateService.OnGameStateSet += OnGameStateSet;
+			}
+		}
+
+		private void OnGameStateSet()
+		{
+			Services.GameStateService.OnGameStateSet -= OnGameStateSet;
 			CreateElements();
 		}
 
@@ -110,7 +123,11 @@ namespace Welnevan.View
 
 		public override void Destroy()
 		{
-			heart.Destroy();
+			Services.GameStateService.OnGameStateSet -= OnGameStateSet;
+			if (heart != null)
+			{
+				heart.Destroy();
+			}
 			base.Destroy();
 		}
 
