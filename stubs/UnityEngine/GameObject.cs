@@ -386,14 +386,32 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 if (f.GetValue(component) == null && typeof(Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)
-                    && t != typeof(GameObject) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                    && t != typeof(GameObject) && !t.IsAbstract && HasParameterlessConstructor(t))
                 {
-                    Object asset = (Object)Activator.CreateInstance(t);
+                    Object asset = (Object)Activator.CreateInstance(t, true);
                     asset.name = f.Name;
                     f.SetValue(component, asset);
                 }
+                // A table of assets by an enum (sprites by UI type...): the prefab held one for every value.
+                System.Collections.IDictionary table = f.GetValue(component) as System.Collections.IDictionary;
+                Type[] args = table != null && t.BaseType != null && t.BaseType.IsGenericType ? t.BaseType.GetGenericArguments() : null;
+                if (args != null && args.Length == 2 && table.Count == 0 && args[0].IsEnum && typeof(Object).IsAssignableFrom(args[1])
+                    && HasParameterlessConstructor(args[1]))
+                {
+                    foreach (object key in Enum.GetValues(args[0]))
+                    {
+                        Object asset = (Object)Activator.CreateInstance(args[1], true);
+                        asset.name = key.ToString();
+                        table[key] = asset;
+                    }
+                }
             }
             return component;
+        }
+
+        private static bool HasParameterlessConstructor(Type type)
+        {
+            return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
 
         internal static bool CanCreate(Type type)
