@@ -382,6 +382,11 @@ namespace UnityEngine
         private Component AddPrefabComponent(Type type)
         {
             Component component = AddComponent(type);
+            Renderer renderer = component as Renderer;
+            if (renderer != null && renderer.sharedMaterial == null)
+            {
+                renderer.sharedMaterial = new Material(type.Name); // the prefab's renderer held its material
+            }
             foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 Type t = f.FieldType;

@@ -11,7 +11,11 @@ namespace Welnevan.Tests
         {
             using (var session = Session.Start())
             {
-                Assert.Contains("Txt_Loading", session.Run("frames 2") + session.Run("screen"));
+                var log = session.Run("frames 1");
+                Assert.Contains("Txt_Loading", session.Run("screen"));
+                log += session.Run("seconds 3");
+                Assert.Contains("GetVersionsPromise done", log);
+                Assert.Contains("DownloadSettingsPromise done", log);
                 Game.Until(session, "RodoScreen");
                 var requests = session.Server.Requests;
                 Assert.Contains(requests, r => r.StartsWith("GET /static/versions.json 200"));

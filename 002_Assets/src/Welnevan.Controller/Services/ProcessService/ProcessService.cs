@@ -58,8 +58,10 @@ namespace Welnevan.Controller.Services.ProcessService {
             RunCurrent();
         }
 
+        private IProcess dbgLast; // DBG
         private void RunCurrent() {
             IProcess process = processes.Peek();
+            if (process != dbgLast) { dbgLast = process; UnityEngine.Debug.Log("DBGPROC " + process.GetType().Name); } // DBG
 
             process.Process();
             RemoveIfFinished(process);

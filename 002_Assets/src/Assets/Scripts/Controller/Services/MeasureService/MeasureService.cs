@@ -73,6 +73,7 @@ namespace Welnevan.Controller.Services.MeasureService
 			{
 				var start = TypeToMiliseconds[measureType];
 				TypeToMiliseconds.Remove(measureType);
+				UnityEngine.Debug.Log(measureType + " done in " + (Stopwatch.ElapsedMilliseconds - start) + " ms");
 			}
 		}
 	}
