@@ -2,7 +2,7 @@
 // stand-in, resets the engine stand-in with a data folder and the Resources folder, and adds the scene's start class
 // (found by name in the game's assembly, as Unity binds a scene's script) to a new GameObject; Run then carries out
 // one command a call, as a person types them:
-//   frames N | seconds S | screen | click NAME | tap X Y | key NAME | pause | resume | server off | server on | quit
+//   frames N | seconds S | screen | click NAME | tap X Y | drag X1 Y1 X2 Y2 | key NAME | pause | resume | server off | server on | quit
 // and hands back what was printed meanwhile (the game's logs and the command's own lines).
 using System;
 using System.Collections.Generic;
@@ -197,6 +197,10 @@ namespace Welnevan.Player
                 case "tap":
                     Tap(Number(words, 1, "tap X Y"), Number(words, 2, "tap X Y"));
                     break;
+                case "drag":
+                    Drag(Number(words, 1, "drag X1 Y1 X2 Y2"), Number(words, 2, "drag X1 Y1 X2 Y2"),
+                        Number(words, 3, "drag X1 Y1 X2 Y2"), Number(words, 4, "drag X1 Y1 X2 Y2"));
+                    break;
                 case "key":
                     Key(Rest(words, "key NAME"));
                     break;
@@ -217,7 +221,7 @@ namespace Welnevan.Player
                     break;
                 default:
                     Say("unknown command \"" + string.Join(" ", words) + "\"; commands: frames N, seconds S, screen, " +
-                        "click NAME, tap X Y, key NAME, pause, resume, server off, server on, quit");
+                        "click NAME, tap X Y, drag X1 Y1 X2 Y2, key NAME, pause, resume, server off, server on, quit");
                     break;
             }
         }
@@ -281,6 +285,31 @@ namespace Welnevan.Player
             Engine.Frame();
             Say("tapped (" + x.ToString(CultureInfo.InvariantCulture) + ", " + y.ToString(CultureInfo.InvariantCulture) +
                 ") at screen (" + Math.Round(screen.x) + ", " + Math.Round(screen.y) + "); frame " + Engine.FrameCount);
+        }
+
+        // A finger pressed at world position 1, drawn to position 2 over ten frames and lifted: thirteen frames run.
+        private void Drag(float x1, float y1, float x2, float y2)
+        {
+            Camera camera = Camera.main;
+            if (camera == null)
+            {
+                Say("no camera: nothing to drag");
+                return;
+            }
+            EventSystem.current.SetSelectedGameObject(null);
+            Vector3 from = camera.WorldToScreenPoint(new Vector3(x1, y1, 0f));
+            Vector3 to = camera.WorldToScreenPoint(new Vector3(x2, y2, 0f));
+            const int steps = 10;
+            for (int i = 0; i <= steps; i++)
+            {
+                float t = i / (float)steps;
+                Engine.Touch(from + (to - from) * t);
+                Engine.Frame();
+            }
+            Engine.Frame();
+            Engine.Frame();
+            Say("dragged (" + x1.ToString(CultureInfo.InvariantCulture) + ", " + y1.ToString(CultureInfo.InvariantCulture) + ") to (" +
+                x2.ToString(CultureInfo.InvariantCulture) + ", " + y2.ToString(CultureInfo.InvariantCulture) + "); frame " + Engine.FrameCount);
         }
 
         // The key down for one frame and up on the next: two frames run.

@@ -12,6 +12,13 @@ namespace UnityEngine
         }
 
         public float length { get; private set; }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            AudioClip clip = new AudioClip(name);
+            clip.length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
+            return clip;
+        }
     }
 
     public sealed class AudioSource : Behaviour

@@ -29,6 +29,7 @@ namespace Welnevan.View
 		private readonly List<ICarViewElement> elements = new List<ICarViewElement>();
 
 		private HeartComponent heart;
+		private TMPro.TextMeshProUGUI coinsText;
 
 		public SettingsMode Mode { get; private set; }
 		public IThrobber Throbber { get; private set; }
@@ -124,6 +125,7 @@ namespace Welnevan.View
 		public override void Destroy()
 		{
 			Services.GameStateService.OnGameStateSet -= OnGameStateSet;
+			Services.GameStateService.OnCoinsChanged -= CoinsChanged;
 			if (heart != null)
 			{
 				heart.Destroy();
@@ -137,7 +139,11 @@ namespace Welnevan.View
 			heart = new HeartComponent(Services, topBar.GO.transform.Find("Heart").gameObject);
 			heart.Init();
 
-			TopCoin = new PrefabElement(Services, ElementNames.TopCoin, PrefabUtils.COIN_TOP, go.transform);
+			var topCoin = new PrefabElement(Services, ElementNames.TopCoin, PrefabUtils.COIN_TOP, go.transform);
+			TopCoin = topCoin;
+			coinsText = topCoin.GO.transform.Find("Counter").GetComponent<TMPro.TextMeshProUGUI>();
+			CoinsChanged(Services.GameStateService.GameState.stats.coins);
+			Services.GameStateService.OnCoinsChanged += CoinsChanged;
 			var topFuel = new PrefabElement(Services, "TopFuel", "FuelTop", go.transform);
 			TopFuel = topFuel;
 			Throbber = new Throbber(Services, Blend);
@@ -163,6 +169,12 @@ namespace Welnevan.View
 			elements.Add(new MegaboostIcon(Services));
 			elements.Add(new InviteIcon(Services));
 			elements.Add(new FacebookInviteIcon(Services));
+		}
+
+		// The coin counter of the top bar follows the player's coins.
+		private void CoinsChanged(int value)
+		{
+			coinsText.text = value.ToString();
 		}
 
 		// Stacks the active icons of a container from its top down, as its vertical layout group did.

@@ -1,10 +1,12 @@
 using Welnevan.Controller.Utils.Pool;
+using Welnevan.Model;
 
 namespace Welnevan.Controller.Services.TaskService
 {
 	/// <summary>
 	/// What follows a lost map level: the fail is counted in the level funnel (GatekeeperProcess suggests
-	/// boosts from it), the lost game and life are reported, and the game state is saved and synchronized.
+	/// boosts from it), the lost game and life are reported, and the game state is saved and synchronized;
+	/// then the lose popup shows the target's progress.
 	/// </summary>
 	public class GameLostTask : Pool<GameLostTask>, ITask
 	{
@@ -26,6 +28,7 @@ namespace Welnevan.Controller.Services.TaskService
 			Services.AnalyticsService.Helper.GameLost(true);
 			Services.GameStateService.Save();
 			Services.SynchronizeService.SynchronizeIfConnected();
+			Services.PopupService.ShowLevelLose(GameResultType.DEFAULT);
 			completed = true;
 		}
 

@@ -6,7 +6,7 @@ namespace Welnevan.Controller.Services.TaskService
 	/// <summary>
 	/// What follows a won map level: the star race counts the new stars, the score is kept and the next
 	/// level unlocked (LevelService), the funnel closes, the life used to start is given back, and the
-	/// game state is saved and synchronized.
+	/// game state is saved and synchronized; then the win popup shows the stars and the score.
 	/// </summary>
 	public class GameWonTask : Pool<GameWonTask>, ITask
 	{
@@ -38,6 +38,7 @@ namespace Welnevan.Controller.Services.TaskService
 			Services.LifeService.GainLife();
 			Services.GameStateService.Save();
 			Services.SynchronizeService.SynchronizeIfConnected();
+			Services.PopupService.ShowLevelWin();
 			completed = true;
 		}
 
