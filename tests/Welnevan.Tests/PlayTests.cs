@@ -86,7 +86,9 @@ namespace Welnevan.Tests
                 Assert.Contains("\"0/1\"", screen);
 
                 session.Run("click ButtonRetry");
-                screen = Game.Until(session, Arrow);
+                Game.Until(session, Arrow);
+                session.Run("seconds 5");
+                screen = session.Run("screen");
                 Assert.Equal("6", TextOf(screen, "MovesLeftText_Child"));
                 Assert.Empty(Positions(screen, BlueCar));
 
@@ -141,6 +143,31 @@ namespace Welnevan.Tests
         internal static List<Tuple<float, float>> Columns(string screen)
         {
             return Positions(screen, Arrow).OrderBy(p => p.Item1).ToList();
+        }
+
+        [Fact]
+        public void TheSettingsRingsExitAsksBeforeQuittingThenTheLevelCountsAsLostAndTheMapShows()
+        {
+            using (var session = Session.Start())
+            {
+                StartLevelOne(session);
+                session.Run("click ButtonSettings");
+                var screen = Game.Until(session, "SettingsRing");
+                Assert.Contains("ButtonSound (", screen);
+                Assert.Contains("ButtonMusic (", screen);
+                Assert.Contains("ButtonReset (", screen);
+
+                session.Run("click ButtonExit");
+                screen = Game.Until(session, "QuitLevelPopup");
+                Assert.Equal("Quit level?", TextOf(screen, "Level"));
+                session.Run("click ButtonQuit");
+                Game.Until(session, "FinishLevelFailedScreen");
+                session.Run("click ButtonClose");
+                screen = Game.Until(session, "Level_1");
+                Assert.True(IsOpen(screen, "Level_1"));
+                Assert.False(IsOpen(screen, "Level_2"));
+                Assert.Equal("4", TextOf(screen, "Counter"));
+            }
         }
 
         // A new player: the consent popup, then level 1 starts by itself; returns the screen once its arrows show.

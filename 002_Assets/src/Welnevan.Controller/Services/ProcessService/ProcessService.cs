@@ -58,10 +58,8 @@ namespace Welnevan.Controller.Services.ProcessService {
             RunCurrent();
         }
 
-        private IProcess dbgLast; // DBG
         private void RunCurrent() {
             IProcess process = processes.Peek();
-            if (process != dbgLast) { dbgLast = process; UnityEngine.Debug.Log("DBGPROC " + process.GetType().Name); } // DBG
 
             process.Process();
             RemoveIfFinished(process);

@@ -38,7 +38,6 @@ namespace Welnevan.Controller.Services.Game.Controller.Finish
 
         public void FinishIfShould()
         {
-            UnityEngine.Debug.Log("DBGFIN public void FinishIfShould() locker=" + View.Locker.Value + " target=" + Model.TargetController.IsComplete() + " moves=" + Model.MovesLeftController.HasMoreMoves() + " anyEmpty=" + Model.ArrowModule.IsAnyEmpty()); // DBG
             bool isTargetComplete = Model.TargetController.IsComplete();
             bool isAnyEmpty = !Model.ArrowModule.IsAnyEmpty();
             bool isNoMoreMoves = !Model.MovesLeftController.HasMoreMoves();
@@ -69,7 +68,6 @@ namespace Welnevan.Controller.Services.Game.Controller.Finish
 
         public void Lose()
         {
-            UnityEngine.Debug.Log("DBGFIN public void Lose() locker=" + View.Locker.Value + " target=" + Model.TargetController.IsComplete() + " moves=" + Model.MovesLeftController.HasMoreMoves() + " anyEmpty=" + Model.ArrowModule.IsAnyEmpty()); // DBG
             View.AudioService.MusicPlayer.Stop(MusicType.Game);
             View.AudioService.Play("banner_game_lost");
             View.AnimationService.GetResultBanerAnimation(false, View.TranslationService.Translate("GameLost_Title"),
@@ -83,7 +81,6 @@ namespace Welnevan.Controller.Services.Game.Controller.Finish
 
         private void FinishWhenNoSpace()
         {
-            UnityEngine.Debug.Log("DBGFIN private void FinishWhenNoSpace() locker=" + View.Locker.Value + " target=" + Model.TargetController.IsComplete() + " moves=" + Model.MovesLeftController.HasMoreMoves() + " anyEmpty=" + Model.ArrowModule.IsAnyEmpty()); // DBG
             View.AudioService.MusicPlayer.Stop(MusicType.Game);
             View.CarView.ShowBlend(0.4f, 0, 0, 0);
             View.AnimationService
@@ -101,7 +98,6 @@ namespace Welnevan.Controller.Services.Game.Controller.Finish
 
         private void OnTargetFinished()
         {
-            UnityEngine.Debug.Log("DBGFIN private void OnTargetFinished() locker=" + View.Locker.Value + " target=" + Model.TargetController.IsComplete() + " moves=" + Model.MovesLeftController.HasMoreMoves() + " anyEmpty=" + Model.ArrowModule.IsAnyEmpty()); // DBG
             if (View.Locker.Value == 0)
             {
                 OnFinish();
@@ -114,7 +110,6 @@ namespace Welnevan.Controller.Services.Game.Controller.Finish
 
         private void OnFinish()
         {
-            UnityEngine.Debug.Log("DBGFIN private void OnFinish() locker=" + View.Locker.Value + " target=" + Model.TargetController.IsComplete() + " moves=" + Model.MovesLeftController.HasMoreMoves() + " anyEmpty=" + Model.ArrowModule.IsAnyEmpty()); // DBG
             Model.GameService.OnTargetCompleted();
 
             if (Model.GameService.CanFinishComplexGame() == true)
@@ -127,7 +122,6 @@ namespace Welnevan.Controller.Services.Game.Controller.Finish
 
         private void Finish(ITween tween)
         {
-            UnityEngine.Debug.Log("DBGFIN private void Finish(ITween tween) locker=" + View.Locker.Value + " target=" + Model.TargetController.IsComplete() + " moves=" + Model.MovesLeftController.HasMoreMoves() + " anyEmpty=" + Model.ArrowModule.IsAnyEmpty()); // DBG
             delayTween = null;
             View.AudioService.Play("banner_game_won");
             View.AnimationService.GetResultBanerAnimation(true, View.TranslationService.Translate("GameWon_Title"),
@@ -143,7 +137,6 @@ namespace Welnevan.Controller.Services.Game.Controller.Finish
 
         private void OnResultBanerWonComplete()
         {
-            UnityEngine.Debug.Log("DBGFIN private void OnResultBanerWonComplete() locker=" + View.Locker.Value + " target=" + Model.TargetController.IsComplete() + " moves=" + Model.MovesLeftController.HasMoreMoves() + " anyEmpty=" + Model.ArrowModule.IsAnyEmpty()); // DBG
             if (Model.RushController != null
                 && Model.TargetController.IsComplete()
                 && Model.MovesLeftController.HasMoreMoves())
