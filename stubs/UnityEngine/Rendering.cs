@@ -101,6 +101,11 @@ namespace UnityEngine
             this.name = name;
         }
 
+        // A material a prefab held (a blank placeholder: see GameObject's prefab fields).
+        private Material() : this("Material")
+        {
+        }
+
         public Shader shader { get; set; }
 
         public Texture mainTexture { get; set; }

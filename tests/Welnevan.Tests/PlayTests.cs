@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Welnevan.Controller;
+using Welnevan.Controller.Services;
 using Welnevan.Player;
 using Xunit;
 
@@ -100,6 +104,250 @@ namespace Welnevan.Tests
                 screen = Game.Until(session, "Level_3");
                 Assert.True(IsOpen(screen, "Level_3"));
                 Assert.Equal("3", TextOf(screen, "Counter"));
+            }
+        }
+
+        [Fact]
+        public void WhenNoArrowTileIsFreeTheEndOfSpaceBannerShowsAndTheLevelIsLostWithMovesLeft()
+        {
+            var data = NewDataFolder();
+            try
+            {
+                WinLevelsBefore(data, 19);
+                using (var session = Session.Start(dataPath: data))
+                {
+                    // Level 19: a blue sign and a blocker above two columns of two places each, the lower one the arrow tile.
+                    var screen = OpenLevelFromMap(session, 19);
+                    Assert.Equal("8", TextOf(screen, "MovesLeftText_Child"));
+                    var arrows = Columns(screen);
+                    Assert.Equal(2, arrows.Count);
+
+                    // Two cars a column: the first drives up to the top, the second stays on the arrow tile; never three in a line.
+                    foreach (var column in new[] { 0, 1, 0 })
+                    {
+                        Tap(session, arrows[column]);
+                        session.Run("seconds 3");
+                    }
+                    Assert.DoesNotContain("EndOfSpaceBaner", session.Run("screen"));
+                    Tap(session, arrows[1]);
+                    screen = Soon(session, "Game/RuleBaner/EndOfSpaceBaner");
+                    Assert.Equal("No more room on the road!", TextOf(screen, "Text"));
+                    Assert.Equal("4", TextOf(screen, "MovesLeftText_Child"));
+
+                    // The level is lost with its moves left, without a continue offer.
+                    screen = Game.Until(session, "FinishLevelFailedScreen");
+                    Assert.Equal("Level 19 failed", TextOf(screen, "Level"));
+                    Assert.Contains("\"0/1\"", screen);
+                    Assert.DoesNotContain("Pay2ContinueScr", screen);
+                }
+            }
+            finally
+            {
+                DeleteFolder(data);
+            }
+        }
+
+        [Fact]
+        public void WinningWithMovesLeftTurnsThemIntoRushHourPointsAndTheStarsShow()
+        {
+            using (var session = Session.Start())
+            {
+                var screen = StartLevelThree(session);
+                var arrows = Columns(screen);
+                // Three blue cars up the middle column: the line of three crashes under the blue sign and knocks it down.
+                Tap(session, arrows[2]);
+                session.Run("seconds 3");
+                Tap(session, arrows[2]);
+                session.Run("seconds 3");
+                Tap(session, arrows[2]);
+                screen = Soon(session, "Game/ResultBaner/WonBaner");
+                Assert.Equal("Well done!", TextOf(screen, "Title"));
+                Assert.Equal("3", TextOf(screen, "MovesLeftText_Child"));
+                // 60 for the line of three, 100 for the sign: one star of the level's 60/200/400.
+                Assert.Equal(160, Services(session).GameService.Model.ScoreController.Score);
+                Assert.Equal(new[] { "Star1" }, Stars(screen));
+
+                // Rush hour: each of the three moves left drives a car in for 100 points.
+                screen = Game.Until(session, "Game/RushHours/RushHoursBackground");
+                screen = Game.Until(session, "FinishLevelComplitedScreen");
+                var popup = screen.Substring(screen.IndexOf("FinishLevelComplitedScreen (", StringComparison.Ordinal));
+                Assert.Equal("Level 3 complete!", TextOf(popup, "Level"));
+                Assert.Equal("460", TextOf(popup, "Counter"));
+                Assert.Equal("0", TextOf(screen, "MovesLeftText_Child"));
+                Assert.Equal(new[] { "Star1", "Star2", "Star3" }, Stars(screen));
+
+                // The stars are kept: the level's start popup, opened again from the map, shows all three.
+                session.Run("click ButtonClose");
+                Game.Until(session, "Level_4");
+                session.Run("seconds 2");
+                Tap(session, Positions(session.Run("screen"), "Level_3")[0]);
+                screen = Game.Until(session, "LevelStart");
+                Assert.Equal("Level 3", TextOf(screen, "Level"));
+                Assert.Contains("StarA (", screen);
+                Assert.Contains("StarB (", screen);
+                Assert.Contains("StarC (", screen);
+            }
+        }
+
+        [Fact]
+        public void TheSettingsRingsSoundAndMusicSwitchesAreKeptAcrossARestart()
+        {
+            var data = NewDataFolder();
+            try
+            {
+                using (var session = Session.Start(dataPath: data))
+                {
+                    StartLevelOne(session);
+                    var audio = Services(session).AudioService;
+                    Assert.True(audio.IsSoundOn);
+                    Assert.True(audio.IsMusicOn);
+                    session.Run("click ButtonSettings");
+                    Game.Until(session, "SettingsRing");
+                    session.Run("click ButtonSound");
+                    session.Run("click ButtonMusic");
+                    Assert.False(audio.IsSoundOn);
+                    Assert.False(audio.IsMusicOn);
+                    Assert.Equal(0, PlayerPrefs.GetInt("fx_on", 1));
+                    Assert.Equal(0, PlayerPrefs.GetInt("music_on", 1));
+                    Assert.Equal("ButtonSoundOff", IconOf("ButtonSound"));
+                    Assert.Equal("ButtonMusicOff", IconOf("ButtonMusic"));
+
+                    // Music back on: only the sound stays off.
+                    session.Run("click ButtonMusic");
+                    Assert.True(audio.IsMusicOn);
+                    Assert.Equal("ButtonMusic", IconOf("ButtonMusic"));
+                }
+                using (var session = Session.Start(dataPath: data))
+                {
+                    session.Run("seconds 5");
+                    var audio = Services(session).AudioService;
+                    Assert.False(audio.IsSoundOn);
+                    Assert.True(audio.IsMusicOn);
+                    Assert.Equal(0, PlayerPrefs.GetInt("fx_on", 1));
+                    Assert.Equal(1, PlayerPrefs.GetInt("music_on", 0));
+                }
+            }
+            finally
+            {
+                DeleteFolder(data);
+            }
+        }
+
+        [Fact]
+        public void TheSettingsRingsResetAsksThenRestartsTheBoardWithAllItsMovesForALife()
+        {
+            using (var session = Session.Start())
+            {
+                var screen = StartLevelThree(session);
+                var arrows = Columns(screen);
+                Tap(session, arrows[0]);
+                session.Run("seconds 3");
+                Tap(session, arrows[4]);
+                session.Run("seconds 3");
+                screen = session.Run("screen");
+                Assert.Equal("4", TextOf(screen, "MovesLeftText_Child"));
+                Assert.Equal(2, Positions(screen, BlueCar).Count);
+                var lives = Services(session).GameStateService.GameState.stats.lifes;
+
+                session.Run("click ButtonSettings");
+                Game.Until(session, "SettingsRing");
+                session.Run("click ButtonReset");
+                screen = Game.Until(session, "ResetLevel");
+                Assert.Equal("Reset level?", TextOf(screen, "Level"));
+                session.Run("click ButtonRetry");
+                Game.Until(session, Arrow);
+                session.Run("seconds 5");
+                screen = session.Run("screen");
+                Assert.DoesNotContain("ResetLevel (", screen);
+                Assert.Equal("6", TextOf(screen, "MovesLeftText_Child"));
+                Assert.Empty(Positions(screen, BlueCar));
+                Assert.Equal(lives - 1, Services(session).GameStateService.GameState.stats.lifes);
+
+                // The new board takes taps.
+                Tap(session, Columns(screen)[1]);
+                session.Run("seconds 3");
+                Assert.Equal("5", TextOf(session.Run("screen"), "MovesLeftText_Child"));
+            }
+        }
+
+        // Runs frames, five at a time, until the screen shows the object named (for what shows only a short while).
+        private static string Soon(Session session, string name, int seconds = 10)
+        {
+            for (var i = 0; i < seconds * 6; i++)
+            {
+                session.Run("frames 5");
+                var screen = session.Run("screen");
+                if (screen.Split('\n').Any(line => line.TrimStart().StartsWith(name + " (", StringComparison.Ordinal)))
+                {
+                    return screen;
+                }
+            }
+            throw new Exception(name + " did not show within " + seconds + " s:\n" + session.Run("screen"));
+        }
+
+        // The in-game star bar's stars that are lit.
+        private static string[] Stars(string screen)
+        {
+            return screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Star") && l.Length > 5 && char.IsDigit(l[4]))
+                .Select(l => l.Substring(0, l.IndexOf(' '))).ToArray();
+        }
+
+        // The sprite shown on the settings ring button's icon.
+        private static string IconOf(string button)
+        {
+            var icon = GameObject.Find("SettingsRing/Ring/" + button + "Anim/" + button + "/Icon");
+            Assert.NotNull(icon);
+            var sprite = icon.GetComponent<Image>().sprite;
+            return sprite == null ? null : sprite.name;
+        }
+
+        internal static ICarServices Services(Session session)
+        {
+            return ((CarController)session.StartComponent).Services;
+        }
+
+        // A data folder for one test; the player's data folders are temporary.
+        private static string NewDataFolder()
+        {
+            return Path.Combine(Path.GetTempPath(), "welnevan-play-" + Guid.NewGuid().ToString("N"));
+        }
+
+        // A player who has won the levels before this one (the game's own LevelService keeps them) and accepted the
+        // consent, as after a first run; the next start shows the map.
+        internal static void WinLevelsBefore(string data, int level)
+        {
+            using (var session = Session.Start(dataPath: data))
+            {
+                Game.Until(session, "RodoScreen");
+                var services = Services(session);
+                for (var won = 1; won < level; won++)
+                {
+                    services.LevelService.LevelWon(won, 1000, 1f);
+                }
+                services.GameStateService.Save();
+                session.Run("click ButtonOk");
+                session.Run("seconds 2");
+            }
+        }
+
+        // From the map: the level's node opens its start popup, Play starts it; returns the screen once its board takes taps.
+        internal static string OpenLevelFromMap(Session session, int level)
+        {
+            var screen = Game.Until(session, "Level_" + level);
+            session.Run("seconds 2");
+            Tap(session, Positions(session.Run("screen"), "Level_" + level)[0]);
+            Game.Until(session, "LevelStart", 10);
+            session.Run("click ButtonPlay");
+            Game.Until(session, Arrow);
+            session.Run("seconds 5");
+            return session.Run("screen");
+        }
+
+        private static void DeleteFolder(string data)
+        {
+            if (Directory.Exists(data))
+            {
+                Directory.Delete(data, true);
             }
         }
 

@@ -119,12 +119,22 @@ namespace Welnevan.View {
         }
 
         /// <inheritdoc />
+        /// <remarks>
+        /// The rect holds the play area's anchors as GameService.CalculateGameRect reads them: x, y the
+        /// left-bottom anchor, width, height the right-top anchor (screen fractions). The art's GameRect
+        /// holds them; where it has no size, they are read from Resources/GameRect.
+        /// </remarks>
         public Rect GetGameRectAnchors() {
             var rect = getChild(GameRectPath) as RectTransform;
-            if (rect == null) {
+            if (rect != null && rect.anchorMin != rect.anchorMax) {
+                return new Rect(rect.anchorMin.x, rect.anchorMin.y, rect.anchorMax.x, rect.anchorMax.y);
+            }
+            var text = Resources.Load<TextAsset>(GameRectPath);
+            var anchors = text == null ? null : JSON.Parse<GameRectAnchors>(text.text);
+            if (anchors == null) {
                 return new Rect(0f, 0f, 1f, 1f);
             }
-            return new Rect(rect.anchorMin.x, rect.anchorMin.y, rect.anchorMax.x - rect.anchorMin.x, rect.anchorMax.y - rect.anchorMin.y);
+            return new Rect(anchors.left, anchors.bottom, anchors.right, anchors.top);
         }
 
         /// <inheritdoc />
@@ -263,6 +273,13 @@ namespace Welnevan.View {
         private void RefreshProgress() {
             int left = Math.Max(0, totalProgress - currentProgress);
             getTextField(TargetCounterPath).text = left.ToString();
+        }
+
+        private class GameRectAnchors {
+            public float left;
+            public float bottom;
+            public float right;
+            public float top;
         }
     }
 }

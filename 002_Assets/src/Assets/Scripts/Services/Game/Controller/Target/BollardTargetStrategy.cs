@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Welnevan.Controller.Services.EventService;
 using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
@@ -8,7 +9,7 @@ using Welnevan.Model;
 namespace Welnevan.Controller.Services.Game.Controller.Target
 {
     /// <summary>
-    /// Targets standing on the board (bin, tire, balloon, wreck) that take hits: each match beside one lowers the
+    /// Targets standing on the board (bin, tire, balloon, wreck, coloured signs) that take hits: each match beside one lowers the
     /// value of its tile by one and hits it; its hit (<see cref="BollardHit"/>) changes its look while the value
     /// stays above zero and sends it to the target icon at zero, which counts it.
     /// </summary>
@@ -31,14 +32,29 @@ namespace Welnevan.Controller.Services.Game.Controller.Target
             Model.EventService.RemoveListener<CarDestroyEvent>(OnCarDestroy);
         }
 
+        /// <summary>Whether a matched car hits the target beside it (every car does, unless a kind says otherwise).</summary>
+        protected virtual bool IsHitBy(IFieldModel target, IFieldModel car)
+        {
+            return true;
+        }
+
         private void OnCarDestroy(CarDestroyEvent e)
         {
+            // one hit for each target beside the match, however many of its cars stand beside it
+            List<IFieldModel> hit = new List<IFieldModel>();
             for (int i = 0; i < e.list.Count; i++)
             {
-                foreach (IFieldModel target in Model.FinderModule.FindNeighbours(e.list[i].Position, IsStandingTarget).ToArray())
+                foreach (IFieldModel target in Model.FinderModule.FindNeighbours(e.list[i].Position, IsStandingTarget))
                 {
-                    Hit(target);
+                    if (!hit.Contains(target) && IsHitBy(target, e.list[i]))
+                    {
+                        hit.Add(target);
+                    }
                 }
+            }
+            for (int i = 0; i < hit.Count; i++)
+            {
+                Hit(hit[i]);
             }
         }
 
