@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Animation, AnimationClip, AnimationEvent (the engine is not here): a clip plays for its length in game time (0.5 s unless set), then its events are called by name on the object's components.
+// Stand-in for Unity's UnityEngine.Animation, AnimationClip, AnimationEvent (the engine is not here): a clip plays for its length in game time (0.5 s unless set), then its events are called by name on the object's components; a looping clip then starts again.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -50,6 +50,9 @@ namespace UnityEngine
 
         public bool legacy { get; set; }
 
+        // Unity's isLooping is read-only, set by the clip asset's "Loop Time"; here the clips are made from Resources data.
+        public bool isLooping { get; set; }
+
         public AnimationEvent[] events
         {
             get { return eventList.ToArray(); }
@@ -78,6 +81,8 @@ namespace UnityEngine
     {
         internal AnimationClip clip;
         internal float time;
+        // Set when the animator leaves a looping state while its events are firing: the loop does not start again.
+        internal bool stopped;
         private readonly AnimationClip[] clips;
         private readonly bool heldOnly;
         private readonly HashSet<string> fired = new HashSet<string>();
@@ -104,7 +109,42 @@ namespace UnityEngine
                 length = Math.Max(length, c.length);
             }
             bool ended = time >= length;
-            float upTo = ended ? Math.Max(time, length) : time;
+            if (ended && Looping && length > 0f)
+            {
+                // A looping clip fires its events up to its end, then starts again: the events fire again each cycle.
+                FireDue(length, target);
+                if (stopped)
+                {
+                    return false;
+                }
+                time -= length;
+                firedUpTo = -1f;
+                fired.Clear();
+                FireDue(time, target);
+                return true;
+            }
+            FireDue(ended ? Math.Max(time, length) : time, target);
+            return !ended;
+        }
+
+        // The clips loop when every one of them does (a state's clips; the stand-in has no blend of states).
+        internal bool Looping
+        {
+            get
+            {
+                foreach (AnimationClip c in clips)
+                {
+                    if (!c.isLooping)
+                    {
+                        return false;
+                    }
+                }
+                return true;
+            }
+        }
+
+        private void FireDue(float upTo, GameObject target)
+        {
             List<AnimationEvent> due = new List<AnimationEvent>();
             foreach (AnimationClip c in clips)
             {
@@ -122,7 +162,6 @@ namespace UnityEngine
             {
                 Fire(target, e);
             }
-            return !ended;
         }
 
         private static bool Held(GameObject target, AnimationClip clip)

@@ -35,7 +35,8 @@ namespace UnityEngine
     }
 
     // The clips of the game's animator controllers, one shared clip per name for the run, each with the trigger or state
-    // that plays it ("": played when its object becomes active), from Animations.json in Engine.ResourcesPath.
+    // that plays it ("": played when its object becomes active), from Animations.json in Engine.ResourcesPath; the clips
+    // named in AnimationLoops.json there loop (the clip asset's "Loop Time").
     internal static class AnimatorClips
     {
         private static Dictionary<string, string> playedBy;
@@ -67,11 +68,16 @@ namespace UnityEngine
             playedBy = File.Exists(file)
                 ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file))
                 : new Dictionary<string, string>();
+            string loopsFile = Path.Combine(Engine.ResourcesPath, "AnimationLoops.json");
+            List<string> loops = File.Exists(loopsFile)
+                ? JsonSerializer.Deserialize<List<string>>(File.ReadAllText(loopsFile))
+                : new List<string>();
             clips = new List<AnimationClip>();
             foreach (string name in playedBy.Keys)
             {
                 AnimationClip clip = new AnimationClip();
                 clip.name = name;
+                clip.isLooping = loops.Contains(name);
                 clips.Add(clip);
             }
         }
@@ -279,6 +285,12 @@ namespace UnityEngine
             {
                 playing = new ClipPlayer(found.ToArray(), heldOnly);
                 playing.time = normalizedTime > 0f ? normalizedTime * playing.clip.length : 0f;
+            }
+            else if (playing != null && playing.Looping && trigger != "")
+            {
+                // A looping state plays until a trigger leads out of it (there is no state machine: any trigger does).
+                playing.stopped = true;
+                playing = null;
             }
         }
 

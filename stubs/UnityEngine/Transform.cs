@@ -139,6 +139,12 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
+            // An object made from a blank prefab lacks the children the prefab held: they are made blank, as Find does.
+            while (gameObject.fromPrefab && index >= children.Count)
+            {
+                GameObject child = new GameObject("GameObject", gameObject.isAsset, true);
+                child.transform.SetParent(this, false);
+            }
             if (index < 0 || index >= children.Count)
             {
                 throw new UnityException("Transform child out of bounds");

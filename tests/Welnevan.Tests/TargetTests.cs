@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Welnevan.Controller;
 using Welnevan.Controller.Services;
+using Welnevan.Controller.Services.Game;
+using Welnevan.Controller.Services.Game.Model;
+using Welnevan.Controller.Utils;
+using Welnevan.Model;
 using Welnevan.Player;
 using Xunit;
 
@@ -31,6 +36,12 @@ namespace Welnevan.Tests
         [InlineData(14, "LevelStart", "FinishLevelComplitedScreen", "0 0 0 1 1 1")]
         // Wreck (a hard level): four lines crash below the wreck, one hit each.
         [InlineData(16, "LevelStartHard", "FinishLevelComplitedHardScreen", "4 0 0 4 2 2 2 2 2 2 2 2 2 2 2 2")]
+        // Train: the red line in front of the engine crashes, the train and its two wagons drive out along the rails.
+        [InlineData(21, "LevelStart", "FinishLevelComplitedScreen", "0")]
+        // Tram: as the train, with the tram's three wagons.
+        [InlineData(22, "LevelStart", "FinishLevelComplitedScreen", "0")]
+        // Chopper: the four red cars on the landing pad crash in two lines, then the chopper lands on it.
+        [InlineData(23, "LevelStart", "FinishLevelComplitedScreen", "1 2")]
         public void TheLevelOfEachTargetIsWonByTaps(int level, string startPopup, string winPopup, string taps)
         {
             var data = Path.Combine(Path.GetTempPath(), "welnevan-target-" + Guid.NewGuid().ToString("N"));
@@ -70,6 +81,140 @@ namespace Welnevan.Tests
                     Directory.Delete(data, true);
                 }
             }
+        }
+
+        // The complex level (15): three boards side by side, one blue sign on each. The game deals its cars in an order
+        // that changes from run to run (it seeds them with the clock), so each tap is chosen as a player chooses it from
+        // the board: the next car and the board read from the game's own model, the arrow tapped on the screen. When a
+        // board's sign falls, the camera moves one screen width on to the next board, whose arrows then take the taps.
+        [Fact]
+        public void TheComplexLevelIsWonByTapsWhateverTheCarOrderBoardAfterBoard()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "welnevan-target-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                PlayerAt(data, 15);
+                using (var session = Session.Start(dataPath: data))
+                {
+                    PlayTests.OpenLevelFromMap(session, 15);
+                    var services = PlayTests.Services(session);
+                    var game = (GameService)services.GameService;
+                    var width = services.LayerService.GetDimensions().x;
+                    Assert.Equal(3, game.Models.Count);
+
+                    var boardsPlayed = new List<int>();
+                    var screen = session.Run("screen");
+                    // The level has 18 moves: enough for any car order when each car is placed as below.
+                    // (When the last board's sign falls, the moves left run as the rush hour and the game ends.)
+                    for (var taps = 0; taps < 18 && game.Model != null;)
+                    {
+                        var board = game.Models.IndexOf(game.Model);
+                        if (game.Model.TargetController.IsComplete())
+                        {
+                            if (board == game.Models.Count - 1)
+                            {
+                                break;
+                            }
+                            // The next board is on its way.
+                            session.Run("seconds 1");
+                            screen = session.Run("screen");
+                            continue;
+                        }
+                        if (!boardsPlayed.Contains(board))
+                        {
+                            boardsPlayed.Add(board);
+                        }
+                        // The camera shows the board in play: its arrows are the ones on the screen.
+                        var camera = PlayTests.Positions(screen, "Main Camera").Single().Item1;
+                        Assert.InRange(camera, board * width - 0.01f, board * width + 0.01f);
+                        var arrows = PlayTests.Columns(screen).Where(a => Math.Abs(a.Item1 - camera) < width / 2).ToList();
+                        Assert.Equal(game.Model.Dimension.x, arrows.Count);
+
+                        PlayTests.Tap(session, arrows[ChooseColumn(game.Model)]);
+                        taps++;
+                        session.Run("seconds 4");
+                        screen = session.Run("screen");
+                    }
+
+                    Assert.Equal(new List<int> { 0, 1, 2 }, boardsPlayed);
+                    screen = Game.Until(session, "FinishLevelComplitedScreen", 90);
+                    Assert.Contains("level 15 complete!", PlayTests.TextOf(screen, "Level").ToLowerInvariant());
+                }
+            }
+            finally
+            {
+                if (Directory.Exists(data))
+                {
+                    Directory.Delete(data, true);
+                }
+            }
+        }
+
+        // The arrow a player taps for the next car: a car of the sign's kind goes up the sign's column (three of them in
+        // a line there knock the sign down); a car of another kind goes where it makes the longest line of its kind, so
+        // that kind crashes and leaves the board (the game deals only kinds that are on the board), best on a car of its
+        // kind, where the next ones can follow it; a car with no line to make goes up the emptiest column, away from
+        // the sign.
+        private static int ChooseColumn(IBoardModel model)
+        {
+            var car = model.ColorController.Get();
+            var sign = Enumerable.Range(0, model.Dimension.x)
+                .First(x => Enumerable.Range(0, model.Dimension.y).Any(y => IsOfType(model, x, y, FIELDS.Target)));
+            var signColor = Enumerable.Range(0, model.Dimension.y).Select(y => model.GetField(sign, y))
+                .First(f => f != null && f.FieldType == FIELDS.Target).Color;
+            if (car.Color == signColor)
+            {
+                return sign;
+            }
+            return Enumerable.Range(0, model.Dimension.x)
+                .Where(x => x != sign && Landing(model, x) >= 0)
+                .OrderByDescending(x => LineAt(model, x, Landing(model, x), car.Color))
+                .ThenByDescending(x => IsCar(model, x, Landing(model, x) - 1, car.Color))
+                .ThenBy(x => Enumerable.Range(0, model.Dimension.y).Count(y => IsOfType(model, x, y, FIELDS.Car)))
+                .ThenByDescending(x => Math.Abs(x - sign))
+                .First();
+        }
+
+        // The row where a car tapped in at this column stops: it starts on the arrow tile and drives up while the tile
+        // above is empty; -1 when the arrow tile is taken.
+        private static int Landing(IBoardModel model, int x)
+        {
+            var y = Enumerable.Range(0, model.Dimension.y).Where(r => model.ArrowModule.IsArrow(new Point(x, r))).DefaultIfEmpty(-1).Max();
+            if (y < 0 || !model.IsTileEmpty(x, y))
+            {
+                return -1;
+            }
+            while (y > 0 && model.IsTileEmpty(x, y - 1))
+            {
+                y--;
+            }
+            return y;
+        }
+
+        // The longest line of cars of that colour through the tile, counting a car of that colour standing on it.
+        private static int LineAt(IBoardModel model, int x, int y, FieldColor color)
+        {
+            Func<int, int, int> run = (dx, dy) =>
+            {
+                var count = 0;
+                for (int i = x + dx, j = y + dy; IsCar(model, i, j, color); i += dx, j += dy)
+                {
+                    count++;
+                }
+                return count;
+            };
+            return 1 + Math.Max(run(-1, 0) + run(1, 0), run(0, -1) + run(0, 1));
+        }
+
+        private static bool IsCar(IBoardModel model, int x, int y, FieldColor color)
+        {
+            return IsOfType(model, x, y, FIELDS.Car) && model.GetField(x, y).Color == color;
+        }
+
+        private static bool IsOfType(IBoardModel model, int x, int y, FIELDS type)
+        {
+            var field = model.GetField(x, y);
+            return field != null && field.FieldType == type;
         }
 
         // A player who has won every level below this one (the game's own LevelService and GameStateService keep

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using Welnevan.Controller.Services.TimeService;
 
 namespace Welnevan.Controller.Services
 {
@@ -22,12 +23,16 @@ namespace Welnevan.Controller.Services
 			Audio
 		}
 
-		private readonly ICarServices Services;
+		private readonly ITimeService TimeService;
 		private readonly ITickerComponent runner;
 
-		public WwwService(ICarServices services)
+		public WwwService(ICarServices services) : this(services.TimeService)
 		{
-			Services = services;
+		}
+
+		public WwwService(ITimeService timeService)
+		{
+			TimeService = timeService;
 			runner = new GameObject("WwwService").AddComponent<TickerComponent>();
 		}
 
@@ -73,14 +78,14 @@ namespace Welnevan.Controller.Services
 
 		private void Send(WWW www, Action<RequestResponse> onSuccess, Action<RequestResponse> onFailure, ResponseContent content = ResponseContent.Text)
 		{
-			runner.StartCoroutine(Wait(www, content, Services.TimeService.ClientTime, onSuccess, onFailure));
+			runner.StartCoroutine(Wait(www, content, TimeService.ClientTime, onSuccess, onFailure));
 		}
 
 		private IEnumerator Wait(WWW www, ResponseContent content, long startTime, Action<RequestResponse> onSuccess, Action<RequestResponse> onFailure)
 		{
 			yield return www;
 
-			RequestResponse response = CreateResponse(www, content, Services.TimeService.ClientTime - startTime);
+			RequestResponse response = CreateResponse(www, content, TimeService.ClientTime - startTime);
 			www.Dispose();
 			if (response.succeed)
 			{

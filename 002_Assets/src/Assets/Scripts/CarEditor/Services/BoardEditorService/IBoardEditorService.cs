@@ -13,6 +13,9 @@ namespace Welnevan.CarEditor.Services.BoardEditorService
         void LoadBoard(int boardId, Action onLoaded);
         BoardData GetBoard(int boardId);
 
+        /// <summary>The board loaded last (the one being edited); null before any.</summary>
+        BoardData LastLoaded { get; }
+
         /// <summary>Saves the last loaded board; the callback gets the request (see SaveBoard.Success).</summary>
         void SaveBoard(Action<SaveBoard> onSaved);
     }

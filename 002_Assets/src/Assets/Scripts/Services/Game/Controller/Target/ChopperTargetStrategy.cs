@@ -2,6 +2,7 @@ using Welnevan.Controller.Services.Game.Model;
 using Welnevan.Controller.Services.Game.View;
 using Welnevan.Controller.Utils;
 using Welnevan.Model;
+using Welnevan.Model.Game.Board;
 using UnityEngine;
 
 // ReSharper disable once CheckNamespace
@@ -10,7 +11,9 @@ namespace Welnevan.Controller.Services.Game.Controller.Target
     /// <summary>
     /// Landing pads of 2x2 tiles (the tile of target value <see cref="TargetLayers.Chopper"/> is their top left
     /// corner, CreateChopperLandingProcess). After a move, each pad whose four tiles are empty gets a chopper:
-    /// it lands (HelicopterAnimation), the pad is used up and counts.
+    /// it lands (HelicopterAnimation) and counts. The landed chopper stays on its four tiles as blocker fields of
+    /// id -1 and asset <see cref="PrefabUtils.HELI"/> (as RewindCopier and RewindChoppersProcess read it), so the
+    /// pad takes no car and no second chopper.
     /// </summary>
     public class ChopperTargetStrategy : AbstractTargetStrategy
     {
@@ -44,7 +47,10 @@ namespace Welnevan.Controller.Services.Game.Controller.Target
 
         private void Land(Point position)
         {
-            Model.GetTile(position.x, position.y).Target = TargetLayers.None;
+            PlaceChopper(position.x, position.y);
+            PlaceChopper(position.x + 1, position.y);
+            PlaceChopper(position.x, position.y + 1);
+            PlaceChopper(position.x + 1, position.y + 1);
             Model.ScoreController.Add(ScoreType.CHOPPER);
             View.Locker.Increase("ChopperTargetStrategy:Land");
 
@@ -55,6 +61,17 @@ namespace Welnevan.Controller.Services.Game.Controller.Target
                 .SetScale(View.PositionProvider.TileScale)
                 .Done((Vector2 landing) => OnLanded())
                 .Build();
+        }
+
+        private void PlaceChopper(int x, int y)
+        {
+            Model.AddField(new FieldData()
+            {
+                Asset = PrefabUtils.HELI,
+                ObjectId = -1,
+                Position = x + "_" + y,
+                Type = FIELDS.Blocker.ToString()
+            });
         }
 
         private void OnLanded()

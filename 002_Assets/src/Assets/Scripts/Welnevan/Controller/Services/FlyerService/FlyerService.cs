@@ -11,15 +11,20 @@ namespace Welnevan.Controller.Services.FlyerService
     {
         public IFlyerHelper Helper { get; private set; }
 
-        private readonly ICarServices Services;
+        private readonly bool release;
         private readonly IFlyerWrapper Wrapper;
         private readonly List<KeyValuePair<string, Dictionary<string, string>>> pending = new List<KeyValuePair<string, Dictionary<string, string>>>();
         private string customerUserId;
         private bool initialized;
 
-        public FlyerService(ICarServices services)
+        public FlyerService(ICarServices services) : this(services.Parameters.release)
         {
-            Services = services;
+        }
+
+        /// <summary>release: AppsFlyer runs without its debug log (the launch Parameters' release).</summary>
+        public FlyerService(bool release)
+        {
+            this.release = release;
             Wrapper = new FlyerWrapper();
             Helper = new FlyerHelper(this);
         }
@@ -32,7 +37,7 @@ namespace Welnevan.Controller.Services.FlyerService
                 return;
             }
             initialized = true;
-            Wrapper.Init(Application.identifier, string.Empty, !Services.Parameters.release);
+            Wrapper.Init(Application.identifier, string.Empty, !release);
             if (customerUserId != null)
             {
                 Wrapper.SetCustomerUserId(customerUserId);

@@ -15,13 +15,13 @@ namespace Welnevan.Controller.Services.TranslationServices
     /// </summary>
     public class TranslationService : ITranslator
     {
-        private readonly ICarServices Services;
+        private readonly IApplicationServices Services;
 
         public Dictionary<string, string> Data { get; private set; }
 
         public string LanguageCode { get; private set; }
 
-        public TranslationService(ICarServices services)
+        public TranslationService(IApplicationServices services)
         {
             Services = services;
             Data = new Dictionary<string, string>();

@@ -25,6 +25,11 @@ namespace Welnevan.Controller.Services.PrefabFactoryService
 			Services = services;
 		}
 
+		/// <summary>The level editor's factory: the editor holds the dynamic prefabs in its Resources (it loads no bundle).</summary>
+		public PrefabFactoryService()
+		{
+		}
+
 		public GameObject Create(string path)
 		{
 			return Instantiate(PrefabsFolder + path);
@@ -59,7 +64,9 @@ namespace Welnevan.Controller.Services.PrefabFactoryService
 
 		public GameObject CreateDynamic(string prefabPath)
 		{
-			GameObject go = Services.AssetBundleService.LoadCrudGameObject(CrudFolder + prefabPath);
+			GameObject go = Services != null
+				? Services.AssetBundleService.LoadCrudGameObject(CrudFolder + prefabPath)
+				: Instantiate(CrudFolder + prefabPath);
 			if (go != null)
 			{
 				go.name = RemoveCloneSuffix(go.name);

@@ -21,12 +21,12 @@ namespace Welnevan.Controller.Services.TimeService
 		private const long MsPerDay = 24L * 60L * 60L * 1000L;
 		private static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-		private readonly ICarServices Services;
+		private readonly IApplicationServices Services;
 		private readonly Dictionary<string, Timer> timers = new Dictionary<string, Timer>();
 		private long serverOffset;
 		private int nextTimerId;
 
-		public TimeService(ICarServices services)
+		public TimeService(IApplicationServices services)
 		{
 			Services = services;
 		}

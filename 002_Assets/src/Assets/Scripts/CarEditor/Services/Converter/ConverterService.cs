@@ -1,0 +1,72 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Welnevan.CarEditor.Services.Converter
+{
+    /// <summary>
+    /// The editor's import panel: the first call shows the edited board's data as text (to copy, or to paste another
+    /// board's data over it), the next one hides it again; a pasted text that is board data is taken into the
+    /// edited board when the panel is hidden.
+    /// </summary>
+    public class ConverterService : IConverterService
+    {
+        public const string Prefab = "ImportPanel";
+
+        private readonly IEditorServices Services;
+        private GameObject panel;
+        private string shownText;
+
+        public ConverterService(IEditorServices services)
+        {
+            Services = services;
+        }
+
+        public void GetData()
+        {
+            if (panel != null)
+            {
+                Hide();
+                return;
+            }
+            var board = Services.BoardEditorService.LastLoaded;
+            if (board == null)
+            {
+                return;
+            }
+            panel = Services.PrefabFactoryService.Create(Prefab);
+            panel.transform.SetParent(Services.LayerService.GetCanvas(), false);
+            shownText = board.ToString();
+            panel.GetComponentInChildren<InputField>().text = shownText;
+        }
+
+        private void Hide()
+        {
+            var text = panel.GetComponentInChildren<InputField>().text;
+            Object.Destroy(panel);
+            panel = null;
+            var board = Services.BoardEditorService.LastLoaded;
+            if (board == null || text == shownText || string.IsNullOrEmpty(text))
+            {
+                return;
+            }
+            var imported = JSON.Parse<Welnevan.Model.Game.Board.BoardData>(text);
+            if (imported == null)
+            {
+                return;
+            }
+            board.Conversion = imported.Conversion;
+            board.Moves = imported.Moves;
+            board.Tutorial = imported.Tutorial;
+            board.Target = imported.Target;
+            board.Randomness = imported.Randomness;
+            foreach (var field in new System.Collections.Generic.List<Welnevan.Model.Game.Board.FieldData>(board.Fields))
+            {
+                board.RemoveField(field);
+            }
+            foreach (var field in imported.Fields)
+            {
+                board.AddField(field);
+            }
+        }
+    }
+}

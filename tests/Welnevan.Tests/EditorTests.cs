@@ -1,0 +1,146 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using Newtonsoft.Json.Linq;
+using Welnevan.Player;
+using Xunit;
+
+namespace Welnevan.Tests
+{
+    // The level editor (scene "Editor"), driven as its user does: the boards of the server's REST store, the board
+    // editor's palette and fields, saving and test-playing a board.
+    public class EditorTests
+    {
+        private const int BoardId = 101;
+
+        [Fact]
+        public void TheLevelChooserShowsTheBoardsStoredOnTheServer()
+        {
+            using (var session = Session.Start(scene: Session.EditorScene))
+            {
+                PutBoard(session, BoardId, "Board_1", LevelOneData());
+                PutBoard(session, 7, "Another board", LevelOneData());
+                var screen = Game.Until(session, "LevelElement");
+                Assert.Contains("  " + BoardId + " (", screen);
+                Assert.Contains("  7 (", screen);
+                Assert.Contains("\"Board_1\"", screen);
+                Assert.Contains("\"Another board\"", screen);
+            }
+        }
+
+        [Fact]
+        public void ChoosingABoardOpensTheLevelEditorWithItsFields()
+        {
+            using (var session = Session.Start(scene: Session.EditorScene))
+            {
+                PutBoard(session, BoardId, "Board_1", LevelOneData());
+                var screen = OpenBoard(session, BoardId);
+                Assert.Contains("EditorPanel (", screen);
+                // Board_1 is three columns of four rows.
+                Assert.Contains(" 2_3 (", screen);
+                Assert.DoesNotContain(" 3_0 (", screen);
+                Assert.DoesNotContain("SimplePanel (", screen);
+            }
+        }
+
+        [Fact]
+        public void AFieldChangedWithTheBoardPanelsModifierIsSavedOnTheServer()
+        {
+            using (var session = Session.Start(scene: Session.EditorScene))
+            {
+                PutBoard(session, BoardId, "Board_1", LevelOneData());
+                OpenBoard(session, BoardId);
+                // The colours' last tool (a car of random colour and direction) on the empty field 2_2; the board's
+                // last tool (an empty field) on the car at 0_1.
+                Assert.Contains("clicked", session.Run("click ObjectsPanel/Objects/FieldElement"));
+                var screen = session.Run("click 2_2") + session.Run("screen");
+                Assert.Contains("RANDOM_COLOR RANDOM_DIRECTION", screen);
+                session.Run("click Chooser/SimpleButton");
+                session.Run("click ObjectsPanel/Objects/FieldElement");
+                session.Run("click 0_1");
+                session.Run("click Panel/Save");
+                screen = Game.Until(session, "ButtonOk");
+                Assert.Equal("Plansza zapisana", PlayTests.TextOf(screen, "StatusText"));
+
+                var saved = GetBoard(session, BoardId);
+                Assert.Equal("Board_1", (string)saved["name"]);
+                var car = saved["Data"]["fields"].First(f => (string)f["position"] == "2_2");
+                Assert.Equal("Car", (string)car["type"]);
+                Assert.Equal(new[] { "RANDOM_COLOR", "RANDOM_DIRECTION" }, car["status"].Select(t => (string)t).ToArray());
+                var emptied = saved["Data"]["fields"].First(f => (string)f["position"] == "0_1");
+                Assert.Equal("Empty", (string)emptied["type"]);
+                var untouched = saved["Data"]["fields"].First(f => (string)f["position"] == "1_1");
+                Assert.Equal("Car", (string)untouched["type"]);
+
+                // The chooser lists it still, and opening it again shows the saved fields.
+                session.Run("click ButtonOk");
+                session.Run("click Panel/Exit");
+                screen = OpenBoard(session, BoardId);
+                Assert.Contains("RANDOM_COLOR RANDOM_DIRECTION", screen);
+            }
+        }
+
+        [Fact]
+        public void TestingABoardPlaysItAndTheResultPopupShows()
+        {
+            using (var session = Session.Start(scene: Session.EditorScene))
+            {
+                PutBoard(session, BoardId, "Board_1", LevelOneData());
+                OpenBoard(session, BoardId);
+                session.Run("click Panel/Test");
+                Game.Until(session, "GameView");
+                // The board drives in: its arrows take taps once the entry is over.
+                session.Run("seconds 3");
+                var screen = session.Run("screen");
+                Assert.Equal(3, PlayTests.Columns(screen).Count);
+                Assert.Equal("1", PlayTests.TextOf(screen, "MovesLeftText_Child"));
+                // The pool holds blue cars only: the third one beside the two others crashes the line, the target met.
+                PlayTests.Tap(session, PlayTests.Columns(screen).Last());
+                screen = Game.Until(session, "EditorGameResultPopup");
+                Assert.Equal("WYGRANA", PlayTests.TextOf(screen, "ResultText"));
+                Assert.Equal("0", PlayTests.TextOf(screen, "MovesLeftText_Child"));
+
+                session.Run("click ExitButton");
+                screen = Game.Until(session, "EditorPanel");
+                Assert.DoesNotContain("GameView (", screen);
+            }
+        }
+
+        private static string OpenBoard(Session session, int boardId)
+        {
+            Game.Until(session, "LevelElement");
+            Assert.Contains("clicked", session.Run("click " + boardId));
+            return Game.Until(session, "EditorPanel");
+        }
+
+        // The data of the game's first level, as the settings hold it.
+        private static JObject LevelOneData()
+        {
+            var settings = JObject.Parse(File.ReadAllText(Path.Combine(GameFolders.Find(null, null).ContentPath, "settings", "settings_en_-1.json")));
+            var board = settings["Boards"].First(b => (int)b["id"] == BoardId);
+            return JObject.Parse((string)board["data"]);
+        }
+
+        // As the editor's SaveBoard puts a board: PUT boards/{id} with the board's id, name and data.
+        private static void PutBoard(Session session, int id, string name, JObject data)
+        {
+            var board = new JObject { ["Id"] = id, ["name"] = name, ["Data"] = data };
+            using (var client = new HttpClient())
+            {
+                var answer = client.PutAsync(session.Server.Url + "rest/boards/" + id,
+                    new StringContent(board.ToString(), Encoding.UTF8, "application/json")).Result;
+                Assert.True(answer.IsSuccessStatusCode);
+            }
+        }
+
+        private static JObject GetBoard(Session session, int id)
+        {
+            using (var client = new HttpClient())
+            {
+                return JObject.Parse(client.GetStringAsync(session.Server.Url + "rest/boards/" + id).Result);
+            }
+        }
+    }
+}
