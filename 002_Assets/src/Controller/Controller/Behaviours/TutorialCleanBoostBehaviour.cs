@@ -44,7 +44,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Behaviours
             View.GuiView.BoostPanel.BoostUsePanel.SetNoButtonState(true);
             Model.BlockedModule.EnableAll();
             View.GuiView.BoostPanel.Enable();
-            Model.BehaviourController.DetachBehaviour(this);
+            Model.SpecialController.DetachBehaviour(this);
         }
 
         public void Destroy()

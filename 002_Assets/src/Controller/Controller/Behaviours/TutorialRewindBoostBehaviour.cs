@@ -44,7 +44,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Behaviours
         {
             View.CarView.HideBlend();
             Model.BlockedModule.EnableAll();
-            Model.BehaviourController.DetachBehaviour(this);
+            Model.SpecialController.DetachBehaviour(this);
         }
     }
 }

@@ -75,7 +75,7 @@ namespace Welnevan.View
 
         private void OnLoginSuccess() {
             RemoveTween();
-            Services.AnalyticsService.DesignEvent(GaEvent.Connect.ToString(), "StartSession");
+            Services.AnalyticsService.DesignEvent(GA_EVENT.Connect.ToString(), "StartSession");
             Services.UpdateService.OnComplete += OnUpdateFinished;
             Services.UpdateService.Synchronize();
         }
@@ -101,7 +101,7 @@ namespace Welnevan.View
             Services.InputService.Activate();
             Services.EventService.PopupChanged(PopupType.NONE);
             Services.ViewService.CarView.HideBlend();
-            Services.AnalyticsService.DesignEvent(GaEvent.Ftue, "FBLoginWindow");
+            Services.AnalyticsService.DesignEvent(GA_EVENT.Ftue, "FBLoginWindow");
             Services.PopupService.Hide(this);
             if (quitState == FacebookConnectPopupQuitState.DEFAULT && OnClose != null) {
                OnClose();

@@ -1,3 +1,4 @@
+using Welnevan.Controller.Config;
 
 namespace Welnevan.Controller.Services.AudioService
 {

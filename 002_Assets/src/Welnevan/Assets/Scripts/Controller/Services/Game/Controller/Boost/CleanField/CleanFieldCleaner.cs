@@ -25,11 +25,11 @@ namespace Welnevan.Controller.Services.Game.Controller.Boost.CleanField
 		
 		public void Init()
 		{
-			SmogBehaviour = Model.BehaviourController.GetBehaviour<ISmogBehaviour>();
-			StakeBehaviour = Model.BehaviourController.GetBehaviour<IStakeBehaviour>();
-			SleepBehaviour = Model.BehaviourController.GetBehaviour<ISleepBehaviour>();
+			SmogBehaviour = Model.SpecialController.GetBehaviour<ISmogBehaviour>();
+			StakeBehaviour = Model.SpecialController.GetBehaviour<IStakeBehaviour>();
+			SleepBehaviour = Model.SpecialController.GetBehaviour<ISleepBehaviour>();
 			
-			if (Model.Target.isSnow())
+			if (Model.Data.Target.isSnow())
 			{
 				SnowStrategy = Model.TargetController.Strategy as ISnowTargetStrategy;
 			}
