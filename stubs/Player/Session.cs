@@ -54,7 +54,7 @@ namespace Welnevan.Player
         // What was printed while starting (Awake and OnEnable of the start class run then).
         public string StartOutput { get; private set; }
 
-        // True once "quit" was run.
+        // True once "quit" was run or the game quit the application.
         public bool Quit { get; private set; }
 
         // scene: "Car" (the game) or "Editor" (the level editor). dataPath: the persistent data folder (PlayerPrefs and
@@ -134,6 +134,12 @@ namespace Welnevan.Player
                 if (words.Length > 0 && !words[0].StartsWith("#", StringComparison.Ordinal))
                 {
                     Execute(words);
+                }
+                if (Engine.HasQuit && !Quit)
+                {
+                    // The game called Application.Quit: the run is over, as the app is gone from a device's screen.
+                    Quit = true;
+                    Say("the application quit");
                 }
             }
             catch (UsageException e)

@@ -99,6 +99,7 @@ namespace UnityEngine
         private Dictionary<int, int> ints = new Dictionary<int, int>();
         private ClipPlayer playing;
         private bool wasActive;
+        private bool everActive;
 
         public Animator()
         {
@@ -129,7 +130,9 @@ namespace UnityEngine
             }
         }
 
-        // Plays the trigger's clips; set while the object is inactive, it is kept until the object becomes active.
+        // Plays the trigger's clips; set while the object is inactive, it is kept until the object becomes active, unless
+        // the object was active before: as in Unity, an animator whose object was deactivated takes no trigger meanwhile
+        // and starts anew at its entry state (keepAnimatorStateOnDisable is false).
         public void SetTrigger(int id)
         {
             Refresh();
@@ -141,7 +144,7 @@ namespace UnityEngine
                     PlayClips(name, null, false, 0f);
                 }
             }
-            else
+            else if (!everActive)
             {
                 triggers.Add(id);
             }
@@ -301,6 +304,7 @@ namespace UnityEngine
             if (active && !wasActive)
             {
                 wasActive = true;
+                everActive = true;
                 PlayClips("", null, true, 0f);
                 foreach (int id in new List<int>(triggers))
                 {
@@ -371,6 +375,7 @@ namespace UnityEngine
             ints = new Dictionary<int, int>(ints);
             playing = null;
             wasActive = false;
+            everActive = false;
         }
     }
 }

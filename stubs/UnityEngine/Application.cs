@@ -182,10 +182,14 @@ namespace UnityEngine
             Console.Out.WriteLine("[Application.OpenURL] " + url);
         }
 
+        // As on a device: the application ends once the frame it was called in is over (see Engine.Frame); no frame runs after.
         public static void Quit()
         {
             Console.Out.WriteLine("[Application.Quit]");
+            quitRequested = true;
         }
+
+        internal static bool quitRequested;
 
         internal static void Log(string condition, string stackTrace, LogType type)
         {
@@ -200,6 +204,7 @@ namespace UnityEngine
         {
             logMessageReceived = null;
             frameRate = -1;
+            quitRequested = false;
         }
 
         private static string Setting(string name, string fallback)

@@ -68,6 +68,7 @@ namespace UnityEngine
                 MarkDestroyed(go);
             }
             roots.Clear();
+            HasQuit = false;
             Lifecycle.Reset();
             HttpJob.Reset();
             Time.Reset();
@@ -80,16 +81,50 @@ namespace UnityEngine
             Collider2D.Reset();
             PlayerPrefs.Unload();
             Facebook.Unity.FB.Reset();
+            Random.InitState(Random.DefaultSeed);
         }
 
         // Runs one frame of 1/30 s game time: the answers to the web requests made before it (waited for, up to 10 s of real
         // time), input, Start, Update, Invoke, coroutines, animations, LateUpdate, Destroy.
+        // Once the application has quit, no frame runs.
         public static void Frame()
         {
+            if (HasQuit)
+            {
+                return;
+            }
             HttpJob.AwaitPending();
             Time.BeginFrame();
             Input.BeginFrame();
             Lifecycle.RunFrame();
+            if (Application.quitRequested)
+            {
+                Shutdown();
+            }
+        }
+
+        // True once the application has quit: Application.Quit was called and the frame it was called in is over.
+        public static bool HasQuit { get; private set; }
+
+        // As Unity ends a player: OnApplicationQuit to every live behaviour, then the scene is unloaded (OnDisable, OnDestroy).
+        private static void Shutdown()
+        {
+            foreach (GameObject go in Lifecycle.AllActive())
+            {
+                foreach (Component c in go.components.ToArray())
+                {
+                    MonoBehaviour b = c as MonoBehaviour;
+                    if (b != null && !b.destroyed && b.awoken)
+                    {
+                        Lifecycle.CallByName(b, "OnApplicationQuit", null);
+                    }
+                }
+            }
+            foreach (GameObject go in Roots)
+            {
+                Lifecycle.DestroyGameObject(go);
+            }
+            HasQuit = true;
         }
 
         // Presses (or holds) the screen at this position during the next frame; released on the frame after, unless called again.

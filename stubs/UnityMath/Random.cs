@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private const int DefaultSeed = 12345;
+        internal const int DefaultSeed = 12345;
 
         private static System.Random generator = new System.Random(DefaultSeed);
 

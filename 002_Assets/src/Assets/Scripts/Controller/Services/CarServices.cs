@@ -250,6 +250,9 @@ namespace Welnevan.Controller.Services
             HappeningService = Add(new HappeningService.HappeningService(this));
             StarRaceService = Add(new StarRaceService.StarRaceService(this));
             MiniEpisode = Add(new MiniEpisodeService.MiniEpisodeService(this));
+            // the running mini episode is picked once the settings (its list) and the player's progress are there
+            SettingsService.OnSettingsSet += RefreshMiniEpisode;
+            GameStateService.OnGameStateSet += RefreshMiniEpisode;
             TaskService = Add(new TaskService.TaskService(this));
             TutorialService = new TutorialService.TutorialService(this);
 
@@ -289,6 +292,14 @@ namespace Welnevan.Controller.Services
         {
             updatables.Add(service);
             return service;
+        }
+
+        private void RefreshMiniEpisode()
+        {
+            if (SettingsService.ContentSet && GameStateService.GameState != null)
+            {
+                MiniEpisode.Refresh();
+            }
         }
 
         private void OnGameQuit()

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Welnevan.Controller.Services;
+using Welnevan.Controller.Services.AnalyticsService;
 using Welnevan.Model;
 using Welnevan.View.Elements;
 using UnityEngine;
@@ -27,6 +28,7 @@ namespace Welnevan.View
 		private readonly ICarServices Services;
 		private readonly GameObject Blend;
 		private readonly List<ICarViewElement> elements = new List<ICarViewElement>();
+		private readonly HashSet<string> viewElements = new HashSet<string>();
 
 		private HeartComponent heart;
 		private TMPro.TextMeshProUGUI coinsText;
@@ -84,6 +86,16 @@ namespace Welnevan.View
 			CreateElements();
 		}
 
+		/// <summary>
+		/// The elements the shown view names. A popup that shows one of them for a while (the coins over
+		/// the shop) and hides it when it closes leaves it shown where the view shows it.
+		/// </summary>
+		public void SetViewElements(IEnumerable<string> names)
+		{
+			viewElements.Clear();
+			viewElements.UnionWith(names);
+		}
+
 		public void SetSettingsMode(SettingsMode mode)
 		{
 			Mode = mode;
@@ -139,11 +151,12 @@ namespace Welnevan.View
 			heart = new HeartComponent(Services, topBar.GO.transform.Find("Heart").gameObject);
 			heart.Init();
 
-			var topCoin = new PrefabElement(Services, ElementNames.TopCoin, PrefabUtils.COIN_TOP, go.transform);
+			var topCoin = new PrefabElement(Services, ElementNames.TopCoin, PrefabUtils.COIN_TOP, go.transform, viewElements);
 			TopCoin = topCoin;
 			coinsText = topCoin.GO.transform.Find("Counter").GetComponent<TMPro.TextMeshProUGUI>();
 			CoinsChanged(Services.GameStateService.GameState.stats.coins);
 			Services.GameStateService.OnCoinsChanged += CoinsChanged;
+			addOnClickEvent(PrefabUtils.COIN_TOP + "/ButtonAdd", OnAddCoinsClicked);
 			var topFuel = new PrefabElement(Services, "TopFuel", "FuelTop", go.transform);
 			TopFuel = topFuel;
 			Throbber = new Throbber(Services, Blend);
@@ -169,6 +182,12 @@ namespace Welnevan.View
 			elements.Add(new MegaboostIcon(Services));
 			elements.Add(new InviteIcon(Services));
 			elements.Add(new FacebookInviteIcon(Services));
+		}
+
+		// The top bar's "+" beside the coins opens the coin shop.
+		private void OnAddCoinsClicked()
+		{
+			Services.PopupService.ShowPayments(GaPaymentSource.AddCoinButton, null, null);
 		}
 
 		// The coin counter of the top bar follows the player's coins.
@@ -199,9 +218,12 @@ namespace Welnevan.View
 			public string Name { get; private set; }
 			public GameObject GO { get; private set; }
 
-			public PrefabElement(ICarServices services, string name, string prefab, Transform parent)
+			private readonly HashSet<string> viewElements;
+
+			public PrefabElement(ICarServices services, string name, string prefab, Transform parent, HashSet<string> viewElements = null)
 			{
 				Name = name;
+				this.viewElements = viewElements;
 				GO = services.PrefabFactoryService.Create(prefab);
 				GO.transform.SetParent(parent, false);
 				GO.SetActive(false);
@@ -214,7 +236,7 @@ namespace Welnevan.View
 
 			public void Hide()
 			{
-				GO.SetActive(false);
+				GO.SetActive(viewElements != null && viewElements.Contains(Name));
 			}
 		}
 	}

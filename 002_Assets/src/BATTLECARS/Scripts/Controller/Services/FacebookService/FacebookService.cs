@@ -125,6 +125,8 @@ namespace Welnevan.Controller.Services.FacebookService
 				}
 
 				Services.PlayerService.Player.PlayerId = PlayerId;
+				// Those that show or keep the connection (the settings' log-out button, the player's id, the score sender) hear of it.
+				Services.EventService.SocialConnectionChange(true);
 				if (onLoginSuccess != null) onLoginSuccess();
 			});
 		}
@@ -141,6 +143,7 @@ namespace Welnevan.Controller.Services.FacebookService
 			Services.FriendService.LevelToFriends.Clear();
 			Services.PlayerService.Player.PlayerId = string.Empty;
 			CreateUpdaters();
+			Services.EventService.SocialConnectionChange(false);
 		}
 
 		public bool HavePermission(string permission)

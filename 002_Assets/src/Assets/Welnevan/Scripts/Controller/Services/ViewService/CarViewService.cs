@@ -116,6 +116,12 @@ namespace Welnevan.Controller.Services.ViewService
                 visible.UnionWith(attribute.Values);
             }
 
+            var hud = CarView as CarView;
+            if (hud != null)
+            {
+                hud.SetViewElements(visible);
+            }
+
             foreach (ICarViewElement element in CarView.Elements)
             {
                 if (visible.Contains(element.Name))

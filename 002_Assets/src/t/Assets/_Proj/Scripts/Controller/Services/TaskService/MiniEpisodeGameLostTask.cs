@@ -1,11 +1,12 @@
 using Welnevan.Controller.Utils.Pool;
+using Welnevan.Model;
 
 namespace Welnevan.Controller.Services.TaskService
 {
 	/// <summary>
 	/// What follows a lost mini-episode board: the player stays at that level (the next start counts a fail
 	/// in the mini-episode funnel), the lost game is reported (fuel was used, not a life), and the game state
-	/// is saved and synchronized.
+	/// is saved and synchronized; then the lose popup shows.
 	/// </summary>
 	public class MiniEpisodeGameLostTask : Pool<MiniEpisodeGameLostTask>, ITask
 	{
@@ -26,6 +27,7 @@ namespace Welnevan.Controller.Services.TaskService
 			Services.AnalyticsService.Helper.GameLost(false);
 			Services.GameStateService.Save();
 			Services.SynchronizeService.SynchronizeIfConnected();
+			Services.PopupService.ShowMiniEpisodeLevelLose(GameResultType.DEFAULT);
 			completed = true;
 		}
 

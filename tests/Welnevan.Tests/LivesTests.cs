@@ -1,0 +1,419 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Welnevan.Controller.Services;
+using Welnevan.Player;
+using Xunit;
+
+namespace Welnevan.Tests
+{
+    // Lives (spent on lost levels, the no-lives popup, its timer, a refill for coins), asking friends for lives with
+    // the Facebook stand-in's one test user who has no friends, and the fuel of the mini episode.
+    public class LivesTests
+    {
+        private const string Arrow = "arrow/Arrow.prefab";
+
+        [Fact]
+        public void LosingLevelsSpendsTheLivesThenTheNoLivesPopupCountsDownInGameTimeAndCoinsRefillThem()
+        {
+            using (var session = Session.Start())
+            {
+                PlayTests.StartLevelOne(session);
+                var stats = PlayTests.Services(session).GameStateService.GameState.stats;
+                Assert.Equal(4, stats.lifes);
+                Assert.Equal(500, stats.coins);
+
+                // Each quit is a lost level; each retry starts the level again for a life.
+                for (var lives = 3; lives >= 0; lives--)
+                {
+                    QuitLevel(session);
+                    session.Run("click ButtonRetry");
+                    Game.Until(session, Arrow);
+                    session.Run("seconds 5");
+                    Assert.Equal(lives, stats.lifes);
+                }
+
+                // No life left: the retry shows the no-lives popup instead of the board.
+                QuitLevel(session);
+                session.Run("click ButtonRetry");
+                var screen = Game.Until(session, "NoLivesScreen");
+                Assert.Equal("No lives left", PlayTests.TextOf(screen, "Level"));
+                Assert.Equal("0", PlayTests.TextOf(Node(screen, "SlotsBG"), "Counter"));
+                Assert.Equal("90", PlayTests.TextOf(Node(screen, "ButtonBuy"), "Counter"));
+
+                // The next life's timer counts down with the game's frames.
+                var before = Timer(PlayTests.TextOf(session.Run("screen"), "TimerCounter"));
+                Assert.InRange(before, TimeSpan.FromMinutes(28), TimeSpan.FromMinutes(30));
+                session.Run("seconds 20");
+                var after = Timer(PlayTests.TextOf(session.Run("screen"), "TimerCounter"));
+                // (the timer is shown anew each second)
+                Assert.InRange((before - after).TotalSeconds, 19, 21);
+
+                // Refill for coins: the lives are full, the coins paid, and the level starts for a life.
+                session.Run("click ButtonBuy");
+                screen = Game.Until(session, "ConfirmScreen");
+                Assert.Equal("Lives refilled", PlayTests.TextOf(screen, "Title"));
+                Assert.Equal(5, stats.lifes);
+                Assert.Equal(410, stats.coins);
+                session.Run("click ConfirmScreen/MainWindow/ButtonsOkAnim/ButtonOk");
+                screen = Game.Until(session, Arrow);
+                session.Run("seconds 5");
+                screen = session.Run("screen");
+                Assert.DoesNotContain("NoLivesScreen (", screen);
+                Assert.Equal("1", PlayTests.TextOf(screen, "MovesLeftText_Child"));
+                Assert.Equal(4, stats.lifes);
+            }
+        }
+
+        [Fact]
+        public void TheRefillTimerGivesALifeBackAfterItsGameTimeAndTheNoLivesPopupMakesWayForTheRetry()
+        {
+            // A refill every minute instead of every half hour.
+            using (var content = new Content(text => Replace(text, "\"refillDuration\": 1800000", "\"refillDuration\": 60000")))
+            using (var session = Session.Start(contentPath: content.Path))
+            {
+                PlayTests.StartLevelOne(session);
+                var stats = PlayTests.Services(session).GameStateService.GameState.stats;
+                while (stats.lifes > 0)
+                {
+                    QuitLevel(session);
+                    session.Run("click ButtonRetry");
+                    Game.Until(session, Arrow);
+                    session.Run("seconds 5");
+                }
+                QuitLevel(session);
+                session.Run("click ButtonRetry");
+                var screen = Game.Until(session, "NoLivesScreen");
+                var left = Timer(PlayTests.TextOf(screen, "TimerCounter"));
+                Assert.InRange(left, TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(60));
+
+                // Not yet: a second before the timer's end there is still no life.
+                session.Run(string.Format(CultureInfo.InvariantCulture, "seconds {0}", left.TotalSeconds - 2));
+                Assert.Equal(0, stats.lifes);
+                Assert.Contains("NoLivesScreen (", session.Run("screen"));
+
+                // The life comes back: the popup closes by itself and the lost level's popup offers the retry again.
+                screen = Game.Until(session, "FinishLevelFailedScreen", 5);
+                Assert.DoesNotContain("NoLivesScreen (", screen);
+                Assert.Equal(1, stats.lifes);
+                session.Run("click ButtonRetry");
+                Game.Until(session, Arrow);
+                Assert.Equal(0, stats.lifes);
+            }
+        }
+
+        [Fact]
+        public void AskingForLivesConnectsTheFacebookTestUserWhoHasNoFriendsSoNoRequestIsSent()
+        {
+            using (var session = Session.Start())
+            {
+                PlayTests.StartLevelOne(session);
+                QuitLevel(session);
+                session.Run("click ButtonClose");
+                var screen = Game.Until(session, "Heart");
+                Assert.Equal("4", PlayTests.TextOf(Node(screen, "Heart"), "Counter"));
+
+                // The heart's "+": the ask popup, with Facebook's connect button while the player is not connected.
+                session.Run("click Heart/ButtonAdd");
+                screen = Game.Until(session, "AskLivesScreen", 5);
+                Assert.Contains("ButtonConnect (", Node(screen, "AskLivesScreen"));
+                Assert.DoesNotContain("ButtonSend (", Node(screen, "AskLivesScreen"));
+
+                session.Run("click AskLivesScreen/MainWindow/ButtonsConnectAnim/ButtonConnect");
+                session.Run("seconds 2");
+                var services = PlayTests.Services(session);
+                Assert.True(services.FacebookService.IsLoggedIn);
+                screen = session.Run("screen");
+                Assert.DoesNotContain("ButtonConnect (", Node(screen, "AskLivesScreen"));
+                Assert.Contains("ButtonSend (", Node(screen, "AskLivesScreen"));
+
+                // The friends to ask: none, so the popup's send closes it without a request.
+                session.Run("click AskLivesScreen/MainWindow/ButtonsSendAnim/ButtonSend");
+                screen = Game.Until(session, "RequestAskScreen", 5);
+                Assert.DoesNotContain("AskLivesScreen (", screen);
+                Assert.Equal(new string[0], ChildrenOf(Node(screen, "Container")));
+                Assert.Empty(services.FriendService.GetRequestableFriends());
+
+                session.Run("click RequestAskScreen/MainWindow/ButtonsSendAnim/ButtonSend");
+                session.Run("seconds 3");
+                screen = session.Run("screen");
+                Assert.DoesNotContain("RequestAskScreen (", screen);
+                Assert.Contains("MapView (", screen);
+                Assert.Empty(services.RequestService.SentRequestsModel.IdToExpireTime);
+                Assert.Equal(4, services.GameStateService.GameState.stats.lifes);
+            }
+        }
+
+        // The message center (the requests inbox) has no opening on the HUD of this version (no element names it),
+        // so it is opened as its popup service opens it; then it is driven by its own buttons.
+        [Fact]
+        public void TheMessageCenterOffersTheConnectThenWithTheTestUsersNoFriendsItsInboxIsEmpty()
+        {
+            using (var session = Session.Start())
+            {
+                PlayTests.StartLevelOne(session);
+                QuitLevel(session);
+                session.Run("click ButtonClose");
+                Game.Until(session, "Heart");
+                var services = PlayTests.Services(session);
+                services.PopupService.ShowMessageCenter();
+                var screen = Game.Until(session, "MessageCenterScreen", 5);
+                var popup = Node(screen, "MessageCenterScreen");
+                Assert.Equal("Messages", PlayTests.TextOf(popup, "Level"));
+                Assert.Contains("ButtonConnect (", Node(popup, "Empty"));
+                Assert.DoesNotContain("SlotsBG (", popup);
+
+                session.Run("click MessageCenterScreen/MainWindow/Empty/ButtonConnectAnim/ButtonConnect");
+                session.Run("seconds 2");
+                Assert.True(services.FacebookService.IsLoggedIn);
+                popup = Node(session.Run("screen"), "MessageCenterScreen");
+                Assert.DoesNotContain("Empty (", popup);
+                Assert.Equal(new string[0], ChildrenOf(Node(popup, "Container")));
+                Assert.Empty(services.RequestService.Requests);
+
+                // Accept all with nothing to accept keeps the popup; close shuts it.
+                session.Run("click MessageCenterScreen/MainWindow/SlotsBG/ButtonAcceptAllAnim/ButtonAcceptAll");
+                session.Run("seconds 1");
+                Assert.Contains("MessageCenterScreen (", session.Run("screen"));
+                Assert.Equal(4, services.GameStateService.GameState.stats.lifes);
+                session.Run("click MessageCenterScreen/MainWindow/ButtonCloseAnim/ButtonClose");
+                session.Run("seconds 2");
+                Assert.DoesNotContain("MessageCenterScreen (", session.Run("screen"));
+            }
+        }
+
+        [Fact]
+        public void LosingMiniEpisodeLevelsBurnsTheFuelThenTheNoFuelPopupShowsTheTanksTimer()
+        {
+            var data = NewFolder();
+            try
+            {
+                PlayTests.WinLevelsBefore(data, 2);
+                using (var session = Session.Start(dataPath: data))
+                {
+                    var stats = StartMiniEpisode(session);
+                    Assert.Equal(4, stats.fuels);
+                    Assert.Equal(5, stats.lifes);
+                    for (var fuels = 3; fuels >= 0; fuels--)
+                    {
+                        LoseMiniEpisodeLevel(session);
+                        session.Run("click ButtonRetry");
+                        Game.Until(session, Arrow);
+                        session.Run("seconds 5");
+                        Assert.Equal(fuels, stats.fuels);
+                    }
+
+                    // An empty tank: the retry shows the no-fuel popup (the settings' gatekeeper offers no refill for coins).
+                    LoseMiniEpisodeLevel(session);
+                    session.Run("click ButtonRetry");
+                    var screen = Game.Until(session, "NoFuelScreen");
+                    Assert.Equal("Out of fuel", PlayTests.TextOf(screen, "Level"));
+                    Assert.Equal("0", PlayTests.TextOf(screen, "TextMeshPro Text"));
+                    Assert.DoesNotContain("BuyFuelScreen (", screen);
+                    var timer = PlayTests.TextOf(session.Run("screen"), "Timer");
+                    Assert.Matches(new Regex("^(2[0-9]|30)m [0-9]{2}s$"), timer);
+                    // Lives are not what a mini episode spends.
+                    Assert.Equal(5, stats.lifes);
+
+                    // Ok: back to the lost level's popup, still without fuel.
+                    session.Run("click NoFuelScreen/MainWindow/ButtonOkAnim/ButtonOk");
+                    screen = Game.Until(session, "FinishLevelFailedScreenMiniEpisode", 5);
+                    Assert.DoesNotContain("NoFuelScreen (", screen);
+                    Assert.Equal(0, stats.fuels);
+                }
+            }
+            finally
+            {
+                DeleteFolder(data);
+            }
+        }
+
+        [Fact]
+        public void WithTheGatekeepersFuelRefillTheEmptyTankIsRefilledForCoinsAndTheLevelStarts()
+        {
+            using (var content = new Content(text => Replace(text, "\"fuelRefillEnabled\": false", "\"fuelRefillEnabled\": true")))
+            {
+                var data = NewFolder();
+                try
+                {
+                    WinLevelOne(data, content.Path);
+                    using (var session = Session.Start(dataPath: data, contentPath: content.Path))
+                    {
+                        var stats = StartMiniEpisode(session);
+                        for (var i = 0; i < 4; i++)
+                        {
+                            LoseMiniEpisodeLevel(session);
+                            session.Run("click ButtonRetry");
+                            Game.Until(session, Arrow);
+                            session.Run("seconds 5");
+                        }
+                        Assert.Equal(0, stats.fuels);
+                        LoseMiniEpisodeLevel(session);
+                        session.Run("click ButtonRetry");
+                        var screen = Game.Until(session, "BuyFuelScreen");
+                        Assert.Equal("90", PlayTests.TextOf(screen, "Cost"));
+                        Assert.Equal("+5", PlayTests.TextOf(screen, "CountEnergy"));
+
+                        session.Run("click BuyFuelScreen/MainWindow/ButtonOkAnim/ButtonOk");
+                        screen = Game.Until(session, "ConfirmScreen");
+                        Assert.Equal("Fuel refilled", PlayTests.TextOf(screen, "Title"));
+                        Assert.Equal(5, stats.fuels);
+                        Assert.Equal(410, stats.coins);
+
+                        session.Run("click ConfirmScreen/MainWindow/ButtonsOkAnim/ButtonOk");
+                        Game.Until(session, Arrow);
+                        session.Run("seconds 5");
+                        screen = session.Run("screen");
+                        Assert.DoesNotContain("BuyFuelScreen (", screen);
+                        Assert.Equal("6", PlayTests.TextOf(screen, "MovesLeftText_Child"));
+                        Assert.Equal(4, stats.fuels);
+                    }
+                }
+                finally
+                {
+                    DeleteFolder(data);
+                }
+            }
+        }
+
+        // ---- helpers ----
+
+        // The settings ring's exit, then the quit popup's quit: the level is lost and its lose popup shows.
+        private static void QuitLevel(Session session)
+        {
+            session.Run("click ButtonSettings");
+            Game.Until(session, "SettingsRing");
+            session.Run("click ButtonExit");
+            Game.Until(session, "QuitLevelPopup");
+            session.Run("click ButtonQuit");
+            Game.Until(session, "FinishLevelFailedScreen");
+        }
+
+        // "mm:ss" (or "h:mm:ss") as a time span.
+        private static TimeSpan Timer(string text)
+        {
+            Assert.Matches(new Regex("^[0-9]+(:[0-9]{2})+$"), text);
+            var parts = text.Split(':').Select(p => int.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+            var seconds = parts.Aggregate(0, (total, p) => total * 60 + p);
+            return TimeSpan.FromSeconds(seconds);
+        }
+
+        // From the map: the mini episode's icon, its view's play, its level start's play; returns the player's stats
+        // once the board (level 3's) takes taps.
+        private static Model.Player.GamerStats StartMiniEpisode(Session session)
+        {
+            Game.Until(session, "IconMiniEpisode");
+            session.Run("click IconMiniEpisode/Button");
+            Game.Until(session, "MiniEpisodeView", 5);
+            session.Run("click MiniEpisodeView/ButtonPlayAnim/ButtonPlay");
+            var screen = Game.Until(session, "LevelStartMiniEpisode", 5);
+            Assert.Equal("Level 1", PlayTests.TextOf(Node(screen, "LevelStartMiniEpisode"), "Level"));
+            session.Run("click LevelStartMiniEpisode/MainWindow/ButtonPlayAnim/ButtonPlay");
+            Game.Until(session, Arrow);
+            session.Run("seconds 5");
+            Assert.Equal("6", PlayTests.TextOf(session.Run("screen"), "MovesLeftText_Child"));
+            return PlayTests.Services(session).GameStateService.GameState.stats;
+        }
+
+        // Level 3's six moves beside the blue sign's column, never three in a line; the continue offer declined.
+        private static void LoseMiniEpisodeLevel(Session session)
+        {
+            var arrows = PlayTests.Columns(session.Run("screen"));
+            foreach (var column in new[] { 0, 1, 3, 4, 0, 1 })
+            {
+                PlayTests.Tap(session, arrows[column]);
+                session.Run("seconds 3");
+            }
+            Game.Until(session, "Pay2ContinueScr");
+            session.Run("click ButtonClose");
+            Game.Until(session, "FinishLevelFailedScreenMiniEpisode");
+        }
+
+        // A player who has won level 1 (the game's own LevelService keeps it) and accepted the consent, with the
+        // settings of that content; the next start shows the map.
+        private static void WinLevelOne(string data, string contentPath)
+        {
+            using (var session = Session.Start(dataPath: data, contentPath: contentPath))
+            {
+                Game.Until(session, "RodoScreen");
+                var services = PlayTests.Services(session);
+                services.LevelService.LevelWon(1, 1000, 1f);
+                services.GameStateService.Save();
+                session.Run("click ButtonOk");
+                session.Run("seconds 2");
+            }
+        }
+
+        private static string Replace(string text, string from, string to)
+        {
+            Assert.Contains(from, text);
+            return text.Replace(from, to);
+        }
+
+        private static string NewFolder()
+        {
+            return Path.Combine(Path.GetTempPath(), "welnevan-lives-" + Guid.NewGuid().ToString("N"));
+        }
+
+        private static void DeleteFolder(string folder)
+        {
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // A copy of the game's content (what the server stand-in serves) with the settings changed; removed at the end.
+        private sealed class Content : IDisposable
+        {
+            public Content(Func<string, string> change)
+            {
+                Path = NewFolder();
+                var from = GameFolders.Find().ContentPath;
+                foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                {
+                    Directory.CreateDirectory(dir.Replace(from, Path));
+                }
+                foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                {
+                    File.Copy(file, file.Replace(from, Path), true);
+                }
+                var settings = System.IO.Path.Combine(Path, "settings", "settings_en_-1.json");
+                File.WriteAllText(settings, change(File.ReadAllText(settings)));
+            }
+
+            public string Path { get; }
+
+            public void Dispose()
+            {
+                DeleteFolder(Path);
+            }
+        }
+
+        // The names of an object's direct children in a node's lines.
+        private static string[] ChildrenOf(string node)
+        {
+            var lines = node.Split('\n');
+            var depth = lines[0].Length - lines[0].TrimStart().Length;
+            return lines.Skip(1).Where(l => l.Length - l.TrimStart().Length == depth + 2)
+                .Select(l => l.Trim().Substring(0, l.Trim().IndexOf(" (", StringComparison.Ordinal))).ToArray();
+        }
+
+        // The lines of the first object that starts this way and of its children.
+        private static string Node(string screen, string name)
+        {
+            var lines = screen.Split('\n');
+            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(name + " (", StringComparison.Ordinal));
+            Assert.True(i >= 0, name + " not on the screen:\n" + screen);
+            var depth = lines[i].Length - lines[i].TrimStart().Length;
+            var node = lines[i];
+            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
+            {
+                node += "\n" + lines[j];
+            }
+            return node;
+        }
+    }
+}
