@@ -1,6 +1,9 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): sign-in gives one local test user; every call answers at once.
+// As the SDK keeps the login on the device, the stand-in keeps the access token in the app's data folder
+// (Application.persistentDataPath/FacebookAccessToken.txt): Init brings back the one the last run left, LogOut removes it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -20,11 +23,18 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
         }
 
-        // A new run of the app (the engine's Reset): nothing initialized, nobody logged in.
+        // A new run of the app (the engine's Reset): nothing initialized, nobody logged in until Init brings back the kept login.
         internal static void Reset()
         {
             IsInitialized = false;
             AccessToken.CurrentAccessToken = null;
+            FacebookStandIn.TakeCancelNextLogin();
+        }
+
+        // The file of the login kept on the device.
+        internal static string TokenFile
+        {
+            get { return Path.Combine(Application.persistentDataPath, "FacebookAccessToken.txt"); }
         }
 
         public static void Init(
@@ -41,7 +51,8 @@ namespace Facebook.Unity
             InitDelegate onInitComplete = null)
         {
             IsInitialized = true;
-            Log("Init " + appId);
+            AccessToken.CurrentAccessToken = LoadToken();
+            Log("Init " + appId + (AccessToken.CurrentAccessToken != null ? ", logged in as " + AccessToken.CurrentAccessToken.UserId : ""));
             if (onInitComplete != null)
             {
                 onInitComplete();
@@ -62,6 +73,10 @@ namespace Facebook.Unity
         {
             Log("LogOut");
             AccessToken.CurrentAccessToken = null;
+            if (File.Exists(TokenFile))
+            {
+                File.Delete(TokenFile);
+            }
         }
 
         public static void ActivateApp()
@@ -125,6 +140,16 @@ namespace Facebook.Unity
 
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
+            if (FacebookStandIn.TakeCancelNextLogin())
+            {
+                // The person closed the login dialog: the login the app had before stays as it was.
+                Log("LogIn cancelled");
+                if (callback != null)
+                {
+                    callback(LoginResult.Cancel());
+                }
+                return;
+            }
             var granted = new List<string> { "public_profile" };
             if (AccessToken.CurrentAccessToken != null)
             {
@@ -136,11 +161,42 @@ namespace Facebook.Unity
             }
             var userId = FacebookStandIn.UserId;
             AccessToken.CurrentAccessToken = new AccessToken("standin-token-" + userId, userId, DateTime.UtcNow.AddDays(60), granted);
+            SaveToken(AccessToken.CurrentAccessToken);
             Log("LogIn " + userId + " (" + string.Join(",", granted) + ")");
             if (callback != null)
             {
                 callback(new LoginResult(AccessToken.CurrentAccessToken));
             }
+        }
+
+        // Lines: token, user id, expiration (UTC ticks), permissions (comma-separated).
+        private static void SaveToken(AccessToken token)
+        {
+            File.WriteAllLines(TokenFile, new[]
+            {
+                token.TokenString, token.UserId, token.ExpirationTime.Ticks.ToString(), string.Join(",", token.Permissions)
+            });
+        }
+
+        // The token kept by an earlier run, or null when there is none or it has expired.
+        private static AccessToken LoadToken()
+        {
+            if (!File.Exists(TokenFile))
+            {
+                return null;
+            }
+            var lines = File.ReadAllLines(TokenFile);
+            long ticks;
+            if (lines.Length < 4 || !long.TryParse(lines[2], out ticks))
+            {
+                return null;
+            }
+            var expiration = new DateTime(ticks, DateTimeKind.Utc);
+            if (expiration <= DateTime.UtcNow)
+            {
+                return null;
+            }
+            return new AccessToken(lines[0], lines[1], expiration, lines[3].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         private static void AddAll(List<string> into, IEnumerable<string> items)
@@ -171,6 +227,7 @@ namespace Facebook.Unity
                 else
                 {
                     AccessToken.CurrentAccessToken = new AccessToken(current.TokenString, current.UserId, DateTime.UtcNow.AddDays(60), current.Permissions);
+                    SaveToken(AccessToken.CurrentAccessToken);
                     result = new LoginResult(AccessToken.CurrentAccessToken);
                 }
                 Log("RefreshCurrentAccessToken");

@@ -10,6 +10,7 @@ namespace Facebook.Unity
         private static string userName;
         private static string userEmail;
         private static string pictureUrl;
+        private static int cancelNext;
 
         // WELNEVAN_FB_USER_ID, default "100000000000001".
         public static string UserId
@@ -37,6 +38,17 @@ namespace Facebook.Unity
         {
             get { return pictureUrl ?? FromEnvironment("WELNEVAN_FB_USER_PICTURE", ""); }
             set { pictureUrl = value; }
+        }
+
+        // Test-only: the next login answers as when the person closes the login dialog (cancelled, no token).
+        public static void CancelNextLogin()
+        {
+            System.Threading.Interlocked.Exchange(ref cancelNext, 1);
+        }
+
+        internal static bool TakeCancelNextLogin()
+        {
+            return System.Threading.Interlocked.Exchange(ref cancelNext, 0) == 1;
         }
 
         private static string FromEnvironment(string name, string fallback)

@@ -22,6 +22,14 @@ namespace Facebook.Unity
             });
         }
 
+        // A cancelled answer: no error, no data.
+        protected StandInResult()
+        {
+            Cancelled = true;
+            ResultDictionary = new Dictionary<string, object> { { "cancelled", true } };
+            RawResult = FacebookJson.Serialize(ResultDictionary);
+        }
+
         public string Error { get; private set; }
 
         public IDictionary<string, object> ResultDictionary { get; private set; }
@@ -46,6 +54,16 @@ namespace Facebook.Unity
 
         public LoginResult(string error) : base(error)
         {
+        }
+
+        private LoginResult()
+        {
+        }
+
+        // The person closed the login dialog.
+        public static LoginResult Cancel()
+        {
+            return new LoginResult();
         }
 
         public AccessToken AccessToken { get; private set; }

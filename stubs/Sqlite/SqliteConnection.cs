@@ -65,9 +65,16 @@ namespace Mono.Data.Sqlite
             }
         }
 
+        // The rollback journal is kept in memory: the app's folder holds the database file alone, and no side file
+        // comes and goes there while a background thread of the app writes.
         public override void Open()
         {
             inner.Open();
+            using (var pragma = inner.CreateCommand())
+            {
+                pragma.CommandText = "PRAGMA journal_mode=MEMORY;";
+                pragma.ExecuteNonQuery();
+            }
         }
 
         public override void Close()
@@ -108,7 +115,9 @@ namespace Mono.Data.Sqlite
         // Pooling is off, as in Mono: a closed connection lets go of its file.
         private static string Translate(string monoConnectionString)
         {
-            var builder = new Ms.SqliteConnectionStringBuilder { Pooling = false };
+            // The database file is made by CreateFile (as the game does before opening it); one that is gone is not
+            // made again, so the background work of an app that has ended cannot bring its folder back.
+            var builder = new Ms.SqliteConnectionStringBuilder { Pooling = false, Mode = Ms.SqliteOpenMode.ReadWrite };
             foreach (var part in monoConnectionString.Split(';'))
             {
                 var eq = part.IndexOf('=');

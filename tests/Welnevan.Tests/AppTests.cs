@@ -246,6 +246,7 @@ namespace Welnevan.Tests
                 session.Run("click ButtonPlay");
                 screen = Game.Until(session, "arrow/Arrow.prefab");
                 session.Run("seconds 5");
+                PlayTests.CloseTutorialPopup(session);
                 var arrows = PlayTests.Columns(screen);
                 foreach (var column in new[] { 2, 2, 2, 1, 3 })
                 {

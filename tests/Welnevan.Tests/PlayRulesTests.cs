@@ -27,6 +27,7 @@ namespace Welnevan.Tests
                 session.Run("click ButtonPlay");
                 screen = Game.Until(session, "arrow/Arrow.prefab");
                 session.Run("seconds 5");
+                PlayTests.CloseTutorialPopup(session);
                 var arrows = PlayTests.Columns(screen);
                 var model = PlayTests.Services(session).GameService.Model;
                 Assert.Equal("####/rb.b/r.../..../....", Board(model));

@@ -113,11 +113,11 @@ namespace Welnevan.Tests
             var data = NewDataFolder();
             try
             {
-                WinLevelsBefore(data, 19);
+                WinLevelsBefore(data, 27);
                 using (var session = Session.Start(dataPath: data))
                 {
-                    // Level 19: a blue sign and a blocker above two columns of two places each, the lower one the arrow tile.
-                    var screen = OpenLevelFromMap(session, 19);
+                    // Level 27: a blue sign and a blocker above two columns of two places each, the lower one the arrow tile.
+                    var screen = OpenLevelFromMap(session, 27);
                     Assert.Equal("8", TextOf(screen, "MovesLeftText_Child"));
                     var arrows = Columns(screen);
                     Assert.Equal(2, arrows.Count);
@@ -136,7 +136,7 @@ namespace Welnevan.Tests
 
                     // The level is lost with its moves left, without a continue offer.
                     screen = Game.Until(session, "FinishLevelFailedScreen");
-                    Assert.Equal("Level 19 failed", TextOf(screen, "Level"));
+                    Assert.Equal("Level 27 failed", TextOf(screen, "Level"));
                     Assert.Contains("\"0/1\"", screen);
                     Assert.DoesNotContain("Pay2ContinueScr", screen);
                 }
@@ -372,6 +372,7 @@ namespace Welnevan.Tests
             session.Run("click ButtonPlay");
             screen = Game.Until(session, Arrow);
             session.Run("seconds 5");
+            CloseTutorialPopup(session);
             var arrows = Columns(screen);
             foreach (var column in new[] { 2, 2, 2, 1, 3 })
             {
@@ -385,6 +386,15 @@ namespace Welnevan.Tests
             Game.Until(session, Arrow);
             session.Run("seconds 5");
             return session.Run("screen");
+        }
+
+        // Level 2 starts with its tutorial popup: its button closes it, then the hand shows the one arrow that takes the
+        // first tap (the third column's).
+        internal static void CloseTutorialPopup(Session session)
+        {
+            Game.Until(session, "TutorialScreen1(Clone)", 10);
+            session.Run("click TutorialScreen1(Clone)/MainWindow/ButtonPlayAnim/ButtonPlay");
+            Game.Until(session, "tutorial/HelperHand.prefab", 10);
         }
 
         // The board's arrow tiles from left to right.

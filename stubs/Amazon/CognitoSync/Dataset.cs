@@ -75,7 +75,7 @@ namespace Amazon.CognitoSync.SyncManager
             lock (@lock)
             {
                 PutLocked(key, value);
-                Save();
+                SaveLocal();
             }
         }
 
@@ -87,7 +87,7 @@ namespace Amazon.CognitoSync.SyncManager
                 {
                     PutLocked(pair.Key, pair.Value);
                 }
-                Save();
+                SaveLocal();
             }
         }
 
@@ -96,7 +96,7 @@ namespace Amazon.CognitoSync.SyncManager
             lock (@lock)
             {
                 PutLocked(key, null);
-                Save();
+                SaveLocal();
             }
         }
 
@@ -108,7 +108,7 @@ namespace Amazon.CognitoSync.SyncManager
                 {
                     records[record.Key] = record;
                 }
-                Save();
+                SaveLocal();
             }
         }
 
@@ -155,6 +155,20 @@ namespace Amazon.CognitoSync.SyncManager
             if (success != null)
             {
                 success(this, new SyncSuccessEventArgs(updated));
+            }
+        }
+
+        // A local change is kept in memory even when its file cannot be written (e.g. the app's data folder is
+        // gone while a background task still runs); the next save or synchronization writes it or fails.
+        private void SaveLocal()
+        {
+            try
+            {
+                Save();
+            }
+            catch (IOException e)
+            {
+                AwsStandIn.Log("dataset " + Name + " not saved: " + e.Message);
             }
         }
 

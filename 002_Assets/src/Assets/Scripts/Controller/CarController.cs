@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Welnevan.Controller.Services;
 using Welnevan.Controller.Services.HttpService;
+using Welnevan.Model;
 
 namespace Welnevan.Controller
 {
@@ -32,6 +33,12 @@ namespace Welnevan.Controller
         {
             Parameters = JSON.Parse<Parameters>(Resources.Load<TextAsset>(ParametersAsset).text);
             Config = new Config { clientVersion = Application.version };
+            // The player's id (analytics' custom id, the contests' player_id), which the platform's side keeps in the
+            // prefs: the device's identifier from the first run on; a synchronized game state may bring another.
+            if (!PlayerPrefs.HasKey(PlayerPrefsConfig.GA_ID))
+            {
+                PlayerPrefs.SetString(PlayerPrefsConfig.GA_ID, SystemInfo.deviceUniqueIdentifier);
+            }
             carServices = new CarServices(this);
         }
 

@@ -46,6 +46,7 @@ using Welnevan.Controller.Services.MegaBoostService;
 using Welnevan.Controller.Services.MiniEpisodeService;
 using Welnevan.Controller.Services.NameService;
 using Welnevan.Controller.Services.NativePopup;
+using Welnevan.Controller.Services.OneSignalService;
 using Welnevan.Controller.Services.PlayerService;
 using Welnevan.Controller.Services.PlayService;
 using Welnevan.Controller.Services.PoolService;
@@ -159,6 +160,7 @@ namespace Welnevan.Controller.Services
         public IMiniEpisodeService MiniEpisode { get; private set; }
         public ITaskService TaskService { get; private set; }
         public ITutorialService TutorialService { get; private set; }
+        public IOneSignalService OneSignalService { get; private set; }
         public IGeastureService GeastureService { get; private set; }
         public IInputService InputService { get; private set; }
         public IProcessService ProcessService { get; private set; }
@@ -214,8 +216,12 @@ namespace Welnevan.Controller.Services
             FlyerService.Init();
             DataStoreService = new DataStoreService.DataStoreService(this);
             AwsService = new AwsService.AwsService(this);
+            // the Cognito identity and the game state's dataset open in the background; synchronizations wait for them
+            AwsService.Init();
             AwsFirehoseService = new AwsFirehoseService(this, new AwsFirehoseWrapper());
             SqlLiteService = new SqlLiteService.SqlLiteService(this);
+            // its tables, and the background runner that carries out its commands (ranks, scores to send)
+            SqlLiteService.Init();
 
             GameStateService = new GameStateService.GameStateService(this);
             UnlockService = new UnlockService.UnlockService(this);
@@ -231,6 +237,8 @@ namespace Welnevan.Controller.Services
             AvatarService = new AvatarService.AvatarService(this);
             NameService = new NameService.NameService(this);
             BranchService = new BranchService.BranchService(this);
+            // the deep-link session and the referral credits
+            BranchService.Init();
             Ads = new AdsService(this);
             SupportService = new SupportService.SupportService(this);
             NativePopupService = new NativePopupService(this);
@@ -253,8 +261,13 @@ namespace Welnevan.Controller.Services
             // the running mini episode is picked once the settings (its list) and the player's progress are there
             SettingsService.OnSettingsSet += RefreshMiniEpisode;
             GameStateService.OnGameStateSet += RefreshMiniEpisode;
+            // so are the running happening and star race (their settings' Event and StarRace lists)
+            SettingsService.OnSettingsSet += RefreshContests;
+            GameStateService.OnGameStateSet += RefreshContests;
             TaskService = Add(new TaskService.TaskService(this));
             TutorialService = new TutorialService.TutorialService(this);
+            // push: its tags follow the player's level, coins, lives, boosters and next free spin once the game state is set
+            OneSignalService = new OneSignalService.OneSignalService(this, new OneSignalWrapper());
 
             GeastureService = new GeastureService.GeastureService(GeastureDetectorFactory.CreateGeastureDetector());
             InputService = new InputService.InputService();
@@ -299,6 +312,15 @@ namespace Welnevan.Controller.Services
             if (SettingsService.ContentSet && GameStateService.GameState != null)
             {
                 MiniEpisode.Refresh();
+            }
+        }
+
+        private void RefreshContests()
+        {
+            if (SettingsService.ContentSet && GameStateService.GameState != null)
+            {
+                HappeningService.Refresh();
+                StarRaceService.Refresh();
             }
         }
 

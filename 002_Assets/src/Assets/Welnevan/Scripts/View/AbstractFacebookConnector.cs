@@ -10,7 +10,8 @@ namespace Welnevan.View
     /// the popup learns the end through the two actions it gives (a failed login usually closes
     /// the popup and shows the Facebook failure popup). The button shows only while the player is
     /// not connected; an element that needs Facebook (e.g. the send button) shows only once he is.
-    /// It works on the popup's own GameObject, which it never destroys.
+    /// It works on the popup's own GameObject, which it never destroys. After a login the update runs
+    /// again (synchronization and the Facebook updater).
     /// </summary>
     public abstract class AbstractFacebookConnector : BaseGui
     {
@@ -118,6 +119,10 @@ namespace Welnevan.View
             {
                 OnSuccess();
             }
+
+            // The update runs again for the connected player: his progress synchronized with his dataset, then his
+            // Facebook name, friends and their ranks (the lists refill as the ranks arrive).
+            Services.UpdateService.Load();
         }
 
         private void OnLoginFail()

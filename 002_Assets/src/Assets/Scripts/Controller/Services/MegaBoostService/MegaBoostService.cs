@@ -17,6 +17,7 @@ namespace Welnevan.Controller.Services.MegaBoostService
     {
         private readonly ICarServices Services;
         private readonly ITimedEventActivator Activator;
+        private readonly MegaboostPresenter Presenter;
 
         public MegaBoostService(ICarServices services)
         {
@@ -25,6 +26,7 @@ namespace Welnevan.Controller.Services.MegaBoostService
             Activator = new MegaboostActivator(services, Manager);
             ActiveManager = new MegaboostActiveManager(services);
             Player = new FreeBoostPlayer(services, LevelStartSource.MegaboostEvent);
+            Presenter = new MegaboostPresenter(services);
 
             Manager.OnChanged += OnChanged;
             ActiveManager.OnEnded += OnActiveEnded;

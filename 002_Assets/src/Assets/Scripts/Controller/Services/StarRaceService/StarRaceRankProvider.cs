@@ -52,6 +52,8 @@ namespace Welnevan.Controller.Services.StarRaceService
                 player.score = progress.score;
                 player.timestamp = progress.timestamp;
             }
+            // the name the player set since (the race's set-name popup comes after the group is known)
+            player.name = Services.GameStateService.GameState.name;
 
             Ranks.Sort(Compare);
             var rank = Ranks.IndexOf(player) + 1;

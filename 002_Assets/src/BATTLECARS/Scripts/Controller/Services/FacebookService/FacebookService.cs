@@ -142,7 +142,7 @@ namespace Welnevan.Controller.Services.FacebookService
 			Services.FriendService.IdToFriend.Clear();
 			Services.FriendService.LevelToFriends.Clear();
 			Services.PlayerService.Player.PlayerId = string.Empty;
-			CreateUpdaters();
+			// The updaters stay: the update's social promises listen to these same ones for the app's life.
 			Services.EventService.SocialConnectionChange(false);
 		}
 

@@ -1,10 +1,12 @@
 using Welnevan.Controller.Utils.Pool;
+using Welnevan.Model;
 
 namespace Welnevan.Controller.Services.TaskService
 {
 	/// <summary>
 	/// What follows a lost happening board: the happening falls back to its first stage (HappeningService.Lose),
-	/// the lost game is reported (no life was used, so no life is lost), and the game state is saved and synchronized.
+	/// the lost game is reported (no life was used, so no life is lost), and the game state is saved and synchronized;
+	/// then the lose popup shows (its close goes back to the happening's view).
 	/// </summary>
 	public class HappeningGameLostTask : Pool<HappeningGameLostTask>, ITask
 	{
@@ -26,6 +28,7 @@ namespace Welnevan.Controller.Services.TaskService
 			Services.AnalyticsService.Helper.GameLost(false);
 			Services.GameStateService.Save();
 			Services.SynchronizeService.SynchronizeIfConnected();
+			Services.PopupService.ShowHappeningLevelLose(GameResultType.DEFAULT);
 			completed = true;
 		}
 

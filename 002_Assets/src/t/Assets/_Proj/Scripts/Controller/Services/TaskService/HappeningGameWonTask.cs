@@ -4,7 +4,8 @@ using Welnevan.Controller.Utils.Pool;
 namespace Welnevan.Controller.Services.TaskService
 {
 	/// <summary>
-	/// What follows a won happening board: the happening goes one stage up (HappeningService.Win, which
+	/// What follows a won happening board: the win popup shows the score and the stage just won (its next
+	/// goes back to the happening's view); the happening goes one stage up (HappeningService.Win, which
 	/// also closes its funnel), the win is reported, and the game state is saved and synchronized.
 	/// No life was used to start, so none is given back.
 	/// </summary>
@@ -26,6 +27,7 @@ namespace Welnevan.Controller.Services.TaskService
 
 		public void Work()
 		{
+			Services.PopupService.ShowHappeningLevelWin();
 			Services.HappeningService.Win();
 			Services.AnalyticsService.DesignEvent("HappeningWon", position.ToD4String(), boardId);
 			Services.GameStateService.Save();

@@ -6,7 +6,8 @@ namespace Welnevan.Controller.Services.TaskService
 	/// <summary>
 	/// What follows a won mini-episode board: the mini episode goes one level up (its reward is given when
 	/// its view is shown next), the funnel of that board closes, the win is reported, and the game state is
-	/// saved and synchronized. The fuel used to start is not given back.
+	/// saved and synchronized; then the win popup shows the stars and the score (its next goes back to the
+	/// mini episode's view). The fuel used to start is not given back.
 	/// </summary>
 	public class MiniEpisodeGameWonTask : Pool<MiniEpisodeGameWonTask>, ITask
 	{
@@ -31,6 +32,7 @@ namespace Welnevan.Controller.Services.TaskService
 			Services.AnalyticsService.DesignEvent("MiniEpisodeWon", position.ToD4String(), boardId);
 			Services.GameStateService.Save();
 			Services.SynchronizeService.SynchronizeIfConnected();
+			Services.PopupService.ShowMiniEpisodeLevelWin();
 			completed = true;
 		}
 

@@ -1,0 +1,251 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Welnevan.Player;
+using Xunit;
+using static Welnevan.Tests.PlayTests;
+
+namespace Welnevan.Tests
+{
+    // The timed events of the settings that run from the start: the happening (a series of five event boards)
+    // and the star race (stars of map wins, qualification, a group ranking kept by the server).
+    public class EventTests
+    {
+        private const string Arrow = "arrow/Arrow.prefab";
+        private const string HappeningIcon = "IconEventWindow/IconDailySpin/IconDailySpin/Button";
+        private const string StarRaceIcon = "IconStarEvent/IconDailyDeal2";
+
+        [Fact]
+        public void TheHappeningIconOpensItsStagesAndAWonEventBoardClimbsOneStageWithoutALife()
+        {
+            using (var session = Session.Start())
+            {
+                WinLevelOneAndCloseTheNextStart(session);
+                var screen = OpenHappening(session);
+                Assert.Contains("Position0 (", screen);
+                Assert.DoesNotContain("Icon_Stage1 (", screen);
+
+                screen = PlayHappeningStage(session);
+                Assert.Contains("BoardEventBgMain (", screen);
+                Assert.Equal("1", TextOf(screen, "MovesLeftText_Child"));
+                Tap(session, Columns(screen).Last());
+                screen = Game.Until(session, "FinishLevelComplitedScreen");
+                Assert.Equal("Event level 1 complete!", TextOf(screen, "Level"));
+
+                // Next goes back to the happening: one stage up, no life spent.
+                session.Run("click ButtonRetry");
+                screen = Game.Until(session, "HappeningView");
+                Assert.Contains("Position1 (", screen);
+                Assert.Contains("Icon_Stage1 (", screen);
+                Assert.Equal(5, PlayTests.Services(session).GameStateService.GameState.stats.lifes);
+                Assert.Equal("5", TextOf(screen, "Counter"));
+            }
+        }
+
+        [Fact]
+        public void ALostEventBoardShowsTheEventsLosePopupAndSendsTheHappeningBackToItsFirstStage()
+        {
+            using (var session = Session.Start())
+            {
+                WinLevelOneAndCloseTheNextStart(session);
+                OpenHappening(session);
+                var screen = PlayHappeningStage(session);
+                Tap(session, Columns(screen).Last());
+                Game.Until(session, "FinishLevelComplitedScreen");
+                session.Run("click ButtonRetry");
+                Game.Until(session, "HappeningView");
+                var progress = PlayTests.Services(session).GameStateService.GameState.happeningProgress;
+                Assert.Equal(1, progress.current);
+
+                // Stage 2 is the blue sign's board of six moves: six cars never three in a line, the continue refused.
+                screen = PlayHappeningStage(session);
+                Assert.Equal("6", TextOf(screen, "MovesLeftText_Child"));
+                var arrows = Columns(screen);
+                foreach (var column in new[] { 0, 1, 3, 4, 0, 1 })
+                {
+                    Tap(session, arrows[column]);
+                    session.Run("seconds 3");
+                }
+                Game.Until(session, "Pay2ContinueScr");
+                // The first close only warns that the happening's stages would be lost; the second gives up.
+                session.Run("click ButtonClose");
+                session.Run("seconds 1");
+                screen = session.Run("screen");
+                Assert.Contains("Pay2ContinueScr (", screen);
+                Assert.Equal("Moves reject title", TextOf(screen, "Level"));
+                session.Run("click ButtonClose");
+                screen = Game.Until(session, "FinishLevelFailedScreenEvent");
+                Assert.Equal("Event level 2 failed", TextOf(screen, "Level"));
+
+                // Its button goes back to the happening, down at the first stage again; no life was spent.
+                session.Run("click ButtonRetry");
+                screen = Game.Until(session, "HappeningView");
+                session.Run("seconds 3");
+                Assert.Equal(0, progress.current);
+                Assert.Equal(Welnevan.Model.HappeningState.Default, progress.state);
+                Assert.Equal(5, PlayTests.Services(session).GameStateService.GameState.stats.lifes);
+            }
+        }
+
+        [Fact]
+        public void StarsOfMapWinsQualifyForTheStarRaceThenTheNamedPlayerIsRankedInTheServersGroup()
+        {
+            using (var content = new Folder())
+            using (var data = new Folder())
+            {
+                // The race of the settings, needing three stars to qualify (the game's own needs ten).
+                CopyFolder(GameFolders.Find().ContentPath, content.Path);
+                var settings = Path.Combine(content.Path, "settings", "settings_en_-1.json");
+                var text = File.ReadAllText(settings);
+                var changed = Regex.Replace(text, "\"starsToQualify\"\\s*:\\s*10", "\"starsToQualify\": 3");
+                Assert.NotEqual(text, changed);
+                File.WriteAllText(settings, changed);
+
+                WinLevelsOneAndTwo(data.Path, content.Path);
+                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                {
+                    // The race's icon on the map: no star of three yet; it shows the race's intro, whose button opens the next level.
+                    var screen = Game.Until(session, "IconStarEvent");
+                    session.Run("seconds 3");
+                    Assert.Equal("0/3", TextOf(session.Run("screen"), "Place_Text"));
+                    session.Run("click " + StarRaceIcon);
+                    screen = Game.Until(session, "StarEventWindow");
+                    Assert.Equal("0/3", TextOf(screen, "Description"));
+                    session.Run("click StarEventWindow/MainWindow/ButtonsOkAnim/ButtonOk");
+                    screen = Game.Until(session, "LevelStart");
+                    Assert.Equal("Level 3", TextOf(screen, "Level"));
+                    session.Run("click ButtonPlay");
+                    screen = Game.Until(session, Arrow);
+                    session.Run("seconds 5");
+                    // Three blue cars up the middle column, then rush hour: three stars.
+                    var arrows = Columns(session.Run("screen"));
+                    foreach (var column in new[] { 2, 2, 2 })
+                    {
+                        Tap(session, arrows[column]);
+                        session.Run("seconds 3");
+                    }
+                    Game.Until(session, "FinishLevelComplitedScreen");
+                    session.Run("click ButtonRetry");
+
+                    // Back on the map the stars fly to the icon: three of three qualify; the race's unlock and its reward.
+                    var services = PlayTests.Services(session);
+                    var coins = services.GameStateService.GameState.stats.coins;
+                    Game.Until(session, "MapUnlockStarRate");
+                    screen = Game.Until(session, "EventYourReward");
+                    Assert.Equal("x50", TextOf(screen, "Description"));
+                    Assert.Equal(coins + 50, services.GameStateService.GameState.stats.coins);
+                    session.Run("click EventYourReward/ButtonOkAnim/ButtonOk");
+
+                    // The name for the ranking: the suggested one is taken; then the group's ranking, the player first.
+                    Game.Until(session, "StarEventRewardsPopup2");
+                    session.Run("click StarEventRewardsPopup2/MainWindow/ButtonsOkAnim/ButtonOk");
+                    screen = Game.Until(session, "StarEventRanking");
+                    var name = services.GameStateService.GameState.name;
+                    Assert.StartsWith("Placeholder name", name);
+                    var mine = screen.Substring(screen.IndexOf("PlayerContainer (", StringComparison.Ordinal));
+                    Assert.Equal("1.", TextOf(mine, "Count"));
+                    Assert.Equal(name, TextOf(mine, "PlayerName"));
+                    Assert.Equal("3", TextOf(mine, "CountPoints"));
+                    session.Run("click StarEventRanking/MainWindow/ButtonsCloseAnim/ButtonClose");
+                    session.Run("seconds 3");
+                    Assert.Equal("#1", TextOf(session.Run("screen"), "Place_Text"));
+
+                    // The server keeps the player's entry in the race's group.
+                    var progress = services.GameStateService.GameState.starRaceProgress;
+                    Assert.Equal(Welnevan.Model.TimedContestState.Compete, progress.state);
+                    using (var http = new HttpClient())
+                    {
+                        var group = http.GetStringAsync(services.Parameters.awsApi + "contest/" + progress.groupName + "/").GetAwaiter().GetResult();
+                        var entry = JsonDocument.Parse(group).RootElement.EnumerateArray().Single();
+                        Assert.Equal(PlayerPrefs.GetString("ga_id"), entry.GetProperty("player_id").GetString());
+                        Assert.Equal(name, entry.GetProperty("name").GetString());
+                        Assert.Equal(3, entry.GetProperty("score").GetInt32());
+                    }
+                }
+            }
+        }
+
+        // A new player wins level 1 by a tap; Next goes to the map, whose opened start of level 2 is closed.
+        private static void WinLevelOneAndCloseTheNextStart(Session session)
+        {
+            var screen = StartLevelOne(session);
+            Tap(session, Columns(screen).Last());
+            Game.Until(session, "FinishLevelComplitedScreen");
+            session.Run("click ButtonRetry");
+            Game.Until(session, "LevelStart");
+            session.Run("click ButtonClose");
+            session.Run("seconds 3");
+        }
+
+        // A player who has won levels 1 and 2 (the game's own LevelService keeps them) and accepted the consent.
+        private static void WinLevelsOneAndTwo(string data, string content)
+        {
+            using (var session = Session.Start(dataPath: data, contentPath: content))
+            {
+                Game.Until(session, "RodoScreen");
+                var services = PlayTests.Services(session);
+                services.LevelService.LevelWon(1, 1000, 1f);
+                services.LevelService.LevelWon(2, 1000, 1f);
+                services.GameStateService.Save();
+                session.Run("click ButtonOk");
+                session.Run("seconds 2");
+            }
+        }
+
+        private static string OpenHappening(Session session)
+        {
+            session.Run("click " + HappeningIcon);
+            var screen = Game.Until(session, "HappeningView");
+            session.Run("seconds 3");
+            return session.Run("screen");
+        }
+
+        // The happening's Play starts the board of its stage; returns the screen once the board takes taps.
+        private static string PlayHappeningStage(Session session)
+        {
+            session.Run("click HappeningView/ButtonPlayAnim/ButtonPlay");
+            Game.Until(session, Arrow);
+            session.Run("seconds 5");
+            return session.Run("screen");
+        }
+
+        private static void CopyFolder(string from, string to)
+        {
+            foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+            {
+                Directory.CreateDirectory(dir.Replace(from, to));
+            }
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                File.Copy(file, file.Replace(from, to), true);
+            }
+        }
+
+        // A temporary folder, removed at the end.
+        private sealed class Folder : IDisposable
+        {
+            public Folder()
+            {
+                Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "welnevan-event-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Path);
+            }
+
+            public string Path { get; }
+
+            public void Dispose()
+            {
+                try
+                {
+                    Directory.Delete(Path, true);
+                }
+                catch (IOException)
+                {
+                }
+            }
+        }
+    }
+}

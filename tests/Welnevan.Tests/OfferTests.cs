@@ -1,0 +1,329 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine.Purchasing;
+using Welnevan.Model;
+using Welnevan.Player;
+using Xunit;
+
+namespace Welnevan.Tests
+{
+    // The timed offers of the map as a player meets them: the megaboost event (the police car turned mega), the
+    // free-boost event (a booster free in each level, prolonged for coins) and the promotion pack (bought through the
+    // billing stand-in, whose receipts the game's validator refuses).
+    public class OfferTests
+    {
+        private const string Arrow = "arrow/Arrow.prefab";
+        private const string MegaIcon = "IconMegaBoost/IconDailySpin/IconDailySpin/Button";
+        private const string FreeIcon = "IconFreeBoosts/IconDailySpin/IconDailySpin/Button";
+        private const string Promotion = "PromotionExchangePackVertical";
+
+        // J12: from level 14 the megaboost event runs; its icon opens the intro, whose Play opens the next level,
+        // where the police car's button is the mega police car's.
+        [Fact]
+        public void TheMegaboostIconsIntroPlaysTheNextLevelWithTheMegaPoliceCar()
+        {
+            using (var data = new Folder())
+            {
+                PlayerAt(data.Path, 14, police: 2);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var screen = Game.Until(session, "IconMegaBoost");
+                    Assert.Equal("Mega boost", Under(screen, "IconMegaBoost", "DailySpin_Text"));
+                    session.Run("click " + MegaIcon);
+                    screen = Game.Until(session, "MegaBoostScreen", 5);
+                    Assert.Equal("Mega police car", Under(screen, "MegaBoostScreen", "Level"));
+
+                    session.Run("click MegaBoostScreen/MainWindow/ButtonPlay");
+                    screen = Game.Until(session, "LevelStart", 10);
+                    Assert.Equal("Level 14", PlayTests.TextOf(screen, "Level"));
+                    session.Run("click ButtonPlay");
+                    Game.Until(session, Arrow);
+                    session.Run("seconds 5");
+                    screen = session.Run("screen");
+                    Assert.Contains("Rays (", Node(screen, "ButtonA ("));
+                    Assert.Equal("2", Under(screen, "ButtonA", "Counter"));
+                }
+            }
+        }
+
+        // J13: from level 14 the clown (clean) booster is free for a day; the intro's Play opens the next level, where
+        // the clown drives in without a booster bought or spent, once a level.
+        [Fact]
+        public void TheFreeBoostIconsIntroPlaysTheNextLevelWhereTheClownIsFreeOnce()
+        {
+            using (var data = new Folder())
+            {
+                PlayerAt(data.Path, 14);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var services = PlayTests.Services(session);
+                    Game.Until(session, "IconFreeBoosts");
+                    session.Run("seconds 2");
+                    var screen = session.Run("screen");
+                    Assert.Equal("Free booster", Under(screen, "IconFreeBoosts", "DailySpin_Text"));
+                    Assert.Matches("^2[34]h \\d+m$", Under(screen, "IconFreeBoosts", "Time"));
+                    session.Run("click " + FreeIcon);
+                    screen = Game.Until(session, "BonusBoost", 5);
+                    Assert.Equal("Free booster", Under(screen, "BonusBoost", "Level"));
+
+                    session.Run("click BonusBoost/MainWindow/ButtonPlay");
+                    screen = Game.Until(session, "LevelStart", 10);
+                    Assert.Equal("Level 14", PlayTests.TextOf(screen, "Level"));
+                    session.Run("click ButtonPlay");
+                    Game.Until(session, Arrow);
+                    session.Run("seconds 5");
+                    screen = session.Run("screen");
+                    Assert.Equal(0, services.GameStateService.GameState.boosts.GetBoostCount(BoostType.CLEAN));
+
+                    session.Run("click ButtonB");
+                    session.Run("seconds 1");
+                    Assert.DoesNotContain("BuyBoostScreen (", session.Run("screen"));
+                    PlayTests.Tap(session, PlayTests.Columns(screen)[0]);
+                    screen = session.Run("frames 10") + session.Run("screen");
+                    Assert.Contains("clown/clown.prefab (", screen);
+                    session.Run("seconds 4");
+                    Assert.Equal(0, services.GameStateService.GameState.boosts.GetBoostCount(BoostType.CLEAN));
+
+                    session.Run("click ButtonB");
+                    Game.Until(session, "BuyBoostScreen", 5);
+                }
+            }
+        }
+
+        // J18: the promotion runs for a day from the player's first sight of it; its map icon (the offer never pushes
+        // itself: no daily showing) opens it: its pack's rewards, price and time left. The store declines the payment
+        // (the buy can be tried again), then a paid purchase's receipt is refused: nothing is given.
+        [Fact]
+        public void ThePromotionIconOpensThePackAndNeitherADeclinedNorARefusedPurchaseGivesIt()
+        {
+            using (var data = new Folder())
+            {
+                PlayerAt(data.Path, 2);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    Game.Until(session, "IconDailyDeal");
+                    session.Run("seconds 2");
+                    var screen = session.Run("screen");
+                    Assert.DoesNotContain(Promotion + " (", screen);
+                    Assert.Equal("Special offer", Under(screen, "IconDailyDeal", "DailyDeal_Text"));
+                    Assert.Matches("^2[34]h \\d+m$", Under(screen, "IconDailyDeal", "Time"));
+
+                    session.Run("click IconDailyDeal/IconDailyDeal2");
+                    Game.Until(session, Promotion, 5);
+                    session.Run("seconds 2");
+                    screen = session.Run("screen");
+                    var state = PlayTests.Services(session).GameStateService.GameState;
+                    var popup = Node(screen, Promotion + " (");
+                    Assert.Equal("Special offer", PlayTests.TextOf(popup, "Level"));
+                    Assert.Equal("-50%", PlayTests.TextOf(popup, "RabatAmount"));
+                    Assert.Equal(new[] { "x1000", "x3", "x5" }, Texts(popup, "Price"));
+                    Assert.Matches("^\\$\\d+\\.\\d\\d$", Under(popup, "BuyNow", "Text"));
+                    Assert.Matches("^2[34]h \\d+m$", PlayTests.TextOf(popup, "TextTime"));
+
+                    var log = session.Run("click ButtonsBuy/BuyNow");
+                    Assert.Contains("declined", log);
+                    session.Run("seconds 2");
+                    Assert.Equal(500, state.stats.coins);
+                    Assert.Equal(0, state.boosts.GetBoostCount(BoostType.POLICE));
+
+                    UnityPurchasing.PayNextPurchase();
+                    log = session.Run("click ButtonsBuy/BuyNow");
+                    Assert.Contains("paid (test)", log);
+                    session.Run("seconds 3");
+                    screen = session.Run("screen");
+                    Assert.Equal(500, state.stats.coins);
+                    Assert.Equal(0, state.boosts.GetBoostCount(BoostType.POLICE));
+                    Assert.Equal(0, state.transactionCount);
+                    Assert.Equal(0m, state.stats.moneySpend);
+                    Assert.DoesNotContain("ConfirmScreen (", screen);
+                }
+            }
+        }
+
+        // The free time over, the icon offers to prolong the clown for 100 coins (no time shown): bought, it is free again
+        // for the prolong time; with too few coins the buy opens the shop instead, and closing the shop brings the offer back.
+        [Fact]
+        public void OnceTheFreeTimeIsOverTheIconProlongsItForCoinsOrOpensTheShopWithTooFew()
+        {
+            using (var content = new Folder())
+            using (var data = new Folder())
+            {
+                CopyContent(content.Path, settings =>
+                {
+                    var freeBoost = (JObject)settings["FreeBoost"][0];
+                    freeBoost["freeDuration"] = 20000;
+                    freeBoost["prolongDuration"] = 20000;
+                });
+                PlayerAt(data.Path, 14, coins: 150, content: content.Path);
+                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                {
+                    var services = PlayTests.Services(session);
+                    Game.Until(session, "IconFreeBoosts");
+                    session.Run("seconds 25");
+                    var screen = session.Run("screen");
+                    Assert.DoesNotContain("TimeImg (", Node(screen, "IconFreeBoosts ("));
+                    Assert.False(services.FreeBoostService.ActiveManager.IsActive(BoostType.CLEAN));
+
+                    session.Run("click " + FreeIcon);
+                    screen = Game.Until(session, "BuyBonusBoost", 5);
+                    Assert.Equal("100", Under(screen, "ButtonBuy", "Counter"));
+                    session.Run("click BuyBonusBoost/MainWindow/ButtonBuy");
+                    session.Run("seconds 3");
+                    screen = session.Run("screen");
+                    Assert.DoesNotContain("BuyBonusBoost (", screen);
+                    Assert.Equal(50, services.GameStateService.GameState.stats.coins);
+                    Assert.True(services.FreeBoostService.ActiveManager.IsActive(BoostType.CLEAN));
+                    Assert.Contains("TimeImg (", Node(screen, "IconFreeBoosts ("));
+
+                    session.Run("seconds 25");
+                    session.Run("click " + FreeIcon);
+                    Game.Until(session, "BuyBonusBoost", 5);
+                    session.Run("click BuyBonusBoost/MainWindow/ButtonBuy");
+                    screen = Game.Until(session, "OldPaymentsScreen", 5);
+                    Assert.Equal(50, services.GameStateService.GameState.stats.coins);
+                    Assert.False(services.FreeBoostService.ActiveManager.IsActive(BoostType.CLEAN));
+                    session.Run("click OldPaymentsScreen/MainWindow/ButtonCloseAnim/ButtonClose");
+                    screen = Game.Until(session, "BuyBonusBoost", 5);
+                    Assert.DoesNotContain("OldPaymentsScreen (", screen);
+                }
+            }
+        }
+
+        // The megaboost lasts as long as its event; once both are over, the next entrance to the map offers, once, to
+        // prolong it for 100 coins: bought, the police car is mega again and its icon back.
+        [Fact]
+        public void WhenTheMegaboostEventIsOverTheMapOffersOnceToProlongItForCoins()
+        {
+            using (var content = new Folder())
+            using (var data = new Folder())
+            {
+                CopyContent(content.Path, settings =>
+                {
+                    var megaboost = (JObject)settings["Megaboost"][0];
+                    megaboost["startTime"] = Welnevan.Controller.Services.TimeUtils.Time - 1000;
+                    megaboost["duration"] = 60000;
+                });
+                PlayerAt(data.Path, 14, content: content.Path);
+                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                {
+                    var services = PlayTests.Services(session);
+                    Game.Until(session, "IconMegaBoost");
+                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
+                    session.Run("seconds 70");
+                    var screen = session.Run("screen");
+                    Assert.False(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
+                    Assert.DoesNotContain("IconMegaBoost (", screen);
+                    Assert.DoesNotContain("MegaBoostScreenBuy (", screen);
+                }
+                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                {
+                    var services = PlayTests.Services(session);
+                    var screen = Game.Until(session, "MegaBoostScreenBuy");
+                    Assert.Equal("Mega police over", Under(screen, "MegaBoostScreenBuy", "Level"));
+                    Assert.Equal("100", Under(screen, "ButtonBuy", "Counter"));
+                    session.Run("click MegaBoostScreenBuy/MainWindow/ButtonBuy");
+                    session.Run("seconds 3");
+                    screen = session.Run("screen");
+                    Assert.DoesNotContain("MegaBoostScreenBuy (", screen);
+                    Assert.Equal(400, services.GameStateService.GameState.stats.coins);
+                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
+                    Assert.Contains("IconMegaBoost (", screen);
+                }
+                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                {
+                    Game.Until(session, "IconMegaBoost");
+                    session.Run("seconds 3");
+                    Assert.DoesNotContain("MegaBoostScreenBuy (", session.Run("screen"));
+                }
+            }
+        }
+
+        // A copy of Welnevan/Content whose settings are changed so.
+        private static void CopyContent(string to, Action<JObject> change)
+        {
+            var from = GameFolders.Find().ContentPath;
+            foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+            {
+                Directory.CreateDirectory(dir.Replace(from, to));
+            }
+            Directory.CreateDirectory(to);
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                File.Copy(file, file.Replace(from, to), true);
+            }
+            var settings = Path.Combine(to, "settings", "settings_en_-1.json");
+            var json = JObject.Parse(File.ReadAllText(settings));
+            change(json);
+            File.WriteAllText(settings, json.ToString());
+        }
+
+        // A returning player at this level (the levels before won through the game's LevelService) with these boosters
+        // and coins, who accepted the consent; content: the server's content folder (Welnevan/Content when null).
+        private static void PlayerAt(string data, int level, int police = 0, int clean = 0, int coins = 500, string content = null)
+        {
+            using (var session = Session.Start(dataPath: data, contentPath: content))
+            {
+                Game.Until(session, "RodoScreen");
+                var services = PlayTests.Services(session);
+                for (var won = 1; won < level; won++)
+                {
+                    services.LevelService.LevelWon(won, 1000, 1f);
+                }
+                services.GameStateService.SetBoost(BoostType.POLICE, police);
+                services.GameStateService.SetBoost(BoostType.CLEAN, clean);
+                services.GameStateService.SetCoinsAndSynchronize(coins);
+                services.GameStateService.Save();
+                session.Run("click ButtonOk");
+                session.Run("seconds 2");
+            }
+        }
+
+        // The lines of the object that starts this way and of its children.
+        private static string Node(string screen, string start)
+        {
+            var lines = screen.Split('\n');
+            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(start, StringComparison.Ordinal));
+            Assert.True(i >= 0, start + " is not on the screen:\n" + screen);
+            var depth = lines[i].Length - lines[i].TrimStart().Length;
+            var node = lines[i];
+            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
+            {
+                node += "\n" + lines[j];
+            }
+            return node;
+        }
+
+        // The text of the first object of that name inside the object named.
+        private static string Under(string screen, string parent, string name)
+        {
+            return PlayTests.TextOf(Node(screen, parent + " ("), name);
+        }
+
+        // The texts of all the objects of that name, in order.
+        private static string[] Texts(string screen, string name)
+        {
+            return screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(name + " (", StringComparison.Ordinal) && l.Contains("\""))
+                .Select(l => l.Substring(l.IndexOf('"') + 1, l.LastIndexOf('"') - l.IndexOf('"') - 1)).ToArray();
+        }
+
+        private sealed class Folder : IDisposable
+        {
+            public Folder()
+            {
+                Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "welnevan-offer-" + Guid.NewGuid().ToString("N"));
+            }
+
+            public string Path { get; }
+
+            public void Dispose()
+            {
+                if (Directory.Exists(Path))
+                {
+                    Directory.Delete(Path, true);
+                }
+            }
+        }
+    }
+}
