@@ -72,7 +72,15 @@ namespace Amazon.CognitoIdentity
                 if (newId == null)
                 {
                     newId = (Region != null ? Region.SystemName : "local") + ":" + Guid.NewGuid().ToString();
-                    File.WriteAllText(IdentityFile, newId);
+                    try
+                    {
+                        File.WriteAllText(IdentityFile, newId);
+                    }
+                    catch (IOException e)
+                    {
+                        // The device's storage failed (its folder went away): the identity lives on in memory.
+                        AwsStandIn.Log("identity not stored: " + e.Message);
+                    }
                 }
                 identityId = newId;
             }
@@ -103,11 +111,15 @@ namespace Amazon.CognitoIdentity
         private string ReadIdentityFile()
         {
             var file = IdentityFile;
-            if (!File.Exists(file))
+            string id;
+            try
             {
-                return null;
+                id = File.Exists(file) ? File.ReadAllText(file).Trim() : "";
             }
-            var id = File.ReadAllText(file).Trim();
+            catch (IOException)
+            {
+                id = "";
+            }
             return id.Length == 0 ? null : id;
         }
 

@@ -181,11 +181,21 @@ namespace Amazon.CognitoSync.SyncManager
 
         private void Load()
         {
-            if (!File.Exists(file))
+            List<StoredRecord> stored;
+            try
             {
+                if (!File.Exists(file))
+                {
+                    return;
+                }
+                stored = JsonSerializer.Deserialize<List<StoredRecord>>(File.ReadAllText(file));
+            }
+            catch (IOException e)
+            {
+                // The device's storage failed (its folder went away): the dataset starts empty.
+                AwsStandIn.Log("dataset not read: " + e.Message);
                 return;
             }
-            var stored = JsonSerializer.Deserialize<List<StoredRecord>>(File.ReadAllText(file));
             if (stored == null)
             {
                 return;
