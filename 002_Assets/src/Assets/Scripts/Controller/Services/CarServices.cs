@@ -219,6 +219,10 @@ namespace Welnevan.Controller.Services
             // the Cognito identity and the game state's dataset open in the background; synchronizations wait for them
             AwsService.Init();
             AwsFirehoseService = new AwsFirehoseService(this, new AwsFirehoseWrapper());
+            // the telemetry's delivery (with a Firehose key and secret): the records wait in SQLite, a background runner sends them
+            AwsFirehoseService.Init();
+            // the telemetry session (when the launch parameters name a Firehose environment), then the device's record
+            DataStoreService.Init();
             SqlLiteService = new SqlLiteService.SqlLiteService(this);
             // its tables, and the background runner that carries out its commands (ranks, scores to send)
             SqlLiteService.Init();
@@ -324,9 +328,10 @@ namespace Welnevan.Controller.Services
             }
         }
 
+        // A game's end (GameService.DestroyActiveGame): the play manager logs it and its resource (lives, fuel) refreshes.
         private void OnGameQuit()
         {
-            InputService.Deactivate();
+            PlayService.OnGameQuit();
         }
     }
 }
