@@ -15,7 +15,7 @@ namespace Welnevan.Tests
         [Fact]
         public void OnTheMapTheBackKeyAsksToQuitAgainClosesTheQuestionAndQuitEndsTheAppWithTheGameSaved()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 2);
@@ -60,7 +60,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -89,7 +89,7 @@ namespace Welnevan.Tests
         [Fact]
         public void TheMapsSettingsPopupSwitchesSoundAndMusicOpensTheHelpLinksInvitesAndLogsInAndOutOfFacebook()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 2);
@@ -158,7 +158,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -290,16 +290,11 @@ namespace Welnevan.Tests
             return session.Run("screen").Split('\n').Any(l => l.TrimStart().StartsWith(name + " (", StringComparison.Ordinal));
         }
 
-        private static string NewFolder()
-        {
-            return Path.Combine(Path.GetTempPath(), "welnevan-app-" + Guid.NewGuid().ToString("N"));
-        }
-
         private sealed class TempFolder : IDisposable
         {
             public TempFolder()
             {
-                Path = NewFolder();
+                Path = Game.NewFolder();
                 Directory.CreateDirectory(Path);
             }
 
@@ -307,16 +302,9 @@ namespace Welnevan.Tests
 
             public void Dispose()
             {
-                DeleteFolder(Path);
+                Game.DeleteFolder(Path);
             }
         }
 
-        private static void DeleteFolder(string folder)
-        {
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
     }
 }

@@ -18,7 +18,7 @@ namespace Welnevan.Tests
         [Fact]
         public void WinningAMiniEpisodeLevelShowsItsWinPopupThenItsViewOneStageUpAndTheNextLevelsStart()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 2);
@@ -63,14 +63,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void TheThirdWinsRewardIsGivenWhenTheViewShowsAndOnlyOnce()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 MiniEpisodeWonUpTo(data, 3);
@@ -102,14 +102,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void TheNinthWinGivesTheLastRewardsAndCompletesTheMiniEpisodeSoItHasNoPlay()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 MiniEpisodeWonUpTo(data, 9);
@@ -133,14 +133,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void WinningTheFirstEpisodesLastLevelFliesItsKeyOpensTheNextEpisodeAndGivesItsReward()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 10);
@@ -208,14 +208,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void WinningALevelBeforeTheEpisodesLastBringsNoKeyNorRewardAndTheStripStays()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 9);
@@ -242,7 +242,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -251,7 +251,7 @@ namespace Welnevan.Tests
         [Fact]
         public void ReachingLevelTwentyUnlocksTheGarageThenItsBarFillsWithPointsAndGivesABoosterCar()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 19);
@@ -320,7 +320,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -448,17 +448,5 @@ namespace Welnevan.Tests
             return node;
         }
 
-        private static string NewFolder()
-        {
-            return Path.Combine(Path.GetTempPath(), "welnevan-episode-" + Guid.NewGuid().ToString("N"));
-        }
-
-        private static void DeleteFolder(string folder)
-        {
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
     }
 }

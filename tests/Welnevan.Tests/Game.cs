@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using Welnevan.Player;
 using Xunit;
 
@@ -21,6 +23,32 @@ namespace Welnevan.Tests
                 }
             }
             throw new Exception(name + " did not show within " + seconds + " s:\n" + session.Run("screen"));
+        }
+
+        // A new temporary folder's path (not made yet).
+        public static string NewFolder()
+        {
+            return Path.Combine(Path.GetTempPath(), "welnevan-test-" + Guid.NewGuid().ToString("N"));
+        }
+
+        // The game's background work of the last run may still write there: a few tries.
+        public static void DeleteFolder(string folder)
+        {
+            for (var i = 0; Directory.Exists(folder); i++)
+            {
+                try
+                {
+                    Directory.Delete(folder, true);
+                }
+                catch (IOException)
+                {
+                    if (i == 20)
+                    {
+                        throw;
+                    }
+                    Thread.Sleep(100);
+                }
+            }
         }
     }
 }

@@ -187,7 +187,7 @@ namespace Welnevan.Tests
         [Fact]
         public void LosingMiniEpisodeLevelsBurnsTheFuelThenTheNoFuelPopupShowsTheTanksTimer()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 2);
@@ -226,7 +226,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -235,7 +235,7 @@ namespace Welnevan.Tests
         {
             using (var content = new Content(text => Replace(text, "\"fuelRefillEnabled\": false", "\"fuelRefillEnabled\": true")))
             {
-                var data = NewFolder();
+                var data = Game.NewFolder();
                 try
                 {
                     WinLevelOne(data, content.Path);
@@ -273,7 +273,7 @@ namespace Welnevan.Tests
                 }
                 finally
                 {
-                    DeleteFolder(data);
+                    Game.DeleteFolder(data);
                 }
             }
         }
@@ -352,25 +352,12 @@ namespace Welnevan.Tests
             return text.Replace(from, to);
         }
 
-        private static string NewFolder()
-        {
-            return Path.Combine(Path.GetTempPath(), "welnevan-lives-" + Guid.NewGuid().ToString("N"));
-        }
-
-        private static void DeleteFolder(string folder)
-        {
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
-
         // A copy of the game's content (what the server stand-in serves) with the settings changed; removed at the end.
         private sealed class Content : IDisposable
         {
             public Content(Func<string, string> change)
             {
-                Path = NewFolder();
+                Path = Game.NewFolder();
                 var from = GameFolders.Find().ContentPath;
                 foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
                 {
@@ -388,7 +375,7 @@ namespace Welnevan.Tests
 
             public void Dispose()
             {
-                DeleteFolder(Path);
+                Game.DeleteFolder(Path);
             }
         }
 

@@ -147,7 +147,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -193,7 +193,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -250,7 +250,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -268,14 +268,6 @@ namespace Welnevan.Tests
         private static string NewDataFolder()
         {
             return Path.Combine(Path.GetTempPath(), "welnevan-rules-" + Guid.NewGuid().ToString("N"));
-        }
-
-        private static void DeleteFolder(string data)
-        {
-            if (Directory.Exists(data))
-            {
-                Directory.Delete(data, true);
-            }
         }
 
         // The board row by row from the top, rows split by '/': # blocker, T target sign, a car by its colour's initial in small, '.' empty.

@@ -143,7 +143,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -229,7 +229,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -341,14 +341,6 @@ namespace Welnevan.Tests
             Game.Until(session, Arrow);
             session.Run("seconds 5");
             return session.Run("screen");
-        }
-
-        private static void DeleteFolder(string data)
-        {
-            if (Directory.Exists(data))
-            {
-                Directory.Delete(data, true);
-            }
         }
 
         private static void PlaySixMovesWithoutAMatch(Session session, List<Tuple<float, float>> arrows)

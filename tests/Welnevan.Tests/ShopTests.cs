@@ -25,7 +25,7 @@ namespace Welnevan.Tests
         [Fact]
         public void TheCoinButtonOpensTheShopWhereADeclinedPurchaseAndAPaidOneWithARefusedReceiptGrantNoCoins()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 2);
@@ -73,14 +73,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void TheSpinIconsWheelSpinsForAWatchedAdThenForFiftyCoinsAndGrantsWhatItLandsOn()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 14);
@@ -123,14 +123,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void OutOfMovesTheContinueForAWatchedAdAddsFiveMovesWithoutCoins()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayTests.WinLevelsBefore(data, 26);
@@ -153,7 +153,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -164,8 +164,8 @@ namespace Welnevan.Tests
         [Fact]
         public void TheFreeWheelSpinsOnceForFreeThenAPlayerShortOfCoinsIsSentToTheShopAndBackToTheWheel()
         {
-            var content = NewFolder();
-            var data = NewFolder();
+            var content = Game.NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 CopyContent(content, "\"spinForAds\"\\s*:\\s*true", "\"spinForAds\": false");
@@ -206,8 +206,8 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(content);
-                DeleteFolder(data);
+                Game.DeleteFolder(content);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -219,8 +219,8 @@ namespace Welnevan.Tests
         [InlineData("DE", true, "Pay2ContinueScr")]
         public void TheContinueOffersAnAdOnlyToANonPayerOutsideTheCountriesWithoutAds(string country, bool payer, string popup)
         {
-            var content = NewFolder();
-            var data = NewFolder();
+            var content = Game.NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 CopyContent(content, "\"AdsIneligible\"\\s*:\\s*\\[\\s*\\]", "\"AdsIneligible\": [ { \"id\": 1, \"code\": \"PL\" } ]");
@@ -239,8 +239,8 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(content);
-                DeleteFolder(data);
+                Game.DeleteFolder(content);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -389,17 +389,5 @@ namespace Welnevan.Tests
             File.WriteAllText(settings, changed);
         }
 
-        private static string NewFolder()
-        {
-            return Path.Combine(Path.GetTempPath(), "welnevan-shop-" + Guid.NewGuid().ToString("N"));
-        }
-
-        private static void DeleteFolder(string folder)
-        {
-            if (Directory.Exists(folder))
-            {
-                Directory.Delete(folder, true);
-            }
-        }
     }
 }

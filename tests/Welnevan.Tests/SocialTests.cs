@@ -16,7 +16,7 @@ namespace Welnevan.Tests
         [Fact]
         public void TheLevelPopupConnectsWithFacebookTheSettingsLogOutAndACancelledLoginShowsTheFailure()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayerWithLevelsWon(data, 2);
@@ -65,14 +65,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void TheLevelPopupRanksThePlayerAmongFakeRivalsAndAConnectedPlayersBestScoreGoesToTheRanks()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayerWithLevelsWon(data, 2);
@@ -107,14 +107,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void AConnectedPlayersProgressGoesToHisDatasetAndHeIsStillConnectedWithItAfterARestart()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayerWithLevelsWon(data, 3);
@@ -144,14 +144,14 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
         [Fact]
         public void WithoutReferralCreditsTheInviteIconOpensTheInvitePopupThatSharesTheBranchLink()
         {
-            var data = NewFolder();
+            var data = Game.NewFolder();
             try
             {
                 PlayerWithLevelsWon(data, 2);
@@ -179,7 +179,7 @@ namespace Welnevan.Tests
             }
             finally
             {
-                DeleteFolder(data);
+                Game.DeleteFolder(data);
             }
         }
 
@@ -297,29 +297,5 @@ namespace Welnevan.Tests
             return node;
         }
 
-        private static string NewFolder()
-        {
-            return Path.Combine(Path.GetTempPath(), "welnevan-social-" + Guid.NewGuid().ToString("N"));
-        }
-
-        // The Cognito stand-in's background work of the last run may still write there: a few tries.
-        private static void DeleteFolder(string folder)
-        {
-            for (var i = 0; Directory.Exists(folder); i++)
-            {
-                try
-                {
-                    Directory.Delete(folder, true);
-                }
-                catch (IOException)
-                {
-                    if (i == 20)
-                    {
-                        throw;
-                    }
-                    Thread.Sleep(100);
-                }
-            }
-        }
     }
 }
