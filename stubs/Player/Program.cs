@@ -47,6 +47,8 @@ namespace Welnevan.Player
                     session.Run(line);
                 }
             }
+            // As on a device, the app's process ends with it, whatever threads the game left running.
+            Environment.Exit(0);
             return 0;
         }
     }

@@ -1,7 +1,8 @@
 // Stand-in for the HTTP under Unity's WWW and UnityWebRequest (the engine is not here): real requests with .NET's HttpClient.
 // So that runs repeat exactly, each frame first waits (up to WaitLimit of real time in all) for the requests started
 // before it, and their results show on that frame: a request made on frame N is done on frame N+1, however long the
-// answer took. A request still unanswered after such a wait is left to land on whichever later frame it comes.
+// answer took. A request still unanswered after such a wait is left to land on whichever later frame it comes. A connection
+// refused or cut ends as a network error, as on a device.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -162,6 +163,12 @@ namespace UnityEngine
                     }
                     using (HttpResponseMessage response = await client.SendAsync(request, cts.Token).ConfigureAwait(false))
                     {
+                        if (response.Headers.TransferEncodingChunked == true)
+                        {
+                            // The server stand-in always gives the length; HttpListener closing a connection it had not
+                            // answered (the server's Off) sends an empty chunked 200: the connection was cut.
+                            throw new HttpRequestException("the connection was cut");
+                        }
                         body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                         status = (int)response.StatusCode;
                         reason = response.ReasonPhrase ?? response.StatusCode.ToString();
