@@ -12,7 +12,7 @@ namespace Welnevan.Player
     internal static class ScreenTree
     {
         // One line an active object, children indented by two spaces: name (x, y), "text" of each Text/TMP_Text,
-        // [Button] (or [Button, not interactable]).
+        // <sprite> of each Image/SpriteRenderer that holds one, [Button] (or [Button, not interactable]).
         public static string Print()
         {
             StringBuilder text = new StringBuilder();
@@ -66,6 +66,20 @@ namespace Welnevan.Player
                 if (label.enabled)
                 {
                     text.Append(' ').Append(Quote(label.text));
+                }
+            }
+            foreach (Image image in go.GetComponents<Image>())
+            {
+                if (image.enabled && image.sprite != null)
+                {
+                    text.Append(" <").Append(image.sprite.name).Append('>');
+                }
+            }
+            foreach (SpriteRenderer renderer in go.GetComponents<SpriteRenderer>())
+            {
+                if (renderer.enabled && renderer.sprite != null)
+                {
+                    text.Append(" <").Append(renderer.sprite.name).Append('>');
                 }
             }
             foreach (Button button in go.GetComponents<Button>())

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Animator and RuntimeAnimatorController (the engine is not here): keeps triggers and parameters;
+// Stand-in for Unity's UnityEngine.Animator and RuntimeAnimatorController (the engine is not here): keeps parameters;
 // a trigger, a bool set true or Play(state) plays the clips that Welnevan/Resources/Animations.json gives that trigger or state,
 // and the clips given "" play when the object becomes active; then the clips' events fire. There is no state machine.
 using System.Collections.Generic;
@@ -93,13 +93,11 @@ namespace UnityEngine
     {
         private static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 
-        private HashSet<int> triggers = new HashSet<int>();
         private Dictionary<int, bool> bools = new Dictionary<int, bool>();
         private Dictionary<int, float> floats = new Dictionary<int, float>();
         private Dictionary<int, int> ints = new Dictionary<int, int>();
         private ClipPlayer playing;
         private bool wasActive;
-        private bool everActive;
 
         public Animator()
         {
@@ -130,9 +128,8 @@ namespace UnityEngine
             }
         }
 
-        // Plays the trigger's clips; set while the object is inactive, it is kept until the object becomes active, unless
-        // the object was active before: as in Unity, an animator whose object was deactivated takes no trigger meanwhile
-        // and starts anew at its entry state (keepAnimatorStateOnDisable is false).
+        // Plays the trigger's clips; as in Unity, an animator whose object is inactive takes no trigger meanwhile and
+        // starts anew at its entry state when the object becomes active (keepAnimatorStateOnDisable is false).
         public void SetTrigger(int id)
         {
             Refresh();
@@ -144,10 +141,6 @@ namespace UnityEngine
                     PlayClips(name, null, false, 0f);
                 }
             }
-            else if (!everActive)
-            {
-                triggers.Add(id);
-            }
         }
 
         public void SetTrigger(string name)
@@ -155,9 +148,9 @@ namespace UnityEngine
             SetTrigger(StringToHash(name));
         }
 
+        // A trigger is taken at once (or dropped): none is left set.
         public void ResetTrigger(int id)
         {
-            triggers.Remove(id);
         }
 
         public void ResetTrigger(string name)
@@ -297,27 +290,20 @@ namespace UnityEngine
             }
         }
 
-        // When its object becomes active, Unity starts the animator at its entry state, then takes the triggers kept meanwhile.
+        // When its object becomes active, Unity starts the animator at its entry state.
         internal void Refresh()
         {
             bool active = !destroyed && owner != null && owner.activeInHierarchy;
             if (active && !wasActive)
             {
                 wasActive = true;
-                everActive = true;
                 PlayClips("", null, true, 0f);
-                foreach (int id in new List<int>(triggers))
-                {
-                    SetTrigger(id);
-                }
-                triggers.Clear();
             }
             wasActive = active;
         }
 
         public void Rebind()
         {
-            triggers.Clear();
             bools.Clear();
             floats.Clear();
             ints.Clear();
@@ -369,13 +355,11 @@ namespace UnityEngine
 
         internal override void OnCloned()
         {
-            triggers = new HashSet<int>(triggers);
             bools = new Dictionary<int, bool>(bools);
             floats = new Dictionary<int, float>(floats);
             ints = new Dictionary<int, int>(ints);
             playing = null;
             wasActive = false;
-            everActive = false;
         }
     }
 }
