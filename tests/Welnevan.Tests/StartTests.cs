@@ -24,16 +24,27 @@ namespace Welnevan.Tests
             }
         }
 
+        // Whichever frame the server goes off at, a request refused or cut is a network error: the connect popup
+        // shows (by frame 3 the boot may have had all its answers and ends), and its retry ends the boot.
         [Fact]
         public void WithoutTheServerTheConnectPopupRetriesUntilTheBootEnds()
         {
-            using (var session = Session.Start())
+            for (var frames = 0; frames <= 5; frames++)
             {
-                session.Run("server off");
-                Game.Until(session, "ConnectScreen");
-                session.Run("server on");
-                session.Run("click ButtonOk");
-                Game.Until(session, "RodoScreen");
+                using (var session = Session.Start())
+                {
+                    session.Run("frames " + frames);
+                    session.Run("server off");
+                    session.Run("seconds 10");
+                    var screen = session.Run("screen");
+                    Assert.True(screen.Contains("ConnectScreen (") || frames >= 3 && screen.Contains("RodoScreen ("), "frames " + frames + ":\n" + screen);
+                    if (screen.Contains("ConnectScreen ("))
+                    {
+                        session.Run("server on");
+                        session.Run("click ButtonOk");
+                    }
+                    Game.Until(session, "RodoScreen");
+                }
             }
         }
     }

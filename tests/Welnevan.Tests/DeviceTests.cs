@@ -1,0 +1,90 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Welnevan.Player;
+using Xunit;
+
+namespace Welnevan.Tests
+{
+    // The player and the engine stand-in as a device behaves: the process ends, the HUD's settings buttons show
+    // where an inactive animator was told to hide them, the ribbon's next car shows on the screen.
+    public class DeviceTests
+    {
+        // The player's process ends after quit, whatever threads the game left (the data store's background runner).
+        [Fact]
+        public void ThePlayersProcessEndsAfterQuit()
+        {
+            var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Welnevan.Player.dll") + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false
+            };
+            using (var player = Process.Start(info))
+            {
+                var output = player.StandardOutput.ReadToEndAsync();
+                player.StandardInput.Write("seconds 3\nquit\n");
+                player.StandardInput.Close();
+                var ended = player.WaitForExit(60000);
+                if (!ended)
+                {
+                    player.Kill();
+                }
+                Assert.True(ended, "the player did not end");
+                Assert.Equal(0, player.ExitCode);
+                Assert.Contains("[player] quit", output.Result);
+            }
+        }
+
+        // J31: a new player's first map after level 1 has its settings button, and the settings popup opens.
+        [Fact]
+        public void ANewPlayersFirstMapAfterLevelOneOpensTheSettingsPopup()
+        {
+            using (var session = Session.Start())
+            {
+                var screen = PlayTests.StartLevelOne(session);
+                PlayTests.Tap(session, PlayTests.Columns(screen).Last());
+                Game.Until(session, "FinishLevelComplitedScreen");
+                session.Run("click ButtonClose");
+                Game.Until(session, "Level_2");
+                session.Run("seconds 2");
+                session.Run("click ButtonSettings");
+                Game.Until(session, "SettingsScreen", 5);
+            }
+        }
+
+        // J08: a returning player's first level after a start: the settings ring opens, sound off is kept, exit asks,
+        // then the map.
+        [Fact]
+        public void AReturningPlayersFirstLevelHasTheSettingsRingWithSoundAndExit()
+        {
+            var data = Game.NewFolder();
+            try
+            {
+                PlayTests.WinLevelsBefore(data, 3);
+                using (var session = Session.Start(dataPath: data))
+                {
+                    PlayTests.OpenLevelFromMap(session, 3);
+                    session.Run("click ButtonSettings");
+                    Game.Until(session, "SettingsRing", 5);
+                    session.Run("click ButtonSound");
+                    Assert.False(PlayTests.Services(session).AudioService.IsSoundOn);
+                    session.Run("click ButtonExit");
+                    Game.Until(session, "QuitLevelPopup", 5);
+                    session.Run("click ButtonQuit");
+                    Game.Until(session, "FinishLevelFailedScreen");
+                    session.Run("click ButtonClose");
+                    Game.Until(session, "Level_3");
+                    Assert.False(PlayTests.Services(session).AudioService.IsSoundOn);
+                    Assert.Equal(0, PlayerPrefs.GetInt("fx_on", 1));
+                }
+            }
+            finally
+            {
+                Game.DeleteFolder(data);
+            }
+        }
+    }
+}
