@@ -84,8 +84,8 @@ namespace Welnevan.Tests
         }
 
         // The complex level (15): three boards side by side, one blue sign on each. The game deals its cars in an order
-        // that changes from run to run (it seeds them with the clock), so each tap is chosen as a player chooses it from
-        // the board: the next car and the board read from the game's own model, the arrow tapped on the screen. When a
+        // that changes from run to run (it seeds them with the clock), so each tap is chosen as a player chooses it: the
+        // next car read from the ribbon's colour frame on the screen, the board from the game's own model. When a
         // board's sign falls, the camera moves one screen width on to the next board, whose arrows then take the taps.
         [Fact]
         public void TheComplexLevelIsWonByTapsWhateverTheCarOrderBoardAfterBoard()
@@ -130,7 +130,9 @@ namespace Welnevan.Tests
                         var arrows = PlayTests.Columns(screen).Where(a => Math.Abs(a.Item1 - camera) < width / 2).ToList();
                         Assert.Equal(game.Model.Dimension.x, arrows.Count);
 
-                        PlayTests.Tap(session, arrows[ChooseColumn(game.Model)]);
+                        var next = screen.Split('\n').Single(l => l.TrimStart().StartsWith("CarColorFrame (", StringComparison.Ordinal));
+                        var color = (FieldColor)Enum.Parse(typeof(FieldColor), next.Substring(next.IndexOf('<') + 1).TrimEnd('>'));
+                        PlayTests.Tap(session, arrows[ChooseColumn(game.Model, color)]);
                         taps++;
                         session.Run("seconds 4");
                         screen = session.Run("screen");
@@ -155,21 +157,20 @@ namespace Welnevan.Tests
         // that kind crashes and leaves the board (the game deals only kinds that are on the board), best on a car of its
         // kind, where the next ones can follow it; a car with no line to make goes up the emptiest column, away from
         // the sign.
-        private static int ChooseColumn(IBoardModel model)
+        private static int ChooseColumn(IBoardModel model, FieldColor car)
         {
-            var car = model.ColorController.Get();
             var sign = Enumerable.Range(0, model.Dimension.x)
                 .First(x => Enumerable.Range(0, model.Dimension.y).Any(y => IsOfType(model, x, y, FIELDS.Target)));
             var signColor = Enumerable.Range(0, model.Dimension.y).Select(y => model.GetField(sign, y))
                 .First(f => f != null && f.FieldType == FIELDS.Target).Color;
-            if (car.Color == signColor)
+            if (car == signColor)
             {
                 return sign;
             }
             return Enumerable.Range(0, model.Dimension.x)
                 .Where(x => x != sign && Landing(model, x) >= 0)
-                .OrderByDescending(x => LineAt(model, x, Landing(model, x), car.Color))
-                .ThenByDescending(x => IsCar(model, x, Landing(model, x) - 1, car.Color))
+                .OrderByDescending(x => LineAt(model, x, Landing(model, x), car))
+                .ThenByDescending(x => IsCar(model, x, Landing(model, x) - 1, car))
                 .ThenBy(x => Enumerable.Range(0, model.Dimension.y).Count(y => IsOfType(model, x, y, FIELDS.Car)))
                 .ThenByDescending(x => Math.Abs(x - sign))
                 .First();
