@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Animator and RuntimeAnimatorController (the engine is not here): keeps parameters;
 // a trigger, a bool set true or Play(state) plays the clips that Welnevan/Resources/Animations.json gives that trigger or state,
 // and the clips given "" play when the object becomes active; then the clips' events fire. There is no state machine.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -36,7 +37,8 @@ namespace UnityEngine
 
     // The clips of the game's animator controllers, one shared clip per name for the run, each with the trigger or state
     // that plays it ("": played when its object becomes active), from Animations.json in Engine.ResourcesPath; the clips
-    // named in AnimationLoops.json there loop (the clip asset's "Loop Time").
+    // named in AnimationLoops.json there loop (the clip asset's "Loop Time"). A state that shows or hides children of the
+    // animator's object is given as "trigger: +Path -Path" (the children it holds; those the object has are set at once).
     internal static class AnimatorClips
     {
         private static Dictionary<string, string> playedBy;
@@ -55,7 +57,27 @@ namespace UnityEngine
         {
             Load();
             string by;
-            return playedBy.TryGetValue(clip.name, out by) && by == trigger;
+            return playedBy.TryGetValue(clip.name, out by) && by.Split(':')[0] == trigger;
+        }
+
+        // Shows and hides the children that the clip's state gives, where the object has them; false for a plain clip.
+        internal static bool SetChildren(AnimationClip clip, GameObject owner)
+        {
+            string by;
+            string[] parts = playedBy.TryGetValue(clip.name, out by) ? by.Split(':') : new string[0];
+            if (parts.Length < 2)
+            {
+                return false;
+            }
+            foreach (string path in parts[1].Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+            {
+                Transform child = owner.transform.FindExisting(path.Substring(1));
+                if (child != null)
+                {
+                    child.gameObject.SetActive(path[0] == '+');
+                }
+            }
+            return true;
         }
 
         private static void Load()
@@ -272,7 +294,7 @@ namespace UnityEngine
             List<AnimationClip> found = new List<AnimationClip>();
             foreach (AnimationClip c in runtimeAnimatorController.clips)
             {
-                if (c == named || AnimatorClips.IsPlayedBy(c, trigger))
+                if ((c == named || AnimatorClips.IsPlayedBy(c, trigger)) && !AnimatorClips.SetChildren(c, owner))
                 {
                     found.Add(c);
                 }

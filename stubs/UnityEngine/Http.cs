@@ -163,10 +163,10 @@ namespace UnityEngine
                     }
                     using (HttpResponseMessage response = await client.SendAsync(request, cts.Token).ConfigureAwait(false))
                     {
-                        if (response.Headers.TransferEncodingChunked == true)
+                        if (!response.Content.Headers.Contains("Content-Length"))
                         {
                             // The server stand-in always gives the length; HttpListener closing a connection it had not
-                            // answered (the server's Off) sends an empty chunked 200: the connection was cut.
+                            // answered (the server's Off) sends an empty 200 without one: the connection was cut.
                             throw new HttpRequestException("the connection was cut");
                         }
                         body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);

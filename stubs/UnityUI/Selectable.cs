@@ -1,4 +1,5 @@
-// Stand-in for Unity UI's UnityEngine.UI.Selectable and Button (Unity UI is not here): a press selects the object and a click runs onClick.
+// Stand-in for Unity UI's UnityEngine.UI.Selectable and Button (Unity UI is not here): a press selects the object and a click runs onClick;
+// interactable takes the object's animator to its Normal or Disabled state.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -11,7 +12,16 @@ namespace UnityEngine.UI
         public bool interactable
         {
             get { return m_Interactable; }
-            set { m_Interactable = value; }
+            set
+            {
+                m_Interactable = value;
+                // As Unity's transition by animation: the control's animator goes to its Normal or Disabled state.
+                Animator animator = gameObject.GetComponent<Animator>();
+                if (animator != null)
+                {
+                    animator.SetTrigger(value ? "Normal" : "Disabled");
+                }
+            }
         }
 
         public virtual bool IsInteractable()

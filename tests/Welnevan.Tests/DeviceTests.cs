@@ -56,17 +56,24 @@ namespace Welnevan.Tests
         }
 
         // J08: a returning player's first level after a start: the settings ring opens, sound off is kept, exit asks,
-        // then the map.
+        // then the map. The boost panel's buttons show the animator's states: a padlock only on the locked ones (the
+        // clown and the joker at level 7), no "Free" where no booster is free.
         [Fact]
         public void AReturningPlayersFirstLevelHasTheSettingsRingWithSoundAndExit()
         {
             var data = Game.NewFolder();
             try
             {
-                PlayTests.WinLevelsBefore(data, 3);
+                PlayTests.WinLevelsBefore(data, 7);
                 using (var session = Session.Start(dataPath: data))
                 {
-                    PlayTests.OpenLevelFromMap(session, 3);
+                    var screen = PlayTests.OpenLevelFromMap(session, 7);
+                    var panel = screen.Substring(screen.IndexOf("BoostPanel (", StringComparison.Ordinal));
+                    var b = panel.IndexOf("ButtonB (", StringComparison.Ordinal);
+                    Assert.DoesNotContain("Padlock (", panel.Substring(0, b));
+                    Assert.Contains("Padlock (", panel.Substring(b, panel.IndexOf("ButtonC (", StringComparison.Ordinal) - b));
+                    Assert.DoesNotContain("\"Free\"", panel);
+
                     session.Run("click ButtonSettings");
                     Game.Until(session, "SettingsRing", 5);
                     session.Run("click ButtonSound");
@@ -76,7 +83,7 @@ namespace Welnevan.Tests
                     session.Run("click ButtonQuit");
                     Game.Until(session, "FinishLevelFailedScreen");
                     session.Run("click ButtonClose");
-                    Game.Until(session, "Level_3");
+                    Game.Until(session, "Level_7");
                     Assert.False(PlayTests.Services(session).AudioService.IsSoundOn);
                     Assert.Equal(0, PlayerPrefs.GetInt("fx_on", 1));
                 }
