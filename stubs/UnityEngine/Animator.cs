@@ -63,6 +63,7 @@ namespace UnityEngine
         // Shows and hides the children that the clip's state gives, where the object has them; false for a plain clip.
         internal static bool SetChildren(AnimationClip clip, GameObject owner)
         {
+            Load();
             string by;
             string[] parts = playedBy.TryGetValue(clip.name, out by) ? by.Split(':') : new string[0];
             if (parts.Length < 2)
