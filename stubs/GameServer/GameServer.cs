@@ -5,6 +5,7 @@
 // every "antiCache<digits>" that URLBuilderService puts in removed):
 //   <staticPath>...  GET: files of the content folder, see StaticHost (settings .bin made from JSON on the fly)
 //   <apiPath>...     the game's REST calls that need more than storing, see GameApi (ranks, levels, contest)
+//   /<rest>/versions, /discounts, /settings  GET: a development build's content, from the static host
 //   anything else    a key-value store by path, see RestStore (what is put can be got back)
 // Off (Off()) closes the listener, so connections are refused until On().
 using System;
@@ -20,6 +21,8 @@ namespace Welnevan.GameServer
     {
         public const string DefaultStaticPath = "/static/";
         public const string DefaultApiPath = "/api/";
+
+        private static readonly Regex DevContent = new Regex("^/[^/]+/(versions|discounts|settings)$");
 
         private readonly object gate = new object();
         private readonly StaticHost staticHost;
@@ -215,6 +218,18 @@ namespace Welnevan.GameServer
             if ((method == "GET" || method == "HEAD") && path.StartsWith(StaticPath, StringComparison.Ordinal))
             {
                 Reply reply = staticHost.Get(path.Substring(StaticPath.Length));
+                if (reply != null)
+                {
+                    return reply;
+                }
+            }
+            // A development build asks the REST API (Parameters.cluster) for its content: the static host's files, the
+            // settings of the default locale and test.
+            Match dev = DevContent.Match(path);
+            if (method == "GET" && dev.Success)
+            {
+                string name = dev.Groups[1].Value;
+                Reply reply = staticHost.Get(name == "settings" ? "settings/settings_0/settings_en_-1.bin" : name + ".json");
                 if (reply != null)
                 {
                     return reply;

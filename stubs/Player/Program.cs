@@ -1,4 +1,4 @@
-// The Unity player's part (Unity is not here): `dotnet run --project stubs/Player [-- --scene Editor] [--data DIR]`
+// The Unity player's part (Unity is not here): `dotnet run --project stubs/Player [-- --scene Editor] [--data DIR] [--resources DIR]`
 // starts the game (see Session) and reads commands, one a line, from standard input until "quit" or its end.
 using System;
 using System.IO;
@@ -12,6 +12,7 @@ namespace Welnevan.Player
         {
             string scene = Session.CarScene;
             string data = null;
+            string resources = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--scene" && i + 1 < args.Length)
@@ -22,9 +23,13 @@ namespace Welnevan.Player
                 {
                     data = args[++i];
                 }
+                else if (args[i] == "--resources" && i + 1 < args.Length)
+                {
+                    resources = args[++i];
+                }
                 else
                 {
-                    Console.Error.WriteLine("usage: Player [--scene Car|Editor] [--data DIR]");
+                    Console.Error.WriteLine("usage: Player [--scene Car|Editor] [--data DIR] [--resources DIR]");
                     return 2;
                 }
             }
@@ -32,7 +37,7 @@ namespace Welnevan.Player
             Session session;
             try
             {
-                session = Session.Start(scene, data, null, null, console);
+                session = Session.Start(scene, data, resources, null, console);
             }
             catch (Exception e) when (e is ArgumentException || e is HttpListenerException)
             {

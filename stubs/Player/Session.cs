@@ -107,6 +107,11 @@ namespace Welnevan.Player
             camera.orthographic = true;
             camera.orthographicSize = 5f;
             mainCamera.transform.position = new Vector3(0f, 0f, -10f);
+            // And the logger overlay (an outside console asset, tagged "Logger"), blank: a development build's DevService
+            // shows its DevButton, which opens the dev menu.
+            GameObject logger = GameObject.Instantiate(Resources.Load<GameObject>("Logger"));
+            logger.name = "Logger";
+            logger.tag = "Logger";
 
             Type type = FindStartClass(startClass);
             if (type == null)

@@ -44,7 +44,27 @@ namespace Welnevan.Controller.Services.DevService {
         new WinMiniEpisodeButton(services),
         new RemoveAllFuelsButton(services),
         new IncreaseMoneySpentButton(services),
-        new ResetMoneySpendButton(services)
+        new ResetMoneySpendButton(services),
+        new AddExpiredHeartAskButton(services),
+        new AddExpiredHeartReplyButton(services),
+        new BuyExchangePackButton(services),
+        new ClearBundleButton(services),
+        new CollectGarbageButton(services),
+        new CrashlyticsCrashButton(services),
+        new CrashlyticsThrowNotFatalButton(services),
+        new CreateGameStateButton(services),
+        new CreateShopSettingsButton(services),
+        new FacebookLogoutButton(services),
+        new LoadMapsButton(services),
+        new MapScrollToNextButton(services),
+        new RenderViewCreateAndDestroyButton(services),
+        new ReplacePlayerAvatarButton(services),
+        new RequesSendButton(services),
+        new RequestDeleteButton(services),
+        new ShowSystemClock(services),
+        new UnloadMapsButton(services),
+        new UnloadUnusedAssetsButton(services),
+        new UnlockSynchronization(services)
       };
       ModifyLoggerToMatchCarRequirements();
     }

@@ -89,6 +89,8 @@ namespace Welnevan.Controller.Services
     {
         private readonly List<Updatable> updatables = new List<Updatable>();
         private readonly AppStateService.AppStateService appStateService;
+        private readonly Crash.CrashService crashService;
+        private readonly DevService.DevService devService;
 
         public ICarController Controller { get; private set; }
         public HttpService.Parameters Parameters { get; private set; }
@@ -226,6 +228,9 @@ namespace Welnevan.Controller.Services
             SqlLiteService = new SqlLiteService.SqlLiteService(this);
             // its tables, and the background runner that carries out its commands (ranks, scores to send)
             SqlLiteService.Init();
+            // crashes and error logs go to the telemetry (DataStoreService.Crash)
+            crashService = new Crash.CrashService(this);
+            crashService.Init();
 
             GameStateService = new GameStateService.GameStateService(this);
             UnlockService = new UnlockService.UnlockService(this);
@@ -282,6 +287,12 @@ namespace Welnevan.Controller.Services
             PopupService = new CarPopupService(controller);
             PlayService = new PlayService.PlayService(this);
             MapService = new MapService.MapService(this);
+            // a development build's dev menu, opened by the DevButton of the scene's logger overlay
+            if (!Parameters.release)
+            {
+                devService = new DevService.DevService();
+                devService.Init(this);
+            }
         }
 
         public void Update(float deltaTime)
@@ -293,6 +304,10 @@ namespace Welnevan.Controller.Services
             InputService.Update();
             GeastureService.Update();
             TickerService.Tick();
+            if (devService != null)
+            {
+                devService.Update(deltaTime);
+            }
         }
 
         public void ApplicationPause(bool paused)
