@@ -47,6 +47,8 @@ namespace Welnevan.Player
                     session.Run(line);
                 }
             }
+            // As the app's process on a device: gone with the app, whatever threads the game left running.
+            Environment.Exit(0);
             return 0;
         }
     }

@@ -12,7 +12,7 @@ namespace Welnevan.Player
     internal static class ScreenTree
     {
         // One line an active object, children indented by two spaces: name (x, y), "text" of each Text/TMP_Text,
-        // [Button] (or [Button, not interactable]).
+        // [Input "text"] of each input field, [Button] (or [Button, not interactable]).
         public static string Print()
         {
             StringBuilder text = new StringBuilder();
@@ -23,10 +23,31 @@ namespace Welnevan.Player
             return text.ToString();
         }
 
-        // The active buttons whose name is NAME or whose path ends with NAME ("Popup/Ok"), in tree order.
+        // The active buttons whose name is NAME or whose path ends with NAME ("Popup/Ok"), in tree order; where none
+        // is, those that show NAME as their text (on the button's object or its children).
         public static List<Button> FindButtons(string name)
         {
-            List<Button> found = new List<Button>();
+            List<Button> found = Find<Button>(name);
+            if (found.Count == 0)
+            {
+                foreach (GameObject root in Engine.Roots)
+                {
+                    foreach (Button button in root.GetComponentsInChildren<Button>())
+                    {
+                        if (button.enabled && button.gameObject.activeInHierarchy && ShowsText(button.gameObject, name.Trim()))
+                        {
+                            found.Add(button);
+                        }
+                    }
+                }
+            }
+            return found;
+        }
+
+        // The active, enabled components T whose object's name is NAME or whose path ends with NAME, in tree order.
+        public static List<T> Find<T>(string name) where T : Behaviour
+        {
+            List<T> found = new List<T>();
             string wanted = name.Trim('/');
             foreach (GameObject root in Engine.Roots)
             {
@@ -68,6 +89,14 @@ namespace Welnevan.Player
                     text.Append(' ').Append(Quote(label.text));
                 }
             }
+            foreach (InputField input in go.GetComponents<InputField>())
+            {
+                text.Append(" [Input ").Append(Quote(input.text)).Append(']');
+            }
+            foreach (TMP_InputField input in go.GetComponents<TMP_InputField>())
+            {
+                text.Append(" [Input ").Append(Quote(input.text)).Append(']');
+            }
             foreach (Button button in go.GetComponents<Button>())
             {
                 if (button.enabled)
@@ -82,7 +111,7 @@ namespace Welnevan.Player
             }
         }
 
-        private static void Collect(Transform t, string parentPath, string wanted, List<Button> found)
+        private static void Collect<T>(Transform t, string parentPath, string wanted, List<T> found) where T : Behaviour
         {
             GameObject go = t.gameObject;
             if (!go.activeInHierarchy)
@@ -92,11 +121,11 @@ namespace Welnevan.Player
             string path = parentPath.Length == 0 ? go.name : parentPath + "/" + go.name;
             if (path == wanted || path.EndsWith("/" + wanted, System.StringComparison.Ordinal))
             {
-                foreach (Button button in go.GetComponents<Button>())
+                foreach (T component in go.GetComponents<T>())
                 {
-                    if (button.enabled)
+                    if (component.enabled)
                     {
-                        found.Add(button);
+                        found.Add(component);
                         break;
                     }
                 }
@@ -105,6 +134,25 @@ namespace Welnevan.Player
             {
                 Collect(t.GetChild(i), path, wanted, found);
             }
+        }
+
+        private static bool ShowsText(GameObject go, string text)
+        {
+            foreach (Text label in go.GetComponentsInChildren<Text>())
+            {
+                if (label.enabled && label.gameObject.activeInHierarchy && (label.text ?? "").Trim() == text)
+                {
+                    return true;
+                }
+            }
+            foreach (TMP_Text label in go.GetComponentsInChildren<TMP_Text>())
+            {
+                if (label.enabled && label.gameObject.activeInHierarchy && (label.text ?? "").Trim() == text)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static string Number(float value)

@@ -2,7 +2,7 @@
 // stand-in, resets the engine stand-in with a data folder and the Resources folder, and adds the scene's start class
 // (found by name in the game's assembly, as Unity binds a scene's script) to a new GameObject; Run then carries out
 // one command a call, as a person types them:
-//   frames N | seconds S | screen | click NAME | tap X Y | drag X1 Y1 X2 Y2 | key NAME | pause | resume | server off | server on | quit
+//   frames N | seconds S | screen | click NAME | type NAME TEXT | tap X Y | drag X1 Y1 X2 Y2 | key NAME | pause | resume | server off | server on | quit
 // and hands back what was printed meanwhile (the game's logs and the command's own lines).
 using System;
 using System.Collections.Generic;
@@ -200,6 +200,13 @@ namespace Welnevan.Player
                 case "click":
                     Click(Rest(words, "click NAME"));
                     break;
+                case "type":
+                    if (words.Length < 2)
+                    {
+                        throw new UsageException("type NAME TEXT");
+                    }
+                    TypeText(words[1], string.Join(" ", words.Skip(2)));
+                    break;
                 case "tap":
                     Tap(Number(words, 1, "tap X Y"), Number(words, 2, "tap X Y"));
                     break;
@@ -227,7 +234,7 @@ namespace Welnevan.Player
                     break;
                 default:
                     Say("unknown command \"" + string.Join(" ", words) + "\"; commands: frames N, seconds S, screen, " +
-                        "click NAME, tap X Y, drag X1 Y1 X2 Y2, key NAME, pause, resume, server off, server on, quit");
+                        "click NAME, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, key NAME, pause, resume, server off, server on, quit");
                     break;
             }
         }
@@ -272,6 +279,32 @@ namespace Welnevan.Player
                 Debug.LogException(e);
             }
             Say("clicked " + path);
+        }
+
+        // As a person types into a field: it takes the focus, and each change of its text fires onValueChanged.
+        private void TypeText(string name, string text)
+        {
+            List<InputField> fields = ScreenTree.Find<InputField>(name);
+            List<TMPro.TMP_InputField> tmpFields = ScreenTree.Find<TMPro.TMP_InputField>(name);
+            if (fields.Count > 0)
+            {
+                InputField field = fields[fields.Count - 1];
+                EventSystem.current.SetSelectedGameObject(field.gameObject);
+                field.text = text;
+                Say("typed \"" + text + "\" into " + ScreenTree.PathOf(field.transform));
+            }
+            else if (tmpFields.Count > 0)
+            {
+                TMPro.TMP_InputField field = tmpFields[tmpFields.Count - 1];
+                EventSystem.current.SetSelectedGameObject(field.gameObject);
+                field.ActivateInputField();
+                field.text = text;
+                Say("typed \"" + text + "\" into " + ScreenTree.PathOf(field.transform));
+            }
+            else
+            {
+                Say("no active input field \"" + name + "\"");
+            }
         }
 
         // A finger down at this world position for one frame and up on the next: two frames run.
