@@ -1,5 +1,6 @@
-// Stand-in for Unity's UnityEngine.Debug, LogType and UnityException (the engine is not here): logs go to Console.Out and to Application.logMessageReceived.
+// Stand-in for Unity's UnityEngine.Debug, LogType and UnityException (the engine is not here): logs go to Console.Out and to Application.logMessageReceived (an exception's stack trace in Unity's form).
 using System;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -76,7 +77,7 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, UnityStackTrace(exception.StackTrace));
             if (exception.InnerException != null)
             {
                 LogException(exception.InnerException);
@@ -107,6 +108,14 @@ namespace UnityEngine
         public static bool isDebugBuild
         {
             get { return true; }
+        }
+
+        // As Unity writes a stack trace: "Namespace.Class.Method (args) (at file:line)", a frame a line.
+        private static string UnityStackTrace(string stackTrace)
+        {
+            return stackTrace == null ? null : Regex.Replace(stackTrace, @"^\s*at ([^(]+)(\([^)]*\))(?: in (.*):line (\d+))?",
+                m => m.Groups[1].Value + " " + m.Groups[2].Value + (m.Groups[3].Success ? " (at " + m.Groups[3].Value + ":" + m.Groups[4].Value + ")" : ""),
+                RegexOptions.Multiline);
         }
 
         private static void Write(LogType type, object message, string stackTrace)

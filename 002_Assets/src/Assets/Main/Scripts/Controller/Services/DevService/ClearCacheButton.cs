@@ -36,7 +36,7 @@ namespace Welnevan.Controller.Services.DevService
         private string GetFilePath<T>()
         {
             string name = typeof(T).Name;
-            return Application.persistentDataPath + "/" + name + ".json";
+            return Application.persistentDataPath + "/" + name + ".bin";
         }
     }
 }

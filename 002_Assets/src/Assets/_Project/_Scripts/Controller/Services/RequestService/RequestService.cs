@@ -95,7 +95,8 @@ namespace Welnevan.Controller.Services.RequestService
 
         public void DeleteAll()
         {
-            for (int i = 0; i < Requests.Count; i++)
+            // from the end: a deleted request leaves the list (at once when the answer comes at once)
+            for (int i = Requests.Count - 1; i >= 0; i--)
             {
                 Delete(Requests[i]);
             }
