@@ -92,6 +92,29 @@ namespace Welnevan.Tests
             }
         }
 
+        // J12, J13: level 13 won by taps, the map shows the megaboost's and the free boost's icons at once.
+        [Fact]
+        public void WinningLevelThirteenShowsTheLevelFourteenOffersAtOnce()
+        {
+            using (var data = new Folder())
+            {
+                PlayerAt(data.Path, 13);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var arrows = PlayTests.Columns(PlayTests.OpenLevelFromMap(session, 13));
+                    foreach (var column in new[] { 3, 1, 0, 3, 3, 0, 1, 3, 3, 3, 1 })
+                    {
+                        PlayTests.Tap(session, arrows[column]);
+                        session.Run("seconds 3");
+                    }
+                    Game.Until(session, "FinishLevelComplitedScreen", 90);
+                    session.Run("click ButtonClose");
+                    var screen = Game.Until(session, "IconMegaBoost", 10);
+                    Assert.Contains("IconFreeBoosts (", screen);
+                }
+            }
+        }
+
         // J18: the promotion runs for a day from the player's first sight of it; its map icon (the offer never pushes
         // itself: no daily showing) opens it: its pack's rewards, price and time left. The store declines the payment
         // (the buy can be tried again), then a paid purchase's receipt is refused: nothing is given.

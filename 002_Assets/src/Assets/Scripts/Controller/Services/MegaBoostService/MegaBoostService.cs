@@ -9,7 +9,7 @@ namespace Welnevan.Controller.Services.MegaBoostService
 {
     /// <summary>
     /// The megaboost event: while a Megaboost of the settings runs (MegaboostManager, picked by MegaboostActivator
-    /// once the settings and the game state are set and whenever it ends), its boost turns into the mega boost
+    /// once the settings and the game state are set, at each new level and whenever it ends), its boost turns into the mega boost
     /// for the event's time (progress Intro, Teaser once the intro was seen); when that is over (progress Prolong)
     /// it can be extended once by extensionTime for extensionCost coins (progress Ended).
     /// </summary>
@@ -32,6 +32,7 @@ namespace Welnevan.Controller.Services.MegaBoostService
             ActiveManager.OnEnded += OnActiveEnded;
             Services.SettingsService.OnSettingsSet += Refresh;
             Services.GameStateService.OnGameStateSet += Refresh;
+            Services.GameStateService.OnLevelChanged += (level, source) => Refresh();
         }
 
         public ITimedEventManager<Megaboost> Manager { get; private set; }

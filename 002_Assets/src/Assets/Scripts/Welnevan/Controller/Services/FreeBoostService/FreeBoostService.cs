@@ -7,7 +7,7 @@ namespace Welnevan.Controller.Services.FreeBoostService
 {
     /// <summary>
     /// The free-boost event: while a FreeBoost of the settings runs (FreeBoostManager, picked by FreeBoostActivator
-    /// once the settings and the game state are set and whenever it ends), the player gets its boost free for
+    /// once the settings and the game state are set, at each new level and whenever it ends), the player gets its boost free for
     /// freeDuration when the event starts (progress Intro); once that time is over (progress Prolong) the boost
     /// can be prolonged for prolongCost coins by prolongDuration.
     /// </summary>
@@ -28,6 +28,7 @@ namespace Welnevan.Controller.Services.FreeBoostService
             ActiveManager.OnEnded += OnActiveEnded;
             Services.SettingsService.OnSettingsSet += Refresh;
             Services.GameStateService.OnGameStateSet += Refresh;
+            Services.GameStateService.OnLevelChanged += (level, source) => Refresh();
         }
 
         public ITimedEventManager<FreeBoost> Manager { get; private set; }
