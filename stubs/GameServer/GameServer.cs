@@ -5,7 +5,8 @@
 // every "antiCache<digits>" that URLBuilderService puts in removed):
 //   <staticPath>...  GET: files of the content folder, see StaticHost (settings .bin made from JSON on the fly)
 //   <apiPath>...     the game's REST calls that need more than storing, see GameApi (ranks, levels, contest)
-//   anything else    a key-value store by path, see RestStore (what is put can be got back)
+//   anything else    a key-value store by path, see RestStore (what is put can be got back); at the start it holds
+//                    the boards of the content's settings under <restPath>boards/ (the editor's REST base, cluster)
 // Off (Off()) closes the listener, so connections are refused until On().
 using System;
 using System.Collections.Generic;
@@ -20,22 +21,27 @@ namespace Welnevan.GameServer
     {
         public const string DefaultStaticPath = "/static/";
         public const string DefaultApiPath = "/api/";
+        public const string DefaultRestPath = "/rest/";
 
         private readonly object gate = new object();
         private readonly StaticHost staticHost;
         private readonly GameApi api;
         private readonly RestStore store;
+        private readonly string contentPath;
         private readonly List<string> requests = new List<string>();
         private HttpListener listener;
         private bool disposed;
 
         // contentPath: the folder the static host serves (Welnevan/Content); staticPath and apiPath: the path parts
-        // of Parameters.staticUrl and Parameters.awsApi.
-        public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath)
+        // of Parameters.staticUrl and Parameters.awsApi; restPath: the path of Parameters.cluster.
+        public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath,
+            string restPath = DefaultRestPath)
         {
             Port = port;
             StaticPath = NormalizePrefix(staticPath);
             ApiPath = NormalizePrefix(apiPath);
+            RestPath = NormalizePrefix(restPath);
+            this.contentPath = contentPath;
             staticHost = new StaticHost(contentPath);
             api = new GameApi();
             store = new RestStore();
@@ -46,6 +52,8 @@ namespace Welnevan.GameServer
         public string StaticPath { get; }
 
         public string ApiPath { get; }
+
+        public string RestPath { get; }
 
         public string Url
         {
@@ -75,8 +83,10 @@ namespace Welnevan.GameServer
             }
         }
 
+        // Reads the settings' boards (so a change of the content shows at the next start), then listens.
         public void Start()
         {
+            store.PutBoards(RestPath + "boards/", Path.Combine(contentPath, "settings", "settings_en_-1.json"));
             On();
         }
 

@@ -2,12 +2,14 @@
 // country), kept in memory by path. PUT/POST/PATCH store the body at the path and answer it back; GET answers the body
 // stored at the path, or, when only paths below it were stored, a JSON array of their bodies (a listing, in path order,
 // numbers by value); DELETE forgets it. A path never stored answers 404. A trailing "/" is not part of the path; the
-// query is not either.
+// query is not either. The level editor's boards start as those of the game's settings (PutBoards).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
 namespace Welnevan.GameServer
@@ -38,6 +40,24 @@ namespace Welnevan.GameServer
                     default:
                         return new Reply(405, Encoding.UTF8.GetBytes("Method Not Allowed"), "text/plain");
                 }
+            }
+        }
+
+        // Each board of the settings file (its Boards: id, name, data) at path + id, as the editor's SaveBoard puts it:
+        // Id, name and Data (the board's data as JSON). No settings file, no boards.
+        public void PutBoards(string path, string settingsFile)
+        {
+            if (!File.Exists(settingsFile))
+            {
+                return;
+            }
+            foreach (JsonNode board in JsonNode.Parse(File.ReadAllText(settingsFile))["Boards"].AsArray())
+            {
+                JsonObject entry = new JsonObject
+                {
+                    ["Id"] = (int)board["id"], ["name"] = (string)board["name"], ["Data"] = JsonNode.Parse((string)board["data"])
+                };
+                Handle("PUT", path + (int)board["id"], Encoding.UTF8.GetBytes(entry.ToJsonString()));
             }
         }
 

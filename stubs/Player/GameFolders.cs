@@ -20,12 +20,14 @@ namespace Welnevan.Player
         // Welnevan/Content: what the static host serves.
         public string ContentPath { get; private set; }
 
-        // From Parameters.json: the port of the 127.0.0.1 URLs, the path of staticUrl and of awsApi.
+        // From Parameters.json: the port of the 127.0.0.1 URLs, the path of staticUrl, of awsApi and of cluster.
         public int Port { get; private set; }
 
         public string StaticPath { get; private set; }
 
         public string ApiPath { get; private set; }
+
+        public string RestPath { get; private set; }
 
         // False when Parameters.json is missing or names no 127.0.0.1 URL: then the defaults above are used.
         public bool FromParameters { get; private set; }
@@ -41,7 +43,8 @@ namespace Welnevan.Player
                 ContentPath = Path.GetFullPath(contentPath ?? Path.Combine(project, "Content")),
                 Port = DefaultPort,
                 StaticPath = GameServer.GameServer.DefaultStaticPath,
-                ApiPath = GameServer.GameServer.DefaultApiPath
+                ApiPath = GameServer.GameServer.DefaultApiPath,
+                RestPath = GameServer.GameServer.DefaultRestPath
             };
             folders.ReadParameters();
             return folders;
@@ -78,7 +81,8 @@ namespace Welnevan.Player
             {
                 Uri staticUrl = LocalUrl(doc.RootElement, "staticUrl");
                 Uri awsApi = LocalUrl(doc.RootElement, "awsApi");
-                Uri any = staticUrl ?? awsApi ?? LocalUrl(doc.RootElement, "restUrl") ?? LocalUrl(doc.RootElement, "cluster");
+                Uri cluster = LocalUrl(doc.RootElement, "cluster");
+                Uri any = staticUrl ?? awsApi ?? LocalUrl(doc.RootElement, "restUrl") ?? cluster;
                 if (any == null)
                 {
                     return;
@@ -92,6 +96,10 @@ namespace Welnevan.Player
                 if (awsApi != null)
                 {
                     ApiPath = awsApi.AbsolutePath;
+                }
+                if (cluster != null)
+                {
+                    RestPath = cluster.AbsolutePath;
                 }
             }
         }

@@ -2,31 +2,30 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using Newtonsoft.Json.Linq;
 using Welnevan.Player;
 using Xunit;
 
 namespace Welnevan.Tests
 {
-    // The level editor (scene "Editor"), driven as its user does: the boards of the server's REST store, the board
+    // The level editor (scene "Editor"), driven as its user does: the game's boards in the server's REST store, the board
     // editor's palette and fields, saving and test-playing a board.
     public class EditorTests
     {
         private const int BoardId = 101;
 
+        // The server holds the game's boards from its start (those of the settings); the chooser lists them all.
         [Fact]
-        public void TheLevelChooserShowsTheBoardsStoredOnTheServer()
+        public void TheLevelChooserListsTheGamesBoards()
         {
             using (var session = Session.Start(scene: Session.EditorScene))
             {
-                PutBoard(session, BoardId, "Board_1", LevelOneData());
-                PutBoard(session, 7, "Another board", LevelOneData());
                 var screen = Game.Until(session, "LevelElement");
+                Assert.Equal(Settings()["Boards"].Count(), PlayTests.Positions(screen, "LevelElement").Count);
                 Assert.Contains("  " + BoardId + " (", screen);
-                Assert.Contains("  7 (", screen);
                 Assert.Contains("\"Board_1\"", screen);
-                Assert.Contains("\"Another board\"", screen);
+                Assert.Contains("  127 (", screen);
+                Assert.Contains("\"Board_27\"", screen);
             }
         }
 
@@ -35,7 +34,6 @@ namespace Welnevan.Tests
         {
             using (var session = Session.Start(scene: Session.EditorScene))
             {
-                PutBoard(session, BoardId, "Board_1", LevelOneData());
                 var screen = OpenBoard(session, BoardId);
                 Assert.Contains("EditorPanel (", screen);
                 // Board_1 is three columns of four rows.
@@ -50,7 +48,6 @@ namespace Welnevan.Tests
         {
             using (var session = Session.Start(scene: Session.EditorScene))
             {
-                PutBoard(session, BoardId, "Board_1", LevelOneData());
                 OpenBoard(session, BoardId);
                 // The colours' last tool (a car of random colour and direction) on the empty field 2_2; the board's
                 // last tool (an empty field) on the car at 0_1.
@@ -87,7 +84,6 @@ namespace Welnevan.Tests
         {
             using (var session = Session.Start(scene: Session.EditorScene))
             {
-                PutBoard(session, BoardId, "Board_1", LevelOneData());
                 OpenBoard(session, BoardId);
                 session.Run("click Panel/Test");
                 Game.Until(session, "GameView");
@@ -115,24 +111,10 @@ namespace Welnevan.Tests
             return Game.Until(session, "EditorPanel");
         }
 
-        // The data of the game's first level, as the settings hold it.
-        private static JObject LevelOneData()
+        // The game's settings, as the server stand-in reads them at its start.
+        private static JObject Settings()
         {
-            var settings = JObject.Parse(File.ReadAllText(Path.Combine(GameFolders.Find(null, null).ContentPath, "settings", "settings_en_-1.json")));
-            var board = settings["Boards"].First(b => (int)b["id"] == BoardId);
-            return JObject.Parse((string)board["data"]);
-        }
-
-        // As the editor's SaveBoard puts a board: PUT boards/{id} with the board's id, name and data.
-        private static void PutBoard(Session session, int id, string name, JObject data)
-        {
-            var board = new JObject { ["Id"] = id, ["name"] = name, ["Data"] = data };
-            using (var client = new HttpClient())
-            {
-                var answer = client.PutAsync(session.Server.Url + "rest/boards/" + id,
-                    new StringContent(board.ToString(), Encoding.UTF8, "application/json")).Result;
-                Assert.True(answer.IsSuccessStatusCode);
-            }
+            return JObject.Parse(File.ReadAllText(Path.Combine(GameFolders.Find(null, null).ContentPath, "settings", "settings_en_-1.json")));
         }
 
         private static JObject GetBoard(Session session, int id)
