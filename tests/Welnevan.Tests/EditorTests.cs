@@ -14,9 +14,10 @@ namespace Welnevan.Tests
     {
         private const int BoardId = 101;
 
-        // The server holds the game's boards from its start (those of the settings); the chooser lists them all.
+        // The server holds the game's boards from its start (those of the settings); the chooser lists them all, and its
+        // search field keeps those whose name starts with the typed text.
         [Fact]
-        public void TheLevelChooserListsTheGamesBoards()
+        public void TheLevelChooserListsTheGamesBoardsAndFiltersThemByATypedName()
         {
             using (var session = Session.Start(scene: Session.EditorScene))
             {
@@ -26,6 +27,12 @@ namespace Welnevan.Tests
                 Assert.Contains("\"Board_1\"", screen);
                 Assert.Contains("  127 (", screen);
                 Assert.Contains("\"Board_27\"", screen);
+
+                Assert.Contains("typed", session.Run("type InputField Board_2"));
+                screen = session.Run("frames 1") + session.Run("screen");
+                Assert.Equal(9, PlayTests.Positions(screen, "LevelElement").Count);
+                Assert.Contains("\"Board_20\"", screen);
+                Assert.DoesNotContain("\"Board_1\"", screen);
             }
         }
 
