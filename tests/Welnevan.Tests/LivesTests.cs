@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Welnevan.Controller.Services;
+using Welnevan.Model.Facebook;
+using Welnevan.Model.Friend;
+using Welnevan.Model.Social;
 using Welnevan.Player;
 using Xunit;
 
@@ -146,10 +150,10 @@ namespace Welnevan.Tests
             }
         }
 
-        // The message center (the requests inbox) has no opening on the HUD of this version (no element names it),
-        // so it is opened as its popup service opens it; then it is driven by its own buttons.
+        // J15: the map's message icon opens the message center (the requests inbox), driven by its own buttons. The test
+        // user has no friends: a game friend and its life request are given as the game's friend and request updates give them.
         [Fact]
-        public void TheMessageCenterOffersTheConnectThenWithTheTestUsersNoFriendsItsInboxIsEmpty()
+        public void TheMapsMessageIconOpensTheMessageCenterWhoseInboxShowsAFriendsLifeRequest()
         {
             using (var session = Session.Start())
             {
@@ -158,7 +162,7 @@ namespace Welnevan.Tests
                 session.Run("click ButtonClose");
                 Game.Until(session, "Heart");
                 var services = PlayTests.Services(session);
-                services.PopupService.ShowMessageCenter();
+                session.Run("click MessageIcon/Button");
                 var screen = Game.Until(session, "MessageCenterScreen", 5);
                 var popup = Node(screen, "MessageCenterScreen");
                 Assert.Equal("Messages", PlayTests.TextOf(popup, "Level"));
@@ -181,6 +185,17 @@ namespace Welnevan.Tests
                 session.Run("click MessageCenterScreen/MainWindow/ButtonCloseAnim/ButtonClose");
                 session.Run("seconds 2");
                 Assert.DoesNotContain("MessageCenterScreen (", session.Run("screen"));
+
+                // A friend asks for a life: the icon counts it, its inbox shows it.
+                var friend = new FbRequestUser { id = "100000000000002", name = "Ann" };
+                var friends = services.FriendService;
+                friends.GameFriends.Add(friends.IdToFriend[friend.id] = new Friend { playerId = friend.id, name = friend.name, url = "" });
+                services.RequestService.SetRequests(new List<IRequestModel> { services.RequestService.GetRequest(new FbRequest
+                    { id = "1", data = "HEART_ASK", from = friend, created_time = DateTime.UtcNow.ToString(RequestModel.TIME_FORMAT) }) });
+                Assert.Equal("1", PlayTests.TextOf(Node(session.Run("screen"), "MessageIcon"), "Counter"));
+                session.Run("click MessageIcon/Button");
+                popup = Node(Game.Until(session, "MessageCenterScreen", 5), "MessageCenterScreen");
+                Assert.Equal(new[] { "MessageCenterSlot" }, ChildrenOf(Node(popup, "Container")));
             }
         }
 

@@ -10,7 +10,7 @@ namespace Welnevan.View
     /// The back key on the map asks whether to quit the app.
     /// </summary>
     [ViewVisibleElements(new[] { "TopBar", "TopCoin", "SettingsButton", "SpinIcon", "KeyIcon", "StarRaceIcon", "PromoIcon",
-        "HappeningIcon", "MiniEpisodeIcon", "FreeBoostIcon", "MegaBoostIcon", "InviteIcon", "FbInviteIcon" })]
+        "HappeningIcon", "MiniEpisodeIcon", "FreeBoostIcon", "MegaBoostIcon", "InviteIcon", "FbInviteIcon", "MessageIcon" })]
     public class MapView : BaseGui, IMapView
     {
         public const string GoName = "MapView";

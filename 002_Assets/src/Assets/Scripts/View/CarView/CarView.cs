@@ -9,7 +9,7 @@ namespace Welnevan.View
 {
 	/// <summary>
 	/// The HUD that stays over the map and the game: the top bar (coins, hearts, fuel), the settings
-	/// button and ring, the icons in the left and right containers, the throbber, and the blend that
+	/// button and ring, the icons in the left and right containers, the message icon, the throbber, and the blend that
 	/// darkens what lies behind a popup. The view service shows the elements a view names in its
 	/// ViewVisibleElements attribute and hides the others.
 	/// </summary>
@@ -32,6 +32,7 @@ namespace Welnevan.View
 
 		private HeartComponent heart;
 		private TMPro.TextMeshProUGUI coinsText;
+		private TMPro.TextMeshProUGUI requestsText;
 
 		public SettingsMode Mode { get; private set; }
 		public IThrobber Throbber { get; private set; }
@@ -138,6 +139,7 @@ namespace Welnevan.View
 		{
 			Services.GameStateService.OnGameStateSet -= OnGameStateSet;
 			Services.GameStateService.OnCoinsChanged -= CoinsChanged;
+			Services.RequestService.OnRequestsCountChange -= RequestsCountChanged;
 			if (heart != null)
 			{
 				heart.Destroy();
@@ -157,6 +159,11 @@ namespace Welnevan.View
 			CoinsChanged(Services.GameStateService.GameState.stats.coins);
 			Services.GameStateService.OnCoinsChanged += CoinsChanged;
 			addOnClickEvent(PrefabUtils.COIN_TOP + "/ButtonAdd", OnAddCoinsClicked);
+			var messageIcon = new PrefabElement(Services, "MessageIcon", "MessageIcon", go.transform);
+			requestsText = messageIcon.GO.transform.Find("Indicator/Counter").GetComponent<TMPro.TextMeshProUGUI>();
+			RequestsCountChanged();
+			Services.RequestService.OnRequestsCountChange += RequestsCountChanged;
+			addOnClickEvent("MessageIcon/Button", OnMessageIconClicked);
 			var topFuel = new PrefabElement(Services, "TopFuel", "FuelTop", go.transform);
 			TopFuel = topFuel;
 			Throbber = new Throbber(Services, Blend);
@@ -182,12 +189,26 @@ namespace Welnevan.View
 			elements.Add(new MegaboostIcon(Services));
 			elements.Add(new InviteIcon(Services));
 			elements.Add(new FacebookInviteIcon(Services));
+			elements.Add(messageIcon);
 		}
 
 		// The top bar's "+" beside the coins opens the coin shop.
 		private void OnAddCoinsClicked()
 		{
 			Services.PopupService.ShowPayments(GaPaymentSource.AddCoinButton, null, null);
+		}
+
+		// The map's message icon opens the message center (the requests' inbox).
+		private void OnMessageIconClicked()
+		{
+			Services.PopupService.ShowMessageCenter();
+		}
+
+		// The message icon's indicator counts the requests in the inbox; none, it hides.
+		private void RequestsCountChanged()
+		{
+			requestsText.text = Services.RequestService.RequestsCount.ToString();
+			requestsText.transform.parent.gameObject.SetActive(Services.RequestService.RequestsCount > 0);
 		}
 
 		// The coin counter of the top bar follows the player's coins.
