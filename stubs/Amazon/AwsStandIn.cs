@@ -5,9 +5,10 @@ using System.Text;
 
 namespace Amazon
 {
-    // The folder of the stand-in's files: the Cognito identity and sync datasets (cognito/<pool>/) and
-    // the Firehose records (firehose/<stream>.log). In order: what a test set here, the environment
-    // variable WELNEVAN_AWS_DATA_PATH, a folder "welnevan-aws" under the temp folder.
+    // DataPath is the service's folder, shared by the devices: the Cognito logins' identities and each identity's
+    // sync datasets (cognito/<pool>/). In order: what a test set here, the environment variable
+    // WELNEVAN_AWS_DATA_PATH, a folder "welnevan-aws" under the temp folder. The device's own files (its identity,
+    // its copy of the datasets, the Firehose records) are in "aws" of the player's data folder (DeviceFolder).
     public static class AwsStandIn
     {
         private static string dataPath;
@@ -28,7 +29,16 @@ namespace Amazon
 
         internal static string Folder(params string[] parts)
         {
-            var path = DataPath;
+            return Under(DataPath, parts);
+        }
+
+        internal static string DeviceFolder(params string[] parts)
+        {
+            return Under(Path.Combine(UnityEngine.Application.persistentDataPath, "aws"), parts);
+        }
+
+        private static string Under(string path, string[] parts)
+        {
             foreach (var part in parts)
             {
                 path = Path.Combine(path, SafeName(part));

@@ -7,7 +7,9 @@
 //   GET      contest/?name=N                                     GetContestGroupRequest: {"group_id"}: one group for each contest name
 //   POST|PUT contest/<group>/    {"player_id","score","timestamp","name"}  PutContestScoreRequest: the player's entry in the group
 //   GET      contest/<group>/                                    GetContestGroupScoresRequest: [ContestModel] of the group, best first
-// Any other path (e.g. country) goes to the key-value store (RestStore): a GET of what was never put answers 404.
+//   GET      country                                             GetCountryRequest: {"code","format"}: the machine's region
+//                                                                (WELNEVAN_COUNTRY, if set, names it instead)
+// Any other path goes to the key-value store (RestStore): a GET of what was never put answers 404.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,6 +71,10 @@ namespace Welnevan.GameServer
                             return PutContestScore(id, body);
                         }
                         return null;
+                    case "country":
+                        string country = Environment.GetEnvironmentVariable("WELNEVAN_COUNTRY");
+                        return get && id == null ? Reply.Json(new JsonObject { ["code"] = string.IsNullOrEmpty(country)
+                            ? System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName : country, ["format"] = "alpha2" }.ToJsonString()) : null;
                     default:
                         return null;
                 }

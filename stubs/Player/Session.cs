@@ -97,8 +97,6 @@ namespace Welnevan.Player
             Engine.PersistentDataPath = DataPath;
             Engine.ResourcesPath = Folders.ResourcesPath;
             Engine.Reset();
-            // The device's other stores live with the player's data too: the Cognito sync datasets.
-            Amazon.AwsStandIn.DataPath = Path.Combine(DataPath, "aws");
 
             // What the game's scene holds besides its start class: the main camera (Unity's default one).
             GameObject mainCamera = new GameObject("Main Camera");

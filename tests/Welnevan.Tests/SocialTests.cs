@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Amazon;
 using Facebook.Unity;
 using Welnevan.Controller;
 using Welnevan.Controller.Services;
@@ -148,6 +149,46 @@ namespace Welnevan.Tests
             }
         }
 
+        // J34: device B (its own data folder, the same cloud) connects with A's Facebook user: the cloud's progress and
+        // B's, changed on both sides, are conflicts the game resolves (the longer scores win); the cloud keeps A's.
+        [Fact]
+        public void ASecondDeviceConnectedWithTheSameFacebookUserGetsTheFirstDevicesProgressAndTheCloudKeepsIt()
+        {
+            var a = Game.NewFolder();
+            var b = Game.NewFolder();
+            try
+            {
+                PlayerWithLevelsWon(a, 3);
+                using (var session = Session.Start(dataPath: a))
+                {
+                    OpenLevelStart(session, 1);
+                    session.Run("click ButtonConnect");
+                    Until(session, s => Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
+                }
+                var cloud = Record(AwsStandIn.DataPath, "scores", "cognito");
+                Assert.StartsWith("1000,1000,", cloud);
+                PlayerWithLevelsWon(b, 2);
+                using (var session = Session.Start(dataPath: b))
+                {
+                    Assert.False(PlayTests.IsOpen(OpenLevelStart(session, 1), "Level_3"));
+                    session.Run("click ButtonConnect");
+                    Until(session, s => Services(session).GameStateService.Level == 3);
+                }
+                using (var session = Session.Start(dataPath: b))
+                {
+                    // The map shows the progress got from the cloud once it opens again.
+                    Until(session, s => s.Contains("Level_3 (") && PlayTests.IsOpen(s, "Level_3"));
+                    Assert.Equal(cloud, Record(b, "scores"));
+                }
+                Assert.Equal(cloud, Record(AwsStandIn.DataPath, "scores", "cognito"));
+            }
+            finally
+            {
+                Game.DeleteFolder(a);
+                Game.DeleteFolder(b);
+            }
+        }
+
         [Fact]
         public void WithoutReferralCreditsTheInviteIconOpensTheInvitePopupThatSharesTheBranchLink()
         {
@@ -218,10 +259,10 @@ namespace Welnevan.Tests
             }
         }
 
-        // A record of the player's GameState dataset, as the AWS stand-in keeps it in the data folder.
-        private static string Record(string data, string key)
+        // A record of the player's GameState dataset, as the AWS stand-in keeps it in the data folder (or the cloud's).
+        private static string Record(string data, string key, string folder = "aws")
         {
-            var file = Directory.GetFiles(Path.Combine(data, "aws"), "GameState.json", SearchOption.AllDirectories).Single();
+            var file = Directory.GetFiles(Path.Combine(data, folder), "GameState.json", SearchOption.AllDirectories).Single();
             var records = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(file));
             return (string)records.Single(r => (string)r["Key"] == key)["Value"];
         }

@@ -1,4 +1,5 @@
-// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoIdentity): an identity kept in a local file, one per identity pool.
+// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoIdentity): the device's identity kept in its file, one per identity
+// pool; the service keeps which identity each login belongs to.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,9 +27,10 @@ namespace Amazon.CognitoIdentity
 
         internal string Folder
         {
-            get { return AwsStandIn.Folder("cognito", IdentityPoolId); }
+            get { return AwsStandIn.DeviceFolder("cognito", IdentityPoolId); }
         }
 
+        // A login the service knows gives its identity to this device; a new one is linked to the device's identity.
         public void AddLogin(string providerName, string token)
         {
             lock (@lock)
@@ -36,7 +38,16 @@ namespace Amazon.CognitoIdentity
                 logins[providerName] = token;
             }
             AwsStandIn.Log("login added: " + providerName);
-            GetIdentityId();
+            var link = Path.Combine(AwsStandIn.Folder("cognito", IdentityPoolId, "logins"), AwsStandIn.SafeName(providerName + " " + token) + ".txt");
+            var linked = File.Exists(link) ? File.ReadAllText(link).Trim() : "";
+            if (linked.Length == 0)
+            {
+                File.WriteAllText(link, GetIdentityId());
+            }
+            else if (linked != GetCachedIdentityId())
+            {
+                ChangeIdentity(linked);
+            }
         }
 
         public bool ContainsProvider(string providerName)
@@ -59,30 +70,33 @@ namespace Amazon.CognitoIdentity
         // The pool's identity: the one in the local file, or a new one (then IdentityChangedEvent is raised).
         public string GetIdentityId()
         {
-            string oldId;
-            string newId;
             lock (@lock)
             {
                 if (identityId != null)
                 {
                     return identityId;
                 }
+                return ChangeIdentity(ReadIdentityFile() ?? (Region != null ? Region.SystemName : "local") + ":" + Guid.NewGuid().ToString());
+            }
+        }
+
+        // The device takes this identity: kept in its file, IdentityChangedEvent raised.
+        private string ChangeIdentity(string newId)
+        {
+            string oldId;
+            lock (@lock)
+            {
                 oldId = identityId;
-                newId = ReadIdentityFile();
-                if (newId == null)
-                {
-                    newId = (Region != null ? Region.SystemName : "local") + ":" + Guid.NewGuid().ToString();
-                    try
-                    {
-                        File.WriteAllText(IdentityFile, newId);
-                    }
-                    catch (IOException e)
-                    {
-                        // The device's storage failed (its folder went away): the identity lives on in memory.
-                        AwsStandIn.Log("identity not stored: " + e.Message);
-                    }
-                }
                 identityId = newId;
+                try
+                {
+                    File.WriteAllText(IdentityFile, newId);
+                }
+                catch (IOException e)
+                {
+                    // The device's storage failed (its folder went away): the identity lives on in memory.
+                    AwsStandIn.Log("identity not stored: " + e.Message);
+                }
             }
             AwsStandIn.Log("identity " + newId);
             var handler = IdentityChangedEvent;

@@ -1,4 +1,6 @@
-// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoSync.SyncManager): datasets kept as local JSON files that synchronize at once.
+// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoSync.SyncManager): datasets kept as JSON files, the device's copy
+// and the service's copy of the identity, that synchronize at once.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using Amazon.CognitoIdentity;
@@ -15,7 +17,8 @@ namespace Amazon.CognitoSync.SyncManager
             credentials = cognitoCredentials;
         }
 
-        // The dataset's file is <AwsStandIn.DataPath>/cognito/<identity pool>/datasets/<name>.json.
+        // The device's copy is <AwsStandIn.DeviceFolder()>/cognito/<identity pool>/datasets/<name>.json, the service's
+        // <AwsStandIn.DataPath>/cognito/<identity pool>/<identity>/datasets/<name>.json.
         public Dataset OpenOrCreateDataset(string datasetName)
         {
             lock (datasets)
@@ -23,16 +26,17 @@ namespace Amazon.CognitoSync.SyncManager
                 Dataset dataset;
                 if (!datasets.TryGetValue(datasetName, out dataset))
                 {
-                    var folder = AwsStandIn.Folder("cognito", credentials.IdentityPoolId, "datasets");
-                    dataset = new Dataset(datasetName, Path.Combine(folder, AwsStandIn.SafeName(datasetName) + ".json"));
+                    var file = AwsStandIn.SafeName(datasetName) + ".json";
+                    var folder = AwsStandIn.DeviceFolder("cognito", credentials.IdentityPoolId, "datasets");
+                    dataset = new Dataset(datasetName, Path.Combine(folder, file),
+                        () => Path.Combine(AwsStandIn.Folder("cognito", credentials.IdentityPoolId, credentials.GetIdentityId(), "datasets"), file));
                     datasets.Add(datasetName, dataset);
                 }
                 return dataset;
             }
         }
 
-        // Forgets the identity and the logins. The dataset files stay: they are the service's copy, which a wipe
-        // of the device's cache does not touch.
+        // Forgets the identity and the logins, and the device's copy of the datasets; the service's copy stays.
         public void WipeData()
         {
             AwsStandIn.Log("local data wiped");
@@ -40,6 +44,7 @@ namespace Amazon.CognitoSync.SyncManager
             lock (datasets)
             {
                 datasets.Clear();
+                Directory.Delete(AwsStandIn.DeviceFolder("cognito", credentials.IdentityPoolId, "datasets"), true);
             }
         }
     }

@@ -1,4 +1,5 @@
-// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoSync.SyncManager): a dataset kept in a local JSON file that synchronizes at once.
+// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoSync.SyncManager): a dataset, the device's copy in a JSON file that
+// synchronizes at once with the service's copy of the identity, another such file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,13 +12,15 @@ namespace Amazon.CognitoSync.SyncManager
     {
         private readonly object @lock = new object();
         private readonly string file;
+        private readonly Func<string> serviceFile;
         private readonly SortedDictionary<string, Record> records = new SortedDictionary<string, Record>(StringComparer.Ordinal);
 
-        internal Dataset(string name, string file)
+        internal Dataset(string name, string file, Func<string> serviceFile)
         {
             Name = name;
             this.file = file;
-            Load();
+            this.serviceFile = serviceFile;
+            Load(file, records);
         }
 
         public delegate bool SyncConflictDelegate(Dataset dataset, List<SyncConflict> conflicts);
@@ -30,9 +33,10 @@ namespace Amazon.CognitoSync.SyncManager
 
         public event EventHandler<SyncFailureEventArgs> OnSyncFailure;
 
-        // Never called here: the file has one writer, so there are no conflicts, merges or deletions on the service.
+        // Records changed both here and on the service since the last synchronization; its handler resolves them.
         public SyncConflictDelegate OnSyncConflict;
 
+        // Never called here: no merges or deletions on the service.
         public DatasetMergedDelegate OnDatasetMerged;
 
         public DatasetDeletedDelegate OnDatasetDeleted;
@@ -112,7 +116,9 @@ namespace Amazon.CognitoSync.SyncManager
             }
         }
 
-        // Synchronizes at once, on the caller's thread: the changed records get a new sync count and OnSyncSuccess is raised.
+        // Synchronizes at once, on the caller's thread: the records the service changed come here (OnSyncConflict is
+        // raised for those changed here too), the records changed here get a new sync count on both sides, and
+        // OnSyncSuccess is raised with the records that came.
         public void SynchronizeAsync(AsyncOptions options = null)
         {
             var updated = new List<Record>();
@@ -120,24 +126,24 @@ namespace Amazon.CognitoSync.SyncManager
             {
                 lock (@lock)
                 {
+                    var remoteFile = serviceFile();
+                    var remote = new SortedDictionary<string, Record>(StringComparer.Ordinal);
+                    Load(remoteFile, remote);
+                    var conflicts = Pull(remote, updated);
+                    var handler = OnSyncConflict;
+                    if (conflicts.Count > 0 && (handler == null || !handler(this, conflicts) || Pull(remote, updated).Count > 0))
+                    {
+                        throw new InvalidOperationException(conflicts.Count + " conflicts not resolved");
+                    }
                     foreach (var record in new List<Record>(records.Values))
                     {
-                        if (!record.IsModified)
+                        if (record.IsModified)
                         {
-                            continue;
-                        }
-                        var synced = new Record(record.Key, record.Value, record.SyncCount + 1, false);
-                        updated.Add(synced);
-                        if (synced.Value == null)
-                        {
-                            records.Remove(synced.Key);
-                        }
-                        else
-                        {
-                            records[synced.Key] = synced;
+                            records[record.Key] = remote[record.Key] = new Record(record.Key, record.Value, record.SyncCount + 1, false);
                         }
                     }
-                    Save();
+                    Save(remoteFile, remote);
+                    Save(file, records);
                 }
             }
             catch (Exception e)
@@ -164,12 +170,36 @@ namespace Amazon.CognitoSync.SyncManager
         {
             try
             {
-                Save();
+                Save(file, records);
             }
             catch (IOException e)
             {
                 AwsStandIn.Log("dataset " + Name + " not saved: " + e.Message);
             }
+        }
+
+        // The service's records that changed since this copy had them; those changed here too, to other values, are conflicts.
+        private List<SyncConflict> Pull(SortedDictionary<string, Record> remote, List<Record> updated)
+        {
+            var conflicts = new List<SyncConflict>();
+            foreach (var record in remote.Values)
+            {
+                Record local;
+                if (records.TryGetValue(record.Key, out local) && local.SyncCount == record.SyncCount)
+                {
+                    continue;
+                }
+                if (local != null && local.IsModified && local.Value != record.Value)
+                {
+                    conflicts.Add(new SyncConflict(record, local));
+                }
+                else
+                {
+                    records[record.Key] = record;
+                    updated.Add(record);
+                }
+            }
+            return conflicts;
         }
 
         private void PutLocked(string key, string value)
@@ -179,7 +209,7 @@ namespace Amazon.CognitoSync.SyncManager
             records[key] = new Record(key, value, syncCount, true);
         }
 
-        private void Load()
+        private static void Load(string file, SortedDictionary<string, Record> records)
         {
             List<StoredRecord> stored;
             try
@@ -206,7 +236,7 @@ namespace Amazon.CognitoSync.SyncManager
             }
         }
 
-        private void Save()
+        private static void Save(string file, SortedDictionary<string, Record> records)
         {
             var stored = new List<StoredRecord>();
             foreach (var record in records.Values)

@@ -1,4 +1,4 @@
-// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoSync.SyncManager): a record changed both here and on the service (never raised here: one writer).
+// Stand-in for the AWS Mobile SDK for Unity (Amazon.CognitoSync.SyncManager): a record changed both here and on the service.
 namespace Amazon.CognitoSync.SyncManager
 {
     public class SyncConflict

@@ -16,10 +16,10 @@ namespace Amazon.KinesisFirehose
         {
         }
 
-        // The stream's file: <AwsStandIn.DataPath>/firehose/<stream>.log. Answers at once, on the caller's thread.
+        // The stream's file: <AwsStandIn.DeviceFolder()>/firehose/<stream>.log. Answers at once, on the caller's thread.
         public static string StreamFile(string deliveryStreamName)
         {
-            return Path.Combine(AwsStandIn.Folder("firehose"), AwsStandIn.SafeName(deliveryStreamName) + ".log");
+            return Path.Combine(AwsStandIn.DeviceFolder("firehose"), AwsStandIn.SafeName(deliveryStreamName) + ".log");
         }
 
         public void PutRecordAsync(PutRecordRequest request, AmazonServiceCallback<PutRecordRequest, PutRecordResponse> callback, AsyncOptions options = null)
