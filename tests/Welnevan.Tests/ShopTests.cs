@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine.Purchasing;
@@ -211,8 +210,9 @@ namespace Welnevan.Tests
             }
         }
 
-        // The continue is offered for an ad only to a player who never paid and whose country (as the server tells it)
-        // is not on the settings' list of countries without ads; the others get the coins-only continue.
+        // The continue is offered for an ad only to a player who never paid and whose country (as the server tells it: the
+        // machine's region, here named by WELNEVAN_COUNTRY) is not on the settings' list of countries without ads; the
+        // others get the coins-only continue.
         [Theory]
         [InlineData("DE", false, "Pay2ContinueAdsScr")]
         [InlineData("PL", false, "Pay2ContinueScr")]
@@ -224,21 +224,19 @@ namespace Welnevan.Tests
             try
             {
                 CopyContent(content, "\"AdsIneligible\"\\s*:\\s*\\[\\s*\\]", "\"AdsIneligible\": [ { \"id\": 1, \"code\": \"PL\" } ]");
+                Environment.SetEnvironmentVariable("WELNEVAN_COUNTRY", country);
                 PlayerAt(data, 26, content, payer);
                 using (var session = Session.Start(dataPath: data, contentPath: content))
                 {
-                    using (var http = new HttpClient())
-                    {
-                        var body = new StringContent("{\"code\":\"" + country.ToLowerInvariant() + "\",\"format\":\"alpha2\"}", Encoding.UTF8, "application/json");
-                        Assert.True(http.PutAsync(session.Server.Url + "api/country", body).Result.IsSuccessStatusCode);
-                    }
                     OutOfMovesOnLevel26(session);
                     var screen = Game.Until(session, popup);
+                    Assert.Equal(country, PlayTests.Services(session).PlayerService.CountryDetector.CountryCode);
                     Assert.DoesNotContain((popup == "Pay2ContinueScr" ? "Pay2ContinueAdsScr" : "Pay2ContinueScr") + " (", screen);
                 }
             }
             finally
             {
+                Environment.SetEnvironmentVariable("WELNEVAN_COUNTRY", null);
                 Game.DeleteFolder(content);
                 Game.DeleteFolder(data);
             }

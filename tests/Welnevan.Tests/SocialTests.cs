@@ -189,10 +189,13 @@ namespace Welnevan.Tests
             }
         }
 
+        // J22: the shared link, then a device's first start from it, an install referred by the sharer: his next start
+        // has the credit, the invite icon gives the invited friends' reward once.
         [Fact]
-        public void WithoutReferralCreditsTheInviteIconOpensTheInvitePopupThatSharesTheBranchLink()
+        public void WithoutReferralCreditsTheInviteIconSharesTheBranchLinkAndAnInstallFromItGivesTheSharerTheRewardOnce()
         {
             var data = Game.NewFolder();
+            var referred = Game.NewFolder();
             try
             {
                 PlayerWithLevelsWon(data, 2);
@@ -216,11 +219,37 @@ namespace Welnevan.Tests
                     session.Run("click ButtonClose");
                     session.Run("seconds 2");
                     Assert.DoesNotContain("FacebookInvite3 (", session.Run("screen"));
+                    Environment.SetEnvironmentVariable("WELNEVAN_BRANCH_LINK", System.Text.RegularExpressions.Regex.Match(shared, @"\(link (\w+)\)").Groups[1].Value);
+                }
+                using (var session = Session.Start(dataPath: referred))
+                {
+                    Assert.Contains("[Branch stand-in] install referred by", session.StartOutput);
+                }
+                Environment.SetEnvironmentVariable("WELNEVAN_BRANCH_LINK", null);
+                using (var session = Session.Start(dataPath: data))
+                {
+                    Game.Until(session, "MapView");
+                    session.Run("seconds 2");
+                    Assert.Equal("1", PlayTests.TextOf(Node(session.Run("screen"), "IconFreeCoins"), "Counter"));
+                    var coins = Services(session).GameStateService.GameState.stats.coins;
+                    session.Run("click IconFreeCoins/IconFreeCoins/Button");
+                    Game.Until(session, "FacebookInvite2", 5);
+                    Assert.Contains("[Branch stand-in] redeemRewards 1", session.Run("click ButtonGreen"));
+                    Game.Until(session, "EventYourReward", 5);
+                    Assert.Equal(coins + Services(session).SettingsService.GetBranchObject().rewardPerInvite, Services(session).GameStateService.GameState.stats.coins);
+                    // Spent: the icon opens the invite popup again.
+                    session.Run("click ButtonOk");
+                    session.Run("seconds 2");
+                    Assert.DoesNotContain("Indicator (", Node(session.Run("screen"), "IconFreeCoins"));
+                    session.Run("click IconFreeCoins/IconFreeCoins/Button");
+                    Assert.DoesNotContain("FacebookInvite2 (", Game.Until(session, "FacebookInvite3", 5));
                 }
             }
             finally
             {
+                Environment.SetEnvironmentVariable("WELNEVAN_BRANCH_LINK", null);
                 Game.DeleteFolder(data);
+                Game.DeleteFolder(referred);
             }
         }
 
