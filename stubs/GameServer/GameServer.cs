@@ -5,8 +5,9 @@
 // every "antiCache<digits>" that URLBuilderService puts in removed):
 //   <staticPath>...  GET: files of the content folder, see StaticHost (settings .bin made from JSON on the fly)
 //   <apiPath>...     the game's REST calls that need more than storing, see GameApi (ranks, levels, contest)
-//   /<rest>/versions, /discounts, /settings  GET: a development build's content, from the static host
-//   anything else    a key-value store by path, see RestStore (what is put can be got back)
+//   <restPath>versions, discounts, settings  GET: a development build's content, from the static host
+//   anything else    a key-value store by path, see RestStore (what is put can be got back); at the start it holds
+//                    the boards of the content's settings under <restPath>boards/ (the editor's REST base, cluster)
 // Off (Off()) closes the listener, so connections are refused until On().
 using System;
 using System.Collections.Generic;
@@ -21,24 +22,27 @@ namespace Welnevan.GameServer
     {
         public const string DefaultStaticPath = "/static/";
         public const string DefaultApiPath = "/api/";
-
-        private static readonly Regex DevContent = new Regex("^/[^/]+/(versions|discounts|settings)$");
+        public const string DefaultRestPath = "/rest/";
 
         private readonly object gate = new object();
         private readonly StaticHost staticHost;
         private readonly GameApi api;
         private readonly RestStore store;
+        private readonly string contentPath;
         private readonly List<string> requests = new List<string>();
         private HttpListener listener;
         private bool disposed;
 
         // contentPath: the folder the static host serves (Welnevan/Content); staticPath and apiPath: the path parts
-        // of Parameters.staticUrl and Parameters.awsApi.
-        public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath)
+        // of Parameters.staticUrl and Parameters.awsApi; restPath: the path of Parameters.cluster.
+        public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath,
+            string restPath = DefaultRestPath)
         {
             Port = port;
             StaticPath = NormalizePrefix(staticPath);
             ApiPath = NormalizePrefix(apiPath);
+            RestPath = NormalizePrefix(restPath);
+            this.contentPath = contentPath;
             staticHost = new StaticHost(contentPath);
             api = new GameApi();
             store = new RestStore();
@@ -49,6 +53,8 @@ namespace Welnevan.GameServer
         public string StaticPath { get; }
 
         public string ApiPath { get; }
+
+        public string RestPath { get; }
 
         public string Url
         {
@@ -78,8 +84,10 @@ namespace Welnevan.GameServer
             }
         }
 
+        // Reads the settings' boards (so a change of the content shows at the next start), then listens.
         public void Start()
         {
+            store.PutBoards(RestPath + "boards/", Path.Combine(contentPath, "settings", "settings_en_-1.json"));
             On();
         }
 
@@ -225,10 +233,9 @@ namespace Welnevan.GameServer
             }
             // A development build asks the REST API (Parameters.cluster) for its content: the static host's files, the
             // settings of the default locale and test.
-            Match dev = DevContent.Match(path);
-            if (method == "GET" && dev.Success)
+            string name = path.StartsWith(RestPath, StringComparison.Ordinal) ? path.Substring(RestPath.Length) : "";
+            if (method == "GET" && (name == "versions" || name == "discounts" || name == "settings"))
             {
-                string name = dev.Groups[1].Value;
                 Reply reply = staticHost.Get(name == "settings" ? "settings/settings_0/settings_en_-1.bin" : name + ".json");
                 if (reply != null)
                 {

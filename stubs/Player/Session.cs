@@ -89,7 +89,7 @@ namespace Welnevan.Player
                 Say("no 127.0.0.1 URL in " + Path.Combine(Folders.ResourcesPath, "Parameters.json") +
                     ": the server stand-in takes port " + Folders.Port);
             }
-            Server = new GameServer.GameServer(Folders.Port, Folders.ContentPath, Folders.StaticPath, Folders.ApiPath);
+            Server = new GameServer.GameServer(Folders.Port, Folders.ContentPath, Folders.StaticPath, Folders.ApiPath, Folders.RestPath);
             Server.Start();
             Say("server stand-in on " + Server.Url + " (static " + Folders.StaticPath + ", api " + Folders.ApiPath +
                 ", content " + Folders.ContentPath + ")");
@@ -97,8 +97,6 @@ namespace Welnevan.Player
             Engine.PersistentDataPath = DataPath;
             Engine.ResourcesPath = Folders.ResourcesPath;
             Engine.Reset();
-            // The device's other stores live with the player's data too: the Cognito sync datasets.
-            Amazon.AwsStandIn.DataPath = Path.Combine(DataPath, "aws");
 
             // What the game's scene holds besides its start class: the main camera (Unity's default one).
             GameObject mainCamera = new GameObject("Main Camera");

@@ -185,13 +185,13 @@ namespace Welnevan.Tests
                     Assert.Equal(1000, services.GameStateService.GameState.stats.coins);
                     session.Run("click EventYourReward/ButtonOkAnim/ButtonOk");
 
-                    // The message center, connected, with a friend who plays (the Facebook stand-in gives the test user
-                    // none): the heart ask and reply added show in its inbox; one is sent to the friend, all are deleted.
+                    // The map's message center, connected, with a friend who plays (the Facebook stand-in gives the test
+                    // user none): the heart ask and reply added show in its inbox; one is sent to the friend, all are deleted.
                     var friend = new Model.Friend.Friend { playerId = "100000000000002" };
                     services.FriendService.GameFriends.Add(friend);
                     services.FriendService.LevelToFriends[2] = new List<Model.Friend.Friend> { friend };
                     Menu(session, "AddExpiredHeartAsk", "AddExpiredHeartReply");
-                    services.PopupService.ShowMessageCenter();
+                    session.Run("click MessageIcon/Button");
                     Game.Until(session, "MessageCenterScreen", 5);
                     session.Run("click MessageCenterScreen/MainWindow/Empty/ButtonConnectAnim/ButtonConnect");
                     session.Run("seconds 2");
@@ -203,7 +203,7 @@ namespace Welnevan.Tests
                     Menu(session, "RequestDelete");
                     session.Run("click MessageCenterScreen/MainWindow/ButtonCloseAnim/ButtonClose");
                     session.Run("seconds 2");
-                    services.PopupService.ShowMessageCenter();
+                    session.Run("click MessageIcon/Button");
                     screen = Game.Until(session, "MessageCenterScreen", 5);
                     Assert.DoesNotContain("MessageCenterSlot (", screen);
                 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Amazon;
 using Facebook.Unity;
 using Welnevan.Controller;
 using Welnevan.Controller.Services;
@@ -148,10 +149,53 @@ namespace Welnevan.Tests
             }
         }
 
+        // J34: device B (its own data folder, the same cloud) connects with A's Facebook user: the cloud's progress and
+        // B's, changed on both sides, are conflicts the game resolves (the longer scores win); the cloud keeps A's.
         [Fact]
-        public void WithoutReferralCreditsTheInviteIconOpensTheInvitePopupThatSharesTheBranchLink()
+        public void ASecondDeviceConnectedWithTheSameFacebookUserGetsTheFirstDevicesProgressAndTheCloudKeepsIt()
+        {
+            var a = Game.NewFolder();
+            var b = Game.NewFolder();
+            try
+            {
+                PlayerWithLevelsWon(a, 3);
+                using (var session = Session.Start(dataPath: a))
+                {
+                    OpenLevelStart(session, 1);
+                    session.Run("click ButtonConnect");
+                    Until(session, s => Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
+                }
+                var cloud = Record(AwsStandIn.DataPath, "scores", "cognito");
+                Assert.StartsWith("1000,1000,", cloud);
+                PlayerWithLevelsWon(b, 2);
+                using (var session = Session.Start(dataPath: b))
+                {
+                    Assert.False(PlayTests.IsOpen(OpenLevelStart(session, 1), "Level_3"));
+                    session.Run("click ButtonConnect");
+                    Until(session, s => Services(session).GameStateService.Level == 3);
+                }
+                using (var session = Session.Start(dataPath: b))
+                {
+                    // The map shows the progress got from the cloud once it opens again.
+                    Until(session, s => s.Contains("Level_3 (") && PlayTests.IsOpen(s, "Level_3"));
+                    Assert.Equal(cloud, Record(b, "scores"));
+                }
+                Assert.Equal(cloud, Record(AwsStandIn.DataPath, "scores", "cognito"));
+            }
+            finally
+            {
+                Game.DeleteFolder(a);
+                Game.DeleteFolder(b);
+            }
+        }
+
+        // J22: the shared link, then a device's first start from it, an install referred by the sharer: his next start
+        // has the credit, the invite icon gives the invited friends' reward once.
+        [Fact]
+        public void WithoutReferralCreditsTheInviteIconSharesTheBranchLinkAndAnInstallFromItGivesTheSharerTheRewardOnce()
         {
             var data = Game.NewFolder();
+            var referred = Game.NewFolder();
             try
             {
                 PlayerWithLevelsWon(data, 2);
@@ -175,11 +219,37 @@ namespace Welnevan.Tests
                     session.Run("click ButtonClose");
                     session.Run("seconds 2");
                     Assert.DoesNotContain("FacebookInvite3 (", session.Run("screen"));
+                    Environment.SetEnvironmentVariable("WELNEVAN_BRANCH_LINK", System.Text.RegularExpressions.Regex.Match(shared, @"\(link (\w+)\)").Groups[1].Value);
+                }
+                using (var session = Session.Start(dataPath: referred))
+                {
+                    Assert.Contains("[Branch stand-in] install referred by", session.StartOutput);
+                }
+                Environment.SetEnvironmentVariable("WELNEVAN_BRANCH_LINK", null);
+                using (var session = Session.Start(dataPath: data))
+                {
+                    Game.Until(session, "MapView");
+                    session.Run("seconds 2");
+                    Assert.Equal("1", PlayTests.TextOf(Node(session.Run("screen"), "IconFreeCoins"), "Counter"));
+                    var coins = Services(session).GameStateService.GameState.stats.coins;
+                    session.Run("click IconFreeCoins/IconFreeCoins/Button");
+                    Game.Until(session, "FacebookInvite2", 5);
+                    Assert.Contains("[Branch stand-in] redeemRewards 1", session.Run("click ButtonGreen"));
+                    Game.Until(session, "EventYourReward", 5);
+                    Assert.Equal(coins + Services(session).SettingsService.GetBranchObject().rewardPerInvite, Services(session).GameStateService.GameState.stats.coins);
+                    // Spent: the icon opens the invite popup again.
+                    session.Run("click ButtonOk");
+                    session.Run("seconds 2");
+                    Assert.DoesNotContain("Indicator (", Node(session.Run("screen"), "IconFreeCoins"));
+                    session.Run("click IconFreeCoins/IconFreeCoins/Button");
+                    Assert.DoesNotContain("FacebookInvite2 (", Game.Until(session, "FacebookInvite3", 5));
                 }
             }
             finally
             {
+                Environment.SetEnvironmentVariable("WELNEVAN_BRANCH_LINK", null);
                 Game.DeleteFolder(data);
+                Game.DeleteFolder(referred);
             }
         }
 
@@ -218,10 +288,10 @@ namespace Welnevan.Tests
             }
         }
 
-        // A record of the player's GameState dataset, as the AWS stand-in keeps it in the data folder.
-        private static string Record(string data, string key)
+        // A record of the player's GameState dataset, as the AWS stand-in keeps it in the data folder (or the cloud's).
+        private static string Record(string data, string key, string folder = "aws")
         {
-            var file = Directory.GetFiles(Path.Combine(data, "aws"), "GameState.json", SearchOption.AllDirectories).Single();
+            var file = Directory.GetFiles(Path.Combine(data, folder), "GameState.json", SearchOption.AllDirectories).Single();
             var records = Newtonsoft.Json.Linq.JArray.Parse(File.ReadAllText(file));
             return (string)records.Single(r => (string)r["Key"] == key)["Value"];
         }
