@@ -1,4 +1,5 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity): sign-in gives one local test user; every call answers at once.
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): sign-in gives one local test user; every call answers at once,
+// but a Graph API call, which goes over the network, on the next frame.
 // As the SDK keeps the login on the device, the stand-in keeps the access token in the app's data folder
 // (Application.persistentDataPath/FacebookAccessToken.txt): Init brings back the one the last run left, LogOut removes it.
 using System;
@@ -90,7 +91,32 @@ namespace Facebook.Unity
             var result = GraphStandIn.Answer(query, method);
             if (callback != null)
             {
-                callback(result);
+                Lifecycle.AddPoller(new GraphAnswer(() => callback(result)));
+            }
+        }
+
+        // A Graph API answer, handed to its callback at the start of the next frame.
+        private sealed class GraphAnswer : IFrameTicker
+        {
+            private readonly Action deliver;
+
+            public GraphAnswer(Action deliver)
+            {
+                this.deliver = deliver;
+            }
+
+            public bool Tick(float deltaTime)
+            {
+                try
+                {
+                    deliver();
+                }
+                catch (Exception e)
+                {
+                    // As Unity's callbacks: the exception is logged and the frame goes on.
+                    Debug.LogException(e);
+                }
+                return false;
             }
         }
 

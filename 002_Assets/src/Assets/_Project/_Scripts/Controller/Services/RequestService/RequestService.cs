@@ -95,8 +95,7 @@ namespace Welnevan.Controller.Services.RequestService
 
         public void DeleteAll()
         {
-            // from the end: a deleted request leaves the list (at once when the answer comes at once)
-            for (int i = Requests.Count - 1; i >= 0; i--)
+            for (int i = 0; i < Requests.Count; i++)
             {
                 Delete(Requests[i]);
             }
