@@ -30,13 +30,14 @@ namespace Welnevan.GameServer
         private bool disposed;
 
         // contentPath: the folder the static host serves (Welnevan/Content); staticPath and apiPath: the path parts
-        // of Parameters.staticUrl and Parameters.awsApi.
-        public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath)
+        // of Parameters.staticUrl and Parameters.awsApi; clock: the time in ms since 1970 (UTC) the settings are dated by
+        // (the real clock when null).
+        public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath, Func<long> clock = null)
         {
             Port = port;
             StaticPath = NormalizePrefix(staticPath);
             ApiPath = NormalizePrefix(apiPath);
-            staticHost = new StaticHost(contentPath);
+            staticHost = new StaticHost(contentPath, clock ?? (() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
             api = new GameApi();
             store = new RestStore();
         }

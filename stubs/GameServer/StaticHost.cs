@@ -8,9 +8,13 @@
 // answer with zlib (HttpService: ByteExtension.Decompress); a .bin that is not a file in the folder is made from
 // settings/settings_<locale>_<testId>.json, compressed with zlib on each request. The version in the URL is not looked
 // at: the folder holds one version of the settings, the one versions.json names.
+// The timed events are published relative to the time the settings are served, as the game's server would date them:
+// each "startTime" of the settings' JSON is an offset in ms from then (0: the event starts as they are served), and
+// the .bin carries clock() + offset. The clock is the world's: the player's (the game's frames), or the real one.
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Text;
 using System.Text.RegularExpressions;
 
 namespace Welnevan.GameServer
@@ -18,12 +22,15 @@ namespace Welnevan.GameServer
     internal sealed class StaticHost
     {
         private static readonly Regex SettingsBin = new Regex("^settings/settings_[^/]*/settings_(.+)_(-?[0-9]+)\\.bin$");
+        private static readonly Regex StartTime = new Regex("(\"startTime\"\\s*:\\s*)(-?[0-9]+)");
 
         private readonly string root;
+        private readonly Func<long> clock;
 
-        public StaticHost(string contentPath)
+        public StaticHost(string contentPath, Func<long> clock)
         {
             root = Path.GetFullPath(contentPath ?? ".");
+            this.clock = clock;
         }
 
         // The file at this path under the content folder, or null when there is none.
@@ -40,7 +47,9 @@ namespace Welnevan.GameServer
                 string json = Resolve("settings/settings_" + m.Groups[1].Value + "_" + m.Groups[2].Value + ".json");
                 if (json != null && File.Exists(json))
                 {
-                    return new Reply(200, Compress(File.ReadAllBytes(json)), "application/octet-stream");
+                    long now = clock();
+                    string dated = StartTime.Replace(File.ReadAllText(json), s => s.Groups[1].Value + (now + long.Parse(s.Groups[2].Value)));
+                    return new Reply(200, Compress(Encoding.UTF8.GetBytes(dated)), "application/octet-stream");
                 }
             }
             return null;

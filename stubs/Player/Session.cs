@@ -89,7 +89,8 @@ namespace Welnevan.Player
                 Say("no 127.0.0.1 URL in " + Path.Combine(Folders.ResourcesPath, "Parameters.json") +
                     ": the server stand-in takes port " + Folders.Port);
             }
-            Server = new GameServer.GameServer(Folders.Port, Folders.ContentPath, Folders.StaticPath, Folders.ApiPath);
+            // The server's clock is the device's: the game's, which runs with the frames.
+            Server = new GameServer.GameServer(Folders.Port, Folders.ContentPath, Folders.StaticPath, Folders.ApiPath, () => Welnevan.Controller.Services.TimeUtils.Time);
             Server.Start();
             Say("server stand-in on " + Server.Url + " (static " + Folders.StaticPath + ", api " + Folders.ApiPath +
                 ", content " + Folders.ContentPath + ")");

@@ -11,8 +11,9 @@ using static Welnevan.Tests.PlayTests;
 
 namespace Welnevan.Tests
 {
-    // The timed events of the settings that run from the start: the happening (a series of five event boards)
-    // and the star race (stars of map wins, qualification, a group ranking kept by the server).
+    // The timed events of the settings, which start twenty minutes after the settings come from the server and last a
+    // day: the happening (a series of five event boards) and the star race (stars of map wins, qualification, a group
+    // ranking kept by the server).
     public class EventTests
     {
         private const string Arrow = "arrow/Arrow.prefab";
@@ -22,72 +23,80 @@ namespace Welnevan.Tests
         [Fact]
         public void TheHappeningIconOpensItsStagesAndAWonEventBoardClimbsOneStageWithoutALife()
         {
-            using (var session = Session.Start())
+            using (var data = new Folder())
             {
-                WinLevelOneAndCloseTheNextStart(session);
-                var screen = OpenHappening(session);
-                Assert.Contains("Position0 (", screen);
-                Assert.DoesNotContain("Icon_Stage1 (", screen);
+                PlayerWhenTheEventsStart(data.Path, 2);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    CloseHappeningIntro(session);
+                    var screen = OpenHappening(session);
+                    Assert.Contains("Position0 (", screen);
+                    Assert.DoesNotContain("Icon_Stage1 (", screen);
 
-                screen = PlayHappeningStage(session);
-                Assert.Contains("BoardEventBgMain (", screen);
-                Assert.Equal("1", TextOf(screen, "MovesLeftText_Child"));
-                Tap(session, Columns(screen).Last());
-                screen = Game.Until(session, "FinishLevelComplitedScreen");
-                Assert.Equal("Event level 1 complete!", TextOf(screen, "Level"));
+                    screen = PlayHappeningStage(session);
+                    Assert.Contains("BoardEventBgMain (", screen);
+                    Assert.Equal("1", TextOf(screen, "MovesLeftText_Child"));
+                    Tap(session, Columns(screen).Last());
+                    screen = Game.Until(session, "FinishLevelComplitedScreen");
+                    Assert.Equal("Event level 1 complete!", TextOf(screen, "Level"));
 
-                // Next goes back to the happening: one stage up, no life spent.
-                session.Run("click ButtonRetry");
-                screen = Game.Until(session, "HappeningView");
-                Assert.Contains("Position1 (", screen);
-                Assert.Contains("Icon_Stage1 (", screen);
-                Assert.Equal(5, PlayTests.Services(session).GameStateService.GameState.stats.lifes);
-                Assert.Equal("5", TextOf(screen, "Counter"));
+                    // Next goes back to the happening: one stage up, no life spent.
+                    session.Run("click ButtonRetry");
+                    screen = Game.Until(session, "HappeningView");
+                    Assert.Contains("Position1 (", screen);
+                    Assert.Contains("Icon_Stage1 (", screen);
+                    Assert.Equal(5, PlayTests.Services(session).GameStateService.GameState.stats.lifes);
+                    Assert.Equal("5", TextOf(screen, "Counter"));
+                }
             }
         }
 
         [Fact]
         public void ALostEventBoardShowsTheEventsLosePopupAndSendsTheHappeningBackToItsFirstStage()
         {
-            using (var session = Session.Start())
+            using (var data = new Folder())
             {
-                WinLevelOneAndCloseTheNextStart(session);
-                OpenHappening(session);
-                var screen = PlayHappeningStage(session);
-                Tap(session, Columns(screen).Last());
-                Game.Until(session, "FinishLevelComplitedScreen");
-                session.Run("click ButtonRetry");
-                Game.Until(session, "HappeningView");
-                var progress = PlayTests.Services(session).GameStateService.GameState.happeningProgress;
-                Assert.Equal(1, progress.current);
-
-                // Stage 2 is the blue sign's board of six moves: six cars never three in a line, the continue refused.
-                screen = PlayHappeningStage(session);
-                Assert.Equal("6", TextOf(screen, "MovesLeftText_Child"));
-                var arrows = Columns(screen);
-                foreach (var column in new[] { 0, 1, 3, 4, 0, 1 })
+                PlayerWhenTheEventsStart(data.Path, 2);
+                using (var session = Session.Start(dataPath: data.Path))
                 {
-                    Tap(session, arrows[column]);
-                    session.Run("seconds 3");
-                }
-                Game.Until(session, "Pay2ContinueScr");
-                // The first close only warns that the happening's stages would be lost; the second gives up.
-                session.Run("click ButtonClose");
-                session.Run("seconds 1");
-                screen = session.Run("screen");
-                Assert.Contains("Pay2ContinueScr (", screen);
-                Assert.Equal("Moves reject title", TextOf(screen, "Level"));
-                session.Run("click ButtonClose");
-                screen = Game.Until(session, "FinishLevelFailedScreenEvent");
-                Assert.Equal("Event level 2 failed", TextOf(screen, "Level"));
+                    CloseHappeningIntro(session);
+                    OpenHappening(session);
+                    var screen = PlayHappeningStage(session);
+                    Tap(session, Columns(screen).Last());
+                    Game.Until(session, "FinishLevelComplitedScreen");
+                    session.Run("click ButtonRetry");
+                    Game.Until(session, "HappeningView");
+                    var progress = PlayTests.Services(session).GameStateService.GameState.happeningProgress;
+                    Assert.Equal(1, progress.current);
 
-                // Its button goes back to the happening, down at the first stage again; no life was spent.
-                session.Run("click ButtonRetry");
-                screen = Game.Until(session, "HappeningView");
-                session.Run("seconds 3");
-                Assert.Equal(0, progress.current);
-                Assert.Equal(Welnevan.Model.HappeningState.Default, progress.state);
-                Assert.Equal(5, PlayTests.Services(session).GameStateService.GameState.stats.lifes);
+                    // Stage 2 is the blue sign's board of six moves: six cars never three in a line, the continue refused.
+                    screen = PlayHappeningStage(session);
+                    Assert.Equal("6", TextOf(screen, "MovesLeftText_Child"));
+                    var arrows = Columns(screen);
+                    foreach (var column in new[] { 0, 1, 3, 4, 0, 1 })
+                    {
+                        Tap(session, arrows[column]);
+                        session.Run("seconds 3");
+                    }
+                    Game.Until(session, "Pay2ContinueScr");
+                    // The first close only warns that the happening's stages would be lost; the second gives up.
+                    session.Run("click ButtonClose");
+                    session.Run("seconds 1");
+                    screen = session.Run("screen");
+                    Assert.Contains("Pay2ContinueScr (", screen);
+                    Assert.Equal("Moves reject title", TextOf(screen, "Level"));
+                    session.Run("click ButtonClose");
+                    screen = Game.Until(session, "FinishLevelFailedScreenEvent");
+                    Assert.Equal("Event level 2 failed", TextOf(screen, "Level"));
+
+                    // Its button goes back to the happening, down at the first stage again; no life was spent.
+                    session.Run("click ButtonRetry");
+                    screen = Game.Until(session, "HappeningView");
+                    session.Run("seconds 3");
+                    Assert.Equal(0, progress.current);
+                    Assert.Equal(Welnevan.Model.HappeningState.Default, progress.state);
+                    Assert.Equal(5, PlayTests.Services(session).GameStateService.GameState.stats.lifes);
+                }
             }
         }
 
@@ -105,9 +114,10 @@ namespace Welnevan.Tests
                 Assert.NotEqual(text, changed);
                 File.WriteAllText(settings, changed);
 
-                WinLevelsOneAndTwo(data.Path, content.Path);
+                PlayerWhenTheEventsStart(data.Path, 3, content.Path);
                 using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
                 {
+                    CloseHappeningIntro(session);
                     // The race's icon on the map: no star of three yet; it shows the race's intro, whose button opens the next level.
                     var screen = Game.Until(session, "IconStarEvent");
                     session.Run("seconds 3");
@@ -169,31 +179,67 @@ namespace Welnevan.Tests
             }
         }
 
-        // A new player wins level 1 by a tap; Next goes to the map, whose opened start of level 2 is closed.
-        private static void WinLevelOneAndCloseTheNextStart(Session session)
+        // J24: the happening's intro opens on the map the first time the map shows after the event began (the game
+        // picks an event up as it starts), with the event's time left; it does not open again: the next start shows
+        // the star race's intro, and the one after neither.
+        [Fact]
+        public void TheHappeningsIntroOpensOnceOnTheMapAfterTheEventBegins()
         {
-            var screen = StartLevelOne(session);
-            Tap(session, Columns(screen).Last());
-            Game.Until(session, "FinishLevelComplitedScreen");
-            session.Run("click ButtonRetry");
-            Game.Until(session, "LevelStart");
-            session.Run("click ButtonClose");
-            session.Run("seconds 3");
+            using (var data = new Folder())
+            {
+                PlayerWhenTheEventsStart(data.Path, 2);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    Game.Until(session, "EventIntroPopup");
+                    session.Run("seconds 2");
+                    var screen = session.Run("screen");
+                    Assert.Equal("Treasure Rush", TextOf(screen, "Treasure Rush"));
+                    Assert.Matches("^23h \\d+m$", TextOf(screen, "Time"));
+                    session.Run("click EventIntroPopup/ButtonOkAnim/ButtonOk");
+                    Game.Until(session, "HappeningView");
+                }
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var screen = Game.Until(session, "StarEventWindow");
+                    Assert.DoesNotContain("EventIntroPopup (", screen);
+                }
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    Game.Until(session, "IconEventWindow");
+                    session.Run("seconds 3");
+                    var screen = session.Run("screen");
+                    Assert.DoesNotContain("EventIntroPopup (", screen);
+                    Assert.DoesNotContain("StarEventWindow (", screen);
+                }
+            }
         }
 
-        // A player who has won levels 1 and 2 (the game's own LevelService keeps them) and accepted the consent.
-        private static void WinLevelsOneAndTwo(string data, string content)
+        // A player who has won the levels before this one (the game's own LevelService keeps them), accepted the consent
+        // and stayed on the map until the happening and the star race began; the next start shows the happening's intro.
+        private static void PlayerWhenTheEventsStart(string data, int level, string content = null)
         {
             using (var session = Session.Start(dataPath: data, contentPath: content))
             {
                 Game.Until(session, "RodoScreen");
                 var services = PlayTests.Services(session);
-                services.LevelService.LevelWon(1, 1000, 1f);
-                services.LevelService.LevelWon(2, 1000, 1f);
+                for (var won = 1; won < level; won++)
+                {
+                    services.LevelService.LevelWon(won, 1000, 1f);
+                }
                 services.GameStateService.Save();
                 session.Run("click ButtonOk");
-                session.Run("seconds 2");
+                session.Run("seconds 1200");
             }
+        }
+
+        // The intro's close shows the happening's view (as its button does); the view's close goes back to the map.
+        private static void CloseHappeningIntro(Session session)
+        {
+            Game.Until(session, "EventIntroPopup");
+            session.Run("click EventIntroPopup/ButtonClose/ButtonClose");
+            Game.Until(session, "HappeningView");
+            session.Run("click HappeningView/ButtonCloseAnim/ButtonClose");
+            session.Run("seconds 2");
         }
 
         private static string OpenHappening(Session session)

@@ -191,33 +191,30 @@ namespace Welnevan.Tests
             }
         }
 
-        // The megaboost lasts as long as its event; once both are over, the next entrance to the map offers, once, to
-        // prolong it for 100 coins: bought, the police car is mega again and its icon back.
+        // The megaboost lasts as long as its event (ten minutes from the settings' coming, as the server publishes it); once
+        // both are over, the next entrance to the map offers, once, to prolong it for 100 coins: bought, the police car
+        // is mega again and its icon back.
         [Fact]
         public void WhenTheMegaboostEventIsOverTheMapOffersOnceToProlongItForCoins()
         {
-            using (var content = new Folder())
             using (var data = new Folder())
             {
-                CopyContent(content.Path, settings =>
-                {
-                    var megaboost = (JObject)settings["Megaboost"][0];
-                    megaboost["startTime"] = Welnevan.Controller.Services.TimeUtils.Time - 1000;
-                    megaboost["duration"] = 60000;
-                });
-                PlayerAt(data.Path, 14, content: content.Path);
-                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                PlayerAt(data.Path, 14);
+                using (var session = Session.Start(dataPath: data.Path))
                 {
                     var services = PlayTests.Services(session);
                     Game.Until(session, "IconMegaBoost");
-                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
-                    session.Run("seconds 70");
+                    session.Run("seconds 2");
                     var screen = session.Run("screen");
+                    Assert.Matches("^\\d+m \\d+s$", Under(screen, "IconMegaBoost", "Time"));
+                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
+                    session.Run("seconds 600");
+                    screen = session.Run("screen");
                     Assert.False(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
                     Assert.DoesNotContain("IconMegaBoost (", screen);
                     Assert.DoesNotContain("MegaBoostScreenBuy (", screen);
                 }
-                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                using (var session = Session.Start(dataPath: data.Path))
                 {
                     var services = PlayTests.Services(session);
                     var screen = Game.Until(session, "MegaBoostScreenBuy");
@@ -231,7 +228,7 @@ namespace Welnevan.Tests
                     Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
                     Assert.Contains("IconMegaBoost (", screen);
                 }
-                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                using (var session = Session.Start(dataPath: data.Path))
                 {
                     Game.Until(session, "IconMegaBoost");
                     session.Run("seconds 3");
