@@ -19,13 +19,13 @@ namespace Welnevan.Tests
         {
             using (var data = new Folder())
             {
-                PlayerAt(data.Path, 6, police: 3, coins: 500);
+                PlayerAt(data.Path, 13, police: 3, coins: 500);
                 using (var session = Session.Start(dataPath: data.Path))
                 {
-                    var screen = PlayTests.OpenLevelFromMap(session, 6);
+                    var screen = PlayTests.OpenLevelFromMap(session, 13);
                     Assert.Equal("3", Counter(screen, "ButtonA"));
                     var arrows = PlayTests.Columns(screen);
-                    // Level 6: a blue car stands at the top of the leftmost line.
+                    // Level 13: a blue car stands at the top of the leftmost line.
                     Assert.Contains(PlayTests.Positions(screen, "blue/blue.prefab"), p => Math.Abs(p.Item1 - arrows[0].Item1) < 0.01f);
 
                     session.Run("click ButtonA");
@@ -96,11 +96,11 @@ namespace Welnevan.Tests
         {
             using (var data = new Folder())
             {
-                PlayerAt(data.Path, 6, police: 0, coins: 500);
+                PlayerAt(data.Path, 13, police: 0, coins: 500);
                 using (var session = Session.Start(dataPath: data.Path))
                 {
                     var services = PlayTests.Services(session);
-                    var screen = PlayTests.OpenLevelFromMap(session, 6);
+                    var screen = PlayTests.OpenLevelFromMap(session, 13);
                     Assert.Equal("", Counter(screen, "ButtonA"));
 
                     session.Run("click ButtonA");
@@ -126,11 +126,11 @@ namespace Welnevan.Tests
         {
             using (var data = new Folder())
             {
-                PlayerAt(data.Path, 6, police: 0, coins: 100);
+                PlayerAt(data.Path, 13, police: 0, coins: 100);
                 using (var session = Session.Start(dataPath: data.Path))
                 {
                     var services = PlayTests.Services(session);
-                    PlayTests.OpenLevelFromMap(session, 6);
+                    PlayTests.OpenLevelFromMap(session, 13);
                     session.Run("click ButtonA");
                     Game.Until(session, "BuyBoostScreen", 5);
                     session.Run("click BuyBoostSlot");
@@ -207,6 +207,46 @@ namespace Welnevan.Tests
                     Assert.Empty(PlayTests.Positions(screen, "violet/violet.prefab"));
                     Assert.Equal(3, services.GameStateService.GameState.boosts.GetBoostCount(BoostType.REWIND));
                     Assert.Equal("3", Counter(screen, "ButtonC"));
+                }
+            }
+        }
+
+        // J11: the police car's first level (6) starts with its tutorial: three free police cars, the hand on the booster,
+        // then on the one arrow that takes the tap, the right edge's, whose line the police car clears; that use is free.
+        [Fact]
+        public void ThePoliceCarsFirstLevelTeachesItWithThreeFreePoliceCars()
+        {
+            using (var data = new Folder())
+            {
+                PlayerAt(data.Path, 6, coins: 500);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var services = PlayTests.Services(session);
+                    var screen = PlayTests.OpenLevelFromMap(session, 6);
+                    Assert.StartsWith("Here are free police cars!", Under(screen, "TutorialPopup", "Description"));
+                    Assert.Equal(0, services.GameStateService.GameState.boosts.GetBoostCount(BoostType.POLICE));
+                    session.Run("click TutorialPopup/MainWindow/ButtonPlayAnim/ButtonPlay");
+                    session.Run("seconds 3");
+                    screen = session.Run("screen");
+                    Assert.Equal("3", Counter(screen, "ButtonA"));
+                    Assert.Contains("tutorial/HelperHand.prefab (", screen);
+
+                    session.Run("click ButtonA");
+                    session.Run("seconds 3");
+                    var arrows = PlayTests.Columns(session.Run("screen"));
+                    Assert.Equal(arrows.Last(), PlayTests.Positions(session.Run("screen"), "tutorial/HelperHand.prefab").Single());
+                    PlayTests.Tap(session, arrows.First());
+                    session.Run("seconds 2");
+                    Assert.DoesNotContain("policeCar/policeCar.prefab (", session.Run("screen"));
+                    PlayTests.Tap(session, arrows.Last());
+                    screen = session.Run("frames 10") + session.Run("screen");
+                    Assert.Contains("policeCar/policeCar.prefab (", screen);
+                    session.Run("seconds 4");
+                    screen = session.Run("screen");
+                    Assert.DoesNotContain("policeCar/policeCar.prefab (", screen);
+                    Assert.DoesNotContain("tutorial/HelperHand.prefab (", screen);
+                    Assert.Equal(3, services.GameStateService.GameState.boosts.GetBoostCount(BoostType.POLICE));
+                    Assert.Equal("3", Counter(screen, "ButtonA"));
                 }
             }
         }

@@ -222,8 +222,16 @@ namespace Welnevan.Tests
                 using (var session = Session.Start(dataPath: data))
                 {
                     PlayTests.OpenLevelFromMap(session, 9);
-                    // Level 9: the red line in front of the ambulance crashes and it drives out.
-                    PlayTests.Tap(session, PlayTests.Columns(session.Run("screen"))[0]);
+                    // Level 9 teaches the clown first (its free use from the left edge's arrow), then the red line in front
+                    // of the ambulance crashes and it drives out.
+                    session.Run("click TutorialPopup/MainWindow/ButtonPlayAnim/ButtonPlay");
+                    session.Run("seconds 3");
+                    session.Run("click ButtonB");
+                    session.Run("seconds 3");
+                    var arrows = PlayTests.Columns(session.Run("screen"));
+                    PlayTests.Tap(session, arrows[0]);
+                    session.Run("seconds 4");
+                    PlayTests.Tap(session, arrows[1]);
                     Game.Until(session, "FinishLevelComplitedScreen", 90);
                     var services = PlayTests.Services(session);
                     var coins = services.GameStateService.GameState.stats.coins;

@@ -116,23 +116,23 @@ namespace Welnevan.Tests
                 WinLevelsBefore(data, 27);
                 using (var session = Session.Start(dataPath: data))
                 {
-                    // Level 27: a blue sign and a blocker above two columns of two places each, the lower one the arrow tile.
+                    // Level 27: a blue sign and a blocker above two columns of three places, an orange car atop the right one.
                     var screen = OpenLevelFromMap(session, 27);
                     Assert.Equal("8", TextOf(screen, "MovesLeftText_Child"));
                     var arrows = Columns(screen);
                     Assert.Equal(2, arrows.Count);
 
-                    // Two cars a column: the first drives up to the top, the second stays on the arrow tile; never three in a line.
-                    foreach (var column in new[] { 0, 1, 0 })
+                    // Blue, orange, orange, blue taken in turn: never three in a line; the fifth car fills the last arrow tile.
+                    foreach (var column in new[] { 0, 1, 0, 1 })
                     {
                         Tap(session, arrows[column]);
                         session.Run("seconds 3");
                     }
                     Assert.DoesNotContain("EndOfSpaceBaner", session.Run("screen"));
-                    Tap(session, arrows[1]);
+                    Tap(session, arrows[0]);
                     screen = Soon(session, "Game/RuleBaner/EndOfSpaceBaner");
                     Assert.Equal("No more room on the road!", TextOf(screen, "Text"));
-                    Assert.Equal("4", TextOf(screen, "MovesLeftText_Child"));
+                    Assert.Equal("3", TextOf(screen, "MovesLeftText_Child"));
 
                     // The level is lost with its moves left, without a continue offer.
                     screen = Game.Until(session, "FinishLevelFailedScreen");

@@ -24,8 +24,8 @@ namespace Welnevan.Tests
         [InlineData(3, "LevelStart", "FinishLevelComplitedScreen", "2 2 2")]
         // Bin: an orange and a blue line crash beside the two bins.
         [InlineData(7, "LevelStart", "FinishLevelComplitedScreen", "0 4 0 4")]
-        // Ambulance: the red line in front of it crashes and the ambulance drives out.
-        [InlineData(9, "LevelStart", "FinishLevelComplitedScreen", "0")]
+        // Ambulance (level 9 with its clown tutorial in EpisodeTests): the red line in front of it crashes, it drives out.
+        [InlineData(30, "LevelStart", "FinishLevelComplitedScreen", "4")]
         // Tire: two tire stacks of two hits each.
         [InlineData(10, "LevelStart", "FinishLevelComplitedScreen", "5 0 5 0 0 0 0 5 5 5")]
         // Snow: four snowy tiles under the blocker row, cleared by the lines crashed on them.
@@ -42,6 +42,8 @@ namespace Welnevan.Tests
         [InlineData(22, "LevelStart", "FinishLevelComplitedScreen", "0")]
         // Chopper: the four red cars on the landing pad crash in two lines, then the chopper lands on it.
         [InlineData(23, "LevelStart", "FinishLevelComplitedScreen", "1 2")]
+        // Colour, two columns of three: blue, orange, orange, blue, blue; the oranges crash beside the start's orange.
+        [InlineData(27, "LevelStart", "FinishLevelComplitedScreen", "0 1 1 0 0")]
         public void TheLevelOfEachTargetIsWonByTaps(int level, string startPopup, string winPopup, string taps)
         {
             var data = Path.Combine(Path.GetTempPath(), "welnevan-target-" + Guid.NewGuid().ToString("N"));

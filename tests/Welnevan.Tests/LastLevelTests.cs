@@ -1,0 +1,64 @@
+using Welnevan.Player;
+using Xunit;
+
+namespace Welnevan.Tests
+{
+    // The end of the maps: every node of the two maps has a board of the settings, down to the last.
+    public class LastLevelTests
+    {
+        // J04/J05: a player at level 40 wins it by taps (three blue cars under its blue sign); Next goes back to the map,
+        // which opens no further level: the last node stays the player's, open, with the avatar on it.
+        [Fact]
+        public void TheLastLevelOfTheMapsIsWonByTapsAndTheMapStaysOnIt()
+        {
+            var data = Game.NewFolder();
+            try
+            {
+                PlayTests.WinLevelsBefore(data, 40);
+                using (var session = Session.Start(dataPath: data))
+                {
+                    var services = PlayTests.Services(session);
+                    var screen = PlayTests.OpenLevelFromMap(session, 40);
+                    var arrows = PlayTests.Columns(screen);
+                    foreach (var column in new[] { 3, 3, 3 })
+                    {
+                        PlayTests.Tap(session, arrows[column]);
+                        session.Run("seconds 3");
+                    }
+                    screen = Game.Until(session, "FinishLevelComplitedScreen", 90);
+                    Assert.Equal("Level 40 complete!", PlayTests.TextOf(screen, "Level"));
+
+                    session.Run("click ButtonRetry");
+                    Game.Until(session, "Level_40");
+                    session.Run("seconds 5");
+                    screen = session.Run("screen");
+                    Assert.DoesNotContain("LevelStart (", screen);
+                    Assert.DoesNotContain("Level_41 (", screen);
+                    Assert.True(PlayTests.IsOpen(screen, "Level_40"));
+                    Assert.Contains("PlayerMapAvatar", Node(screen, "Level_40"));
+                    Assert.Equal(41, services.GameStateService.GameState.playerProgress.Level);
+                    Assert.Equal(40, services.GameStateService.Level);
+                }
+            }
+            finally
+            {
+                Game.DeleteFolder(data);
+            }
+        }
+
+        // The lines of the object named and of its children.
+        private static string Node(string screen, string name)
+        {
+            var lines = screen.Split('\n');
+            var i = System.Array.FindIndex(lines, l => l.TrimStart().StartsWith(name + " (", System.StringComparison.Ordinal));
+            Assert.True(i >= 0, name + " is not on the screen");
+            var depth = lines[i].Length - lines[i].TrimStart().Length;
+            var node = lines[i];
+            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
+            {
+                node += "\n" + lines[j];
+            }
+            return node;
+        }
+    }
+}
