@@ -3,8 +3,8 @@ using Xunit;
 
 namespace Welnevan.Tests
 {
-    // The end of the maps: every node of the two maps has a board of the settings, down to the last.
-    public class LastLevelTests
+    // What the settings' content gives a player: a board for every node of the two maps down to the last, and texts.
+    public class ContentTests
     {
         // J04/J05: a player at level 40 wins it by taps (three blue cars under its blue sign); Next goes back to the map,
         // which opens no further level: the last node stays the player's, open, with the avatar on it.
@@ -38,6 +38,31 @@ namespace Welnevan.Tests
                     Assert.Contains("PlayerMapAvatar", Node(screen, "Level_40"));
                     Assert.Equal(41, services.GameStateService.GameState.playerProgress.Level);
                     Assert.Equal(40, services.GameStateService.Level);
+                }
+            }
+            finally
+            {
+                Game.DeleteFolder(data);
+            }
+        }
+
+        // Reaching level 13 on the map unlocks the daily spin: its tutorial speaks plain English, not its text keys.
+        [Fact]
+        public void TheSpinsUnlockTutorialShowsItsTexts()
+        {
+            var data = Game.NewFolder();
+            try
+            {
+                PlayTests.WinLevelsBefore(data, 12);
+                using (var session = Session.Start(dataPath: data))
+                {
+                    Game.Until(session, "Level_12");
+                    session.Run("seconds 2");
+                    PlayTests.Services(session).LevelService.LevelWon(12, 1000, 1f);
+                    session.Run("seconds 3");
+                    var screen = session.Run("screen");
+                    Assert.Equal("Got it", PlayTests.TextOf(screen, "EmptyPlayText"));
+                    Assert.StartsWith("The daily spin is open!", PlayTests.TextOf(screen, "BigDescriptionText"));
                 }
             }
             finally
