@@ -34,16 +34,17 @@ namespace Welnevan.GameServer
         private bool disposed;
 
         // contentPath: the folder the static host serves (Welnevan/Content); staticPath and apiPath: the path parts
-        // of Parameters.staticUrl and Parameters.awsApi; restPath: the path of Parameters.cluster.
+        // of Parameters.staticUrl and Parameters.awsApi; restPath: the path of Parameters.cluster; clock: the time in ms
+        // since 1970 (UTC) the settings are dated by (the real clock when null).
         public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath,
-            string restPath = DefaultRestPath)
+            string restPath = DefaultRestPath, Func<long> clock = null)
         {
             Port = port;
             StaticPath = NormalizePrefix(staticPath);
             ApiPath = NormalizePrefix(apiPath);
             RestPath = NormalizePrefix(restPath);
             this.contentPath = contentPath;
-            staticHost = new StaticHost(contentPath);
+            staticHost = new StaticHost(contentPath, clock ?? (() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
             api = new GameApi();
             store = new RestStore();
         }

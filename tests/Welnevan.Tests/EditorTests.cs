@@ -30,7 +30,8 @@ namespace Welnevan.Tests
 
                 Assert.Contains("typed", session.Run("type InputField Board_2"));
                 screen = session.Run("frames 1") + session.Run("screen");
-                Assert.Equal(9, PlayTests.Positions(screen, "LevelElement").Count);
+                // Board_2 and Board_20 to Board_29.
+                Assert.Equal(11, PlayTests.Positions(screen, "LevelElement").Count);
                 Assert.Contains("\"Board_20\"", screen);
                 Assert.DoesNotContain("\"Board_1\"", screen);
             }
