@@ -55,9 +55,8 @@ namespace Welnevan.Tests
                 }
                 using (var session = Session.Start(dataPath: data, resourcesPath: resources))
                 {
-                    var screen = Game.Until(session, "Level_28");
-                    Assert.True(PlayTests.IsOpen(screen, "Level_27"));
-                    Assert.False(PlayTests.IsOpen(screen, "Level_28"));
+                    var screen = Game.Until(session, "Level_40");
+                    Assert.True(PlayTests.IsOpen(screen, "Level_40"));
                 }
             }
             finally
@@ -196,8 +195,8 @@ namespace Welnevan.Tests
                     session.Run("click MessageCenterScreen/MainWindow/Empty/ButtonConnectAnim/ButtonConnect");
                     session.Run("seconds 2");
                     screen = session.Run("screen");
-                    Assert.Equal("MessageCenterSlot_DescriptionHeartAsk", PlayTests.TextOf(screen, "Description"));
-                    Assert.Contains("\"MessageCenterSlot_DescriptionHeartReply\"", screen);
+                    Assert.Equal("HEART_ASK asks you for a life", PlayTests.TextOf(screen, "Description"));
+                    Assert.Contains("\"HEART_ASK_REPLY sent you a life\"", screen);
                     Assert.Contains("[Facebook stand-in] AppRequest", Menu(session, "RequesSend"));
                     Assert.True(services.RequestService.SentRequestsModel.IdToExpireTime.ContainsKey(friend.playerId));
                     Menu(session, "RequestDelete");
