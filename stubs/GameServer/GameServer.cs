@@ -5,7 +5,9 @@
 // every "antiCache<digits>" that URLBuilderService puts in removed):
 //   <staticPath>...  GET: files of the content folder, see StaticHost (settings .bin made from JSON on the fly)
 //   <apiPath>...     the game's REST calls that need more than storing, see GameApi (ranks, levels, contest)
-//   anything else    a key-value store by path, see RestStore (what is put can be got back)
+//   <restPath>versions, discounts, settings  GET: a development build's content, from the static host
+//   anything else    a key-value store by path, see RestStore (what is put can be got back); at the start it holds
+//                    the boards of the content's settings under <restPath>boards/ (the editor's REST base, cluster)
 // Off (Off()) closes the listener, so connections are refused until On().
 using System;
 using System.Collections.Generic;
@@ -20,23 +22,29 @@ namespace Welnevan.GameServer
     {
         public const string DefaultStaticPath = "/static/";
         public const string DefaultApiPath = "/api/";
+        public const string DefaultRestPath = "/rest/";
 
         private readonly object gate = new object();
         private readonly StaticHost staticHost;
         private readonly GameApi api;
         private readonly RestStore store;
+        private readonly string contentPath;
         private readonly List<string> requests = new List<string>();
         private HttpListener listener;
         private bool disposed;
 
         // contentPath: the folder the static host serves (Welnevan/Content); staticPath and apiPath: the path parts
-        // of Parameters.staticUrl and Parameters.awsApi.
-        public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath)
+        // of Parameters.staticUrl and Parameters.awsApi; restPath: the path of Parameters.cluster; clock: the time in ms
+        // since 1970 (UTC) the settings are dated by (the real clock when null).
+        public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath,
+            string restPath = DefaultRestPath, Func<long> clock = null)
         {
             Port = port;
             StaticPath = NormalizePrefix(staticPath);
             ApiPath = NormalizePrefix(apiPath);
-            staticHost = new StaticHost(contentPath);
+            RestPath = NormalizePrefix(restPath);
+            this.contentPath = contentPath;
+            staticHost = new StaticHost(contentPath, clock ?? (() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
             api = new GameApi();
             store = new RestStore();
         }
@@ -46,6 +54,8 @@ namespace Welnevan.GameServer
         public string StaticPath { get; }
 
         public string ApiPath { get; }
+
+        public string RestPath { get; }
 
         public string Url
         {
@@ -75,8 +85,10 @@ namespace Welnevan.GameServer
             }
         }
 
+        // Reads the settings' boards (so a change of the content shows at the next start), then listens.
         public void Start()
         {
+            store.PutBoards(RestPath + "boards/", Path.Combine(contentPath, "settings", "settings_en_-1.json"));
             On();
         }
 
@@ -215,6 +227,17 @@ namespace Welnevan.GameServer
             if ((method == "GET" || method == "HEAD") && path.StartsWith(StaticPath, StringComparison.Ordinal))
             {
                 Reply reply = staticHost.Get(path.Substring(StaticPath.Length));
+                if (reply != null)
+                {
+                    return reply;
+                }
+            }
+            // A development build asks the REST API (Parameters.cluster) for its content: the static host's files, the
+            // settings of the default locale and test.
+            string name = path.StartsWith(RestPath, StringComparison.Ordinal) ? path.Substring(RestPath.Length) : "";
+            if (method == "GET" && (name == "versions" || name == "discounts" || name == "settings"))
+            {
+                Reply reply = staticHost.Get(name == "settings" ? "settings/settings_0/settings_en_-1.bin" : name + ".json");
                 if (reply != null)
                 {
                     return reply;

@@ -92,6 +92,29 @@ namespace Welnevan.Tests
             }
         }
 
+        // J12, J13: level 13 won by taps, the map shows the megaboost's and the free boost's icons at once.
+        [Fact]
+        public void WinningLevelThirteenShowsTheLevelFourteenOffersAtOnce()
+        {
+            using (var data = new Folder())
+            {
+                PlayerAt(data.Path, 13);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var arrows = PlayTests.Columns(PlayTests.OpenLevelFromMap(session, 13));
+                    foreach (var column in new[] { 3, 1, 0, 3, 3, 0, 1, 3, 3, 3, 1 })
+                    {
+                        PlayTests.Tap(session, arrows[column]);
+                        session.Run("seconds 3");
+                    }
+                    Game.Until(session, "FinishLevelComplitedScreen", 90);
+                    session.Run("click ButtonClose");
+                    var screen = Game.Until(session, "IconMegaBoost", 10);
+                    Assert.Contains("IconFreeBoosts (", screen);
+                }
+            }
+        }
+
         // J18: the promotion runs for a day from the player's first sight of it; its map icon (the offer never pushes
         // itself: no daily showing) opens it: its pack's rewards, price and time left. The store declines the payment
         // (the buy can be tried again), then a paid purchase's receipt is refused: nothing is given.
@@ -191,33 +214,30 @@ namespace Welnevan.Tests
             }
         }
 
-        // The megaboost lasts as long as its event; once both are over, the next entrance to the map offers, once, to
-        // prolong it for 100 coins: bought, the police car is mega again and its icon back.
+        // The megaboost lasts as long as its event (ten minutes from the settings' coming, as the server publishes it); once
+        // both are over, the next entrance to the map offers, once, to prolong it for 100 coins: bought, the police car
+        // is mega again and its icon back.
         [Fact]
         public void WhenTheMegaboostEventIsOverTheMapOffersOnceToProlongItForCoins()
         {
-            using (var content = new Folder())
             using (var data = new Folder())
             {
-                CopyContent(content.Path, settings =>
-                {
-                    var megaboost = (JObject)settings["Megaboost"][0];
-                    megaboost["startTime"] = Welnevan.Controller.Services.TimeUtils.Time - 1000;
-                    megaboost["duration"] = 60000;
-                });
-                PlayerAt(data.Path, 14, content: content.Path);
-                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                PlayerAt(data.Path, 14);
+                using (var session = Session.Start(dataPath: data.Path))
                 {
                     var services = PlayTests.Services(session);
                     Game.Until(session, "IconMegaBoost");
-                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
-                    session.Run("seconds 70");
+                    session.Run("seconds 2");
                     var screen = session.Run("screen");
+                    Assert.Matches("^\\d+m \\d+s$", Under(screen, "IconMegaBoost", "Time"));
+                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
+                    session.Run("seconds 600");
+                    screen = session.Run("screen");
                     Assert.False(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
                     Assert.DoesNotContain("IconMegaBoost (", screen);
                     Assert.DoesNotContain("MegaBoostScreenBuy (", screen);
                 }
-                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                using (var session = Session.Start(dataPath: data.Path))
                 {
                     var services = PlayTests.Services(session);
                     var screen = Game.Until(session, "MegaBoostScreenBuy");
@@ -231,7 +251,7 @@ namespace Welnevan.Tests
                     Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
                     Assert.Contains("IconMegaBoost (", screen);
                 }
-                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                using (var session = Session.Start(dataPath: data.Path))
                 {
                     Game.Until(session, "IconMegaBoost");
                     session.Run("seconds 3");
