@@ -254,8 +254,6 @@ namespace Welnevan.Tests
             }
         }
 
-        // Level 19's board cannot be won (two columns of two places: the end-of-space level), so the player's win of it
-        // is kept by the game's own LevelService while the map shows, as a win does; the rest is the player's moves.
         [Fact]
         public void ReachingLevelTwentyUnlocksTheGarageThenItsBarFillsWithPointsAndGivesABoosterCar()
         {
@@ -271,8 +269,16 @@ namespace Welnevan.Tests
                     Assert.Contains("Map_Garage (", session.Run("screen"));
                     Assert.NotEqual(UnlockState.Full, services.UnlockService.Garage.State);
 
-                    services.LevelService.LevelWon(19, 1000, 1f);
-                    var screen = Game.Until(session, "BoosterTutorialScreen", 5);
+                    // Level 19 won by taps (the cars come in the same order each run): its six snowy tiles cleared.
+                    var arrows = PlayTests.Columns(PlayTests.OpenLevelFromMap(session, 19));
+                    foreach (var column in new[] { 5, 4, 3, 0, 1, 2, 2, 2, 2, 4, 4, 4, 0, 0, 0 })
+                    {
+                        PlayTests.Tap(session, arrows[column]);
+                        session.Run("seconds 3");
+                    }
+                    Game.Until(session, "FinishLevelComplitedScreen", 90);
+                    session.Run("click ButtonClose");
+                    var screen = Game.Until(session, "BoosterTutorialScreen", 10);
                     Assert.Equal("Garage unlocked!", PlayTests.TextOf(screen, "Title"));
                     session.Run("click BoosterTutorialScreen/MainWindow/ButtonsOkAnim/ButtonOk");
                     session.Run("seconds 3");
