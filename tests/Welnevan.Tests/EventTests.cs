@@ -179,15 +179,16 @@ namespace Welnevan.Tests
             }
         }
 
-        // J24: the happening's intro opens on the map the first time the map shows after the event began (the game
-        // picks an event up as it starts), with the event's time left; it does not open again: the next start shows
+        // J24: the happening's icon shows as the event begins; its intro opens on the map the first time the map shows
+        // after that, with the event's time left; it does not open again: the next start shows
         // the star race's intro, and the one after neither.
         [Fact]
         public void TheHappeningsIntroOpensOnceOnTheMapAfterTheEventBegins()
         {
             using (var data = new Folder())
             {
-                PlayerWhenTheEventsStart(data.Path, 2);
+                // The map shows the happening's icon as the event begins.
+                Assert.Contains("IconEventWindow (", PlayerWhenTheEventsStart(data.Path, 2));
                 using (var session = Session.Start(dataPath: data.Path))
                 {
                     Game.Until(session, "EventIntroPopup");
@@ -216,7 +217,7 @@ namespace Welnevan.Tests
 
         // A player who has won the levels before this one (the game's own LevelService keeps them), accepted the consent
         // and stayed on the map until the happening and the star race began; the next start shows the happening's intro.
-        private static void PlayerWhenTheEventsStart(string data, int level, string content = null)
+        private static string PlayerWhenTheEventsStart(string data, int level, string content = null)
         {
             using (var session = Session.Start(dataPath: data, contentPath: content))
             {
@@ -228,7 +229,8 @@ namespace Welnevan.Tests
                 }
                 services.GameStateService.Save();
                 session.Run("click ButtonOk");
-                session.Run("seconds 1200");
+                session.Run("seconds 1230");
+                return session.Run("screen");
             }
         }
 

@@ -26,6 +26,10 @@ namespace Welnevan.Controller.Services.TimedEventService
 
         public void Set(T timedEvent)
         {
+            if (timedEvent == null && Contest == null)
+            {
+                return;
+            }
             Contest = timedEvent;
             tickTime = TickInterval;
             Time = CalculateTimeLeft();
@@ -45,11 +49,16 @@ namespace Welnevan.Controller.Services.TimedEventService
 
         public void Update(float deltaTime)
         {
-            if (Contest == null) return;
-
             tickTime -= deltaTime;
             if (tickTime > 0) return;
             tickTime = TickInterval;
+
+            if (Contest == null)
+            {
+                // a contest that begins meanwhile is picked as it begins
+                Refresh();
+                return;
+            }
 
             Time = CalculateTimeLeft();
             if (Time <= 0)
@@ -61,7 +70,7 @@ namespace Welnevan.Controller.Services.TimedEventService
             if (OnTimeChanged != null) OnTimeChanged(Time);
         }
 
-        /// <summary>Picks the contest again, once the current one has ended.</summary>
+        /// <summary>Picks the contest again, once the current one has ended or while there is none.</summary>
         protected abstract void Refresh();
 
         private long CalculateTimeLeft()
