@@ -150,12 +150,13 @@ namespace Welnevan.Tests
                     Assert.Equal(coins + 50, services.GameStateService.GameState.stats.coins);
                     session.Run("click EventYourReward/ButtonOkAnim/ButtonOk");
 
-                    // The name for the ranking: the suggested one is taken; then the group's ranking, the player first.
-                    Game.Until(session, "StarEventRewardsPopup2");
+                    // The name for the ranking, typed over the suggested one; then the group's ranking, the player first.
+                    Assert.Contains("[Input \"Placeholder name", Game.Until(session, "StarEventRewardsPopup2"));
+                    session.Run("type StarEventRewardsPopup2/MainWindow/InputField Speedy Sam");
                     session.Run("click StarEventRewardsPopup2/MainWindow/ButtonsOkAnim/ButtonOk");
                     screen = Game.Until(session, "StarEventRanking");
                     var name = services.GameStateService.GameState.name;
-                    Assert.StartsWith("Placeholder name", name);
+                    Assert.Equal("Speedy Sam", name);
                     var mine = screen.Substring(screen.IndexOf("PlayerContainer (", StringComparison.Ordinal));
                     Assert.Equal("1.", TextOf(mine, "Count"));
                     Assert.Equal(name, TextOf(mine, "PlayerName"));
