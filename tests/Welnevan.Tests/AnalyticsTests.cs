@@ -139,12 +139,7 @@ namespace Welnevan.Tests
         {
             var source = GameFolders.Find().ResourcesPath;
             var copy = Path.Combine(Path.GetTempPath(), "welnevan-resources-" + Guid.NewGuid().ToString("N"));
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(copy, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            Game.CopyFolder(source, copy);
             var parametersFile = Path.Combine(copy, "Parameters.json");
             var parameters = JObject.Parse(File.ReadAllText(parametersFile));
             parameters["awsFirehoseEnv"] = Env;

@@ -264,18 +264,10 @@ namespace Welnevan.Tests
         }
 
         // A copy of the static host's content whose settings name these levels the review positions.
-        private static TempFolder ContentWithReviewPositions(params int[] levels)
+        private static Folder ContentWithReviewPositions(params int[] levels)
         {
-            var content = new TempFolder();
-            var from = GameFolders.Find().ContentPath;
-            foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-            {
-                Directory.CreateDirectory(dir.Replace(from, content.Path));
-            }
-            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                File.Copy(file, file.Replace(from, content.Path), true);
-            }
+            var content = new Folder();
+            Game.CopyFolder(GameFolders.Find().ContentPath, content.Path);
             var settings = Path.Combine(content.Path, "settings", "settings_en_-1.json");
             var text = File.ReadAllText(settings);
             var changed = System.Text.RegularExpressions.Regex.Replace(text, "\"reviewPositions\"\\s*:\\s*\\[[^\\]]*\\]",
@@ -289,22 +281,5 @@ namespace Welnevan.Tests
         {
             return session.Run("screen").Split('\n').Any(l => l.TrimStart().StartsWith(name + " (", StringComparison.Ordinal));
         }
-
-        private sealed class TempFolder : IDisposable
-        {
-            public TempFolder()
-            {
-                Path = Game.NewFolder();
-                Directory.CreateDirectory(Path);
-            }
-
-            public string Path { get; }
-
-            public void Dispose()
-            {
-                Game.DeleteFolder(Path);
-            }
-        }
-
     }
 }

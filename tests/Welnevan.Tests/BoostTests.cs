@@ -297,23 +297,5 @@ namespace Welnevan.Tests
             }
             throw new Exception(name + " with a text is not under " + parent + ":\n" + screen);
         }
-
-        private sealed class Folder : IDisposable
-        {
-            public Folder()
-            {
-                Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "welnevan-boost-" + Guid.NewGuid().ToString("N"));
-            }
-
-            public string Path { get; }
-
-            public void Dispose()
-            {
-                if (Directory.Exists(Path))
-                {
-                    Directory.Delete(Path, true);
-                }
-            }
-        }
     }
 }

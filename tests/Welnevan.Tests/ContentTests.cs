@@ -35,7 +35,7 @@ namespace Welnevan.Tests
                     Assert.DoesNotContain("LevelStart (", screen);
                     Assert.DoesNotContain("Level_41 (", screen);
                     Assert.True(PlayTests.IsOpen(screen, "Level_40"));
-                    Assert.Contains("PlayerMapAvatar", Node(screen, "Level_40"));
+                    Assert.Contains("PlayerMapAvatar", Game.Node(screen, "Level_40"));
                     Assert.Equal(41, services.GameStateService.GameState.playerProgress.Level);
                     Assert.Equal(40, services.GameStateService.Level);
                 }
@@ -69,21 +69,6 @@ namespace Welnevan.Tests
             {
                 Game.DeleteFolder(data);
             }
-        }
-
-        // The lines of the object named and of its children.
-        private static string Node(string screen, string name)
-        {
-            var lines = screen.Split('\n');
-            var i = System.Array.FindIndex(lines, l => l.TrimStart().StartsWith(name + " (", System.StringComparison.Ordinal));
-            Assert.True(i >= 0, name + " is not on the screen");
-            var depth = lines[i].Length - lines[i].TrimStart().Length;
-            var node = lines[i];
-            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
-            {
-                node += "\n" + lines[j];
-            }
-            return node;
         }
     }
 }

@@ -165,8 +165,8 @@ namespace Welnevan.Tests
                     Menu(session, "SpawnOneMinuteHappening", "SpawnOneMinuteStarRace");
                     session.Run("seconds 3");
                     screen = session.Run("screen");
-                    Assert.Equal("00m 57s", PlayTests.TextOf(Node(screen, "IconEventWindow"), "Time"));
-                    Assert.Equal("00m 57s", PlayTests.TextOf(Node(screen, "IconStarEvent"), "Time"));
+                    Assert.Equal("00m 57s", PlayTests.TextOf(Game.Node(screen, "IconEventWindow"), "Time"));
+                    Assert.Equal("00m 57s", PlayTests.TextOf(Game.Node(screen, "IconStarEvent"), "Time"));
                     Assert.Equal("#1", PlayTests.TextOf(screen, "Place_Text"));
 
                     // A minute later the happening is gone and the race complete: its result (first) and its reward.
@@ -176,7 +176,7 @@ namespace Welnevan.Tests
                     Assert.Equal("Complete", PlayTests.TextOf(screen, "Place_Text"));
                     session.Run("click IconStarEvent/IconDailyDeal2");
                     screen = Game.Until(session, "StarEventRewardsPopup", 5);
-                    Assert.Equal("1.", PlayTests.TextOf(Node(screen, "PlayerContainer"), "Count"));
+                    Assert.Equal("1.", PlayTests.TextOf(Game.Node(screen, "PlayerContainer"), "Count"));
                     session.Run("click StarEventRewardsPopup/MainWindow/ButtonsOkAnim/ButtonOk");
                     screen = Game.Until(session, "EventYourReward", 5);
                     Assert.Equal("x500", PlayTests.TextOf(screen, "Description"));
@@ -291,16 +291,6 @@ namespace Welnevan.Tests
             }
         }
 
-        // The lines of the first object of that name and of its children.
-        private static string Node(string screen, string name)
-        {
-            var lines = screen.Split('\n');
-            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(name + " (", StringComparison.Ordinal));
-            Assert.True(i >= 0, name + " not on the screen:\n" + screen);
-            var depth = lines[i].Length - lines[i].TrimStart().Length;
-            return string.Join("\n", lines.Skip(i).TakeWhile((l, j) => j == 0 || l.Length - l.TrimStart().Length > depth));
-        }
-
         // The dev menu opened, its buttons clicked in turn, the menu closed; returns what was printed meanwhile.
         private static string Menu(Session session, params string[] buttons)
         {
@@ -332,12 +322,7 @@ namespace Welnevan.Tests
         private static string Copy(string source, string json, Action<JObject> change)
         {
             var copy = Game.NewFolder();
-            foreach (var file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(copy, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            Game.CopyFolder(source, copy);
             var changed = JObject.Parse(File.ReadAllText(Path.Combine(copy, json)));
             change(changed);
             File.WriteAllText(Path.Combine(copy, json), changed.ToString());

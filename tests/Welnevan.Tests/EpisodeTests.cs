@@ -37,7 +37,7 @@ namespace Welnevan.Tests
                     }
                     var screen = Game.Until(session, "FinishLevelComplitedScreen");
                     Assert.Equal("Level 1 complete!", PlayTests.TextOf(screen, "Level"));
-                    Assert.Equal("460", PlayTests.TextOf(Node(screen, "FinishLevelComplitedScreen"), "Counter"));
+                    Assert.Equal("460", PlayTests.TextOf(Game.Node(screen, "FinishLevelComplitedScreen"), "Counter"));
                     Assert.Equal(1, services.GameStateService.GameState.miniEpisodeProgress.current);
                     // The fuel spent to start is not given back; the map's level stays.
                     Assert.Equal(fuels, stats.fuels);
@@ -47,8 +47,8 @@ namespace Welnevan.Tests
                     session.Run("click ButtonRetry");
                     screen = Game.Until(session, "LevelStartMiniEpisode", 5);
                     Assert.Equal(new[] { "Icon_Stage0", "Icon_Stage1" }, Stages(screen));
-                    Assert.Contains("Position1 (", Node(screen, "MiniEpisodeView"));
-                    Assert.Equal("Level 2", PlayTests.TextOf(Node(screen, "LevelStartMiniEpisode"), "Level"));
+                    Assert.Contains("Position1 (", Game.Node(screen, "MiniEpisodeView"));
+                    Assert.Equal("Level 2", PlayTests.TextOf(Game.Node(screen, "LevelStartMiniEpisode"), "Level"));
                     Assert.DoesNotContain("FinishLevelComplitedScreen (", screen);
                     Assert.DoesNotContain("EventYourReward (", screen);
                 }
@@ -88,7 +88,7 @@ namespace Welnevan.Tests
                     session.Run("seconds 2");
                     screen = session.Run("screen");
                     Assert.DoesNotContain("EventYourReward (", screen);
-                    Assert.Contains("ButtonPlay (", Node(screen, "MiniEpisodeView"));
+                    Assert.Contains("ButtonPlay (", Game.Node(screen, "MiniEpisodeView"));
 
                     // Closed and opened again: no second reward.
                     session.Run("click MiniEpisodeView/ButtonCloseAnim/ButtonClose");
@@ -128,7 +128,7 @@ namespace Welnevan.Tests
                     session.Run("click EventYourReward/ButtonOkAnim/ButtonOk");
                     session.Run("seconds 2");
                     screen = session.Run("screen");
-                    Assert.DoesNotContain("ButtonPlay (", Node(screen, "MiniEpisodeView"));
+                    Assert.DoesNotContain("ButtonPlay (", Game.Node(screen, "MiniEpisodeView"));
                 }
             }
             finally
@@ -150,8 +150,8 @@ namespace Welnevan.Tests
                     session.Run("seconds 2");
                     var screen = session.Run("screen");
                     // The next episode's strip above level 10: its banner and the key of episode 1; the HUD's key icon.
-                    Assert.Equal("Harbour", PlayTests.TextOf(Node(screen, "EpisodeBanner"), "Name"));
-                    Assert.Equal("1", PlayTests.TextOf(Node(screen, "EpisodeKey"), "Number"));
+                    Assert.Equal("Harbour", PlayTests.TextOf(Game.Node(screen, "EpisodeBanner"), "Name"));
+                    Assert.Equal("1", PlayTests.TextOf(Game.Node(screen, "EpisodeKey"), "Number"));
                     Assert.Contains("IconKeyWindow (", screen);
                     Assert.False(PlayTests.IsOpen(screen, "Level_11"));
 
@@ -178,7 +178,7 @@ namespace Welnevan.Tests
 
                     // Back on the map: the key flies to the HUD, then the episode's reward.
                     screen = Game.Until(session, "MapUnlockReward", 10);
-                    var popup = Node(screen, "MapUnlockReward");
+                    var popup = Game.Node(screen, "MapUnlockReward");
                     Assert.Equal("Downtown", PlayTests.TextOf(popup, "EpizodName"));
                     Assert.Equal("Finished", PlayTests.TextOf(popup, "Description"));
                     Assert.Equal("x100", PlayTests.TextOf(popup, "Counter"));
@@ -190,10 +190,10 @@ namespace Welnevan.Tests
                     screen = session.Run("screen");
                     Assert.DoesNotContain("MapUnlockReward (", screen);
                     Assert.Equal(coins + 100, services.GameStateService.GameState.stats.coins);
-                    Assert.Equal(coins + 100 + "", PlayTests.TextOf(Node(screen, "CoinTop"), "Counter"));
+                    Assert.Equal(coins + 100 + "", PlayTests.TextOf(Game.Node(screen, "CoinTop"), "Counter"));
                     // Episode 2 is the last: no strip, key or key icon is left; level 11 is open with the avatar on it.
                     Assert.True(PlayTests.IsOpen(screen, "Level_11"));
-                    Assert.Contains("PlayerMapAvatar", Node(screen, "Level_11"));
+                    Assert.Contains("PlayerMapAvatar", Game.Node(screen, "Level_11"));
                     Assert.DoesNotContain("EpisodeBanner (", screen);
                     Assert.DoesNotContain("EpisodeKey (", screen);
                     Assert.DoesNotContain("IconKeyWindow (", screen);
@@ -242,7 +242,7 @@ namespace Welnevan.Tests
                     Assert.DoesNotContain("MapUnlockReward (", screen);
                     Assert.True(PlayTests.IsOpen(screen, "Level_10"));
                     Assert.Equal(1, services.EpisodeService.PlayerEpisode);
-                    Assert.Equal("1", PlayTests.TextOf(Node(screen, "EpisodeKey"), "Number"));
+                    Assert.Equal("1", PlayTests.TextOf(Game.Node(screen, "EpisodeKey"), "Number"));
                     Assert.Contains("EpisodeBanner (", screen);
                     Assert.Contains("IconKeyWindow (", screen);
                     Assert.Equal(coins, services.GameStateService.GameState.stats.coins);
@@ -299,7 +299,7 @@ namespace Welnevan.Tests
                     screen = session.Run("screen");
                     Assert.DoesNotContain("TutorialPopup (", screen);
                     Assert.Contains("BoostBar (", screen);
-                    Assert.DoesNotContain("Padlock (", Node(screen, "BoostBar"));
+                    Assert.DoesNotContain("Padlock (", Game.Node(screen, "BoostBar"));
 
                     var model = services.GameService.Model;
                     var fill = UnityEngine.GameObject.Find("BoostBar/Score/Scrollbar/Mask").GetComponent<UnityEngine.UI.Image>();
@@ -347,46 +347,11 @@ namespace Welnevan.Tests
         {
             var car = model.ColorController.Get();
             return Enumerable.Range(0, model.Dimension.x)
-                .Where(x => Landing(model, x) >= 0)
-                .OrderByDescending(x => LineAt(model, x, Landing(model, x), car.Color))
-                .ThenByDescending(x => IsCar(model, x, Landing(model, x) - 1, car.Color))
-                .ThenBy(x => Landing(model, x))
+                .Where(x => TargetTests.Landing(model, x) >= 0)
+                .OrderByDescending(x => TargetTests.LineAt(model, x, TargetTests.Landing(model, x), car.Color))
+                .ThenByDescending(x => TargetTests.IsCar(model, x, TargetTests.Landing(model, x) - 1, car.Color))
+                .ThenBy(x => TargetTests.Landing(model, x))
                 .First();
-        }
-
-        // The row where a car tapped in at this column stops; -1 when the column has no free arrow tile.
-        private static int Landing(IBoardModel model, int x)
-        {
-            var y = Enumerable.Range(0, model.Dimension.y).Where(r => model.ArrowModule.IsArrow(new Point(x, r))).DefaultIfEmpty(-1).Max();
-            if (y < 0 || !model.IsTileEmpty(x, y))
-            {
-                return -1;
-            }
-            while (y > 0 && model.IsTileEmpty(x, y - 1))
-            {
-                y--;
-            }
-            return y;
-        }
-
-        private static int LineAt(IBoardModel model, int x, int y, FieldColor color)
-        {
-            Func<int, int, int> run = (dx, dy) =>
-            {
-                var count = 0;
-                for (int i = x + dx, j = y + dy; IsCar(model, i, j, color); i += dx, j += dy)
-                {
-                    count++;
-                }
-                return count;
-            };
-            return 1 + Math.Max(run(-1, 0) + run(1, 0), run(0, -1) + run(0, 1));
-        }
-
-        private static bool IsCar(IBoardModel model, int x, int y, FieldColor color)
-        {
-            var field = model.GetField(x, y);
-            return field != null && field.FieldType == FIELDS.Car && field.Color == color;
         }
 
         // The place among the arrow tiles (from left to right) of the board's column x.
@@ -435,32 +400,16 @@ namespace Welnevan.Tests
         // The mini episode view's stage icons that are lit, in order.
         private static string[] Stages(string screen)
         {
-            return Node(screen, "MiniEpisodeView").Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Icon_Stage", StringComparison.Ordinal))
+            return Game.Node(screen, "MiniEpisodeView").Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Icon_Stage", StringComparison.Ordinal))
                 .Select(l => l.Substring(0, l.IndexOf(' '))).ToArray();
         }
 
         // The quantities the reward popup shows, in order.
         private static string[] Rewards(string screen)
         {
-            var popup = Node(screen, "EventYourReward").Split('\n').Select(l => l.Trim()).ToArray();
+            var popup = Game.Node(screen, "EventYourReward").Split('\n').Select(l => l.Trim()).ToArray();
             return popup.Where(l => l.StartsWith("Description (", StringComparison.Ordinal))
                 .Select(l => l.Substring(l.IndexOf('"') + 1, l.LastIndexOf('"') - l.IndexOf('"') - 1)).ToArray();
         }
-
-        // The lines of the first object that starts this way and of its children.
-        private static string Node(string screen, string name)
-        {
-            var lines = screen.Split('\n');
-            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(name + " (", StringComparison.Ordinal));
-            Assert.True(i >= 0, name + " not on the screen:\n" + screen);
-            var depth = lines[i].Length - lines[i].TrimStart().Length;
-            var node = lines[i];
-            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
-            {
-                node += "\n" + lines[j];
-            }
-            return node;
-        }
-
     }
 }

@@ -107,7 +107,7 @@ namespace Welnevan.Tests
             using (var data = new Folder())
             {
                 // The race of the settings, needing three stars to qualify (the game's own needs ten).
-                CopyFolder(GameFolders.Find().ContentPath, content.Path);
+                Game.CopyFolder(GameFolders.Find().ContentPath, content.Path);
                 var settings = Path.Combine(content.Path, "settings", "settings_en_-1.json");
                 var text = File.ReadAllText(settings);
                 var changed = Regex.Replace(text, "\"starsToQualify\"\\s*:\\s*10", "\"starsToQualify\": 3");
@@ -260,41 +260,6 @@ namespace Welnevan.Tests
             Game.Until(session, Arrow);
             session.Run("seconds 5");
             return session.Run("screen");
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-            {
-                Directory.CreateDirectory(dir.Replace(from, to));
-            }
-            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                File.Copy(file, file.Replace(from, to), true);
-            }
-        }
-
-        // A temporary folder, removed at the end.
-        private sealed class Folder : IDisposable
-        {
-            public Folder()
-            {
-                Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "welnevan-event-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(Path);
-            }
-
-            public string Path { get; }
-
-            public void Dispose()
-            {
-                try
-                {
-                    Directory.Delete(Path, true);
-                }
-                catch (IOException)
-                {
-                }
-            }
         }
     }
 }

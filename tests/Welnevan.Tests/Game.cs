@@ -25,6 +25,33 @@ namespace Welnevan.Tests
             throw new Exception(name + " did not show within " + seconds + " s:\n" + session.Run("screen"));
         }
 
+        // The lines of the first object of that name on the screen and of its children.
+        public static string Node(string screen, string name)
+        {
+            var lines = screen.Split('\n');
+            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(name + " (", StringComparison.Ordinal));
+            Assert.True(i >= 0, name + " not on the screen:\n" + screen);
+            var depth = lines[i].Length - lines[i].TrimStart().Length;
+            var node = lines[i];
+            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
+            {
+                node += "\n" + lines[j];
+            }
+            return node;
+        }
+
+        // Copies a folder with what it holds (e.g. the content the server stand-in serves, to change it).
+        public static void CopyFolder(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
+            }
+        }
+
         // A new temporary folder's path (not made yet).
         public static string NewFolder()
         {
@@ -49,6 +76,23 @@ namespace Welnevan.Tests
                     Thread.Sleep(100);
                 }
             }
+        }
+    }
+
+    // A temporary folder, made at once and removed at the end.
+    public sealed class Folder : IDisposable
+    {
+        public Folder()
+        {
+            Path = Game.NewFolder();
+            Directory.CreateDirectory(Path);
+        }
+
+        public string Path { get; }
+
+        public void Dispose()
+        {
+            Game.DeleteFolder(Path);
         }
     }
 }

@@ -44,8 +44,8 @@ namespace Welnevan.Tests
                 session.Run("click ButtonRetry");
                 var screen = Game.Until(session, "NoLivesScreen");
                 Assert.Equal("No lives left", PlayTests.TextOf(screen, "Level"));
-                Assert.Equal("0", PlayTests.TextOf(Node(screen, "SlotsBG"), "Counter"));
-                Assert.Equal("90", PlayTests.TextOf(Node(screen, "ButtonBuy"), "Counter"));
+                Assert.Equal("0", PlayTests.TextOf(Game.Node(screen, "SlotsBG"), "Counter"));
+                Assert.Equal("90", PlayTests.TextOf(Game.Node(screen, "ButtonBuy"), "Counter"));
 
                 // The next life's timer counts down with the game's frames.
                 var before = Timer(PlayTests.TextOf(session.Run("screen"), "TimerCounter"));
@@ -117,27 +117,27 @@ namespace Welnevan.Tests
                 QuitLevel(session);
                 session.Run("click ButtonClose");
                 var screen = Game.Until(session, "Heart");
-                Assert.Equal("4", PlayTests.TextOf(Node(screen, "Heart"), "Counter"));
+                Assert.Equal("4", PlayTests.TextOf(Game.Node(screen, "Heart"), "Counter"));
 
                 // The heart's "+": the ask popup, with Facebook's connect button while the player is not connected.
                 session.Run("click Heart/ButtonAdd");
                 screen = Game.Until(session, "AskLivesScreen", 5);
-                Assert.Contains("ButtonConnect (", Node(screen, "AskLivesScreen"));
-                Assert.DoesNotContain("ButtonSend (", Node(screen, "AskLivesScreen"));
+                Assert.Contains("ButtonConnect (", Game.Node(screen, "AskLivesScreen"));
+                Assert.DoesNotContain("ButtonSend (", Game.Node(screen, "AskLivesScreen"));
 
                 session.Run("click AskLivesScreen/MainWindow/ButtonsConnectAnim/ButtonConnect");
                 session.Run("seconds 2");
                 var services = PlayTests.Services(session);
                 Assert.True(services.FacebookService.IsLoggedIn);
                 screen = session.Run("screen");
-                Assert.DoesNotContain("ButtonConnect (", Node(screen, "AskLivesScreen"));
-                Assert.Contains("ButtonSend (", Node(screen, "AskLivesScreen"));
+                Assert.DoesNotContain("ButtonConnect (", Game.Node(screen, "AskLivesScreen"));
+                Assert.Contains("ButtonSend (", Game.Node(screen, "AskLivesScreen"));
 
                 // The friends to ask: none, so the popup's send closes it without a request.
                 session.Run("click AskLivesScreen/MainWindow/ButtonsSendAnim/ButtonSend");
                 screen = Game.Until(session, "RequestAskScreen", 5);
                 Assert.DoesNotContain("AskLivesScreen (", screen);
-                Assert.Equal(new string[0], ChildrenOf(Node(screen, "Container")));
+                Assert.Equal(new string[0], ChildrenOf(Game.Node(screen, "Container")));
                 Assert.Empty(services.FriendService.GetRequestableFriends());
 
                 session.Run("click RequestAskScreen/MainWindow/ButtonsSendAnim/ButtonSend");
@@ -164,17 +164,17 @@ namespace Welnevan.Tests
                 var services = PlayTests.Services(session);
                 session.Run("click MessageIcon/Button");
                 var screen = Game.Until(session, "MessageCenterScreen", 5);
-                var popup = Node(screen, "MessageCenterScreen");
+                var popup = Game.Node(screen, "MessageCenterScreen");
                 Assert.Equal("Messages", PlayTests.TextOf(popup, "Level"));
-                Assert.Contains("ButtonConnect (", Node(popup, "Empty"));
+                Assert.Contains("ButtonConnect (", Game.Node(popup, "Empty"));
                 Assert.DoesNotContain("SlotsBG (", popup);
 
                 session.Run("click MessageCenterScreen/MainWindow/Empty/ButtonConnectAnim/ButtonConnect");
                 session.Run("seconds 2");
                 Assert.True(services.FacebookService.IsLoggedIn);
-                popup = Node(session.Run("screen"), "MessageCenterScreen");
+                popup = Game.Node(session.Run("screen"), "MessageCenterScreen");
                 Assert.DoesNotContain("Empty (", popup);
-                Assert.Equal(new string[0], ChildrenOf(Node(popup, "Container")));
+                Assert.Equal(new string[0], ChildrenOf(Game.Node(popup, "Container")));
                 Assert.Empty(services.RequestService.Requests);
 
                 // Accept all with nothing to accept keeps the popup; close shuts it.
@@ -192,10 +192,10 @@ namespace Welnevan.Tests
                 friends.GameFriends.Add(friends.IdToFriend[friend.id] = new Friend { playerId = friend.id, name = friend.name, url = "" });
                 services.RequestService.SetRequests(new List<IRequestModel> { services.RequestService.GetRequest(new FbRequest
                     { id = "1", data = "HEART_ASK", from = friend, created_time = DateTime.UtcNow.ToString(RequestModel.TIME_FORMAT) }) });
-                Assert.Equal("1", PlayTests.TextOf(Node(session.Run("screen"), "MessageIcon"), "Counter"));
+                Assert.Equal("1", PlayTests.TextOf(Game.Node(session.Run("screen"), "MessageIcon"), "Counter"));
                 session.Run("click MessageIcon/Button");
-                popup = Node(Game.Until(session, "MessageCenterScreen", 5), "MessageCenterScreen");
-                Assert.Equal(new[] { "MessageCenterSlot" }, ChildrenOf(Node(popup, "Container")));
+                popup = Game.Node(Game.Until(session, "MessageCenterScreen", 5), "MessageCenterScreen");
+                Assert.Equal(new[] { "MessageCenterSlot" }, ChildrenOf(Game.Node(popup, "Container")));
             }
         }
 
@@ -324,7 +324,7 @@ namespace Welnevan.Tests
             Game.Until(session, "MiniEpisodeView", 5);
             session.Run("click MiniEpisodeView/ButtonPlayAnim/ButtonPlay");
             var screen = Game.Until(session, "LevelStartMiniEpisode", 5);
-            Assert.Equal("Level 1", PlayTests.TextOf(Node(screen, "LevelStartMiniEpisode"), "Level"));
+            Assert.Equal("Level 1", PlayTests.TextOf(Game.Node(screen, "LevelStartMiniEpisode"), "Level"));
             session.Run("click LevelStartMiniEpisode/MainWindow/ButtonPlayAnim/ButtonPlay");
             Game.Until(session, Arrow);
             session.Run("seconds 5");
@@ -373,15 +373,7 @@ namespace Welnevan.Tests
             public Content(Func<string, string> change)
             {
                 Path = Game.NewFolder();
-                var from = GameFolders.Find().ContentPath;
-                foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-                {
-                    Directory.CreateDirectory(dir.Replace(from, Path));
-                }
-                foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-                {
-                    File.Copy(file, file.Replace(from, Path), true);
-                }
+                Game.CopyFolder(GameFolders.Find().ContentPath, Path);
                 var settings = System.IO.Path.Combine(Path, "settings", "settings_en_-1.json");
                 File.WriteAllText(settings, change(File.ReadAllText(settings)));
             }
@@ -401,21 +393,6 @@ namespace Welnevan.Tests
             var depth = lines[0].Length - lines[0].TrimStart().Length;
             return lines.Skip(1).Where(l => l.Length - l.TrimStart().Length == depth + 2)
                 .Select(l => l.Trim().Substring(0, l.Trim().IndexOf(" (", StringComparison.Ordinal))).ToArray();
-        }
-
-        // The lines of the first object that starts this way and of its children.
-        private static string Node(string screen, string name)
-        {
-            var lines = screen.Split('\n');
-            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(name + " (", StringComparison.Ordinal));
-            Assert.True(i >= 0, name + " not on the screen:\n" + screen);
-            var depth = lines[i].Length - lines[i].TrimStart().Length;
-            var node = lines[i];
-            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
-            {
-                node += "\n" + lines[j];
-            }
-            return node;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Welnevan.Tests
         [Fact]
         public void ConsentIsAskedOnceAndKeptAcrossARestart()
         {
-            using (var data = new DataFolder())
+            using (var data = new Folder())
             {
                 using (var session = Session.Start(dataPath: data.Path))
                 {
@@ -43,16 +43,16 @@ namespace Welnevan.Tests
         [Fact]
         public void ABundleVersionAboveTheBuildsShowsTheForcedUpdateInsteadOfTheMap()
         {
-            using (var content = new DataFolder())
+            using (var content = new Folder())
             {
-                CopyFolder(Path.Combine(GameFolders.Find().ContentPath), content.Path);
+                Game.CopyFolder(GameFolders.Find().ContentPath, content.Path);
                 var versions = Path.Combine(content.Path, "versions.json");
                 var text = File.ReadAllText(versions);
                 var changed = System.Text.RegularExpressions.Regex.Replace(text, "\"bundleVersion\"\\s*:\\s*[0-9.]+", "\"bundleVersion\": 1");
                 Assert.NotEqual(text, changed);
                 File.WriteAllText(versions, changed);
 
-                using (var data = new DataFolder())
+                using (var data = new Folder())
                 {
                     ReturningPlayer(data.Path);
                     using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
@@ -71,7 +71,7 @@ namespace Welnevan.Tests
         [Fact]
         public void AReturningPlayerSeesTheMapWithItsNodesAvatarAndHud()
         {
-            using (var data = new DataFolder())
+            using (var data = new Folder())
             {
                 ReturningPlayer(data.Path);
                 using (var session = Session.Start(dataPath: data.Path))
@@ -89,7 +89,7 @@ namespace Welnevan.Tests
                     // The next episode begins above the player's: its banner across the map.
                     Assert.Contains(lines, l => l.TrimStart().StartsWith("EpisodeBanner ("));
                     // The HUD: lives and coins in the top bar.
-                    var services = Services(session);
+                    var services = PlayTests.Services(session);
                     Assert.Contains(lines, l => l.TrimStart().StartsWith("Counter (") && l.EndsWith("\"" + services.GameStateService.GameState.stats.lifes + "\"")
                         && Parent(lines, l) == "Heart");
                     Assert.Contains(lines, l => l.TrimStart().StartsWith("Counter (") && l.EndsWith("\"" + services.GameStateService.GameState.stats.coins + "\"")
@@ -101,7 +101,7 @@ namespace Welnevan.Tests
         [Fact]
         public void DraggingTheMapScrollsTheCameraWithinTheMapsBounds()
         {
-            using (var data = new DataFolder())
+            using (var data = new Folder())
             {
                 ReturningPlayer(data.Path);
                 using (var session = Session.Start(dataPath: data.Path))
@@ -110,7 +110,7 @@ namespace Welnevan.Tests
                     session.Run("seconds 2");
                     var camera = Camera.main.transform;
                     var start = camera.position.y;
-                    var top = Services(session).MapService.MinMaxPosition(float.MaxValue);
+                    var top = PlayTests.Services(session).MapService.MinMaxPosition(float.MaxValue);
                     Assert.True(top > start + 4, "the map reaches above the screen: top " + top + ", camera " + start);
 
                     // A finger drawn 4 units down the screen pulls the map down: the camera goes up.
@@ -129,7 +129,7 @@ namespace Welnevan.Tests
                     {
                         Drag(session, -4f, 4f);
                     }
-                    Assert.Equal(Services(session).MapService.MinMaxPosition(float.MinValue), camera.position.y, 3);
+                    Assert.Equal(PlayTests.Services(session).MapService.MinMaxPosition(float.MinValue), camera.position.y, 3);
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace Welnevan.Tests
         [Fact]
         public void TappingAnOpenNodeOpensItsLevelStartAndALockedOneDoesNot()
         {
-            using (var data = new DataFolder())
+            using (var data = new Folder())
             {
                 ReturningPlayer(data.Path);
                 using (var session = Session.Start(dataPath: data.Path))
@@ -152,7 +152,7 @@ namespace Welnevan.Tests
 
                     session.Run("tap " + PositionOf(lines, "Level_2 ("));
                     Game.Until(session, "LevelStart", 5);
-                    Assert.Equal(2, Services(session).MapService.LastIndex);
+                    Assert.Equal(2, PlayTests.Services(session).MapService.LastIndex);
                 }
             }
         }
@@ -164,18 +164,13 @@ namespace Welnevan.Tests
             using (var session = Session.Start(dataPath: dataPath))
             {
                 Game.Until(session, "RodoScreen");
-                var services = Services(session);
+                var services = PlayTests.Services(session);
                 services.LevelService.LevelWon(1, 1000, 1f);
                 services.GameStateService.Save();
                 session.Run("click ButtonOk");
                 session.Run("seconds 2");
                 Assert.Equal(2, services.GameStateService.Level);
             }
-        }
-
-        private static ICarServices Services(Session session)
-        {
-            return ((CarController)session.StartComponent).Services;
         }
 
         // A finger down at (0, camera + fromY), drawn in screen space to (0, camera + toY) in 10 frames, then lifted.
@@ -249,41 +244,6 @@ namespace Welnevan.Tests
             var open = line.IndexOf('(');
             var inner = line.Substring(open + 1, line.IndexOf(')') - open - 1);
             return string.Join(" ", inner.Split(',').Select(p => p.Trim()));
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-            {
-                Directory.CreateDirectory(dir.Replace(from, to));
-            }
-            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                File.Copy(file, file.Replace(from, to), true);
-            }
-        }
-
-        // A temporary folder, removed at the end.
-        private sealed class DataFolder : IDisposable
-        {
-            public DataFolder()
-            {
-                Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "welnevan-map-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(Path);
-            }
-
-            public string Path { get; }
-
-            public void Dispose()
-            {
-                try
-                {
-                    Directory.Delete(Path, true);
-                }
-                catch (IOException)
-                {
-                }
-            }
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Welnevan.Tests
                     Game.Until(session, Arrow);
                     session.Run("seconds 5");
                     screen = session.Run("screen");
-                    Assert.Contains("Rays (", Node(screen, "ButtonA ("));
+                    Assert.Contains("Rays (", Game.Node(screen, "ButtonA"));
                     Assert.Equal("2", Under(screen, "ButtonA", "Counter"));
                 }
             }
@@ -138,7 +138,7 @@ namespace Welnevan.Tests
                     session.Run("seconds 2");
                     screen = session.Run("screen");
                     var state = PlayTests.Services(session).GameStateService.GameState;
-                    var popup = Node(screen, Promotion + " (");
+                    var popup = Game.Node(screen, Promotion);
                     Assert.Equal("Special offer", PlayTests.TextOf(popup, "Level"));
                     Assert.Equal("-50%", PlayTests.TextOf(popup, "RabatAmount"));
                     Assert.Equal(new[] { "x1000", "x3", "x5" }, Texts(popup, "Price"));
@@ -186,7 +186,7 @@ namespace Welnevan.Tests
                     Game.Until(session, "IconFreeBoosts");
                     session.Run("seconds 25");
                     var screen = session.Run("screen");
-                    Assert.DoesNotContain("TimeImg (", Node(screen, "IconFreeBoosts ("));
+                    Assert.DoesNotContain("TimeImg (", Game.Node(screen, "IconFreeBoosts"));
                     Assert.False(services.FreeBoostService.ActiveManager.IsActive(BoostType.CLEAN));
 
                     session.Run("click " + FreeIcon);
@@ -198,7 +198,7 @@ namespace Welnevan.Tests
                     Assert.DoesNotContain("BuyBonusBoost (", screen);
                     Assert.Equal(50, services.GameStateService.GameState.stats.coins);
                     Assert.True(services.FreeBoostService.ActiveManager.IsActive(BoostType.CLEAN));
-                    Assert.Contains("TimeImg (", Node(screen, "IconFreeBoosts ("));
+                    Assert.Contains("TimeImg (", Game.Node(screen, "IconFreeBoosts"));
 
                     session.Run("seconds 25");
                     session.Run("click " + FreeIcon);
@@ -263,16 +263,7 @@ namespace Welnevan.Tests
         // A copy of Welnevan/Content whose settings are changed so.
         private static void CopyContent(string to, Action<JObject> change)
         {
-            var from = GameFolders.Find().ContentPath;
-            foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-            {
-                Directory.CreateDirectory(dir.Replace(from, to));
-            }
-            Directory.CreateDirectory(to);
-            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                File.Copy(file, file.Replace(from, to), true);
-            }
+            Game.CopyFolder(GameFolders.Find().ContentPath, to);
             var settings = Path.Combine(to, "settings", "settings_en_-1.json");
             var json = JObject.Parse(File.ReadAllText(settings));
             change(json);
@@ -300,25 +291,10 @@ namespace Welnevan.Tests
             }
         }
 
-        // The lines of the object that starts this way and of its children.
-        private static string Node(string screen, string start)
-        {
-            var lines = screen.Split('\n');
-            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(start, StringComparison.Ordinal));
-            Assert.True(i >= 0, start + " is not on the screen:\n" + screen);
-            var depth = lines[i].Length - lines[i].TrimStart().Length;
-            var node = lines[i];
-            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
-            {
-                node += "\n" + lines[j];
-            }
-            return node;
-        }
-
         // The text of the first object of that name inside the object named.
         private static string Under(string screen, string parent, string name)
         {
-            return PlayTests.TextOf(Node(screen, parent + " ("), name);
+            return PlayTests.TextOf(Game.Node(screen, parent), name);
         }
 
         // The texts of all the objects of that name, in order.
@@ -326,24 +302,6 @@ namespace Welnevan.Tests
         {
             return screen.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(name + " (", StringComparison.Ordinal) && l.Contains("\""))
                 .Select(l => l.Substring(l.IndexOf('"') + 1, l.LastIndexOf('"') - l.IndexOf('"') - 1)).ToArray();
-        }
-
-        private sealed class Folder : IDisposable
-        {
-            public Folder()
-            {
-                Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "welnevan-offer-" + Guid.NewGuid().ToString("N"));
-            }
-
-            public string Path { get; }
-
-            public void Dispose()
-            {
-                if (Directory.Exists(Path))
-                {
-                    Directory.Delete(Path, true);
-                }
-            }
         }
     }
 }

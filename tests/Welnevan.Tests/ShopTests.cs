@@ -38,7 +38,7 @@ namespace Welnevan.Tests
                     // The "+" beside the coins opens the shop: the four coin packs with the store's prices.
                     session.Run("click CoinTop/ButtonAdd");
                     var screen = Game.Until(session, Shop, 5);
-                    var shop = Node(screen, Shop + " (");
+                    var shop = Game.Node(screen, Shop);
                     Assert.Equal("Get coins", PlayTests.TextOf(shop, "Level"));
                     var slots = Regex.Matches(shop, "OldPaymentsSlot \\(.*\\n(?:.*\\n)*?\\s*Counter \\(.*\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value);
                     Assert.Equal(new[] { "500", "1200", "2500", "6500" }, slots);
@@ -53,7 +53,7 @@ namespace Welnevan.Tests
                     session.Run("seconds 2");
                     screen = session.Run("screen");
                     Assert.DoesNotContain(Shop + " (", screen);
-                    Assert.Contains("Counter (0, 0) \"500\"", Node(screen, "CoinTop ("));
+                    Assert.Contains("Counter (0, 0) \"500\"", Game.Node(screen, "CoinTop"));
                     session.Run("click CoinTop/ButtonAdd");
                     Game.Until(session, Shop, 5);
 
@@ -64,7 +64,7 @@ namespace Welnevan.Tests
                     session.Run("seconds 3");
                     screen = session.Run("screen");
                     Assert.Equal(500, state.stats.coins);
-                    Assert.Contains("Counter (0, 0) \"500\"", Node(screen, "CoinTop ("));
+                    Assert.Contains("Counter (0, 0) \"500\"", Game.Node(screen, "CoinTop"));
                     Assert.DoesNotContain("ConfirmScreen (", screen);
                     Assert.Equal(0, state.transactionCount);
                     Assert.Equal(0m, state.stats.moneySpend);
@@ -92,7 +92,7 @@ namespace Welnevan.Tests
                     // The wheel offers today's spin for an ad; the ad stand-in reports the ad watched: the wheel spins.
                     session.Run("click IconDailySpin/Button");
                     var screen = Game.Until(session, Wheel, 5);
-                    Assert.Equal("Watch video", PlayTests.TextOf(Node(screen, "ButtonWatchVideo ("), "Text"));
+                    Assert.Equal("Watch video", PlayTests.TextOf(Game.Node(screen, "ButtonWatchVideo"), "Text"));
                     Assert.DoesNotContain("ButtonBuyAnim/ButtonBuy", Paths(screen));
                     var before = Stock(services);
                     var drawn = Drawn(services);
@@ -138,7 +138,7 @@ namespace Welnevan.Tests
                     var model = PlayTests.Services(session).GameService;
                     var screen = OutOfMovesOnLevel26(session);
                     screen = Game.Until(session, "Pay2ContinueAdsScr");
-                    Assert.Equal("Watch a video", PlayTests.TextOf(Node(screen, "ButtonWatchVideo ("), "Text"));
+                    Assert.Equal("Watch a video", PlayTests.TextOf(Game.Node(screen, "ButtonWatchVideo"), "Text"));
 
                     var log = session.Run("click ButtonWatchVideo/ButtonBuy");
                     Assert.Contains("[Ads stand-in] ad shown", log);
@@ -179,7 +179,7 @@ namespace Welnevan.Tests
                     session.Run("click IconDailySpin/Button");
                     var screen = Game.Until(session, Wheel, 5);
                     Assert.DoesNotContain("/ButtonWatchVideo/ButtonBuy", Paths(screen));
-                    Assert.Equal("Spin", PlayTests.TextOf(Node(screen, "ButtonAnim ("), "Text"));
+                    Assert.Equal("Spin", PlayTests.TextOf(Game.Node(screen, "ButtonAnim"), "Text"));
                     var before = Stock(services);
                     var drawn = Drawn(services);
                     session.Run("click ButtonAnim/ButtonBuy");
@@ -329,21 +329,6 @@ namespace Welnevan.Tests
             };
         }
 
-        // The lines of the object that starts this way and of its children.
-        private static string Node(string screen, string start)
-        {
-            var lines = screen.Split('\n');
-            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(start, StringComparison.Ordinal));
-            Assert.True(i >= 0, start + " not on the screen:\n" + screen);
-            var depth = lines[i].Length - lines[i].TrimStart().Length;
-            var node = new StringBuilder(lines[i]);
-            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
-            {
-                node.Append('\n').Append(lines[j]);
-            }
-            return node.ToString();
-        }
-
         // Each shown object's path of names ("A/B/C"), one a line, to tell which buttons show.
         private static string Paths(string screen)
         {
@@ -371,21 +356,12 @@ namespace Welnevan.Tests
         // The game's content (settings, versions) copied with one change to the settings.
         private static void CopyContent(string to, string pattern, string replacement)
         {
-            var from = GameFolders.Find().ContentPath;
-            foreach (var dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
-            {
-                Directory.CreateDirectory(dir.Replace(from, to));
-            }
-            foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-            {
-                File.Copy(file, file.Replace(from, to), true);
-            }
+            Game.CopyFolder(GameFolders.Find().ContentPath, to);
             var settings = Path.Combine(to, "settings", "settings_en_-1.json");
             var text = File.ReadAllText(settings);
             var changed = Regex.Replace(text, pattern, replacement);
             Assert.NotEqual(text, changed);
             File.WriteAllText(settings, changed);
         }
-
     }
 }

@@ -24,16 +24,16 @@ namespace Welnevan.Tests
                 using (var session = Session.Start(dataPath: data))
                 {
                     var screen = OpenLevelStart(session, 1);
-                    var list = Node(screen, "FriendsList");
+                    var list = Game.Node(screen, "FriendsList");
                     Assert.Contains("ButtonConnect (", list);
 
                     // The login, then the update (the progress synchronized, the Facebook player and the ranks loaded).
                     session.Run("click ButtonConnect");
-                    screen = Until(session, s => Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
+                    screen = Until(session, s => Game.Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
                     Assert.True(FB.IsLoggedIn);
                     session.Run("seconds 1");
                     screen = session.Run("screen");
-                    Assert.DoesNotContain("ButtonConnect (", Node(screen, "FriendsList"));
+                    Assert.DoesNotContain("ButtonConnect (", Game.Node(screen, "FriendsList"));
                     Assert.DoesNotContain("FacebookConnectThrobber (", screen);
 
                     // The settings: log out, and the connect button is back.
@@ -43,14 +43,14 @@ namespace Welnevan.Tests
                     session.Run("click ButtonSettings");
                     screen = Game.Until(session, "SettingsScreen", 5);
                     Assert.Contains("ButtonLogOut (", screen);
-                    Assert.DoesNotContain("ButtonConnect (", Node(screen, "SettingsScreen"));
+                    Assert.DoesNotContain("ButtonConnect (", Game.Node(screen, "SettingsScreen"));
                     session.Run("click ButtonLogOut");
                     Game.Until(session, "FacebookLogOutPopup", 5);
                     session.Run("click ButtonQuit");
                     screen = Game.Until(session, "SettingsScreen", 5);
                     Assert.False(FB.IsLoggedIn);
                     Assert.DoesNotContain("ButtonLogOut (", screen);
-                    Assert.Contains("ButtonConnect (", Node(screen, "SettingsScreen"));
+                    Assert.Contains("ButtonConnect (", Game.Node(screen, "SettingsScreen"));
 
                     // A login the person cancels: the failure popup, then the settings again, still logged out.
                     FacebookStandIn.CancelNextLogin();
@@ -61,7 +61,7 @@ namespace Welnevan.Tests
                     screen = Game.Until(session, "SettingsScreen", 5);
                     Assert.DoesNotContain("FacebookConnectFailedScreen (", screen);
                     Assert.False(FB.IsLoggedIn);
-                    Assert.Contains("ButtonConnect (", Node(screen, "SettingsScreen"));
+                    Assert.Contains("ButtonConnect (", Game.Node(screen, "SettingsScreen"));
                 }
             }
             finally
@@ -80,7 +80,7 @@ namespace Welnevan.Tests
                 using (var session = Session.Start(dataPath: data))
                 {
                     var slots = Slots(OpenLevelStart(session, 1));
-                    var board = Services(session).SettingsService.BoardProvider.GetBoard(1);
+                    var board = PlayTests.Services(session).SettingsService.BoardProvider.GetBoard(1);
                     // No friends: the player (best first, with the crown) and three made-up rivals at the level's star points.
                     Assert.Equal(4, slots.Length);
                     Assert.Equal(new[] { "1.", "You", "1,000" }, slots[0].Take(3));
@@ -96,7 +96,7 @@ namespace Welnevan.Tests
                     Assert.Equal(slots.Select(slot => string.Join("|", slot)), Slots(OpenLevelStart(session, 1)).Select(slot => string.Join("|", slot)));
 
                     session.Run("click ButtonConnect");
-                    var screen = Until(session, s => Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
+                    var screen = Until(session, s => Game.Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
                     // The connected player's best score is put to the ranks, and his friends' scores (none) are read from them.
                     Until(session, s => RankOf(session, 1, FacebookStandIn.UserId) == 1000);
                     Assert.Contains(session.Server.Requests, r => r.StartsWith("POST /api/ranks/" + FacebookStandIn.UserId + "/"));
@@ -124,22 +124,22 @@ namespace Welnevan.Tests
                 {
                     OpenLevelStart(session, 2);
                     session.Run("click ButtonConnect");
-                    Until(session, s => Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
+                    Until(session, s => Game.Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
                     synced = Record(data, "scores");
-                    Assert.Equal(string.Join(",", Services(session).GameStateService.GameState.playerProgress.scores), synced);
+                    Assert.Equal(string.Join(",", PlayTests.Services(session).GameStateService.GameState.playerProgress.scores), synced);
                     Assert.StartsWith("1000,1000,", synced);
                     Assert.Equal(FacebookStandIn.UserId, Record(data, "id"));
                 }
                 using (var session = Session.Start(dataPath: data))
                 {
                     // Still connected: the boot synchronizes, the map keeps the progress, the popup shows his name.
-                    var screen = Until(session, s => s.Contains("Level_3 (") && Node(s, "Level_3").Contains("Open ("));
+                    var screen = Until(session, s => s.Contains("Level_3 (") && Game.Node(s, "Level_3").Contains("Open ("));
                     Assert.True(FB.IsLoggedIn);
                     Assert.False(PlayTests.IsOpen(screen, "Level_4"));
-                    Assert.Equal(3, Services(session).GameStateService.Level);
+                    Assert.Equal(3, PlayTests.Services(session).GameStateService.Level);
                     var slots = Slots(OpenLevelStart(session, 2));
                     Assert.Equal(new[] { "1.", FacebookStandIn.UserName, "1,000" }, slots[0].Take(3));
-                    Assert.DoesNotContain("ButtonConnect (", Node(session.Run("screen"), "FriendsList"));
+                    Assert.DoesNotContain("ButtonConnect (", Game.Node(session.Run("screen"), "FriendsList"));
                     Assert.Equal(synced, Record(data, "scores"));
                 }
             }
@@ -163,7 +163,7 @@ namespace Welnevan.Tests
                 {
                     OpenLevelStart(session, 1);
                     session.Run("click ButtonConnect");
-                    Until(session, s => Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
+                    Until(session, s => Game.Node(s, "FriendsList").Contains("\"" + FacebookStandIn.UserName + "\""));
                 }
                 var cloud = Record(AwsStandIn.DataPath, "scores", "cognito");
                 Assert.StartsWith("1000,1000,", cloud);
@@ -172,7 +172,7 @@ namespace Welnevan.Tests
                 {
                     Assert.False(PlayTests.IsOpen(OpenLevelStart(session, 1), "Level_3"));
                     session.Run("click ButtonConnect");
-                    Until(session, s => Services(session).GameStateService.Level == 3);
+                    Until(session, s => PlayTests.Services(session).GameStateService.Level == 3);
                 }
                 using (var session = Session.Start(dataPath: b))
                 {
@@ -207,13 +207,13 @@ namespace Welnevan.Tests
                     Game.Until(session, "MapView");
                     session.Run("seconds 2");
                     var screen = session.Run("screen");
-                    var icon = Node(screen, "IconFreeCoins");
+                    var icon = Game.Node(screen, "IconFreeCoins");
                     Assert.DoesNotContain("Indicator (", icon);
 
                     session.Run("click IconFreeCoins/IconFreeCoins/Button");
                     screen = Game.Until(session, "FacebookInvite3", 5);
                     Assert.DoesNotContain("InvitedFriends", screen);
-                    var branch = Services(session).SettingsService.GetBranchObject();
+                    var branch = PlayTests.Services(session).SettingsService.GetBranchObject();
                     var shared = session.Run("click ButtonGreen");
                     Assert.Contains("[Branch stand-in] shareLink " + branch.id + ": " + branch.prefixText, shared);
                     session.Run("click ButtonClose");
@@ -230,17 +230,17 @@ namespace Welnevan.Tests
                 {
                     Game.Until(session, "MapView");
                     session.Run("seconds 2");
-                    Assert.Equal("1", PlayTests.TextOf(Node(session.Run("screen"), "IconFreeCoins"), "Counter"));
-                    var coins = Services(session).GameStateService.GameState.stats.coins;
+                    Assert.Equal("1", PlayTests.TextOf(Game.Node(session.Run("screen"), "IconFreeCoins"), "Counter"));
+                    var coins = PlayTests.Services(session).GameStateService.GameState.stats.coins;
                     session.Run("click IconFreeCoins/IconFreeCoins/Button");
                     Game.Until(session, "FacebookInvite2", 5);
                     Assert.Contains("[Branch stand-in] redeemRewards 1", session.Run("click ButtonGreen"));
                     Game.Until(session, "EventYourReward", 5);
-                    Assert.Equal(coins + Services(session).SettingsService.GetBranchObject().rewardPerInvite, Services(session).GameStateService.GameState.stats.coins);
+                    Assert.Equal(coins + PlayTests.Services(session).SettingsService.GetBranchObject().rewardPerInvite, PlayTests.Services(session).GameStateService.GameState.stats.coins);
                     // Spent: the icon opens the invite popup again.
                     session.Run("click ButtonOk");
                     session.Run("seconds 2");
-                    Assert.DoesNotContain("Indicator (", Node(session.Run("screen"), "IconFreeCoins"));
+                    Assert.DoesNotContain("Indicator (", Game.Node(session.Run("screen"), "IconFreeCoins"));
                     session.Run("click IconFreeCoins/IconFreeCoins/Button");
                     Assert.DoesNotContain("FacebookInvite2 (", Game.Until(session, "FacebookInvite3", 5));
                 }
@@ -256,7 +256,7 @@ namespace Welnevan.Tests
         // The slots of the level popup's ranking: place, name, score and the names of the slot's other children.
         private static string[][] Slots(string screen)
         {
-            var list = Node(screen, "FriendsList").Split('\n');
+            var list = Game.Node(screen, "FriendsList").Split('\n');
             var slots = new System.Collections.Generic.List<string[]>();
             for (var i = 0; i < list.Length; i++)
             {
@@ -304,7 +304,7 @@ namespace Welnevan.Tests
             using (var session = Session.Start(dataPath: data))
             {
                 Game.Until(session, "RodoScreen");
-                var services = Services(session);
+                var services = PlayTests.Services(session);
                 for (var won = 1; won < level; won++)
                 {
                     services.LevelService.LevelWon(won, 1000, 1f);
@@ -346,26 +346,5 @@ namespace Welnevan.Tests
             }
             throw new Exception("not within " + seconds + " s:\n" + session.Run("screen"));
         }
-
-        internal static ICarServices Services(Session session)
-        {
-            return ((CarController)session.StartComponent).Services;
-        }
-
-        // The lines of the first object of that name and of its children.
-        private static string Node(string screen, string name)
-        {
-            var lines = screen.Split('\n');
-            var i = Array.FindIndex(lines, l => l.TrimStart().StartsWith(name + " (", StringComparison.Ordinal));
-            Assert.True(i >= 0, name + " not on the screen:\n" + screen);
-            var depth = lines[i].Length - lines[i].TrimStart().Length;
-            var node = lines[i];
-            for (var j = i + 1; j < lines.Length && lines[j].Length - lines[j].TrimStart().Length > depth; j++)
-            {
-                node += "\n" + lines[j];
-            }
-            return node;
-        }
-
     }
 }

@@ -180,7 +180,7 @@ namespace Welnevan.Tests
 
         // The row where a car tapped in at this column stops: it starts on the arrow tile and drives up while the tile
         // above is empty; -1 when the arrow tile is taken.
-        private static int Landing(IBoardModel model, int x)
+        internal static int Landing(IBoardModel model, int x)
         {
             var y = Enumerable.Range(0, model.Dimension.y).Where(r => model.ArrowModule.IsArrow(new Point(x, r))).DefaultIfEmpty(-1).Max();
             if (y < 0 || !model.IsTileEmpty(x, y))
@@ -195,7 +195,7 @@ namespace Welnevan.Tests
         }
 
         // The longest line of cars of that colour through the tile, counting a car of that colour standing on it.
-        private static int LineAt(IBoardModel model, int x, int y, FieldColor color)
+        internal static int LineAt(IBoardModel model, int x, int y, FieldColor color)
         {
             Func<int, int, int> run = (dx, dy) =>
             {
@@ -209,7 +209,7 @@ namespace Welnevan.Tests
             return 1 + Math.Max(run(-1, 0) + run(1, 0), run(0, -1) + run(0, 1));
         }
 
-        private static bool IsCar(IBoardModel model, int x, int y, FieldColor color)
+        internal static bool IsCar(IBoardModel model, int x, int y, FieldColor color)
         {
             return IsOfType(model, x, y, FIELDS.Car) && model.GetField(x, y).Color == color;
         }
