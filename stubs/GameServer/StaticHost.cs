@@ -8,9 +8,9 @@
 // answer with zlib (HttpService: ByteExtension.Decompress); a .bin that is not a file in the folder is made from
 // settings/settings_<locale>_<testId>.json, compressed with zlib on each request. The version in the URL is not looked
 // at: the folder holds one version of the settings, the one versions.json names.
-// The timed events are published relative to the time the settings are served, as the game's server would date them:
-// each "startTime" of the settings' JSON is an offset in ms from then (0: the event starts as they are served), and
-// the .bin carries clock() + offset. The clock is the world's: the player's (the game's frames), or the real one.
+// The timed events are published relative to a date the server is given (the player: its data folder's first start):
+// each "startTime" of the settings' JSON is an offset in ms from then (0: the event starts then), and the .bin carries
+// clock() + offset. The clock gives that date: the player's, or the real time as the settings are served.
 using System;
 using System.IO;
 using System.IO.Compression;

@@ -51,6 +51,11 @@ namespace Welnevan.Player
                 {
                     session.Run(line);
                 }
+                if (!session.Quit)
+                {
+                    // The end of the commands closes the game as "quit" does.
+                    session.Run("quit");
+                }
             }
             // As the app's process on a device: gone with the app, whatever threads the game left running.
             Environment.Exit(0);

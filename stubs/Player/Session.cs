@@ -28,6 +28,7 @@ namespace Welnevan.Player
         private readonly TextWriter previousOut;
         private readonly bool ownsDataPath;
         private bool disposed;
+        private long eventsDate;
 
         private Session(GameFolders folders, string dataPath, bool ownsDataPath, TextWriter echo)
         {
@@ -89,9 +90,10 @@ namespace Welnevan.Player
                 Say("no 127.0.0.1 URL in " + Path.Combine(Folders.ResourcesPath, "Parameters.json") +
                     ": the server stand-in takes port " + Folders.Port);
             }
-            // The server's clock is the device's: the game's, which runs with the frames.
+            // The device's clock ran on while the game was closed: the game's goes on from its last time, if later than the
+            // machine's. The timed events are dated once for this player's data, at its first start, on that clock.
             Server = new GameServer.GameServer(Folders.Port, Folders.ContentPath, Folders.StaticPath, Folders.ApiPath, Folders.RestPath,
-                () => Welnevan.Controller.Services.TimeUtils.Time);
+                () => eventsDate);
             Server.Start();
             Say("server stand-in on " + Server.Url + " (static " + Folders.StaticPath + ", api " + Folders.ApiPath +
                 ", content " + Folders.ContentPath + ")");
@@ -99,6 +101,7 @@ namespace Welnevan.Player
             Engine.PersistentDataPath = DataPath;
             Engine.ResourcesPath = Folders.ResourcesPath;
             Engine.Reset();
+            ReadClock();
 
             // What the game's scene holds besides its start class: the main camera (Unity's default one).
             GameObject mainCamera = new GameObject("Main Camera");
@@ -165,6 +168,7 @@ namespace Welnevan.Player
                 return;
             }
             disposed = true;
+            WriteClock();
             if (Server != null)
             {
                 Server.Dispose();
@@ -234,6 +238,8 @@ namespace Welnevan.Player
                     Switch(words.Length == 2 ? words[1].ToLowerInvariant() : "");
                     break;
                 case "quit":
+                    // As a device closes an app: it pauses it first (the game saves then), then ends it.
+                    Engine.ApplicationPause(true);
                     Quit = true;
                     Say("quit");
                     break;
@@ -241,6 +247,40 @@ namespace Welnevan.Player
                     Say("unknown command \"" + string.Join(" ", words) + "\"; commands: frames N, seconds S, screen, " +
                         "click NAME, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, key NAME, pause, resume, server off, server on, quit");
                     break;
+            }
+        }
+
+        // The file of the player's data that keeps the game's last time and the events' date (ms since 1970), a line each.
+        private string ClockPath
+        {
+            get { return Path.Combine(DataPath, "PlayerClock.txt"); }
+        }
+
+        // Carries the game's clock on from the kept time, and takes the events' date (now, at a first start).
+        private void ReadClock()
+        {
+            string[] kept = File.Exists(ClockPath) ? File.ReadAllLines(ClockPath) : new string[0];
+            if (kept.Length == 2)
+            {
+                Welnevan.Controller.Services.TimeUtils.Continue(long.Parse(kept[0], CultureInfo.InvariantCulture));
+                eventsDate = long.Parse(kept[1], CultureInfo.InvariantCulture);
+            }
+            else
+            {
+                eventsDate = Welnevan.Controller.Services.TimeUtils.Time;
+            }
+            WriteClock();
+        }
+
+        private void WriteClock()
+        {
+            if (Directory.Exists(DataPath))
+            {
+                File.WriteAllLines(ClockPath, new[]
+                {
+                    Welnevan.Controller.Services.TimeUtils.Time.ToString(CultureInfo.InvariantCulture),
+                    eventsDate.ToString(CultureInfo.InvariantCulture)
+                });
             }
         }
 

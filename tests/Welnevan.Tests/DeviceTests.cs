@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,36 +7,10 @@ using Xunit;
 
 namespace Welnevan.Tests
 {
-    // The player and the engine stand-in as a device behaves: the process ends, the HUD's settings buttons show
+    // The player and the engine stand-in as a device behaves: the HUD's settings buttons show
     // where an inactive animator was told to hide them, the ribbon's next car shows on the screen.
     public class DeviceTests
     {
-        // The player's process ends after quit, whatever threads the game left (the data store's background runner).
-        [Fact]
-        public void ThePlayersProcessEndsAfterQuit()
-        {
-            var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Welnevan.Player.dll") + "\"")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                UseShellExecute = false
-            };
-            using (var player = Process.Start(info))
-            {
-                var output = player.StandardOutput.ReadToEndAsync();
-                player.StandardInput.Write("seconds 3\nquit\n");
-                player.StandardInput.Close();
-                var ended = player.WaitForExit(60000);
-                if (!ended)
-                {
-                    player.Kill();
-                }
-                Assert.True(ended, "the player did not end");
-                Assert.Equal(0, player.ExitCode);
-                Assert.Contains("[player] quit", output.Result);
-            }
-        }
-
         // J31: a new player's first map after level 1 has its settings button, and the settings popup opens.
         [Fact]
         public void ANewPlayersFirstMapAfterLevelOneOpensTheSettingsPopup()

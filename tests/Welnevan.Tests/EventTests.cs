@@ -110,7 +110,7 @@ namespace Welnevan.Tests
                 Game.CopyFolder(GameFolders.Find().ContentPath, content.Path);
                 var settings = Path.Combine(content.Path, "settings", "settings_en_-1.json");
                 var text = File.ReadAllText(settings);
-                var changed = Regex.Replace(text, "\"starsToQualify\"\\s*:\\s*10", "\"starsToQualify\": 3");
+                var changed = Regex.Replace(text, "\"duration\": 86400000,(\\s*)\"starsToQualify\"\\s*:\\s*10", "\"duration\": 7200000,$1\"starsToQualify\": 3");
                 Assert.NotEqual(text, changed);
                 File.WriteAllText(settings, changed);
 
@@ -176,6 +176,27 @@ namespace Welnevan.Tests
                         Assert.Equal(name, entry.GetProperty("name").GetString());
                         Assert.Equal(3, entry.GetProperty("score").GetInt32());
                     }
+                    session.Run("quit");
+                }
+
+                // The next start (the race lasts two hours here): the race begun in the last run runs on with its time left, the
+                // typed name in its ranking; after its time it is complete, the player first of its result.
+                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                {
+                    Game.Until(session, "IconStarEvent");
+                    session.Run("seconds 3");
+                    var icon = Game.Node(session.Run("screen"), "IconStarEvent");
+                    Assert.Equal("#1", TextOf(icon, "Place_Text"));
+                    Assert.StartsWith("1h ", TextOf(icon, "Time"));
+                    session.Run("click " + StarRaceIcon);
+                    Assert.Equal("Speedy Sam", TextOf(Game.Until(session, "StarEventRanking"), "PlayerName"));
+                    session.Run("click StarEventRanking/MainWindow/ButtonsCloseAnim/ButtonClose");
+                    session.Run("seconds 7200");
+                    Assert.Equal("Complete", TextOf(Game.Node(session.Run("screen"), "IconStarEvent"), "Place_Text"));
+                    session.Run("click " + StarRaceIcon);
+                    var result = Game.Node(Game.Until(session, "StarEventRewardsPopup"), "StarEventRewardsPopup");
+                    Assert.Equal("Star race complete", TextOf(result, "Title"));
+                    Assert.Equal("Speedy Sam", TextOf(result, "PlayerName"));
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -38,6 +39,32 @@ namespace Welnevan.Tests
                 node += "\n" + lines[j];
             }
             return node;
+        }
+
+        // Runs the built player as its own process, as a person starts it, with these arguments and commands; hands back
+        // what it printed once the process has ended (after quit, whatever threads the game left running).
+        public static string Player(string arguments, string commands)
+        {
+            var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Welnevan.Player.dll") + "\" " + arguments)
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false
+            };
+            using (var player = Process.Start(info))
+            {
+                var output = player.StandardOutput.ReadToEndAsync();
+                player.StandardInput.Write(commands);
+                player.StandardInput.Close();
+                var ended = player.WaitForExit(120000);
+                if (!ended)
+                {
+                    player.Kill();
+                }
+                Assert.True(ended, "the player did not end");
+                Assert.Equal(0, player.ExitCode);
+                return output.Result;
+            }
         }
 
         // Copies a folder with what it holds (e.g. the content the server stand-in serves, to change it).

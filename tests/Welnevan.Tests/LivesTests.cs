@@ -78,15 +78,7 @@ namespace Welnevan.Tests
             using (var content = new Content(text => Replace(text, "\"refillDuration\": 1800000", "\"refillDuration\": 60000")))
             using (var session = Session.Start(contentPath: content.Path))
             {
-                PlayTests.StartLevelOne(session);
-                var stats = PlayTests.Services(session).GameStateService.GameState.stats;
-                while (stats.lifes > 0)
-                {
-                    QuitLevel(session);
-                    session.Run("click ButtonRetry");
-                    Game.Until(session, Arrow);
-                    session.Run("seconds 5");
-                }
+                var stats = SpendTheLives(session);
                 QuitLevel(session);
                 session.Run("click ButtonRetry");
                 var screen = Game.Until(session, "NoLivesScreen");
@@ -105,6 +97,28 @@ namespace Welnevan.Tests
                 session.Run("click ButtonRetry");
                 Game.Until(session, Arrow);
                 Assert.Equal(0, stats.lifes);
+            }
+        }
+
+        // J14 over a restart: lives spent, two refills' time passed, the game closed; its next start (the player's own
+        // process, on the same data) has the two lives refilled by then, and the next one's timer less than a refill.
+        [Fact]
+        public void TheLivesRefilledBeforeTheGameWasClosedAreThereAtItsNextStart()
+        {
+            using (var data = new Folder())
+            {
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var stats = SpendTheLives(session);
+                    session.Run("seconds 3700");
+                    Assert.Equal(2, stats.lifes);
+                    session.Run("quit");
+                }
+                // The level the new player starts in spends one of them; its quit goes to the map.
+                var heart = Game.Node(Game.Player("--data " + data.Path, "seconds 10\nclick ButtonSettings\nseconds 2\nclick ButtonExit\n" +
+                    "seconds 2\nclick ButtonQuit\nseconds 3\nclick ButtonClose\nseconds 5\nscreen\nquit\n"), "Heart");
+                Assert.Equal("1", PlayTests.TextOf(heart, "Counter"));
+                Assert.InRange(Timer(PlayTests.TextOf(heart, "Time")), TimeSpan.FromMinutes(25), TimeSpan.FromMinutes(29));
             }
         }
 
@@ -296,6 +310,21 @@ namespace Welnevan.Tests
         // ---- helpers ----
 
         // The settings ring's exit, then the quit popup's quit: the level is lost and its lose popup shows.
+        // A new player's level 1, lost and retried until no life is left (the last retry's board shows); its stats.
+        private static Model.Player.GamerStats SpendTheLives(Session session)
+        {
+            PlayTests.StartLevelOne(session);
+            var stats = PlayTests.Services(session).GameStateService.GameState.stats;
+            while (stats.lifes > 0)
+            {
+                QuitLevel(session);
+                session.Run("click ButtonRetry");
+                Game.Until(session, Arrow);
+                session.Run("seconds 5");
+            }
+            return stats;
+        }
+
         private static void QuitLevel(Session session)
         {
             session.Run("click ButtonSettings");

@@ -226,12 +226,13 @@ namespace Welnevan.Tests
                     Assert.Contains("[Branch stand-in] install referred by", session.StartOutput);
                 }
                 Environment.SetEnvironmentVariable("WELNEVAN_BRANCH_LINK", null);
+                int coins;
                 using (var session = Session.Start(dataPath: data))
                 {
                     Game.Until(session, "MapView");
                     session.Run("seconds 2");
                     Assert.Equal("1", PlayTests.TextOf(Game.Node(session.Run("screen"), "IconFreeCoins"), "Counter"));
-                    var coins = PlayTests.Services(session).GameStateService.GameState.stats.coins;
+                    coins = PlayTests.Services(session).GameStateService.GameState.stats.coins;
                     session.Run("click IconFreeCoins/IconFreeCoins/Button");
                     Game.Until(session, "FacebookInvite2", 5);
                     Assert.Contains("[Branch stand-in] redeemRewards 1", session.Run("click ButtonGreen"));
@@ -243,6 +244,15 @@ namespace Welnevan.Tests
                     Assert.DoesNotContain("Indicator (", Game.Node(session.Run("screen"), "IconFreeCoins"));
                     session.Run("click IconFreeCoins/IconFreeCoins/Button");
                     Assert.DoesNotContain("FacebookInvite2 (", Game.Until(session, "FacebookInvite3", 5));
+                    coins = PlayTests.Services(session).GameStateService.GameState.stats.coins;
+                    session.Run("quit");
+                }
+                // The coins of the credit are kept when the game is closed.
+                using (var session = Session.Start(dataPath: data))
+                {
+                    Game.Until(session, "MapView");
+                    session.Run("seconds 2");
+                    Assert.Equal(coins.ToString(), PlayTests.TextOf(Game.Node(session.Run("screen"), "CoinTop"), "Counter"));
                 }
             }
             finally

@@ -29,6 +29,15 @@ namespace Welnevan.Controller.Services
             }
         }
 
+        /// <summary>
+        /// A device's clock runs on while the app is closed: the time goes on from at least this one (ms since 1970).
+        /// </summary>
+        public static void Continue(long time)
+        {
+            lastTime = Math.Max(lastTime, time);
+            startTime = -1;
+        }
+
         public static long UtcOffset
         {
             get { return (long) TimeZoneInfo.Local.GetUtcOffset(DateTime.UtcNow).TotalMilliseconds; }
