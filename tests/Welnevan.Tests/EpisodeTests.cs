@@ -67,6 +67,78 @@ namespace Welnevan.Tests
             }
         }
 
+        // J26: a new player plays the mini episode's nine levels by taps (its boards teach no booster); the third, sixth and
+        // ninth wins give their rewards as the view shows after them, the ninth completes the mini episode.
+        [Fact]
+        public void TheMiniEpisodesNineLevelsAreWonByTapsToTheirRewards()
+        {
+            using (var data = new Folder())
+            {
+                PlayTests.WinLevelsBefore(data.Path, 2);
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var game = PlayTests.Services(session).GameStateService;
+                    Game.Until(session, "IconMiniEpisode");
+                    var police = game.GameState.boosts.GetBoostCount(Model.BoostType.POLICE);
+                    var rewinds = game.GameState.boosts.GetBoostCount(Model.BoostType.REWIND);
+                    session.Run("click IconMiniEpisode/Button");
+                    Game.Until(session, "MiniEpisodeView", 5);
+                    // Boards 3, 7, 10, 11, 13, 14, 21, 22 and 23 (TargetTests has their targets).
+                    var levels = new[] { "2 2 2", "0 4 0 4", "5 0 5 0 0 0 0 5 5 5", "0 1 2 3 3 3", "3 1 0 3 3 0 1 3 3 3 1", "0 0 0 1 1 1", "0", "0", "1 2" };
+                    var rewards = new[] { null, null, "x50", null, null, "x1", null, null, "x100 x1" };
+                    for (var level = 0; level < levels.Length; level++)
+                    {
+                        var screen = session.Run("screen");
+                        if (!screen.Contains("LevelStartMiniEpisode ("))
+                        {
+                            session.Run("click MiniEpisodeView/ButtonPlayAnim/ButtonPlay");
+                            screen = Game.Until(session, "LevelStartMiniEpisode", 5);
+                        }
+                        Assert.Equal("Level " + (level + 1), PlayTests.TextOf(Game.Node(screen, "LevelStartMiniEpisode"), "Level"));
+                        session.Run("click LevelStartMiniEpisode/MainWindow/ButtonPlayAnim/ButtonPlay");
+                        if (level == 5)
+                        {
+                            // Five starts emptied the tank of five fuels: it refills one every half hour.
+                            Game.Until(session, "NoFuelScreen", 5);
+                            session.Run("click NoFuelScreen/MainWindow/ButtonOkAnim/ButtonOk");
+                            session.Run("seconds 9000");
+                            Assert.Equal(5, game.GameState.stats.fuels);
+                            session.Run("click MiniEpisodeView/ButtonPlayAnim/ButtonPlay");
+                            Game.Until(session, "LevelStartMiniEpisode", 5);
+                            session.Run("click LevelStartMiniEpisode/MainWindow/ButtonPlayAnim/ButtonPlay");
+                        }
+                        screen = Game.Until(session, Arrow, 10);
+                        session.Run("seconds 5");
+                        var arrows = PlayTests.Columns(session.Run("screen"));
+                        foreach (var tap in levels[level].Split(' '))
+                        {
+                            PlayTests.Tap(session, arrows[int.Parse(tap)]);
+                            session.Run("seconds 3");
+                        }
+                        screen = Game.Until(session, "FinishLevelComplitedScreen", 90);
+                        Assert.Equal("Level " + (level + 1) + " complete!", PlayTests.TextOf(screen, "Level"));
+                        session.Run("click ButtonRetry");
+                        screen = Game.Until(session, "MiniEpisodeView", 5);
+                        session.Run("seconds 2");
+                        screen = session.Run("screen");
+                        Assert.Equal(Math.Min(level + 2, 9), Stages(screen).Length);
+                        if (rewards[level] == null)
+                        {
+                            Assert.DoesNotContain("EventYourReward (", screen);
+                            continue;
+                        }
+                        Assert.Equal(rewards[level].Split(' '), Rewards(screen));
+                        session.Run("click EventYourReward/ButtonOkAnim/ButtonOk");
+                        session.Run("seconds 2");
+                    }
+                    Assert.Equal(Model.MiniEpisodeState.Completed, game.GameState.miniEpisodeProgress.state);
+                    Assert.Equal(police + 1, game.GameState.boosts.GetBoostCount(Model.BoostType.POLICE));
+                    Assert.Equal(rewinds + 1, game.GameState.boosts.GetBoostCount(Model.BoostType.REWIND));
+                    Assert.DoesNotContain("ButtonPlay (", Game.Node(session.Run("screen"), "MiniEpisodeView"));
+                }
+            }
+        }
+
         [Fact]
         public void TheThirdWinsRewardIsGivenWhenTheViewShowsAndOnlyOnce()
         {
@@ -98,37 +170,6 @@ namespace Welnevan.Tests
                     session.Run("seconds 2");
                     Assert.DoesNotContain("EventYourReward (", session.Run("screen"));
                     Assert.Equal(coins + 50, stats.coins);
-                }
-            }
-            finally
-            {
-                Game.DeleteFolder(data);
-            }
-        }
-
-        [Fact]
-        public void TheNinthWinGivesTheLastRewardsAndCompletesTheMiniEpisodeSoItHasNoPlay()
-        {
-            var data = Game.NewFolder();
-            try
-            {
-                MiniEpisodeWonUpTo(data, 9);
-                using (var session = Session.Start(dataPath: data))
-                {
-                    Game.Until(session, "IconMiniEpisode");
-                    var state = PlayTests.Services(session).GameStateService.GameState;
-                    var coins = state.stats.coins;
-                    var rewinds = state.boosts.GetBoostCount(Model.BoostType.REWIND);
-                    session.Run("click IconMiniEpisode/Button");
-                    var screen = Game.Until(session, "EventYourReward", 5);
-                    Assert.Equal(new[] { "x100", "x1" }, Rewards(screen));
-                    Assert.Equal(coins + 100, state.stats.coins);
-                    Assert.Equal(rewinds + 1, state.boosts.GetBoostCount(Model.BoostType.REWIND));
-                    Assert.Equal(Model.MiniEpisodeState.Completed, state.miniEpisodeProgress.state);
-                    session.Run("click EventYourReward/ButtonOkAnim/ButtonOk");
-                    session.Run("seconds 2");
-                    screen = session.Run("screen");
-                    Assert.DoesNotContain("ButtonPlay (", Game.Node(screen, "MiniEpisodeView"));
                 }
             }
             finally

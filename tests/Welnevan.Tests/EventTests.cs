@@ -20,8 +20,10 @@ namespace Welnevan.Tests
         private const string HappeningIcon = "IconEventWindow/IconDailySpin/IconDailySpin/Button";
         private const string StarRaceIcon = "IconStarEvent/IconDailyDeal2";
 
+        // J25: a new player opens the happening from its icon and plays its five stages by taps (its boards teach no
+        // booster): each win goes back to the happening one stage up, no life spent; the fifth gives its rewards.
         [Fact]
-        public void TheHappeningIconOpensItsStagesAndAWonEventBoardClimbsOneStageWithoutALife()
+        public void TheHappeningsFiveStagesAreWonByTapsOneStageUpEachWithoutALifeToItsRewards()
         {
             using (var data = new Folder())
             {
@@ -32,21 +34,43 @@ namespace Welnevan.Tests
                     var screen = OpenHappening(session);
                     Assert.Contains("Position0 (", screen);
                     Assert.DoesNotContain("Icon_Stage1 (", screen);
-
-                    screen = PlayHappeningStage(session);
-                    Assert.Contains("BoardEventBgMain (", screen);
-                    Assert.Equal("1", TextOf(screen, "MovesLeftText_Child"));
-                    Tap(session, Columns(screen).Last());
-                    screen = Game.Until(session, "FinishLevelComplitedScreen");
-                    Assert.Equal("Event level 1 complete!", TextOf(screen, "Level"));
-
-                    // Next goes back to the happening: one stage up, no life spent.
-                    session.Run("click ButtonRetry");
-                    screen = Game.Until(session, "HappeningView");
-                    Assert.Contains("Position1 (", screen);
-                    Assert.Contains("Icon_Stage1 (", screen);
-                    Assert.Equal(5, PlayTests.Services(session).GameStateService.GameState.stats.lifes);
-                    Assert.Equal("5", TextOf(screen, "Counter"));
+                    var state = PlayTests.Services(session).GameStateService.GameState;
+                    var coins = state.stats.coins;
+                    // Boards 1, 3, 7, 11 and 14: a third car beside two, a blue line under its sign, two bins, four snowy tiles, grass.
+                    var stages = new[] { "last", "2 2 2", "0 4 0 4", "0 1 2 3 3 3", "0 0 0 1 1 1" };
+                    for (var stage = 0; stage < stages.Length; stage++)
+                    {
+                        screen = PlayHappeningStage(session);
+                        Assert.Contains("BoardEventBgMain (", screen);
+                        Assert.DoesNotContain("tutorial/HelperHand.prefab (", screen);
+                        var arrows = Columns(screen);
+                        foreach (var tap in stages[stage].Split(' '))
+                        {
+                            Tap(session, tap == "last" ? arrows.Last() : arrows[int.Parse(tap)]);
+                            session.Run("seconds 3");
+                        }
+                        screen = Game.Until(session, "FinishLevelComplitedScreen", 90);
+                        Assert.Equal("Event level " + (stage + 1) + " complete!", TextOf(screen, "Level"));
+                        session.Run("click ButtonRetry");
+                        screen = Game.Until(session, "HappeningView");
+                        Assert.Equal(5, state.stats.lifes);
+                        Assert.Equal("5", TextOf(screen, "Counter"));
+                        if (stage < 4)
+                        {
+                            Assert.Contains("Position" + (stage + 1) + " (", screen);
+                            Assert.Contains("Icon_Stage" + (stage + 1) + " (", screen);
+                        }
+                    }
+                    // The fifth win gives the rewards: 200 coins and a clown.
+                    session.Run("seconds 3");
+                    var reward = Game.Node(session.Run("screen"), "EventYourReward");
+                    Assert.Contains("IconBonus0 (0, 0) <IconCoin>\n        Description (0, 0) \"x200\"", reward);
+                    Assert.Contains("IconBonus1 (0, 0) <IconClown>\n        Description (0, 0) \"x1\"", reward);
+                    Assert.Equal(coins + 200, state.stats.coins);
+                    session.Run("click EventYourReward/ButtonOkAnim/ButtonOk");
+                    session.Run("seconds 2");
+                    Assert.DoesNotContain("EventYourReward (", session.Run("screen"));
+                    Assert.Equal(Welnevan.Model.HappeningState.Completed, state.happeningProgress.state);
                 }
             }
         }
@@ -84,7 +108,7 @@ namespace Welnevan.Tests
                     session.Run("seconds 1");
                     screen = session.Run("screen");
                     Assert.Contains("Pay2ContinueScr (", screen);
-                    Assert.Equal("Moves reject title", TextOf(screen, "Level"));
+                    Assert.Equal("Are you sure?", TextOf(screen, "Level"));
                     session.Run("click ButtonClose");
                     screen = Game.Until(session, "FinishLevelFailedScreenEvent");
                     Assert.Equal("Event level 2 failed", TextOf(screen, "Level"));
@@ -125,6 +149,7 @@ namespace Welnevan.Tests
                     session.Run("click " + StarRaceIcon);
                     screen = Game.Until(session, "StarEventWindow");
                     Assert.Equal("0/3", TextOf(screen, "Description"));
+                    Assert.Equal("Play", TextOf(Game.Node(screen, "ButtonsOkAnim"), "Text"));
                     session.Run("click StarEventWindow/MainWindow/ButtonsOkAnim/ButtonOk");
                     screen = Game.Until(session, "LevelStart");
                     Assert.Equal("Level 3", TextOf(screen, "Level"));

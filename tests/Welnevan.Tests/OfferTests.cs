@@ -1,9 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using UnityEngine.Purchasing;
 using Welnevan.Model;
+using Welnevan.Model.Player;
 using Welnevan.Player;
 using Xunit;
 
@@ -19,18 +18,36 @@ namespace Welnevan.Tests
         private const string FreeIcon = "IconFreeBoosts/IconDailySpin/IconDailySpin/Button";
         private const string Promotion = "PromotionExchangePackVertical";
 
-        // J12: from level 14 the megaboost event runs; its icon opens the intro, whose Play opens the next level,
-        // where the police car's button is the mega police car's.
+        // J12: a new player playing on wins level 13 some fifteen minutes after the first start, while the megaboost event
+        // (two hours from the settings' coming, as the server publishes them) runs: the map shows its icon and the free
+        // boost's at once; the icon opens the intro, whose Play opens level 14, where the police car is the mega one.
+        // Once the event's time is over, the next entrance to the map offers, once, to prolong it for 100 coins:
+        // bought, the police car is mega again and its icon back.
         [Fact]
-        public void TheMegaboostIconsIntroPlaysTheNextLevelWithTheMegaPoliceCar()
+        public void ANewPlayerMeetsTheMegaboostAtLevelFourteenAndItsProlongOfferAfterItsTime()
         {
             using (var data = new Folder())
             {
-                PlayerAt(data.Path, 14, police: 2);
+                PlayerAt(data.Path, 13, police: 2);
                 using (var session = Session.Start(dataPath: data.Path))
                 {
-                    var screen = Game.Until(session, "IconMegaBoost");
+                    var services = PlayTests.Services(session);
+                    Game.Until(session, "Level_13");
+                    session.Run("seconds 900");
+                    var arrows = PlayTests.Columns(PlayTests.OpenLevelFromMap(session, 13));
+                    foreach (var column in new[] { 3, 1, 0, 3, 3, 0, 1, 3, 3, 3, 1 })
+                    {
+                        PlayTests.Tap(session, arrows[column]);
+                        session.Run("seconds 3");
+                    }
+                    Game.Until(session, "FinishLevelComplitedScreen", 90);
+                    session.Run("click ButtonClose");
+                    var screen = Game.Until(session, "IconMegaBoost", 10);
+                    Assert.Contains("IconFreeBoosts (", screen);
+                    session.Run("seconds 2");
+                    screen = session.Run("screen");
                     Assert.Equal("Mega boost", Under(screen, "IconMegaBoost", "DailySpin_Text"));
+                    Assert.Matches("^1h 4\\dm$", Under(screen, "IconMegaBoost", "Time"));
                     session.Run("click " + MegaIcon);
                     screen = Game.Until(session, "MegaBoostScreen", 5);
                     Assert.Equal("Mega police car", Under(screen, "MegaBoostScreen", "Level"));
@@ -44,11 +61,57 @@ namespace Welnevan.Tests
                     screen = session.Run("screen");
                     Assert.Contains("Rays (", Game.Node(screen, "ButtonA"));
                     Assert.Equal("2", Under(screen, "ButtonA", "Counter"));
+                    session.Run("click ButtonA");
+                    session.Run("seconds 1");
+                    PlayTests.Tap(session, PlayTests.Columns(screen)[0]);
+                    screen = session.Run("frames 10") + session.Run("screen");
+                    Assert.Contains("policeCar/megaPoliceCar.prefab (", screen);
+                    session.Run("seconds 4");
+
+                    // The event's time runs out during the level. Back on the map, one offer an entrance: the happening's
+                    // intro (begun meanwhile), the star race's, then (at the next start) the prolong.
+                    session.Run("seconds 7200");
+                    Assert.False(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
+                    session.Run("click ButtonSettings");
+                    Game.Until(session, "SettingsRing", 5);
+                    session.Run("click ButtonExit");
+                    Game.Until(session, "QuitLevelPopup", 5);
+                    session.Run("click ButtonQuit");
+                    Game.Until(session, "FinishLevelFailedScreen");
+                    session.Run("click ButtonClose");
+                    screen = Game.Until(session, "EventIntroPopup");
+                    Assert.DoesNotContain("IconMegaBoost (", screen);
+                    session.Run("click EventIntroPopup/ButtonClose/ButtonClose");
+                    Game.Until(session, "HappeningView");
+                    session.Run("click HappeningView/ButtonCloseAnim/ButtonClose");
+                    Game.Until(session, "StarEventWindow");
+                    session.Run("click StarEventWindow/MainWindow/ButtonsCloseAnim/ButtonClose");
+                }
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    var services = PlayTests.Services(session);
+                    var screen = Game.Until(session, "MegaBoostScreenBuy");
+                    Assert.Equal("Mega police over", Under(screen, "MegaBoostScreenBuy", "Level"));
+                    Assert.Equal("100", Under(screen, "ButtonBuy", "Counter"));
+                    var coins = services.GameStateService.GameState.stats.coins;
+                    session.Run("click MegaBoostScreenBuy/MainWindow/ButtonBuy");
+                    session.Run("seconds 3");
+                    screen = session.Run("screen");
+                    Assert.DoesNotContain("MegaBoostScreenBuy (", screen);
+                    Assert.Equal(coins - 100, services.GameStateService.GameState.stats.coins);
+                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
+                    Assert.Contains("IconMegaBoost (", screen);
+                }
+                using (var session = Session.Start(dataPath: data.Path))
+                {
+                    Game.Until(session, "IconMegaBoost");
+                    session.Run("seconds 3");
+                    Assert.DoesNotContain("MegaBoostScreenBuy (", session.Run("screen"));
                 }
             }
         }
 
-        // J13: from level 14 the clown (clean) booster is free for a day; the intro's Play opens the next level, where
+        // J13: from level 14 the clown (clean) booster is free for an hour; the intro's Play opens the next level, where
         // the clown drives in without a booster bought or spent, once a level.
         [Fact]
         public void TheFreeBoostIconsIntroPlaysTheNextLevelWhereTheClownIsFreeOnce()
@@ -63,7 +126,7 @@ namespace Welnevan.Tests
                     session.Run("seconds 2");
                     var screen = session.Run("screen");
                     Assert.Equal("Free booster", Under(screen, "IconFreeBoosts", "DailySpin_Text"));
-                    Assert.Matches("^2[34]h \\d+m$", Under(screen, "IconFreeBoosts", "Time"));
+                    Assert.Matches("^59m \\d+s$", Under(screen, "IconFreeBoosts", "Time"));
                     session.Run("click " + FreeIcon);
                     screen = Game.Until(session, "BonusBoost", 5);
                     Assert.Equal("Free booster", Under(screen, "BonusBoost", "Level"));
@@ -88,29 +151,6 @@ namespace Welnevan.Tests
 
                     session.Run("click ButtonB");
                     Game.Until(session, "BuyBoostScreen", 5);
-                }
-            }
-        }
-
-        // J12, J13: level 13 won by taps, the map shows the megaboost's and the free boost's icons at once.
-        [Fact]
-        public void WinningLevelThirteenShowsTheLevelFourteenOffersAtOnce()
-        {
-            using (var data = new Folder())
-            {
-                PlayerAt(data.Path, 13);
-                using (var session = Session.Start(dataPath: data.Path))
-                {
-                    var arrows = PlayTests.Columns(PlayTests.OpenLevelFromMap(session, 13));
-                    foreach (var column in new[] { 3, 1, 0, 3, 3, 0, 1, 3, 3, 3, 1 })
-                    {
-                        PlayTests.Tap(session, arrows[column]);
-                        session.Run("seconds 3");
-                    }
-                    Game.Until(session, "FinishLevelComplitedScreen", 90);
-                    session.Run("click ButtonClose");
-                    var screen = Game.Until(session, "IconMegaBoost", 10);
-                    Assert.Contains("IconFreeBoosts (", screen);
                 }
             }
         }
@@ -165,29 +205,24 @@ namespace Welnevan.Tests
             }
         }
 
-        // The free time over, the icon offers to prolong the clown for 100 coins (no time shown): bought, it is free again
-        // for the prolong time; with too few coins the buy opens the shop instead, and closing the shop brings the offer back.
+        // J13: the clown's free hour over, while the event's day still runs, the icon offers to prolong it for 100 coins
+        // (no time shown): bought, it is free again for the prolong hour; with too few coins the buy opens the shop
+        // instead, and closing the shop brings the offer back.
         [Fact]
         public void OnceTheFreeTimeIsOverTheIconProlongsItForCoinsOrOpensTheShopWithTooFew()
         {
-            using (var content = new Folder())
             using (var data = new Folder())
             {
-                CopyContent(content.Path, settings =>
-                {
-                    var freeBoost = (JObject)settings["FreeBoost"][0];
-                    freeBoost["freeDuration"] = 20000;
-                    freeBoost["prolongDuration"] = 20000;
-                });
-                PlayerAt(data.Path, 14, coins: 150, content: content.Path);
-                using (var session = Session.Start(dataPath: data.Path, contentPath: content.Path))
+                PlayerAt(data.Path, 14, coins: 150);
+                using (var session = Session.Start(dataPath: data.Path))
                 {
                     var services = PlayTests.Services(session);
                     Game.Until(session, "IconFreeBoosts");
-                    session.Run("seconds 25");
+                    session.Run("seconds 3605");
                     var screen = session.Run("screen");
                     Assert.DoesNotContain("TimeImg (", Game.Node(screen, "IconFreeBoosts"));
                     Assert.False(services.FreeBoostService.ActiveManager.IsActive(BoostType.CLEAN));
+                    Assert.True(services.FreeBoostService.Manager.Time > 0);
 
                     session.Run("click " + FreeIcon);
                     screen = Game.Until(session, "BuyBonusBoost", 5);
@@ -200,7 +235,7 @@ namespace Welnevan.Tests
                     Assert.True(services.FreeBoostService.ActiveManager.IsActive(BoostType.CLEAN));
                     Assert.Contains("TimeImg (", Game.Node(screen, "IconFreeBoosts"));
 
-                    session.Run("seconds 25");
+                    session.Run("seconds 3605");
                     session.Run("click " + FreeIcon);
                     Game.Until(session, "BuyBonusBoost", 5);
                     session.Run("click BuyBonusBoost/MainWindow/ButtonBuy");
@@ -214,67 +249,11 @@ namespace Welnevan.Tests
             }
         }
 
-        // The megaboost lasts as long as its event (ten minutes from the settings' coming, as the server publishes it); once
-        // both are over, the next entrance to the map offers, once, to prolong it for 100 coins: bought, the police car
-        // is mega again and its icon back.
-        [Fact]
-        public void WhenTheMegaboostEventIsOverTheMapOffersOnceToProlongItForCoins()
-        {
-            using (var data = new Folder())
-            {
-                PlayerAt(data.Path, 14);
-                using (var session = Session.Start(dataPath: data.Path))
-                {
-                    var services = PlayTests.Services(session);
-                    Game.Until(session, "IconMegaBoost");
-                    session.Run("seconds 2");
-                    var screen = session.Run("screen");
-                    Assert.Matches("^\\d+m \\d+s$", Under(screen, "IconMegaBoost", "Time"));
-                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
-                    session.Run("seconds 600");
-                    screen = session.Run("screen");
-                    Assert.False(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
-                    Assert.DoesNotContain("IconMegaBoost (", screen);
-                    Assert.DoesNotContain("MegaBoostScreenBuy (", screen);
-                }
-                using (var session = Session.Start(dataPath: data.Path))
-                {
-                    var services = PlayTests.Services(session);
-                    var screen = Game.Until(session, "MegaBoostScreenBuy");
-                    Assert.Equal("Mega police over", Under(screen, "MegaBoostScreenBuy", "Level"));
-                    Assert.Equal("100", Under(screen, "ButtonBuy", "Counter"));
-                    session.Run("click MegaBoostScreenBuy/MainWindow/ButtonBuy");
-                    session.Run("seconds 3");
-                    screen = session.Run("screen");
-                    Assert.DoesNotContain("MegaBoostScreenBuy (", screen);
-                    Assert.Equal(400, services.GameStateService.GameState.stats.coins);
-                    Assert.True(services.MegaBoostService.ActiveManager.IsActive(BoostType.POLICE));
-                    Assert.Contains("IconMegaBoost (", screen);
-                }
-                using (var session = Session.Start(dataPath: data.Path))
-                {
-                    Game.Until(session, "IconMegaBoost");
-                    session.Run("seconds 3");
-                    Assert.DoesNotContain("MegaBoostScreenBuy (", session.Run("screen"));
-                }
-            }
-        }
-
-        // A copy of Welnevan/Content whose settings are changed so.
-        private static void CopyContent(string to, Action<JObject> change)
-        {
-            Game.CopyFolder(GameFolders.Find().ContentPath, to);
-            var settings = Path.Combine(to, "settings", "settings_en_-1.json");
-            var json = JObject.Parse(File.ReadAllText(settings));
-            change(json);
-            File.WriteAllText(settings, json.ToString());
-        }
-
         // A returning player at this level (the levels before won through the game's LevelService) with these boosters
-        // and coins, who accepted the consent; content: the server's content folder (Welnevan/Content when null).
-        private static void PlayerAt(string data, int level, int police = 0, int clean = 0, int coins = 500, string content = null)
+        // and coins, who accepted the consent.
+        private static void PlayerAt(string data, int level, int police = 0, int clean = 0, int coins = 500)
         {
-            using (var session = Session.Start(dataPath: data, contentPath: content))
+            using (var session = Session.Start(dataPath: data))
             {
                 Game.Until(session, "RodoScreen");
                 var services = PlayTests.Services(session);

@@ -210,23 +210,21 @@ namespace Welnevan.Tests
             }
         }
 
-        // The continue is offered for an ad only to a player who never paid and whose country (as the server tells it: the
-        // machine's region, here named by WELNEVAN_COUNTRY) is not on the settings' list of countries without ads; the
-        // others get the coins-only continue.
+        // J20: the continue is offered for an ad only to a player who never paid and whose country (as the server tells it:
+        // the machine's region, here named by WELNEVAN_COUNTRY) is not on the settings' list of countries without ads (PL);
+        // the others get the coins-only continue.
         [Theory]
         [InlineData("DE", false, "Pay2ContinueAdsScr")]
         [InlineData("PL", false, "Pay2ContinueScr")]
         [InlineData("DE", true, "Pay2ContinueScr")]
         public void TheContinueOffersAnAdOnlyToANonPayerOutsideTheCountriesWithoutAds(string country, bool payer, string popup)
         {
-            var content = Game.NewFolder();
             var data = Game.NewFolder();
             try
             {
-                CopyContent(content, "\"AdsIneligible\"\\s*:\\s*\\[\\s*\\]", "\"AdsIneligible\": [ { \"id\": 1, \"code\": \"PL\" } ]");
                 Environment.SetEnvironmentVariable("WELNEVAN_COUNTRY", country);
-                PlayerAt(data, 26, content, payer);
-                using (var session = Session.Start(dataPath: data, contentPath: content))
+                PlayerAt(data, 26, null, payer);
+                using (var session = Session.Start(dataPath: data))
                 {
                     OutOfMovesOnLevel26(session);
                     var screen = Game.Until(session, popup);
@@ -237,7 +235,6 @@ namespace Welnevan.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("WELNEVAN_COUNTRY", null);
-                Game.DeleteFolder(content);
                 Game.DeleteFolder(data);
             }
         }
