@@ -2,7 +2,7 @@
 // stand-in, resets the engine stand-in with a data folder and the Resources folder, and adds the scene's start class
 // (found by name in the game's assembly, as Unity binds a scene's script) to a new GameObject; Run then carries out
 // one command a call, as a person types them:
-//   frames N | seconds S | screen | click NAME | type NAME TEXT | tap X Y | drag X1 Y1 X2 Y2 | key NAME | pause | resume | server off | server on | quit
+//   frames N | seconds S | screen | click NAME | type NAME TEXT | select NAME OPTION | tap X Y | drag X1 Y1 X2 Y2 | key NAME | pause | resume | server off | server on | quit
 // and hands back what was printed meanwhile (the game's logs and the command's own lines).
 using System;
 using System.Collections.Generic;
@@ -212,6 +212,13 @@ namespace Welnevan.Player
                     }
                     TypeText(words[1], string.Join(" ", words.Skip(2)));
                     break;
+                case "select":
+                    if (words.Length < 3)
+                    {
+                        throw new UsageException("select NAME OPTION");
+                    }
+                    Select(words[1], string.Join(" ", words.Skip(2)));
+                    break;
                 case "tap":
                     Tap(Number(words, 1, "tap X Y"), Number(words, 2, "tap X Y"));
                     break;
@@ -239,7 +246,7 @@ namespace Welnevan.Player
                     break;
                 default:
                     Say("unknown command \"" + string.Join(" ", words) + "\"; commands: frames N, seconds S, screen, " +
-                        "click NAME, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, key NAME, pause, resume, server off, server on, quit");
+                        "click NAME, type NAME TEXT, select NAME OPTION, tap X Y, drag X1 Y1 X2 Y2, key NAME, pause, resume, server off, server on, quit");
                     break;
             }
         }
@@ -253,16 +260,16 @@ namespace Welnevan.Player
             Say("frame " + Engine.FrameCount + ", " + Time.time.ToString("0.###", CultureInfo.InvariantCulture) + " s");
         }
 
-        // As Unity's input module: a press selects the button, then the click runs its onClick.
+        // As Unity's input module: a press selects the button (or toggle), then the click runs its onClick (flips it).
         private void Click(string name)
         {
-            List<Button> buttons = ScreenTree.FindButtons(name);
+            List<Selectable> buttons = ScreenTree.FindButtons(name);
             if (buttons.Count == 0)
             {
                 Say("no active button \"" + name + "\"");
                 return;
             }
-            Button button = buttons[buttons.Count - 1];
+            Selectable button = buttons[buttons.Count - 1];
             string path = ScreenTree.PathOf(button.transform);
             if (buttons.Count > 1)
             {
@@ -276,7 +283,7 @@ namespace Welnevan.Player
             try
             {
                 button.OnPointerDown(data);
-                button.OnPointerClick(data);
+                ((IPointerClickHandler)button).OnPointerClick(data);
             }
             catch (Exception e)
             {
@@ -310,6 +317,28 @@ namespace Welnevan.Player
             {
                 Say("no active input field \"" + name + "\"");
             }
+        }
+
+        // As a person opens a dropdown and picks an option by its text: its value changes and onValueChanged fires.
+        private void Select(string name, string option)
+        {
+            List<Dropdown> dropdowns = ScreenTree.Find<Dropdown>(name);
+            if (dropdowns.Count == 0)
+            {
+                Say("no active dropdown \"" + name + "\"");
+                return;
+            }
+            Dropdown dropdown = dropdowns[dropdowns.Count - 1];
+            string path = ScreenTree.PathOf(dropdown.transform);
+            int index = dropdown.options.FindIndex(o => o.text == option);
+            if (index < 0)
+            {
+                Say("no option \"" + option + "\" in " + path);
+                return;
+            }
+            EventSystem.current.SetSelectedGameObject(dropdown.gameObject);
+            dropdown.value = index;
+            Say("selected \"" + option + "\" in " + path);
         }
 
         // A finger down at this world position for one frame and up on the next: two frames run.

@@ -1,7 +1,8 @@
-// Stand-in for Unity's UnityEngine.Resources, TextAsset, ResourceRequest (the engine is not here): prefabs are blank templates named after the asset, text assets are read from Engine.ResourcesPath, art is placeholders.
+// Stand-in for Unity's UnityEngine.Resources, TextAsset, ResourceRequest (the engine is not here): prefabs are blank templates named after the asset (with the children Prefabs.json gives them), text assets are read from Engine.ResourcesPath, art is placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 
@@ -150,12 +151,35 @@ namespace UnityEngine
             return dot > 0 ? last.Substring(0, dot) : last;
         }
 
+        // The children (and their components) that Prefabs.json in Engine.ResourcesPath gives the prefab at this path,
+        // "Child/Path: Component": those the code reads only later (a popup's input fields) but a person sees at once.
+        private static GameObject Fill(GameObject prefab, string path)
+        {
+            string file = Path.Combine(Engine.ResourcesPath, "Prefabs.json");
+            List<string> children;
+            if (!File.Exists(file) || !System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, List<string>>>(File.ReadAllText(file)).TryGetValue(path, out children))
+            {
+                return prefab;
+            }
+            foreach (string child in children)
+            {
+                string[] parts = child.Split(':');
+                Transform t = prefab.transform.Find(parts[0].Trim());
+                Type component = parts.Length < 2 ? null : typeof(Object).Assembly.GetTypes().FirstOrDefault(c => c.Name == parts[1].Trim() && GameObject.CanCreate(c));
+                if (component != null)
+                {
+                    t.gameObject.GetComponent(component);
+                }
+            }
+            return prefab;
+        }
+
         internal static Object Make(Type type, string path)
         {
             string name = LastSegment(path);
             if (type == typeof(GameObject))
             {
-                return new GameObject(name, true, true);
+                return Fill(new GameObject(name, true, true), path);
             }
             if (typeof(Component).IsAssignableFrom(type))
             {

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's UnityEngine.EventSystems.EventSystem and its event data (Unity UI is not here): keeps the selected object; the player selects what it presses.
+// Stand-in for Unity UI's UnityEngine.EventSystems.EventSystem, its event data and IPointerClickHandler (Unity UI is not here): keeps the selected object; the player selects what it presses.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : UIBehaviour
@@ -31,6 +31,12 @@ namespace UnityEngine.EventSystems
         {
             m_CurrentSelected = selected;
         }
+    }
+
+    // Unity's handler of a click (Button, Toggle): the input module calls it on the control clicked.
+    public interface IPointerClickHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
     }
 
     public class BaseEventData

@@ -39,7 +39,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable
+    public class Button : Selectable, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent
         {

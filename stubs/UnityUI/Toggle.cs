@@ -1,9 +1,10 @@
-// Stand-in for Unity UI's UnityEngine.UI.Toggle (Unity UI is not here): isOn, and onValueChanged when it changes.
+// Stand-in for Unity UI's UnityEngine.UI.Toggle (Unity UI is not here): isOn, and onValueChanged when it changes; a click flips it.
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public class ToggleEvent : UnityEvent<bool>
         {
@@ -29,6 +30,15 @@ namespace UnityEngine.UI
                 }
                 m_IsOn = value;
                 m_OnValueChanged.Invoke(m_IsOn);
+            }
+        }
+
+        // As Unity's: a click on an active, interactable toggle flips it.
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable())
+            {
+                isOn = !isOn;
             }
         }
 

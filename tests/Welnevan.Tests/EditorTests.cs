@@ -112,6 +112,79 @@ namespace Welnevan.Tests
             }
         }
 
+        // As a person edits a board: two palette items placed by their pictures' names, the objective's toggles and the
+        // tutorial's dropdown set, a seed test played, replayed and left, the board saved; opened again, all is kept.
+        [Fact]
+        public void ABoardEditedByThePalettePopupsAndASeedTestIsSavedAsSet()
+        {
+            using (var session = Session.Start(scene: Session.EditorScene))
+            {
+                OpenBoard(session, BoardId);
+                // A blue car (the colours' tab) on the empty field 2_2, a cone (the blockers' tab) on the empty 0_2.
+                session.Run("click blue/blue");
+                session.Run("click 2_2");
+                session.Run("click Blokery");
+                session.Run("click cone/cone");
+                var screen = session.Run("click 0_2") + session.Run("screen");
+                Assert.Contains("<blue/blue>", Game.Node(screen, "2_2"));
+                Assert.Contains("<cone/cone>", Game.Node(screen, "0_2"));
+
+                // The objective: three blue cars in place of the empty target.
+                session.Run("click ObjectivesButton");
+                session.Run("click Target_Empty");
+                session.Run("click Target_Blue");
+                session.Run("type Target_Blue 3");
+                screen = session.Run("screen");
+                Assert.Contains("\"Target_Empty\" [Input \"1\"] [Toggle off]", screen);
+                Assert.Contains("\"Target_Blue\" [Input \"3\"] [Toggle on]", screen);
+                session.Run("click ButtonOk");
+                session.Run("click TutorialButton");
+                Assert.Contains("selected", session.Run("select Panel/Dropdown NEXT_CAR"));
+                Assert.Contains("Dropdown (0, 0) [Dropdown \"NEXT_CAR\" of \"NONE\" \"DEFAULT\"", session.Run("screen"));
+                session.Run("click SaveButton");
+
+                // The seed popup's fields are there as it opens; Play closes it and the game runs with a back button.
+                session.Run("click SeedTestButton");
+                Assert.Contains("typed", session.Run("type FirstSeedInput 1234"));
+                session.Run("click PlayButton");
+                session.Run("seconds 3");
+                screen = session.Run("screen");
+                Assert.DoesNotContain("SeedPopup (", screen);
+                Assert.Contains("<colorTarget/BlueTarget>", Game.Node(screen, "ObjectivesPanel"));
+                // One move: a tap ends the game. Replay plays it again with one back button; Exit leaves none.
+                PlayTests.Tap(session, PlayTests.Columns(screen).Last());
+                Game.Until(session, "EditorGameResultPopup");
+                session.Run("click ReplayButton");
+                session.Run("seconds 3");
+                screen = session.Run("screen");
+                Assert.Single(PlayTests.Positions(screen, "EditorGameBackPopup"));
+                PlayTests.Tap(session, PlayTests.Columns(screen).Last());
+                Game.Until(session, "EditorGameResultPopup");
+                session.Run("click ExitButton");
+                screen = Game.Until(session, "EditorPanel");
+                Assert.DoesNotContain("EditorGameBackPopup (", screen);
+                Assert.DoesNotContain("SeedPopup (", screen);
+
+                session.Run("click Panel/Save");
+                Game.Until(session, "ButtonOk");
+                session.Run("click ButtonOk");
+                var saved = GetBoard(session, BoardId)["Data"];
+                Assert.Equal(2, (int)saved["target"]["Id"]);
+                Assert.Equal(3, (int)saved["target"]["parameter"]);
+                Assert.Equal((int)Welnevan.Model.Tutorial.TutorialType.NEXT_CAR, (int)saved["Tutorial"]["Type"]);
+
+                session.Run("click Panel/Exit");
+                screen = OpenBoard(session, BoardId);
+                Assert.Contains("<blue/blue>", Game.Node(screen, "2_2"));
+                Assert.Contains("<cone/cone>", Game.Node(screen, "0_2"));
+                session.Run("click ObjectivesButton");
+                Assert.Contains("\"Target_Blue\" [Input \"3\"] [Toggle on]", session.Run("screen"));
+                session.Run("click CancelButton");
+                session.Run("click TutorialButton");
+                Assert.Contains("[Dropdown \"NEXT_CAR\"", session.Run("screen"));
+            }
+        }
+
         private static string OpenBoard(Session session, int boardId)
         {
             Game.Until(session, "LevelElement");

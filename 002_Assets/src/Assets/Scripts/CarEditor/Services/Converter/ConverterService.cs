@@ -49,9 +49,10 @@ namespace Welnevan.CarEditor.Services.Converter
             {
                 return;
             }
-            var imported = JSON.Parse<Welnevan.Model.Game.Board.BoardData>(text);
+            var imported = Parse(text);
             if (imported == null)
             {
+                Debug.LogWarning("The import panel's text is no board: the board is left as it was");
                 return;
             }
             board.Conversion = imported.Conversion;
@@ -66,6 +67,20 @@ namespace Welnevan.CarEditor.Services.Converter
             foreach (var field in imported.Fields)
             {
                 board.AddField(field);
+            }
+        }
+
+        /// <summary>The board that the text holds; null where it is no board (not JSON, or JSON without fields).</summary>
+        private static Welnevan.Model.Game.Board.BoardData Parse(string text)
+        {
+            try
+            {
+                var board = JSON.Parse<Welnevan.Model.Game.Board.BoardData>(text);
+                return board != null && board.fields != null && board.fields.Count > 0 ? board : null;
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                return null;
             }
         }
     }

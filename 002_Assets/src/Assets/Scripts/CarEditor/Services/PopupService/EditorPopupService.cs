@@ -9,11 +9,13 @@ namespace Welnevan.CarEditor.Services.PopupService
 {
     /// <summary>
     /// Makes the level editor's popups, each new when asked for, in the popup layer over the editor's screens (the
-    /// back button of the test game in the game's layer, over the board).
+    /// back button of the test game in the game's layer, over the board: one at a time, a replay's replacing the
+    /// last). The seed popup closes as its Play starts the game.
     /// </summary>
     public class EditorPopupService : IEditorPopupService
     {
         private readonly IEditorServices Services;
+        private BackPopup back;
 
         public EditorPopupService(IEditorServices services)
         {
@@ -22,9 +24,13 @@ namespace Welnevan.CarEditor.Services.PopupService
 
         public BackPopup ShowBack()
         {
-            var popup = new BackPopup(Services.Controller);
-            popup.GO.transform.SetParent(Services.LayerService.GetGameCanvas(), false);
-            return popup;
+            if (back != null)
+            {
+                back.Destroy();
+            }
+            back = new BackPopup(Services.Controller);
+            back.GO.transform.SetParent(Services.LayerService.GetGameCanvas(), false);
+            return back;
         }
 
         public GameResultPopup ShowGameResult()
@@ -39,7 +45,13 @@ namespace Welnevan.CarEditor.Services.PopupService
 
         public SeedPopup ShowSeeds(Action onPlayClicked)
         {
-            return InPopupLayer(new SeedPopup(Services.Controller, onPlayClicked));
+            SeedPopup popup = null;
+            popup = InPopupLayer(new SeedPopup(Services.Controller, () =>
+            {
+                popup.Destroy();
+                onPlayClicked();
+            }));
+            return popup;
         }
 
         public TutorialEditorPopup ShowTutorial(BoardData boardData)
