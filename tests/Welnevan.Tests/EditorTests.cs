@@ -185,6 +185,23 @@ namespace Welnevan.Tests
             }
         }
 
+        // Text typed into the import panel that is no board: hiding the panel leaves the board as it was.
+        [Fact]
+        public void TextThatIsNoBoardInTheImportPanelLeavesTheBoardAsItWas()
+        {
+            using (var session = Session.Start(scene: Session.EditorScene))
+            {
+                var board = Game.Node(OpenBoard(session, BoardId), "ViewRect");
+                session.Run("click ImportButton");
+                Assert.Contains("typed", session.Run("type ImportPanel not a board"));
+                var output = session.Run("click ImportButton") + session.Run("frames 1") + session.Run("screen");
+                Assert.Contains("is no board", output);
+                Assert.DoesNotContain("Exception", output);
+                Assert.DoesNotContain("ImportPanel (", output);
+                Assert.Equal(board, Game.Node(output, "ViewRect"));
+            }
+        }
+
         private static string OpenBoard(Session session, int boardId)
         {
             Game.Until(session, "LevelElement");
