@@ -22,10 +22,15 @@ namespace Welnevan.Tests
         public void TheBootAndAWonLevelSendTheirEventsAndTheTelemetryReachesFirehose()
         {
             var resources = ResourcesWithTelemetry();
+            var busy = BusyPool();
             try
             {
                 using (var session = Session.Start(resourcesPath: resources))
                 {
+                    // J35: the store the records wait in is made as the game starts, not left to the pool (busy here, as on a
+                    // slow phone), whose thread may come after the runner's first pass: then no record would ever be sent.
+                    Assert.True(File.Exists(Path.Combine(session.DataPath, "datastore_event.db")), "no event store at the start");
+                    busy.Set();
                     var log = new StringBuilder(session.StartOutput);
                     Until(session, log, "RodoScreen");
                     log.Append(session.Run("click ButtonOk"));
@@ -70,6 +75,7 @@ namespace Welnevan.Tests
             }
             finally
             {
+                busy.Set();
                 Directory.Delete(resources, true);
             }
         }
@@ -116,6 +122,20 @@ namespace Welnevan.Tests
                 session.Run("seconds 1");
                 Thread.Sleep(50);
             }
+        }
+
+        // Every thread of the pool kept busy until the gate is set: items are queued until one is left waiting, and one more
+        // waits behind it for a thread the pool may add, so what the game leaves to the pool meanwhile waits too.
+        private static ManualResetEventSlim BusyPool()
+        {
+            var gate = new ManualResetEventSlim();
+            for (var started = new ManualResetEventSlim(true); started.IsSet; started.Wait(100))
+            {
+                var item = started = new ManualResetEventSlim();
+                ThreadPool.QueueUserWorkItem(_ => { item.Set(); gate.Wait(); });
+            }
+            ThreadPool.QueueUserWorkItem(_ => gate.Wait());
+            return gate;
         }
 
         // As Game.Until, keeping what the game printed meanwhile.

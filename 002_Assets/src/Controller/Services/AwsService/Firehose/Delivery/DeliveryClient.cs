@@ -25,10 +25,7 @@ namespace Welnevan.Controller.Services.AwsService.Firehose.Delivery
 			this.EventStore = new SqlLiteEventConnector(writablePath);
 			this.DeliveryPolicy = new ConnectivityPolicy();
 			this.InProgress = true;
-			ThreadPool.QueueUserWorkItem(state =>
-			{
-				EventStore.CreateOrOpenDatabase();
-			});
+			EventStore.CreateOrOpenDatabase();
 		}
 
 		/// <summary>
