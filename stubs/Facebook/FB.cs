@@ -1,5 +1,6 @@
-// Stand-in for the Facebook SDK for Unity (Facebook.Unity): sign-in gives one local test user; every call answers at once,
-// but a Graph API call, which goes over the network, on the next frame.
+// Stand-in for the Facebook SDK for Unity (Facebook.Unity): sign-in gives the local test user; every call answers at once,
+// but a Graph API call, which goes over the network, on the next frame. An app request reaches its recipients'
+// /me/apprequests (see GraphStandIn, which keeps the users and requests with the service data).
 // As the SDK keeps the login on the device, the stand-in keeps the access token in the app's data folder
 // (Application.persistentDataPath/FacebookAccessToken.txt): Init brings back the one the last run left, LogOut removes it.
 using System;
@@ -11,7 +12,8 @@ namespace Facebook.Unity
 {
     public sealed class FB
     {
-        private static int requestCounter;
+        // Ids go on from the time of the run's start, so that those of runs one after another differ.
+        private static long requestCounter = DateTime.UtcNow.Ticks / TimeSpan.TicksPerMillisecond;
 
         private FB()
         {
@@ -138,6 +140,10 @@ namespace Facebook.Unity
                 answer.Add("to", string.Join(",", recipients));
             }
             Log("AppRequest " + requestId + " to [" + string.Join(",", recipients) + "] data " + data);
+            foreach (var recipient in IsLoggedIn ? recipients : new List<string>())
+            {
+                GraphStandIn.AddRequest(requestId + "_" + recipient, recipient, data);
+            }
             if (callback != null)
             {
                 callback(new AppRequestResult(answer, requestId, recipients));
@@ -156,7 +162,7 @@ namespace Facebook.Unity
 
         internal static string NextId()
         {
-            return (1000000000L + System.Threading.Interlocked.Increment(ref requestCounter)).ToString();
+            return System.Threading.Interlocked.Increment(ref requestCounter).ToString();
         }
 
         internal static void Log(string message)
@@ -188,6 +194,7 @@ namespace Facebook.Unity
             var userId = FacebookStandIn.UserId;
             AccessToken.CurrentAccessToken = new AccessToken("standin-token-" + userId, userId, DateTime.UtcNow.AddDays(60), granted);
             SaveToken(AccessToken.CurrentAccessToken);
+            GraphStandIn.AddUser(userId, FacebookStandIn.UserName);
             Log("LogIn " + userId + " (" + string.Join(",", granted) + ")");
             if (callback != null)
             {

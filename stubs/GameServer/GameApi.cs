@@ -2,7 +2,8 @@
 // put, as the game's request classes (002_Assets/src/Welnevan.Controller.Services.HttpService/Requests) send and read them:
 //   POST|PUT ranks/<playerId>/   {"level":L,"score":S}           PutScoreRequest: keeps the player's best score of level L
 //   POST|PUT ranks/              {"level":L,"ids":"a,b"}         GetScoresRequest: [{"Id","Score"}] of those players at L, best first
-//   POST|PUT levels/<playerId>/  {"level":L}                     UpdateLevelRequest: the player's level
+//   POST|PUT levels/<playerId>/  {"level":L}                     UpdateLevelRequest: the player's level (kept in the levels
+//                                                                file, when the server has one, for the next runs)
 //   POST|PUT levels/             {"ids":"a,b"}                   GetFriendsRequest: [{"Id","Level"}] of those players who sent a level
 //   GET      contest/?name=N                                     GetContestGroupRequest: {"group_id"}: one group for each contest name
 //   POST|PUT contest/<group>/    {"player_id","score","timestamp","name"}  PutContestScoreRequest: the player's entry in the group
@@ -12,6 +13,7 @@
 // Any other path goes to the key-value store (RestStore): a GET of what was never put answers 404.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -23,7 +25,17 @@ namespace Welnevan.GameServer
         private readonly object gate = new object();
         private readonly Dictionary<int, Dictionary<string, int>> scores = new Dictionary<int, Dictionary<string, int>>();
         private readonly Dictionary<string, int> levels = new Dictionary<string, int>(StringComparer.Ordinal);
+        private readonly string levelsFile;
         private readonly Dictionary<string, List<JsonObject>> contests = new Dictionary<string, List<JsonObject>>(StringComparer.Ordinal);
+
+        public GameApi(string levelsFile)
+        {
+            this.levelsFile = levelsFile;
+            if (File.Exists(levelsFile))
+            {
+                levels = JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(levelsFile));
+            }
+        }
 
         // The answer, or null when the path is not one of these calls.
         public Reply Handle(string method, string path, Dictionary<string, string> query, byte[] body)
@@ -133,6 +145,11 @@ namespace Welnevan.GameServer
                 return Reply.BadRequest("level expected");
             }
             levels[playerId] = level;
+            if (levelsFile != null)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(levelsFile));
+                File.WriteAllText(levelsFile, JsonSerializer.Serialize(levels));
+            }
             return Reply.Json("{}");
         }
 

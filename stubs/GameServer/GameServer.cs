@@ -35,9 +35,10 @@ namespace Welnevan.GameServer
 
         // contentPath: the folder the static host serves (Welnevan/Content); staticPath and apiPath: the path parts
         // of Parameters.staticUrl and Parameters.awsApi; restPath: the path of Parameters.cluster; clock: the time in ms
-        // since 1970 (UTC) the settings are dated by (the real clock when null).
+        // since 1970 (UTC) the settings are dated by (the real clock when null); levelsFile: where the players' levels are
+        // kept across runs, so that friends playing one after another see each other (in memory only when null).
         public GameServer(int port, string contentPath, string staticPath = DefaultStaticPath, string apiPath = DefaultApiPath,
-            string restPath = DefaultRestPath, Func<long> clock = null)
+            string restPath = DefaultRestPath, Func<long> clock = null, string levelsFile = null)
         {
             Port = port;
             StaticPath = NormalizePrefix(staticPath);
@@ -45,7 +46,7 @@ namespace Welnevan.GameServer
             RestPath = NormalizePrefix(restPath);
             this.contentPath = contentPath;
             staticHost = new StaticHost(contentPath, clock ?? (() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()));
-            api = new GameApi();
+            api = new GameApi(levelsFile);
             store = new RestStore();
         }
 

@@ -91,7 +91,7 @@ namespace Welnevan.Player
             }
             // The server's clock is the device's: the game's, which runs with the frames.
             Server = new GameServer.GameServer(Folders.Port, Folders.ContentPath, Folders.StaticPath, Folders.ApiPath, Folders.RestPath,
-                () => Welnevan.Controller.Services.TimeUtils.Time);
+                () => Welnevan.Controller.Services.TimeUtils.Time, Path.Combine(Amazon.AwsStandIn.DataPath, "levels.json"));
             Server.Start();
             Say("server stand-in on " + Server.Url + " (static " + Folders.StaticPath + ", api " + Folders.ApiPath +
                 ", content " + Folders.ContentPath + ")");

@@ -4,17 +4,14 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Welnevan.Controller.Services;
-using Welnevan.Model.Facebook;
-using Welnevan.Model.Friend;
-using Welnevan.Model.Social;
+using Facebook.Unity;
 using Welnevan.Player;
 using Xunit;
 
 namespace Welnevan.Tests
 {
-    // Lives (spent on lost levels, the no-lives popup, its timer, a refill for coins), asking friends for lives with
-    // the Facebook stand-in's one test user who has no friends, and the fuel of the mini episode.
+    // Lives (spent on lost levels, the no-lives popup, its timer, a refill for coins), asking Facebook friends for lives
+    // (none, or another player of this machine), and the fuel of the mini episode.
     public class LivesTests
     {
         private const string Arrow = "arrow/Arrow.prefab";
@@ -150,52 +147,63 @@ namespace Welnevan.Tests
             }
         }
 
-        // J15: the map's message icon opens the message center (the requests inbox), driven by its own buttons. The test
-        // user has no friends: a game friend and its life request are given as the game's friend and request updates give them.
+        // J15: two players on one machine (their own data folders, the same service data), each connected with Facebook,
+        // are friends. A asks B for a life; B's message icon counts the ask, B's inbox shows it and B sends a life; A's
+        // inbox shows the life, and accepting it gives A one life more.
         [Fact]
-        public void TheMapsMessageIconOpensTheMessageCenterWhoseInboxShowsAFriendsLifeRequest()
+        public void TwoFacebookFriendsAskForALifeAndSendOneThroughTheirInboxesAndTheAcceptedLifeIsAdded()
         {
-            using (var session = Session.Start())
+            var a = Game.NewFolder();
+            var b = Game.NewFolder();
+            try
             {
-                PlayTests.StartLevelOne(session);
-                QuitLevel(session);
-                session.Run("click ButtonClose");
-                Game.Until(session, "Heart");
-                var services = PlayTests.Services(session);
-                session.Run("click MessageIcon/Button");
-                var screen = Game.Until(session, "MessageCenterScreen", 5);
-                var popup = Game.Node(screen, "MessageCenterScreen");
-                Assert.Equal("Messages", PlayTests.TextOf(popup, "Level"));
-                Assert.Contains("ButtonConnect (", Game.Node(popup, "Empty"));
-                Assert.DoesNotContain("SlotsBG (", popup);
+                // B connects from the map's message icon: nobody else plays yet, so no messages.
+                using (var session = Player(b, "200000000000002", "Ben Stone", true))
+                {
+                    session.Run("click MessageIcon/Button");
+                    Game.Until(session, "MessageCenterScreen", 5);
+                    session.Run("click MessageCenterScreen/MainWindow/Empty/ButtonConnectAnim/ButtonConnect");
+                    Connected(session, "200000000000002");
+                    Assert.Equal(new string[0], ChildrenOf(Game.Node(session.Run("screen"), "Container")));
+                }
 
-                session.Run("click MessageCenterScreen/MainWindow/Empty/ButtonConnectAnim/ButtonConnect");
-                session.Run("seconds 2");
-                Assert.True(services.FacebookService.IsLoggedIn);
-                popup = Game.Node(session.Run("screen"), "MessageCenterScreen");
-                Assert.DoesNotContain("Empty (", popup);
-                Assert.Equal(new string[0], ChildrenOf(Game.Node(popup, "Container")));
-                Assert.Empty(services.RequestService.Requests);
+                // A connects from the heart's "+": B is the friend to ask, and the ask goes to him.
+                using (var session = Player(a, "200000000000001", "Ada Park", true))
+                {
+                    session.Run("click Heart/ButtonAdd");
+                    Game.Until(session, "AskLivesScreen", 5);
+                    session.Run("click AskLivesScreen/MainWindow/ButtonsConnectAnim/ButtonConnect");
+                    Connected(session, "200000000000001");
+                    session.Run("click AskLivesScreen/MainWindow/ButtonsSendAnim/ButtonSend");
+                    var slots = Game.Node(Game.Until(session, "RequestAskScreen", 5), "Container");
+                    Assert.Single(ChildrenOf(slots));
+                    Assert.Contains("\"Ben Stone\"", slots);
+                    session.Run("click RequestAskScreen/MainWindow/ButtonsSendAnim/ButtonSend");
+                    session.Run("seconds 3");
+                    Assert.DoesNotContain("RequestAskScreen (", session.Run("screen"));
+                }
 
-                // Accept all with nothing to accept keeps the popup; close shuts it.
-                session.Run("click MessageCenterScreen/MainWindow/SlotsBG/ButtonAcceptAllAnim/ButtonAcceptAll");
-                session.Run("seconds 1");
-                Assert.Contains("MessageCenterScreen (", session.Run("screen"));
-                Assert.Equal(4, services.GameStateService.GameState.stats.lifes);
-                session.Run("click MessageCenterScreen/MainWindow/ButtonCloseAnim/ButtonClose");
-                session.Run("seconds 2");
-                Assert.DoesNotContain("MessageCenterScreen (", session.Run("screen"));
+                // B's next start: the icon counts A's ask, the inbox shows it, and B sends a life.
+                using (var session = Player(b, "200000000000002", "Ben Stone", false))
+                {
+                    AnswerTheMessage(session, "Ada Park");
+                    Assert.Empty(PlayTests.Services(session).RequestService.Requests);
+                }
 
-                // A friend asks for a life: the icon counts it, its inbox shows it.
-                var friend = new FbRequestUser { id = "100000000000002", name = "Ann" };
-                var friends = services.FriendService;
-                friends.GameFriends.Add(friends.IdToFriend[friend.id] = new Friend { playerId = friend.id, name = friend.name, url = "" });
-                services.RequestService.SetRequests(new List<IRequestModel> { services.RequestService.GetRequest(new FbRequest
-                    { id = "1", data = "HEART_ASK", from = friend, created_time = DateTime.UtcNow.ToString(RequestModel.TIME_FORMAT) }) });
-                Assert.Equal("1", PlayTests.TextOf(Game.Node(session.Run("screen"), "MessageIcon"), "Counter"));
-                session.Run("click MessageIcon/Button");
-                popup = Game.Node(Game.Until(session, "MessageCenterScreen", 5), "MessageCenterScreen");
-                Assert.Equal(new[] { "MessageCenterSlot" }, ChildrenOf(Game.Node(popup, "Container")));
+                // A's next start: the life from B, accepted: one life more.
+                using (var session = Player(a, "200000000000001", "Ada Park", false))
+                {
+                    var lives = int.Parse(PlayTests.TextOf(Game.Node(session.Run("screen"), "Heart"), "Counter"));
+                    AnswerTheMessage(session, "Ben Stone");
+                    Assert.Equal((lives + 1).ToString(), PlayTests.TextOf(Game.Node(session.Run("screen"), "Heart"), "Counter"));
+                }
+            }
+            finally
+            {
+                FacebookStandIn.UserId = null;
+                FacebookStandIn.UserName = null;
+                Game.DeleteFolder(a);
+                Game.DeleteFolder(b);
             }
         }
 
@@ -304,6 +312,57 @@ namespace Welnevan.Tests
             Game.Until(session, "QuitLevelPopup");
             session.Run("click ButtonQuit");
             Game.Until(session, "FinishLevelFailedScreen");
+        }
+
+        // A start of the player of that data folder, the Facebook test user of that id and name, on the map: level 1 shows
+        // while it is not won (after the consent at the first start), quit.
+        private static Session Player(string data, string id, string name, bool first)
+        {
+            FacebookStandIn.UserId = id;
+            FacebookStandIn.UserName = name;
+            var session = Session.Start(dataPath: data);
+            try
+            {
+                if (first)
+                {
+                    PlayTests.StartLevelOne(session);
+                }
+                else
+                {
+                    Game.Until(session, Arrow);
+                    session.Run("seconds 5");
+                }
+                QuitLevel(session);
+                session.Run("click ButtonClose");
+                Game.Until(session, "Heart");
+                session.Run("seconds 2");
+                return session;
+            }
+            catch
+            {
+                session.Dispose();
+                throw;
+            }
+        }
+
+        // Once connected, the game puts the player's level to its server (where his friends' levels are looked up).
+        private static void Connected(Session session, string id)
+        {
+            SocialTests.Until(session, s => session.Server.Requests.Any(r => r.StartsWith("POST /api/levels/" + id + "/ ", StringComparison.Ordinal)));
+            session.Run("seconds 2");
+        }
+
+        // The map's message icon counts one message; the inbox shows it from that player, and the slot's button (send a life
+        // for an ask, accept a life) answers it, which takes it off.
+        private static void AnswerTheMessage(Session session, string from)
+        {
+            Assert.Equal("1", PlayTests.TextOf(Game.Node(session.Run("screen"), "MessageIcon"), "Counter"));
+            session.Run("click MessageIcon/Button");
+            var slot = Game.Node(Game.Until(session, "MessageCenterScreen", 5), "MessageCenterSlot");
+            Assert.Contains(from, PlayTests.TextOf(slot, "Description"));
+            session.Run("click MessageCenterSlot/ButtonAccept");
+            session.Run("seconds 2");
+            Assert.DoesNotContain("MessageCenterSlot (", session.Run("screen"));
         }
 
         // "mm:ss" (or "h:mm:ss") as a time span.

@@ -332,7 +332,7 @@ namespace Welnevan.Tests
 
         // Runs a second at a time until the screen meets the condition. The Cognito sync runs on the thread pool in
         // real time, while frames run faster than that here: each second of game time also lets 50 ms of real time pass.
-        private static string Until(Session session, Func<string, bool> condition, int seconds = 30)
+        internal static string Until(Session session, Func<string, bool> condition, int seconds = 30)
         {
             for (var i = 0; i < seconds; i++)
             {
