@@ -93,7 +93,7 @@ namespace Welnevan.Player
             // The device's clock ran on while the game was closed: the game's goes on from its last time, if later than the
             // machine's. The timed events are dated once for this player's data, at its first start, on that clock.
             Server = new GameServer.GameServer(Folders.Port, Folders.ContentPath, Folders.StaticPath, Folders.ApiPath, Folders.RestPath,
-                () => eventsDate);
+                () => eventsDate, Path.Combine(Amazon.AwsStandIn.DataPath, "levels.json"));
             Server.Start();
             Say("server stand-in on " + Server.Url + " (static " + Folders.StaticPath + ", api " + Folders.ApiPath +
                 ", content " + Folders.ContentPath + ")");
