@@ -303,15 +303,27 @@ namespace Welnevan.Player
         // As Unity's input module: a press selects the button (or toggle), then the click runs its onClick (flips it).
         private void Click(string name)
         {
+            // "NAME#N": the Nth of the buttons so found, in the screen's order (e.g. of palette items alike but for their
+            // rotation); else the last, the topmost.
+            int nth;
+            int hash = name.LastIndexOf('#');
+            if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out nth))
+            {
+                nth = 0;
+            }
+            else
+            {
+                name = name.Substring(0, hash);
+            }
             List<Selectable> buttons = ScreenTree.FindButtons(name);
             if (buttons.Count == 0)
             {
                 Say("no active button \"" + name + "\"");
                 return;
             }
-            Selectable button = buttons[buttons.Count - 1];
+            Selectable button = buttons[nth >= 1 && nth <= buttons.Count ? nth - 1 : buttons.Count - 1];
             string path = ScreenTree.PathOf(button.transform);
-            if (buttons.Count > 1)
+            if (buttons.Count > 1 && nth == 0)
             {
                 Say(buttons.Count + " active buttons \"" + name + "\": pressing the last (topmost): " + path);
             }
