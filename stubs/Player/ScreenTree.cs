@@ -72,7 +72,8 @@ namespace Welnevan.Player
             string wanted = name.Trim('/');
             foreach (GameObject root in Engine.Roots)
             {
-                Collect(root.transform, "", wanted, found);
+                Walk(root.transform, "", (t, path) => found.AddRange(t.GetComponents<T>().Where(c => c.enabled &&
+                    (path == wanted || path.EndsWith("/" + wanted, System.StringComparison.Ordinal))).Take(1)));
             }
             if (found.Count == 0)
             {
@@ -163,31 +164,6 @@ namespace Welnevan.Player
             for (int i = 0; i < t.childCount; i++)
             {
                 Print(t.GetChild(i), depth + 1, text);
-            }
-        }
-
-        private static void Collect<T>(Transform t, string parentPath, string wanted, List<T> found) where T : Behaviour
-        {
-            GameObject go = t.gameObject;
-            if (!go.activeInHierarchy)
-            {
-                return;
-            }
-            string path = parentPath.Length == 0 ? go.name : parentPath + "/" + go.name;
-            if (path == wanted || path.EndsWith("/" + wanted, System.StringComparison.Ordinal))
-            {
-                foreach (T component in go.GetComponents<T>())
-                {
-                    if (component.enabled)
-                    {
-                        found.Add(component);
-                        break;
-                    }
-                }
-            }
-            for (int i = 0; i < t.childCount; i++)
-            {
-                Collect(t.GetChild(i), path, wanted, found);
             }
         }
 
