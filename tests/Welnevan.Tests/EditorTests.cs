@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Welnevan.Player;
 using Xunit;
@@ -199,6 +200,33 @@ namespace Welnevan.Tests
                 Assert.DoesNotContain("Exception", output);
                 Assert.DoesNotContain("ImportPanel (", output);
                 Assert.Equal(board, Game.Node(output, "ViewRect"));
+            }
+        }
+
+        // Board_1's text from its import panel pasted into Board_2's: hiding the panel shows Board_1's fields at once; a
+        // panel left open goes with the editor.
+        [Fact]
+        public void ABoardsTextImportedIntoAnotherBoardIsShownAtOnceAndAnOpenPanelGoesWithTheEditor()
+        {
+            using (var session = Session.Start(scene: Session.EditorScene))
+            {
+                var board = Game.Node(OpenBoard(session, BoardId), "ViewRect");
+                session.Run("click ImportButton");
+                var input = Regex.Match(session.Run("screen"), "ImportPanel .*\\[Input \"((?:[^\"\\\\]|\\\\.)*)\"\\]").Groups[1].Value;
+                var text = input.Replace("\\n", " ").Replace("\\\"", "\"");
+                session.Run("click ImportButton");
+                session.Run("click Panel/Exit");
+                Assert.NotEqual(board, Game.Node(OpenBoard(session, BoardId + 1), "ViewRect"));
+
+                session.Run("click ImportButton");
+                Assert.Contains("typed", session.Run("type ImportPanel " + text));
+                var screen = session.Run("click ImportButton") + session.Run("frames 1") + session.Run("screen");
+                Assert.Equal(board, Game.Node(screen, "ViewRect"));
+                Assert.Contains("\"Pokaz import\"", Game.Node(screen, "ImportButton"));
+
+                session.Run("click ImportButton");
+                session.Run("click Panel/Exit");
+                Assert.DoesNotContain("ImportPanel (", Game.Until(session, "LevelElement"));
             }
         }
 

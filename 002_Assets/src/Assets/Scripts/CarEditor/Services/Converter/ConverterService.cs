@@ -1,12 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Welnevan.CarEditor.Models;
 
 namespace Welnevan.CarEditor.Services.Converter
 {
     /// <summary>
     /// The editor's import panel: the first call shows the edited board's data as text (to copy, or to paste another
     /// board's data over it), the next one hides it again; a pasted text that is board data is taken into the
-    /// edited board when the panel is hidden.
+    /// edited board when the panel is hidden, and the editor shows it again. The panel lies on the editor's screen and
+    /// goes with it.
     /// </summary>
     public class ConverterService : IConverterService
     {
@@ -34,7 +36,7 @@ namespace Welnevan.CarEditor.Services.Converter
                 return;
             }
             panel = Services.PrefabFactoryService.Create(Prefab);
-            panel.transform.SetParent(Services.LayerService.GetCanvas(), false);
+            panel.transform.SetParent(Services.ViewService.Current.GO.transform, false);
             shownText = board.ToString();
             panel.GetComponentInChildren<InputField>().text = shownText;
         }
@@ -68,6 +70,7 @@ namespace Welnevan.CarEditor.Services.Converter
             {
                 board.AddField(field);
             }
+            Services.ViewService.ShowLevelEditor(board.Id, LevelEditorMode.Default).Show();
         }
 
         /// <summary>The board that the text holds; null where it is no board (not JSON, or JSON without fields).</summary>

@@ -35,6 +35,11 @@ namespace Welnevan.CarEditor.Services.ViewService
             set { carView = value; }
         }
 
+        public IBaseCarView Current
+        {
+            get { return current; }
+        }
+
         public void Init()
         {
             if (carView == null)
