@@ -235,7 +235,8 @@ namespace Welnevan.Tests
                     Assert.Equal(5, stats.lifes);
                     for (var fuels = 3; fuels >= 0; fuels--)
                     {
-                        LoseMiniEpisodeLevel(session);
+                        // The lost level's popup shows the fuel gauge: the fuel left to retry.
+                        Assert.Equal((fuels + 1).ToString(), Gauge(LoseMiniEpisodeLevel(session)));
                         session.Run("click ButtonRetry");
                         Game.Until(session, Arrow);
                         session.Run("seconds 5");
@@ -259,6 +260,11 @@ namespace Welnevan.Tests
                     screen = Game.Until(session, "FinishLevelFailedScreenMiniEpisode", 5);
                     Assert.DoesNotContain("NoFuelScreen (", screen);
                     Assert.Equal(0, stats.fuels);
+                    Assert.Equal("0", Gauge(screen));
+
+                    // The tank refills a fuel every half hour: the gauge counts it.
+                    session.Run("seconds 1800");
+                    Assert.Equal("1", Gauge(session.Run("screen")));
                 }
             }
             finally
@@ -413,6 +419,8 @@ namespace Welnevan.Tests
             session.Run("click MiniEpisodeView/ButtonPlayAnim/ButtonPlay");
             var screen = Game.Until(session, "LevelStartMiniEpisode", 5);
             Assert.Equal("Level 1", PlayTests.TextOf(Game.Node(screen, "LevelStartMiniEpisode"), "Level"));
+            // A full tank, shown by the HUD's fuel gauge.
+            Assert.Equal("5", Gauge(screen));
             session.Run("click LevelStartMiniEpisode/MainWindow/ButtonPlayAnim/ButtonPlay");
             Game.Until(session, Arrow);
             session.Run("seconds 5");
@@ -420,8 +428,9 @@ namespace Welnevan.Tests
             return PlayTests.Services(session).GameStateService.GameState.stats;
         }
 
-        // Level 3's six moves beside the blue sign's column, never three in a line; the continue offer declined.
-        private static void LoseMiniEpisodeLevel(Session session)
+        // Level 3's six moves beside the blue sign's column, never three in a line; the continue offer declined. Returns
+        // the lost level's popup.
+        private static string LoseMiniEpisodeLevel(Session session)
         {
             var arrows = PlayTests.Columns(session.Run("screen"));
             foreach (var column in new[] { 0, 1, 3, 4, 0, 1 })
@@ -431,7 +440,13 @@ namespace Welnevan.Tests
             }
             Game.Until(session, "Pay2ContinueScr");
             session.Run("click ButtonClose");
-            Game.Until(session, "FinishLevelFailedScreenMiniEpisode");
+            return Game.Until(session, "FinishLevelFailedScreenMiniEpisode");
+        }
+
+        // The count on the HUD's fuel gauge.
+        private static string Gauge(string screen)
+        {
+            return PlayTests.TextOf(Game.Node(screen, "FuelTop"), "Counter");
         }
 
         // A player who has won level 1 (the game's own LevelService keeps it) and accepted the consent, with the

@@ -32,6 +32,7 @@ namespace Welnevan.View
 
 		private HeartComponent heart;
 		private TMPro.TextMeshProUGUI coinsText;
+		private TMPro.TextMeshProUGUI fuelsText;
 		private TMPro.TextMeshProUGUI requestsText;
 
 		public SettingsMode Mode { get; private set; }
@@ -139,6 +140,7 @@ namespace Welnevan.View
 		{
 			Services.GameStateService.OnGameStateSet -= OnGameStateSet;
 			Services.GameStateService.OnCoinsChanged -= CoinsChanged;
+			Services.GameStateService.OnFuelsChanged -= FuelsChanged;
 			Services.RequestService.OnRequestsCountChange -= RequestsCountChanged;
 			if (heart != null)
 			{
@@ -166,6 +168,9 @@ namespace Welnevan.View
 			addOnClickEvent("MessageIcon/Button", OnMessageIconClicked);
 			var topFuel = new PrefabElement(Services, "TopFuel", "FuelTop", go.transform);
 			TopFuel = topFuel;
+			fuelsText = topFuel.GO.transform.Find("Counter").GetComponent<TMPro.TextMeshProUGUI>();
+			FuelsChanged(Services.GameStateService.GameState.stats.fuels);
+			Services.GameStateService.OnFuelsChanged += FuelsChanged;
 			Throbber = new Throbber(Services, Blend);
 			SettingsRingButton = new SettingsRingButton(Services);
 			SpinIcon = new SpinIcon(Services);
@@ -215,6 +220,12 @@ namespace Welnevan.View
 		private void CoinsChanged(int value)
 		{
 			coinsText.text = value.ToString();
+		}
+
+		// The fuel gauge counts the player's fuel.
+		private void FuelsChanged(int value)
+		{
+			fuelsText.text = value.ToString();
 		}
 
 		// Stacks the active icons of a container from its top down, as its vertical layout group did.
