@@ -1,4 +1,4 @@
-// The Unity player's part (Unity is not here): `dotnet run --project stubs/Player [-- --scene Editor] [--data DIR] [--resources DIR]`
+// The Unity player's part (Unity is not here): `dotnet run --project stubs/Player [-- --scene Editor] [--data DIR] [--resources DIR] [--content DIR]`
 // starts the game (see Session) and reads commands, one a line, from standard input until "quit" or its end.
 using System;
 using System.IO;
@@ -13,6 +13,7 @@ namespace Welnevan.Player
             string scene = Session.CarScene;
             string data = null;
             string resources = null;
+            string content = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--scene" && i + 1 < args.Length)
@@ -27,9 +28,13 @@ namespace Welnevan.Player
                 {
                     resources = args[++i];
                 }
+                else if (args[i] == "--content" && i + 1 < args.Length)
+                {
+                    content = args[++i];
+                }
                 else
                 {
-                    Console.Error.WriteLine("usage: Player [--scene Car|Editor] [--data DIR] [--resources DIR]");
+                    Console.Error.WriteLine("usage: Player [--scene Car|Editor] [--data DIR] [--resources DIR] [--content DIR]");
                     return 2;
                 }
             }
@@ -37,7 +42,7 @@ namespace Welnevan.Player
             Session session;
             try
             {
-                session = Session.Start(scene, data, resources, null, console);
+                session = Session.Start(scene, data, resources, content, console);
             }
             catch (Exception e) when (e is ArgumentException || e is HttpListenerException)
             {

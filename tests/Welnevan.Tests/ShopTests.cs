@@ -167,12 +167,8 @@ namespace Welnevan.Tests
             var data = Game.NewFolder();
             try
             {
-                CopyContent(content, "\"spinForAds\"\\s*:\\s*true", "\"spinForAds\": false");
-                PlayerAt(data, 14, content);
-                using (var session = Session.Start(dataPath: data, contentPath: content))
+                using (var session = OnTheMap(data, 14, content, "\"spinForAds\"\\s*:\\s*true", "\"spinForAds\": false"))
                 {
-                    Game.Until(session, "MapView");
-                    session.Run("seconds 2");
                     var services = PlayTests.Services(session);
                     services.GameStateService.SetCoinsAndDispatch(0);
 
@@ -239,6 +235,36 @@ namespace Welnevan.Tests
             }
         }
 
+        // With the gatekeeper's Boxes pricelist the coin button opens the boxes shop: its two big boxes hold the discount
+        // pack's three rewards and its store price, beside the coin packs.
+        [Fact]
+        public void WithTheBoxesPricelistTheShopShowsItsTwoBigBoxesWithTheDiscountPacksRewardsAndPrice()
+        {
+            var content = Game.NewFolder();
+            var data = Game.NewFolder();
+            try
+            {
+                using (var session = OnTheMap(data, 2, content, "\"pricelistType\": \"Normal\"", "\"pricelistType\": \"Boxes\""))
+                {
+                    session.Run("click CoinTop/ButtonAdd");
+                    var shop = Game.Node(Game.Until(session, "PaymentsScreen", 5), "PaymentsScreen");
+                    foreach (var box in new[] { "PaymentsBigBoxPromo", "PaymentsBigBox" })
+                    {
+                        var node = Game.Node(shop, box);
+                        var rewards = Regex.Matches(node, "Price \\(.*\"(x\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value);
+                        Assert.Equal(new[] { "x1000", "x3", "x5" }, rewards);
+                        Assert.Matches("^\\$\\d+\\.\\d\\d$", PlayTests.TextOf(Game.Node(node, "ButtonBuy"), "Text"));
+                    }
+                    Assert.Equal(3, Regex.Matches(shop, "PaymentsSlot \\(").Count);
+                }
+            }
+            finally
+            {
+                Game.DeleteFolder(content);
+                Game.DeleteFolder(data);
+            }
+        }
+
         // A player who has won the levels before this one and accepted the consent (as PlayTests.WinLevelsBefore), with
         // this content from the first start on (the game keeps the settings it downloaded); a payer has spent money.
         private static void PlayerAt(string data, int level, string content, bool payer = false)
@@ -259,6 +285,17 @@ namespace Welnevan.Tests
                 session.Run("click ButtonOk");
                 session.Run("seconds 2");
             }
+        }
+
+        // A player at this level (as PlayerAt) on the map, with the content changed as CopyContent does.
+        private static Session OnTheMap(string data, int level, string content, string pattern, string replacement)
+        {
+            CopyContent(content, pattern, replacement);
+            PlayerAt(data, level, content);
+            var session = Session.Start(dataPath: data, contentPath: content);
+            Game.Until(session, "MapView");
+            session.Run("seconds 2");
+            return session;
         }
 
         // Level 26 from the map: a blue sign over the middle column and two moves, both played beside it.
