@@ -4,7 +4,9 @@ namespace Welnevan.Controller.Services.NativePopup.Factory
 {
 	public static class NativePopupFactory {
 		public static INativePopupProvider CreateProvider(){
-			return new AndroidNativePopupProvider();
+			if (Application.platform == RuntimePlatform.Android)
+				return new AndroidNativePopupProvider();
+			return new DefaultNativePopupProvider();
 		}
 	}
 	
