@@ -18,13 +18,23 @@ namespace Welnevan.CarEditor.Services.Http.Requests
         public int BoardId { get; private set; }
 
         /// <summary>The board's name in the server's list; the id when not given.</summary>
-        public string Name { get; set; }
+        public string Name
+        {
+            get { return name; }
+            set
+            {
+                name = value;
+                Body = Build();
+            }
+        }
+
+        private string name;
 
         public SaveBoard(int boardId, string data) : base(null, Method, boardId)
         {
             BoardId = boardId;
             this.data = data;
-            Body = data;
+            Body = Build();
         }
 
         public string Build()
