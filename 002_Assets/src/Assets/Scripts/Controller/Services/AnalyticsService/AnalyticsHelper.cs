@@ -553,7 +553,7 @@ namespace Welnevan.Controller.Services.AnalyticsService
                                            .Parameter("video_available", this.Services.Ads.IsReady());
             if (reward != null)
             {
-                spinWindow.Parameter("coins_change", reward.Type == RewardType.COIN ? reward.quantity - cost : 0)
+                spinWindow.Parameter("coins_change", reward.Type == RewardType.COIN ? reward.quantity - cost : -cost)
                 .Parameter("spin_prize", reward.Id);
             }
 
