@@ -45,7 +45,7 @@ namespace Welnevan.Controller.Services.DataStoreService {
         }
 
         public void Payment(String type, String eventName) {
-            Send(0, "DailySpin", type, eventName);
+            Send(0, "payment", type, eventName);
         }
 
         private void Send(int value, params object[] context) {
