@@ -23,10 +23,8 @@ namespace Welnevan.Controller.Services.SqlLiteService {
 
         // Interface
         public void Init() {
-            ThreadPool.QueueUserWorkItem(a => {
-                EnqueueCommand(new CreateLevelsTableCommand());
-                EnqueueCommand(new CreateScoresToSendTableCommand());
-            });
+            EnqueueCommand(new CreateLevelsTableCommand());
+            EnqueueCommand(new CreateScoresToSendTableCommand());
             Start();
         }
         public void GetLevelsOrderedAsc(Action<SortedList<int, LevelModel>> onComplete) {
@@ -36,7 +34,10 @@ namespace Welnevan.Controller.Services.SqlLiteService {
             ThreadPool.QueueUserWorkItem(a => { EnqueueCommand(new UpsertLevelCommand(level)); });
         }
         public void GetScores(int level, Action<List<ScoreModel>> onComplete) {
-            ThreadPool.QueueUserWorkItem(a => { EnqueueCommand(new SelectScoresCommand(level, onComplete)); });
+            ThreadPool.QueueUserWorkItem(a => {
+                EnqueueCommand(new CreateScoresTableCommand(level));
+                EnqueueCommand(new SelectScoresCommand(level, onComplete));
+            });
         }
         public void UpsertScores(int level, List<ScoreModel> scores) {
             ThreadPool.QueueUserWorkItem(a => {
