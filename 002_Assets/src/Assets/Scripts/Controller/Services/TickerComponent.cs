@@ -157,7 +157,7 @@ namespace Welnevan.Controller.Services
 
 		private void LateUpdate()
 		{
-			while (endOfFrameCalls.Count > 0)
+			if (endOfFrameCalls.Count > 0)
 			{
 				Action[] calls = endOfFrameCalls.ToArray();
 				endOfFrameCalls.Clear();
