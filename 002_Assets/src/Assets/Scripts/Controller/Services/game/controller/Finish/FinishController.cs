@@ -110,6 +110,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Finish
 
         private void OnFinish()
         {
+            View.Locker.OnUnlocked -= OnFinish;
             Model.GameService.OnTargetCompleted();
 
             if (Model.GameService.CanFinishComplexGame() == true)
