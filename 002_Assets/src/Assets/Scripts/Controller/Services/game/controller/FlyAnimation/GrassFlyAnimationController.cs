@@ -28,7 +28,8 @@ namespace Welnevan.Controller.Services.Game.Controller.FlyAnimation
 
             View.AnimationService.GetGrassStartAnimation().SetPosition(targetPosition)
                 .SetScale(View.PositionProvider.TileScale)
-                .Delay(topAnimationDelay);
+                .Delay(topAnimationDelay)
+                .Build();
         }
     }
 }
