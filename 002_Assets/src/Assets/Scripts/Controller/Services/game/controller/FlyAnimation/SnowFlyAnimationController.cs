@@ -36,7 +36,8 @@ namespace Welnevan.Controller.Services.Game.Controller.FlyAnimation
 
             View.AnimationService.GetSnowEndAnimation().SetPosition(targetPosition)
                 .SetScale(View.PositionProvider.TileScale)
-                .Delay(topAnimationDelay);
+                .Delay(topAnimationDelay)
+                .Build();
         }
     }
 }
