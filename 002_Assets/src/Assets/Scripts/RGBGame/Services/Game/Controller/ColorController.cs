@@ -106,7 +106,7 @@ namespace Welnevan.Controller.Services.Game.Controller
                         fieldCar = this.cars[j];
                     }
                 }
-                if( Welnevan.Utils.List.NotContains( FindRandomCarOnMapHelp, fieldCar.Id ) )
+                if( fieldCar != null && Welnevan.Utils.List.NotContains( FindRandomCarOnMapHelp, fieldCar.Id ) )
                     FindRandomCarOnMapHelp.Add(fieldCar.Id);
             }
 
