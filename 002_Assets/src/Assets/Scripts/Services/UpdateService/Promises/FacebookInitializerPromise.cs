@@ -15,6 +15,8 @@ namespace Welnevan.Controller.Services.UpdateService.Promises {
 		public FacebookInitializerPromise(ICarServices services) : base(services) {
 			if (!Services.FacebookService.IsInitialized) {
 				Services.FacebookService.Init(OnFbInitCompleted);
+			} else {
+				initialized = true;
 			}
 		}
 
