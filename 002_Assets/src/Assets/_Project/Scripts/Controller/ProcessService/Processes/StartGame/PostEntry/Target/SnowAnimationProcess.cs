@@ -45,7 +45,7 @@ namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.PostEn
 
         private void PlaySnowStartAnimationIfShould(ITileModel tileModel)
         {
-            if (tileModel.Target == TargetLayers.None) return;
+            if (tileModel == null || tileModel.Target == TargetLayers.None) return;
             animationsInProgress++;
             var animationParam = View.AnimationService.GetSnowStartAnimation();
             var position = (Vector3)View.PositionProvider.GetPosition(tileModel.Position);
