@@ -48,7 +48,7 @@ namespace Welnevan.Controller.Services.RenderTextureService
 
             camera.enabled = false; // Camera disable to prevent any rendering
 
-            renderer.sharedMaterial.mainTexture = texture; // Use copied texture to set background copy in frame
+            renderer.material.mainTexture = texture; // Use copied texture to set background copy in frame
 
             go.transform.position = pos; // Move original fields background into its own position (back)
 
