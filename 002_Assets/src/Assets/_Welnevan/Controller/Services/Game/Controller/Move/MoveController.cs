@@ -23,6 +23,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Move
         private bool inProgress;
         private List<IFieldModel> movableRailVehicles;
         private bool isSpawned;
+        private int moveDirection;
         
         public MoveController(IBoardModel model, IBoardView view)
         {
@@ -70,7 +71,8 @@ namespace Welnevan.Controller.Services.Game.Controller.Move
 
         private void Update()
         {
-            List<IFieldModel> fields = Model.FinderModule.Helper.FindMovableByDirection(isSpawned ? direction : CarConfig.MoveOrder[direction]);
+            moveDirection = isSpawned ? direction : CarConfig.MoveOrder[direction];
+            List<IFieldModel> fields = Model.FinderModule.Helper.FindMovableByDirection(moveDirection);
             SetNextDirection();
             if (fields.Count > 0)
             {
@@ -216,7 +218,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Move
 
         private void Sort(List<IFieldModel> fields)
         {
-            switch (CarConfig.MoveOrder[direction])
+            switch (moveDirection)
             {
                 case 1:
                     fields.Sort((x, y) => y.Position.y.CompareTo(x.Position.y));
