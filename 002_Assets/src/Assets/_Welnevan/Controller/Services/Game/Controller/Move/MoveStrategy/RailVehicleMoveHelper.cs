@@ -26,7 +26,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Move
             {
                 field.Children = new List<IFieldModel>();
             }
-            if (field.Children.Count < Wagons)
+            if (field.Children != null && field.Children.Count < Wagons)
             {
                 IFieldModel wagon = Model.AddField(CreateWagonData(
                     field.Children.Count > 0 ? field.Children[field.Children.Count - 1].Data : field.Data));
