@@ -108,7 +108,7 @@ namespace Welnevan.Controller.Services.UpdateService.Promises
             IDatasetWrapper dataset = Services.AwsService.GameStateHandler.Dataset;
 
             List<int> scores = new List<int>();
-            List<string> scoresStrings = dataset.Get(AwsDatasetKeys.scores.ToString()).Split(new []{','}).ToList();
+            List<string> scoresStrings = dataset.Get(AwsDatasetKeys.scores.ToString()).Split(new []{','}, StringSplitOptions.RemoveEmptyEntries).ToList();
             foreach (var s in scoresStrings)
             {
                 scores.Add(Convert.ToInt32(s));
