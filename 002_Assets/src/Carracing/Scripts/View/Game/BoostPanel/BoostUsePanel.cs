@@ -65,7 +65,9 @@ namespace Welnevan.View.Game.BoostPanel
             if (go == null) {
                 return;
             }
-            Tip.Destroy();
+            if (Tip != null) {
+                Tip.Destroy();
+            }
             RemoveListeners();
             Services.PoolService.SetObject(go);
         }
