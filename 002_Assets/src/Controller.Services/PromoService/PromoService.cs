@@ -46,6 +46,7 @@ namespace Welnevan.Controller.Services.PromoService
         public void Update(float deltaTime)
         {
             GlobalPromoManager.Update(deltaTime);
+            LevelLostPromoManager.Update(deltaTime);
         }
 
         public PromoModel GetOrCreatePromoModel(int id)
