@@ -64,6 +64,8 @@ namespace Welnevan.Controller.Services.AwsService.Firehose.Delivery
 				InProgress = true;
 			}
 
+			try
+			{
 			if (!DeliveryPolicy.IsAllowed())
             {
 				SetInProgress(false);
@@ -77,6 +79,12 @@ namespace Welnevan.Controller.Services.AwsService.Firehose.Delivery
 				return;
 			}
 			SubmitEvent(sqlEvent);
+			}
+			catch (Exception)
+			{
+				SetInProgress(false);
+				throw;
+			}
 		}
 
 		private void SubmitEvent(SqlEvent eventObject)
