@@ -29,6 +29,7 @@ namespace Welnevan.Controller.Services.Game.View.Move
         {
             OnComplete = onComplete;
             wasSignChecked = false;
+            wasBeforeAutoRunCalled = false;
             int diff = CalculateDiff(position);
             AnimateMove(position, diff);
         }
