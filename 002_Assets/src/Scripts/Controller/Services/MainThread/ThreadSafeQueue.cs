@@ -22,9 +22,11 @@ namespace Welnevan.Controller.Services.MainThread
         {
             lock (@lock)
             {
-                while (Callbacks.Count > 0)
+                Action[] pending = Callbacks.ToArray();
+                Callbacks.Clear();
+                for (int i = pending.Length - 1; i >= 0; i--)
                 {
-                    CallbackStack.Push(Callbacks.Dequeue());
+                    CallbackStack.Push(pending[i]);
                 }
             }
 
