@@ -144,7 +144,19 @@ namespace Welnevan.Controller.Services.MapService
                 Maps[mapIndex] = new Map(Services, mapIndex, Provider);
                 Maps[mapIndex].OnMapLoaded += onMapLoaded;
                 Maps[mapIndex].Load();
-            } else onMapPreloaded.Invoke();
+            }
+            else if (Maps[mapIndex].State == MapState.LOADED) onMapPreloaded.Invoke();
+            else
+            {
+                System.Action<IMap> onMapLoaded = null;
+                onMapLoaded = map =>
+                {
+                    onMapPreloaded.Invoke();
+                    map.OnMapLoaded -= onMapLoaded;
+                };
+                Maps[mapIndex].OnMapLoaded += onMapLoaded;
+                Maps[mapIndex].Load();
+            }
         }
 
         private void OpenLevelStartIfCan(LevelStartSource source)
@@ -186,6 +198,12 @@ namespace Welnevan.Controller.Services.MapService
             {
                 OnMapLoaded(Maps[mapIndex]);
             }
+            else
+            {
+                Maps[mapIndex].OnMapLoaded -= OnMapLoaded;
+                Maps[mapIndex].OnMapLoaded += OnMapLoaded;
+                Maps[mapIndex].Load();
+            }
         }
 
         private void OnMapLoaded(IMap map)
@@ -203,9 +221,10 @@ namespace Welnevan.Controller.Services.MapService
 
         private void OnSettingsSet()
         {
-            if (Maps == null || Maps.Length != Provider.GetMapCount())
+            var provider = new MapInfoProvider(Services.SettingsService.Content.BoardMap);
+            if (Maps == null || Maps.Length != provider.GetMapCount())
             {
-                Provider = new MapInfoProvider(Services.SettingsService.Content.BoardMap);
+                Provider = provider;
                 Maps = new IMap[Provider.GetMapCount()];
             }
 
