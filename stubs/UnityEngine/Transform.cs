@@ -53,6 +53,11 @@ namespace UnityEngine
             set { localRotationValue = value; }
         }
 
+        public Vector3 localEulerAngles
+        {
+            get { return localRotationValue.eulerAngles; }
+        }
+
         public Vector3 localScale
         {
             get { return localScaleValue; }

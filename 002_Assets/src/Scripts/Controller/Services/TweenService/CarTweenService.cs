@@ -191,7 +191,7 @@ namespace Welnevan.Controller.Services.TweenService
         {
             var tween = EaseTween.Create().SetEase(Easing.linear)
                 .Setup(go, accessors[AccessorTypes.Rotation], 1, duration)
-                .From(go.transform.localScale.x, go.transform.localScale.y)
+                .From(go.transform.localEulerAngles.z)
                 .To(degree);
             Add(tween);
             return tween;
