@@ -8,7 +8,7 @@ namespace Welnevan.Controller.Services.TweenService
         {
             if (type == 1)
             {
-                returnValues[0] = target.transform.rotation.z;
+                returnValues[0] = target.transform.rotation.eulerAngles.z;
                 return 1;
             }
 
