@@ -60,7 +60,7 @@ namespace Welnevan.Controller.Services.TweenService
         private void EaseAndSetValues()
         {
             var val = Evaluate();
-            var index = (int) (val * Sprites.Length);
+            var index = Mathf.Clamp((int) (val * Sprites.Length), 0, Sprites.Length - 1);
             Renderer.sprite = Sprites[index];
         }
 
