@@ -101,7 +101,10 @@ namespace Welnevan.View
             if (State != MapState.LOADING)
             {
                 UnityEngine.Object.Destroy(art);
-                State = MapState.UNLOADED;
+                if (State == MapState.INTERUPTED)
+                {
+                    State = MapState.UNLOADED;
+                }
                 return;
             }
 
