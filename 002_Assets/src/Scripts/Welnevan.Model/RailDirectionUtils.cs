@@ -18,7 +18,7 @@ namespace Welnevan.Model
 			{string.Concat(RailDirection.BOTTOM_RIGHT, "_", Direction.UP), Direction.DOWN},
 			{string.Concat(RailDirection.BOTTOM_RIGHT), Direction.RIGHT},
 			{string.Concat(RailDirection.RIGHT_TOP, "_", Direction.RIGHT), Direction.UP},
-			{string.Concat(RailDirection.RIGHT_TOP), Direction.UP},
+			{string.Concat(RailDirection.RIGHT_TOP), Direction.RIGHT},
 			{string.Concat(RailDirection.TOP_LEFT, "_", Direction.LEFT), Direction.UP},
 			{string.Concat(RailDirection.TOP_LEFT), Direction.LEFT}
 		};
