@@ -189,7 +189,7 @@ namespace Welnevan.Controller.Services.GameStateService
         public void IncreaseMoneySpend(decimal value)
         {
             GameState.stats.moneySpend += value;
-            OnMoneySpendChanged?.Invoke(value);
+            OnMoneySpendChanged?.Invoke(GameState.stats.moneySpend);
         }
 
         private void SetBoostAndDispatch(BoostType type, int value)
