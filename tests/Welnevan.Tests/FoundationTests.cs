@@ -80,7 +80,7 @@ namespace Welnevan.Tests
                 .OnFinished(() => finished++).OnCorupted(() => corupted++);
             executor.Execute();
             Assert.True(executor.Finished);
-            Assert.Equal(new[] { "a" }, log);
+            Assert.Equal(new[] { "a", "b" }, log);
             Assert.Equal(1, corupted);
         }
 

@@ -88,7 +88,7 @@ namespace Welnevan.Controller.Utils.Executor {
             pair.Value.OnBroke -= OnFail;
             pair.Value.OnDone -= OnSuccess;
             this.Service?.Finish(pair.Value.GetType().ToString());
-            while (Queue.Count != 0 && pair.Key == PromiseState.THAN) {
+            while (Queue.Count != 0 && Queue.Peek().Key == PromiseState.THAN) {
                 Queue.Dequeue();
             }
 
@@ -97,7 +97,7 @@ namespace Welnevan.Controller.Utils.Executor {
                 return;
             }
 
-            ExecutionFinished();
+            FinishOrExecuteNext();
         }
 
         private void ExecutionCorupted(KeyValuePair<PromiseState, IPromise> entry) {
