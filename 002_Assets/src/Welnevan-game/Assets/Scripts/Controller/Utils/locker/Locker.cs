@@ -10,7 +10,7 @@ namespace Welnevan.Controller.Utils.Locker {
 		public void Decrease(string source = "") {
 			Value--;
 			if (IsUnlocked()) {
-				OnUnlocked.Invoke();
+				OnUnlocked?.Invoke();
 			}
 		}
 
