@@ -85,7 +85,9 @@ namespace Welnevan.Controller.Services.HttpService
 				return;
 			}
 			
-			throw new HttpException(ActiveRequest);
+			var failedRequest = ActiveRequest;
+			RequestFinished();
+			throw new HttpException(failedRequest);
 		}
 		
 		private void RequestFinished()
