@@ -139,7 +139,10 @@ namespace Welnevan.Controller.Services.Game.Model
         {
             states.Remove(status);
 
-            StatusRemoved(status);
+            if (StatusRemoved != null)
+            {
+                StatusRemoved(status);
+            }
         }
 
         public void ShowStatus(CarStateTypes status)
