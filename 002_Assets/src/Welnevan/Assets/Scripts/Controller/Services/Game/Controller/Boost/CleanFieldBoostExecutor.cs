@@ -92,6 +92,11 @@ namespace Welnevan.Controller.Services.Game.Controller.Boost
 				{
 					var tile = Model.GetTile(x, y);
 					
+					if (tile == null)
+					{
+						continue;
+					}
+					
 					if (Cleaner.CanClean(tile.Position))
 					{
 						DesiredPositions.Add(tile.Position);
