@@ -132,7 +132,7 @@ namespace Welnevan.Controller.Services.Game.Controller.Boost
 		{
 			var tile = Model.GetTile(x, y);
 			
-			if (!tile.IsBlocked)
+			if (tile != null && !tile.IsBlocked)
 			{
 				Positions.Add(tile.Position);
 			}
