@@ -23,6 +23,7 @@ namespace Welnevan.Model.Player
         
         public void Unlock(BoostType type)
         {
+            type = BoostUtils.AbsoluteBoost(type);
             CreateBoostIfNotExist(type);
             boosts[type].Unlocked = true;
         }
