@@ -15,7 +15,7 @@ namespace Welnevan.Controller.Services.Game.Controller
 
         public void UpdateFieldPosition(IFieldModel field, Point lastPosition)
         {
-            if (Model.GetTile(field.Position.x, field.Position.y) != null)
+            if (Model.GetTile(lastPosition.x, lastPosition.y) != null)
             {
                 Model.GetTile(lastPosition.x, lastPosition.y).Model = null;
             }
