@@ -66,7 +66,7 @@ namespace Welnevan.Controller.Services.PrefabFactoryService
 		{
 			GameObject go = Services != null
 				? Services.AssetBundleService.LoadCrudGameObject(CrudFolder + prefabPath)
-				: Instantiate(CrudFolder + prefabPath);
+				: Instantiate(CrudFolder + RemovePrefabExtension(prefabPath));
 			if (go != null)
 			{
 				go.name = RemoveCloneSuffix(go.name);
@@ -87,6 +87,14 @@ namespace Welnevan.Controller.Services.PrefabFactoryService
 			GameObject go = UnityEngine.Object.Instantiate(prefab);
 			go.name = prefab.name;
 			return go;
+		}
+
+		private static string RemovePrefabExtension(string path)
+		{
+			const string extension = ".prefab";
+			return path != null && path.EndsWith(extension, StringComparison.OrdinalIgnoreCase)
+				? path.Substring(0, path.Length - extension.Length)
+				: path;
 		}
 
 		private static string RemoveCloneSuffix(string name)
