@@ -27,7 +27,7 @@ namespace Welnevan.Tests
             {
                 using (var session = Session.Start(resourcesPath: resources))
                 {
-                    // J35: the store the records wait in is made as the game starts, not left to the pool (busy here, as on a
+                    // The store the records wait in is made as the game starts, not left to the pool (busy here, as on a
                     // slow phone), whose thread may come after the runner's first pass: then no record would ever be sent.
                     Assert.True(File.Exists(Path.Combine(session.DataPath, "datastore_event.db")), "no event store at the start");
                     busy.Set();

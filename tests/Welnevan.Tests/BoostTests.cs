@@ -13,7 +13,7 @@ namespace Welnevan.Tests
     {
         private const string Arrow = "arrow/Arrow.prefab";
 
-        // J09: a booster tapped on the panel, then an arrow: the police car drives up that line and clears it.
+        // A booster tapped on the panel, then an arrow: the police car drives up that line and clears it.
         [Fact]
         public void APoliceCarChosenOnThePanelClearsTheLineOfTheTappedArrowAndOneIsSpent()
         {
@@ -90,7 +90,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J10: with no police car left its button offers the pack (3 for 240 coins); buying it takes the coins.
+        // With no police car left its button offers the pack (3 for 240 coins); buying it takes the coins.
         [Fact]
         public void AnEmptyBoosterOffersItsPackAndBuyingItTakesTheCoins()
         {
@@ -147,7 +147,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J11: winning level 11 unlocks the joker (settings: REWIND at level 12): the map shows its unlock popup, then
+        // Winning level 11 unlocks the joker (settings: REWIND at level 12): the map shows its unlock popup, then
         // level 12 starts with the joker tutorial, which gives three free jokers and guides one free use.
         [Fact]
         public void WinningTheLevelBeforeTheJokersUnlocksItAndItsFirstLevelTeachesItWithThreeFreeJokers()
@@ -211,7 +211,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J11: the police car's first level (6) starts with its tutorial: three free police cars, the hand on the booster,
+        // The police car's first level (6) starts with its tutorial: three free police cars, the hand on the booster,
         // then on the one arrow that takes the tap, the right edge's, whose line the police car clears; that use is free.
         [Fact]
         public void ThePoliceCarsFirstLevelTeachesItWithThreeFreePoliceCars()

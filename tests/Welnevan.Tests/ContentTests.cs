@@ -6,7 +6,7 @@ namespace Welnevan.Tests
     // What the settings' content gives a player: a board for every node of the two maps down to the last, and texts.
     public class ContentTests
     {
-        // J04/J05: a player at level 40 wins it by taps (three blue cars under its blue sign); Next goes back to the map,
+        // A player at level 40 wins it by taps (three blue cars under its blue sign); Next goes back to the map,
         // which opens no further level: the last node stays the player's, open, with the avatar on it.
         [Fact]
         public void TheLastLevelOfTheMapsIsWonByTapsAndTheMapStaysOnIt()

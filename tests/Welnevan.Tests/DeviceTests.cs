@@ -11,7 +11,7 @@ namespace Welnevan.Tests
     // where an inactive animator was told to hide them, the ribbon's next car shows on the screen.
     public class DeviceTests
     {
-        // J31: a new player's first map after level 1 has its settings button, and the settings popup opens.
+        // A new player's first map after level 1 has its settings button, and the settings popup opens.
         [Fact]
         public void ANewPlayersFirstMapAfterLevelOneOpensTheSettingsPopup()
         {
@@ -28,7 +28,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J08: a returning player's first level after a start: the settings ring opens, sound off is kept, exit asks,
+        // A returning player's first level after a start: the settings ring opens, sound off is kept, exit asks,
         // then the map. The boost panel's buttons show the animator's states: a padlock only on the locked ones (the
         // clown and the joker at level 7), no "Free" where no booster is free.
         [Fact]

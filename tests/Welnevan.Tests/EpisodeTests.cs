@@ -67,7 +67,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J26: a new player plays the mini episode's nine levels by taps (its boards teach no booster); the third, sixth and
+        // A new player plays the mini episode's nine levels by taps (its boards teach no booster); the third, sixth and
         // ninth wins give their rewards as the view shows after them, the ninth completes the mini episode.
         [Fact]
         public void TheMiniEpisodesNineLevelsAreWonByTapsToTheirRewards()

@@ -20,7 +20,7 @@ namespace Welnevan.Tests
         private const string HappeningIcon = "IconEventWindow/IconDailySpin/IconDailySpin/Button";
         private const string StarRaceIcon = "IconStarEvent/IconDailyDeal2";
 
-        // J25: a new player opens the happening from its icon and plays its five stages by taps (its boards teach no
+        // A new player opens the happening from its icon and plays its five stages by taps (its boards teach no
         // booster): each win goes back to the happening one stage up, no life spent; the fifth gives its rewards.
         [Fact]
         public void TheHappeningsFiveStagesAreWonByTapsOneStageUpEachWithoutALifeToItsRewards()
@@ -226,7 +226,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J24: the happening's icon shows as the event begins; its intro opens on the map the first time the map shows
+        // The happening's icon shows as the event begins; its intro opens on the map the first time the map shows
         // after that, with the event's time left; it does not open again: the next start shows
         // the star race's intro, and the one after neither.
         [Fact]

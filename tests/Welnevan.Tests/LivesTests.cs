@@ -97,7 +97,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J14 over a restart: lives spent, two refills' time passed, the game closed; its next start (the player's own
+        // Lives over a restart: lives spent, two refills' time passed, the game closed; its next start (the player's own
         // process, on the same data) has the two lives refilled by then, and the next one's timer less than a refill.
         [Fact]
         public void TheLivesRefilledBeforeTheGameWasClosedAreThereAtItsNextStart()
@@ -161,7 +161,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J15: two players on one machine (their own data folders, the same service data), each connected with Facebook,
+        // Two players on one machine (their own data folders, the same service data), each connected with Facebook,
         // are friends. A asks B for a life; B's message icon counts the ask, B's inbox shows it and B sends a life; A's
         // inbox shows the life, and accepting it gives A one life more.
         [Fact]

@@ -18,7 +18,7 @@ namespace Welnevan.Tests
         private const string FreeIcon = "IconFreeBoosts/IconDailySpin/IconDailySpin/Button";
         private const string Promotion = "PromotionExchangePackVertical";
 
-        // J12: a new player playing on wins level 13 some fifteen minutes after the first start, while the megaboost event
+        // A new player playing on wins level 13 some fifteen minutes after the first start, while the megaboost event
         // (two hours from the settings' coming, as the server publishes them) runs: the map shows its icon and the free
         // boost's at once; the icon opens the intro, whose Play opens level 14, where the police car is the mega one.
         // Once the event's time is over, the next entrance to the map offers, once, to prolong it for 100 coins:
@@ -111,7 +111,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J13: from level 14 the clown (clean) booster is free for an hour; the intro's Play opens the next level, where
+        // From level 14 the clown (clean) booster is free for an hour; the intro's Play opens the next level, where
         // the clown drives in without a booster bought or spent, once a level.
         [Fact]
         public void TheFreeBoostIconsIntroPlaysTheNextLevelWhereTheClownIsFreeOnce()
@@ -155,7 +155,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J18: the promotion runs for a day from the player's first sight of it; its map icon (the offer never pushes
+        // The promotion runs for a day from the player's first sight of it; its map icon (the offer never pushes
         // itself: no daily showing) opens it: its pack's rewards, price and time left. The store declines the payment
         // (the buy can be tried again), then a paid purchase's receipt is refused: nothing is given.
         [Fact]
@@ -205,7 +205,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J13: the clown's free hour over, while the event's day still runs, the icon offers to prolong it for 100 coins
+        // The clown's free hour over, while the event's day still runs, the icon offers to prolong it for 100 coins
         // (no time shown): bought, it is free again for the prolong hour; with too few coins the buy opens the shop
         // instead, and closing the shop brings the offer back.
         [Fact]

@@ -206,7 +206,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J20: the continue is offered for an ad only to a player who never paid and whose country (as the server tells it:
+        // The continue is offered for an ad only to a player who never paid and whose country (as the server tells it:
         // the machine's region, here named by WELNEVAN_COUNTRY) is not on the settings' list of countries without ads (PL);
         // the others get the coins-only continue.
         [Theory]

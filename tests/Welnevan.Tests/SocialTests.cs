@@ -149,7 +149,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J34: device B (its own data folder, the same cloud) connects with A's Facebook user: the cloud's progress and
+        // Device B (its own data folder, the same cloud) connects with A's Facebook user: the cloud's progress and
         // B's, changed on both sides, are conflicts the game resolves (the longer scores win); the cloud keeps A's.
         [Fact]
         public void ASecondDeviceConnectedWithTheSameFacebookUserGetsTheFirstDevicesProgressAndTheCloudKeepsIt()
@@ -189,7 +189,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J22: the shared link, then a device's first start from it, an install referred by the sharer: his next start
+        // The shared link, then a device's first start from it, an install referred by the sharer: his next start
         // has the credit, the invite icon gives the invited friends' reward once.
         [Fact]
         public void WithoutReferralCreditsTheInviteIconSharesTheBranchLinkAndAnInstallFromItGivesTheSharerTheRewardOnce()

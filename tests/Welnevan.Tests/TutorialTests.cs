@@ -12,7 +12,7 @@ namespace Welnevan.Tests
         private const string Hand = "tutorial/HelperHand.prefab";
         private const string Popup = "TutorialScreen1(Clone)";
 
-        // J29: a new player's second level opens with its tutorial popup; once it is closed the hand points at the one
+        // A new player's second level opens with its tutorial popup; once it is closed the hand points at the one
         // arrow that takes a tap, the other arrows take none until that tap, then the board plays as usual.
         [Fact]
         public void ANewPlayersSecondLevelShowsItsTutorialThenOnlyTheArrowUnderTheHandTakesTheFirstTap()
@@ -71,7 +71,7 @@ namespace Welnevan.Tests
             }
         }
 
-        // J33: the push service starts with the game and tags the player with the level, coins and lives of the game
+        // The push service starts with the game and tags the player with the level, coins and lives of the game
         // state, then follows them: the level's start spends a life, its win gives it back and opens the next level.
         // Boosters still locked send no tag.
         [Fact]
