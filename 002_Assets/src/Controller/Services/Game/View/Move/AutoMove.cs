@@ -42,7 +42,7 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         protected void TurnIfCan()
         {
-            int direction = ku.Model.SignController.GetDirection(FieldModel.Position);
+            int direction = View.Model.SignController.GetDirection(FieldModel.Position);
             if(direction != 0)
             {
                 FieldModel.ReplaceDirection(direction);
@@ -51,17 +51,17 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         private void AnimateMove(Point position, int diff)
         {
-            if(ku.Model.BoundsModule.IsOutOfBounds(position))
+            if(View.Model.BoundsModule.IsOutOfBounds(position))
             {
-                if(!ku.Model.SpawnController.CheckIfFieldWasJustSpawned(FieldModel))
+                if(!View.Model.SpawnController.CheckIfFieldWasJustSpawned(FieldModel))
                 {
-                    ku.Model.SoundController.MainQueuePlayer.CarOut();
+                    View.Model.SoundController.MainQueuePlayer.CarOut();
                 }
                 OutOfBoundsMove(position, AnimationReference.GetOutOfBoundsAnimationTypeByDiff(diff));
             }
             else
             {
-                ku.Model.SoundController.MainQueuePlayer.CarIn();
+                View.Model.SoundController.MainQueuePlayer.CarIn();
                 AnimateMove(position, AnimationReference.GetAnimationTypeByDiff(diff), Complete, Update);
             }
         }
@@ -74,10 +74,10 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         private void AnimateMove(Point position, AnimationReference.AnimationType type, Action complete, Action<float> update)
         {
-            to = ku.PositionProvider.GetPosition(position);
+            to = View.PositionProvider.GetPosition(position);
             from = go.transform.position;
             smokeRotation = GetSmokeRotation(to);
-            tween = ku.TweenService.Move(go, to, type, (ITween tw) => 
+            tween = View.TweenService.Move(go, to, type, (ITween tw) => 
             {
                 complete();
             });
@@ -87,32 +87,32 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         private void OutOfBoundsComplete()
         {
-            ku.Model.AutoRunController.AutoRun(FieldModel);
+            View.Model.AutoRunController.AutoRun(FieldModel);
             Complete();
         }
 
         private void OutOfBoundsUpdate(float deltaTime)
         {
             Update(deltaTime);
-            if(!wasBeforeAutoRunCalled && Vector2.Distance(to, go.transform.position) < ku.PositionProvider.GetFieldSize())
+            if(!wasBeforeAutoRunCalled && Vector2.Distance(to, go.transform.position) < View.PositionProvider.GetFieldSize())
             {
-                ku.Model.AutoRunController.BeforeAutoRun(go.transform.position, FieldModel);
+                View.Model.AutoRunController.BeforeAutoRun(go.transform.position, FieldModel);
                 wasBeforeAutoRunCalled = true;
             }
         }
 
         private void Update(float deltaTime)
         {
-            if (Vector2.Distance(from, go.transform.position) > ku.PositionProvider.GetFieldSize())
+            if (Vector2.Distance(from, go.transform.position) > View.PositionProvider.GetFieldSize())
             {
                 SpawnSmoke();
                 from = go.transform.position;
             }
-            else if (!wasSignChecked && (Vector2.Distance(to, go.transform.position) < ku.PositionProvider.GetFieldSize() / 2))
+            else if (!wasSignChecked && (Vector2.Distance(to, go.transform.position) < View.PositionProvider.GetFieldSize() / 2))
             {
-                if(ku.Model.SignController.GetDirection(FieldModel.Position) != 0)
+                if(View.Model.SignController.GetDirection(FieldModel.Position) != 0)
                 {
-                    ku.AudioService.Play("sign_turn", 1f);
+                    View.AudioService.Play("sign_turn", 1f);
                 }
                 wasSignChecked = true;
             }
@@ -120,10 +120,10 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         private void SpawnSmoke()
         {
-            ku.AnimationService
+            View.AnimationService
                 .GetDriveSmokeAnimation()
                 .SetPosition(from)
-                .SetScale(ku.PositionProvider.TileScale)
+                .SetScale(View.PositionProvider.TileScale)
                 .SetRotation(smokeRotation)
                 .Build();
         }

@@ -6,7 +6,7 @@ namespace Welnevan.Controller.Services.Game.View.Move
 {
     public class BaseMove
     {
-        protected readonly IBoardView ku;
+        protected readonly IBoardView View;
 
         protected GameObject go;
         protected ITween tween;
@@ -15,7 +15,7 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         public BaseMove(IBoardView view)
         {
-            ku = view;
+            View = view;
             previousPosition = default(Point);
         }
 
@@ -32,7 +32,7 @@ namespace Welnevan.Controller.Services.Game.View.Move
         
         public virtual void Destroy()
         {
-            ku.TweenService.Remove(tween);
+            View.TweenService.Remove(tween);
             tween = null;
         }
 

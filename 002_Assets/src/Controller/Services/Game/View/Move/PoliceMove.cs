@@ -38,21 +38,21 @@ namespace Welnevan.Controller.Services.Game.View.Move
         public override void Destroy()
         {
             base.Destroy();
-            ku.TweenService.Remove(glowTween);
+            View.TweenService.Remove(glowTween);
             ClearGlow(glowTween);
         }
 
         private void AnimateMove(Point position)
         {
             FieldModel.Clip(previousPosition);
-            flyDuration = ku.AnimationFactoryService.GetTime(animationType) - 0.4f - 0.3f;
-            tween = ku.TweenService.Move(go, ku.PositionProvider.GetPosition(position), animationType, Complete);
+            flyDuration = View.AnimationFactoryService.GetTime(animationType) - 0.4f - 0.3f;
+            tween = View.TweenService.Move(go, View.PositionProvider.GetPosition(position), animationType, Complete);
             tween.SetOnUpdate(Update);
         }
 
         private void Complete(ITween tw)
         {
-            ku.Model.AutoRunController.AutoRun(FieldModel);
+            View.Model.AutoRunController.AutoRun(FieldModel);
             tween = null;
             OnComplete();
         }
@@ -83,23 +83,23 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         private void AddGlow()
         {
-            glowGameObject = ku.PoolService.GetObject("BoosterCleanLine/CleanLineBoost_Light.prefab", true);
+            glowGameObject = View.PoolService.GetObject("BoosterCleanLine/CleanLineBoost_Light.prefab", true);
             glowGameObject.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, SortOrder.FxPoliceLight);
             glowGameObject.transform.rotation = Quaternion.AngleAxis(GetAngleBasedOnDirection(), Vector3.forward);
             glowGameObject.transform.localScale = new Vector3(GetScaleX(), GetScaleY(), 1);
-            glowTween = ku.TweenService.SpriteTween(glowGameObject.GetComponent<SpriteRenderer>(), ku.SpriteFactoryService.GetPoliceGlowSprites(), flyDuration - GetOffsetByDiff());
+            glowTween = View.TweenService.SpriteTween(glowGameObject.GetComponent<SpriteRenderer>(), View.SpriteFactoryService.GetPoliceGlowSprites(), flyDuration - GetOffsetByDiff());
             glowTween.SetOnComplete(ClearGlow);
             wasGlowAdded = true;
         }
 
         private float GetScaleX()
         {
-            return ku.PositionProvider.GetTileScale() * 3f;
+            return View.PositionProvider.GetTileScale() * 3f;
         }
 
         private float GetScaleY()
         {
-            return ku.PositionProvider.GetTileScale() * diff / 3f;
+            return View.PositionProvider.GetTileScale() * diff / 3f;
         }
 
         private float GetAngleBasedOnDirection()
@@ -124,7 +124,7 @@ namespace Welnevan.Controller.Services.Game.View.Move
             glowTween = null;
             if(glowGameObject != null)
             {
-                ku.PoolService.SetObject(glowGameObject);
+                View.PoolService.SetObject(glowGameObject);
                 glowGameObject = null;
             }
         }

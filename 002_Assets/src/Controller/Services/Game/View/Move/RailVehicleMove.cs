@@ -33,7 +33,7 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         private void Move(Point position)
         {
-            if (ku.Model.BoundsModule.IsOutOfBounds(position))
+            if (View.Model.BoundsModule.IsOutOfBounds(position))
             {
                 OutOfBoundsMove(position);
             }
@@ -45,7 +45,7 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         private void OutOfBoundsMove(Point position)
         {
-            if (!ku.Model.BoundsModule.IsOutOfBounds(previousPosition))
+            if (!View.Model.BoundsModule.IsOutOfBounds(previousPosition))
             {
                 FieldModel.Clip(previousPosition);
             }
@@ -54,8 +54,8 @@ namespace Welnevan.Controller.Services.Game.View.Move
 
         private void DefaultMove(Point position)
         {
-            var to = ku.PositionProvider.GetPosition(position);
-            tween = ku.TweenService.MoveRailVehicle(go, to, GetTime(to), OnComplete);
+            var to = View.PositionProvider.GetPosition(position);
+            tween = View.TweenService.MoveRailVehicle(go, to, GetTime(to), OnComplete);
         }
 
         private void OnComplete(ITween tw)

@@ -23,8 +23,8 @@ namespace Welnevan.Controller.Services.Game.View.Move
         public void Move(Point position, Action onComplete)
         {
             OnComplete = onComplete;
-            ku.TweenService.Remove(tween);
-            tween = ku.TweenService.Move(go, ku.PositionProvider.GetPosition(position), AnimationReference.AnimationType.RollerMove, Complete);
+            View.TweenService.Remove(tween);
+            tween = View.TweenService.Move(go, View.PositionProvider.GetPosition(position), AnimationReference.AnimationType.RollerMove, Complete);
             SetPreviousPosition(position);
         }
 
