@@ -107,10 +107,10 @@ namespace Welnevan.Controller.Services.HappeningService
 			happeningProgress.state = HappeningState.Completed;
 			happeningProgress.current = 0;
 			if (Manager.Contest == null) return;
-			var la = Services.SettingsService.GetHappeningRewards(Manager.Contest);
-			for(int i= 0; i < la.Count; i++)
+			var rewards = Services.SettingsService.GetHappeningRewards(Manager.Contest);
+			for(int i= 0; i < rewards.Count; i++)
 			{
-				Services.RewardService.AddItem(la[i].Type, la[i].quantity, GaItemType.Event, Manager.Contest.name);
+				Services.RewardService.AddItem(rewards[i].Type, rewards[i].quantity, GaItemType.Event, Manager.Contest.name);
 			}
 			Services.FunnelService.HappeningFunnel.Conquered(Manager.Contest);
 			Services.SynchronizeService.SynchronizeIfConnected();
