@@ -6,14 +6,14 @@ namespace Welnevan.Controller.Services.FlyerService
     /// <summary>Hands the flyer calls on to the AppsFlyer plugin.</summary>
     public class FlyerWrapper : IFlyerWrapper
     {
-        public void Init(string flyerAppId, string fryerKey, bool debug = false)
+        public void Init(string flyerAppId, string flyerKey, bool debug = false)
         {
             AppsFlyer.setIsDebug(debug);
-            AppsFlyer.setAppsFlyerKey(fryerKey);
+            AppsFlyer.setAppsFlyerKey(flyerKey);
             AppsFlyer.setAppID(flyerAppId);
             if (Application.platform == RuntimePlatform.Android)
             {
-                AppsFlyer.init(fryerKey);
+                AppsFlyer.init(flyerKey);
             }
             else
             {
