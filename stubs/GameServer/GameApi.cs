@@ -1,5 +1,5 @@
 // Stands in for the game's servers: the REST calls under Parameters.awsApi whose answers are worked out from what was
-// put, as the game's request classes (002_Assets/src/Welnevan.Controller.Services.HttpService/Requests) send and read them:
+// put, as the game's request classes (Welnevan/Controller/Services/HttpService/Requests) send and read them:
 //   POST|PUT ranks/<playerId>/   {"level":L,"score":S}           PutScoreRequest: keeps the player's best score of level L
 //   POST|PUT ranks/              {"level":L,"ids":"a,b"}         GetScoresRequest: [{"Id","Score"}] of those players at L, best first
 //   POST|PUT levels/<playerId>/  {"level":L}                     UpdateLevelRequest: the player's level (kept in the levels
