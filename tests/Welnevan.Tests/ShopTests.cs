@@ -288,7 +288,7 @@ namespace Welnevan.Tests
         }
 
         // A player at this level (as PlayerAt) on the map, with the content changed as CopyContent does.
-        private static Session OnTheMap(string data, int level, string content, string pattern, string replacement)
+        internal static Session OnTheMap(string data, int level, string content, string pattern, string replacement)
         {
             CopyContent(content, pattern, replacement);
             PlayerAt(data, level, content);

@@ -85,6 +85,44 @@ namespace Welnevan.Tests
             }
         }
 
+        // Level 21 with its engine on a right-top corner rail, facing up: its two wagons stand behind it, on the two
+        // horizontal rails to its right.
+        [Fact]
+        public void AnEngineOnACornerRailHasItsWagonsBehindIt()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "welnevan-corner-" + Guid.NewGuid().ToString("N"));
+            var content = data + "-content";
+            try
+            {
+                using (var session = ShopTests.OnTheMap(data, 21, content,
+                    @"(\\""position\\"":\\""1_1\\"",\\""type\\"":\\""Target\\"",\\""objectId\\"":15,\\""direction\\"":)1,(\\""target\\"":)1",
+                    "${1}4,${2}5"))
+                {
+                    PlayTests.Tap(session, PlayTests.Positions(session.Run("screen"), "Level_21").Single());
+                    Game.Until(session, "LevelStart", 10);
+                    session.Run("click ButtonPlay");
+                    Game.Until(session, "arrow/Arrow.prefab");
+                    session.Run("seconds 5");
+                    var screen = session.Run("screen");
+                    var engine = PlayTests.Positions(screen, "train/Train.prefab").Single();
+                    var wagons = PlayTests.Positions(screen, "trainWagon/TrainWagon.prefab").OrderBy(p => p.Item1).ToList();
+                    Assert.Equal(2, wagons.Count);
+                    Assert.All(wagons, wagon => Assert.Equal(engine.Item2, wagon.Item2));
+                    Assert.True(wagons[0].Item1 > engine.Item1, screen);
+                }
+            }
+            finally
+            {
+                foreach (var folder in new[] { data, content })
+                {
+                    if (Directory.Exists(folder))
+                    {
+                        Directory.Delete(folder, true);
+                    }
+                }
+            }
+        }
+
         // The complex level (15): three boards side by side, one blue sign on each. The game deals its cars in an order
         // that changes from run to run (it seeds them with the clock), so each tap is chosen as a player chooses it: the
         // next car read from the ribbon's colour frame on the screen, the board from the game's own model. When a
