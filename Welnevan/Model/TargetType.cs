@@ -36,7 +36,7 @@ namespace Welnevan.Model
 			}
 			if(target.Equals(TARGETS.Grass))
 			{
-				return "Editor/Board/Snow";
+				return "Editor/Board/Grass";
 			}
 			return null;
 		}
