@@ -123,6 +123,36 @@ namespace Welnevan.Tests
             }
         }
 
+        // Level 3 (one blue sign) given the tutorial popup of level 2: behind the popup its board is laid at once, not
+        // fallen in, and holds the one sign, as when it falls in.
+        [Fact]
+        public void ABoardLaidForATutorialPopupHoldsItsColourSignOnce()
+        {
+            var data = Path.Combine(Path.GetTempPath(), "welnevan-popup-" + Guid.NewGuid().ToString("N"));
+            var content = data + "-content";
+            try
+            {
+                using (var session = ShopTests.OnTheMap(data, 3, content, @"(""board"": )102", "${1}103"))
+                {
+                    PlayTests.Tap(session, PlayTests.Positions(session.Run("screen"), "Level_3").Single());
+                    Game.Until(session, "LevelStart", 10);
+                    session.Run("click ButtonPlay");
+                    var screen = Game.Until(session, "TutorialScreen1(Clone)", 20);
+                    Assert.Single(PlayTests.Positions(screen, "colorTarget/BlueTarget.prefab"));
+                }
+            }
+            finally
+            {
+                foreach (var folder in new[] { data, content })
+                {
+                    if (Directory.Exists(folder))
+                    {
+                        Directory.Delete(folder, true);
+                    }
+                }
+            }
+        }
+
         // The complex level (15): three boards side by side, one blue sign on each. The game deals its cars in an order
         // that changes from run to run (it seeds them with the clock), so each tap is chosen as a player chooses it: the
         // next car read from the ribbon's colour frame on the screen, the board from the game's own model. When a

@@ -74,7 +74,7 @@ namespace Welnevan.Controller.Services.ProcessService.Processes.StartGame.Entry
 
         private bool IsWreckBasedTarget()
         {
-            return Model.Target.isBin() || Model.Target.isTire() || Model.Target.isBalloon() || Model.Target.isWreck();
+            return Model.Target.isBin() || Model.Target.isTire() || Model.Target.isBalloon() || Model.Target.isWreck() || Model.Target.isColorTarget();
         }
     }
 }
