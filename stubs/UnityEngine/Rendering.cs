@@ -57,15 +57,29 @@ namespace UnityEngine
     {
     }
 
+    public enum SpriteMaskInteraction
+    {
+        None = 0,
+        VisibleInsideMask = 1,
+        VisibleOutsideMask = 2
+    }
+
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
+
+        public SpriteMaskInteraction maskInteraction { get; set; }
 
         public bool flipX { get; set; }
 
         public bool flipY { get; set; }
 
         public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
+    }
+
+    public sealed class SpriteMask : Renderer
+    {
+        public Sprite sprite { get; set; }
     }
 
     public sealed class Shader : Object

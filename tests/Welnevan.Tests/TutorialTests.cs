@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using UnityEngine;
 using Welnevan.Player;
 using Xunit;
 
@@ -41,6 +42,9 @@ namespace Welnevan.Tests
                 Assert.Equal(4, arrows.Count);
                 Assert.Equal(new[] { arrows[2] }, PlayTests.Positions(screen, Hand));
                 Assert.Equal(new[] { arrows[2] }, PlayTests.Positions(screen, "TutorialBlendHole"));
+                // The hole masks the blend, which shows only outside of it.
+                Assert.NotNull(GameObject.Find("TutorialBlendHole").GetComponent<SpriteMask>());
+                Assert.Equal(SpriteMaskInteraction.VisibleOutsideMask, GameObject.Find("TutorialBlend").GetComponent<SpriteRenderer>().maskInteraction);
                 var model = PlayTests.Services(session).GameService.Model;
                 Assert.Equal(5, model.MovesLeftController.Count);
 

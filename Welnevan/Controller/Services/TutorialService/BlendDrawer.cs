@@ -11,7 +11,8 @@ namespace Welnevan.Controller.Services.TutorialService
     /// <summary>
     /// Darkens the board for a tutorial step with the pooled "TutorialBlend", over the whole screen
     /// (Full) or over the board's tiles only (Medium), and leaves the tiles the step shows uncovered:
-    /// each of them gets a "TutorialBlendHole" cut out of the blend. Undraw removes the holes and
+    /// each of them gets a "TutorialBlendHole", a mask of the blend's sprite that the blend shows only
+    /// outside of, cut out of the blend. Undraw removes the holes and
     /// puts the blend back into the pool.
     /// </summary>
     public class BlendDrawer : IBlendDrawer
@@ -75,11 +76,14 @@ namespace Welnevan.Controller.Services.TutorialService
             blend = PoolService.GetObject(PrefabUtils.TUTORIAL_BLEND);
             Vector2 center = new Vector2(area.x + area.width / 2f, area.y + area.height / 2f);
             Place(blend.transform, view.Fields, center, BlendZ, new Vector3(area.width, area.height, 1f));
+            SpriteRenderer blendRenderer = blend.GetComponent<SpriteRenderer>();
+            blendRenderer.maskInteraction = SpriteMaskInteraction.VisibleOutsideMask;
 
             float fieldSize = view.PositionProvider.GetFieldSize();
             foreach (Point tile in visibleTiles)
             {
                 GameObject hole = new GameObject(HoleName);
+                hole.AddComponent<SpriteMask>().sprite = blendRenderer.sprite;
                 Place(hole.transform, view.Fields, view.PositionProvider.GetPosition(tile), HoleZ, new Vector3(fieldSize, fieldSize, 1f));
                 holes.Add(hole);
             }
