@@ -60,7 +60,6 @@ namespace UnityEngine
     public enum SpriteMaskInteraction
     {
         None = 0,
-        VisibleInsideMask = 1,
         VisibleOutsideMask = 2
     }
 
